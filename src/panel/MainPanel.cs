@@ -1,7 +1,6 @@
 using kairo.common.util;
 using kairo.unity.form;	
 using kairo.unity.ui;
-using kfw.form;
 using kfw.panel;
 using kairo.unity.util;
 using main;

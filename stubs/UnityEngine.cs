@@ -1,0 +1,14 @@
+// Unity stand-in (namespace UnityEngine): the frame-rate settings the game sets; the host runs frames
+// one after another and reads none of them.
+namespace UnityEngine
+{
+	public static class QualitySettings
+	{
+		public static int vSyncCount;
+	}
+
+	public static class Application
+	{
+		public static int targetFrameRate;
+	}
+}

@@ -1,0 +1,9 @@
+// Replacement for the framework's start-up refusal (kairo.common.util.NotPermitException).
+namespace kairo.common.util
+{
+	public class NotPermitException : System.Exception
+	{
+		public NotPermitException(string message) : base(message) { }
+		public string DisplayMessage { get { return Message; } }
+	}
+}

@@ -1,0 +1,106 @@
+// Replacement for the framework's language tables (kairo.unity.util.Language, StringUtil, Log). A
+// table row is the Japanese text first and its translations after it; this build runs in Japanese,
+// the language the game is written in.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using kairo.unity.io;
+
+namespace kairo.unity.util
+{
+	public static class Language
+	{
+		private static readonly string code_ = "ja-JP";
+		private static Dictionary<string, string[]> softLabels_ = new Dictionary<string, string[]>();
+		private static Dictionary<string, string[]> texts_ = new Dictionary<string, string[]>();
+
+		public static string Get() { return code_; }
+		public static string GetLanguageCode() { return code_; }
+		public static bool Japanese() { return code_ == "ja-JP"; }
+		public static bool English() { return code_ == "en-US"; }
+		public static bool IsJapaneseStyleCalendar() { return Japanese(); }
+
+		public static void SetSoftLabelTable(string[][] table) { softLabels_ = Index(table); }
+		public static void SetTextTable(string[][] table) { texts_ = Index(table); }
+
+		private static Dictionary<string, string[]> Index(string[][] table)
+		{
+			Dictionary<string, string[]> index = new Dictionary<string, string[]>();
+			foreach (string[] row in table)
+			{
+				if (row.Length > 0 && row[0].Length > 0)
+				{
+					index[row[0]] = row;
+				}
+			}
+			return index;
+		}
+
+		private static string Translate(Dictionary<string, string[]> table, string text)
+		{
+			int column = Japanese() ? 0 : 1;
+			string[] row;
+			if (text != null && table.TryGetValue(text, out row) && column < row.Length && row[column].Length > 0)
+			{
+				return row[column];
+			}
+			return text;
+		}
+
+		public static string TranslateSoftLabel(string label) { return Translate(softLabels_, label); }
+		public static string TranslateText(string text, bool withTable) { return withTable ? Translate(texts_, text) : text; }
+
+		/// <summary>The text in this language, with each &lt;n&gt; replaced by the n-th argument.</summary>
+		public static string LT(string text, params object[] args)
+		{
+			string s = Translate(texts_, text);
+			for (int i = 0; i < args.Length; i++)
+			{
+				s = s.Replace("<" + i + ">", Convert.ToString(args[i]));
+			}
+			return s;
+		}
+	}
+
+	public static class StringUtil
+	{
+		/// <summary>The lines of a UTF-8 text file in the archive, or null when it has none.</summary>
+		public static string[] LoadStringArray(JarInflater jar, string name)
+		{
+			byte[] bytes = jar.GetFile(name);
+			if (bytes == null)
+			{
+				return null;
+			}
+			string text = Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF').Replace("\r\n", "\n");
+			if (text.EndsWith("\n"))
+			{
+				text = text.Substring(0, text.Length - 1);
+			}
+			return text.Split('\n');
+		}
+
+		public static string[] Split(string text, string separator)
+		{
+			return text.Split(new string[] { separator }, StringSplitOptions.None);
+		}
+
+		public static string Replace(string text, string from, string to)
+		{
+			return text.Replace(from, to);
+		}
+	}
+
+	public static class Log
+	{
+		public static void Info(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void Info(object message, object detail)
+		{
+			Console.Error.WriteLine(message + (detail != null ? " " + detail : ""));
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using kairo.unity.form;
+using kairo.unity.ui;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	/// <summary>Runs the host on the commands with a save folder of its own; what it printed.</summary>
+	public static string Run(string commands)
+	{
+		string saves = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
+		StringWriter output = new StringWriter();
+		Host.Run(new StringReader(commands), output);
+		return output.ToString();
+	}
+}
+
+public class StartTests
+{
+	[Fact]
+	public void TheStartShowsTheBootForm()
+	{
+		string output = Play.Run("wait 5\n");
+		Assert.Contains("Now Loading...", output);
+	}
+
+	private class Failing : FormBase
+	{
+		public Failing() : base(5) { }
+		public override bool Update() { throw new InvalidOperationException("broken form"); }
+	}
+
+	[Fact]
+	public void AnErrorInAFormShowsTheErrorDialogAndWithTheKeyHeldSpForm()
+	{
+		main.Main app = new main.Main();
+		app.Create();
+		form.FormManager forms = form.FormManager.GetInstance();
+		forms.Push(new Failing());
+		app.Frame();
+		Assert.Contains(Dialog.shown_, d => d.StartsWith("ｴﾗｰ"));
+		Assert.Equal(0, forms.GetFormsNum());
+		Assert.True(app.terminated_);
+
+		forms.Push(new Failing());
+		Canvas.GetInstance().SetNextKeys(2048);
+		app.Frame();
+		Assert.IsType<form.SpForm>(forms.GetTopForm());
+		app.Frame();
+		Assert.Contains(Graphics.GetInstance().GetTexts(), t => t.Contains("broken form"));
+	}
+}
