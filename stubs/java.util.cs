@@ -1,4 +1,5 @@
-// Replacement for the Java-style array helper the port calls (java.util.JTool).
+// Replacement for the Java-style helpers the port calls (java.util): the array helper JTool, and
+// Random, the same 48-bit linear congruential generator as Java's, so a seed gives Java's sequence.
 using System;
 
 namespace java.util
@@ -6,7 +7,7 @@ namespace java.util
 	public static class JTool
 	{
 		/// <summary>A jagged array of type T (such as int[][]) with the given length at each level.</summary>
-		public static T MakeArray<T>(int[] lengths)
+		public static T MakeArray<T>(params int[] lengths)
 		{
 			return (T)Make(typeof(T), lengths, 0);
 		}
@@ -23,6 +24,29 @@ namespace java.util
 				}
 			}
 			return array;
+		}
+	}
+
+	public class Random
+	{
+		private const long MULTIPLIER = 0x5DEECE66DL;
+		private const long MASK = (1L << 48) - 1;
+
+		private long seed_;
+
+		/// <summary>Seeded from the clock.</summary>
+		public Random() { SetSeed(DateTime.UtcNow.Ticks); }
+
+		public void SetSeed(long seed)
+		{
+			seed_ = (seed ^ MULTIPLIER) & MASK;
+		}
+
+		/// <summary>The next 32 bits of the sequence, as any int.</summary>
+		public int NextInt()
+		{
+			seed_ = (seed_ * MULTIPLIER + 0xBL) & MASK;
+			return (int)((ulong)seed_ >> 16);
 		}
 	}
 }

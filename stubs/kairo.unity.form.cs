@@ -1,5 +1,6 @@
 // Stand-in for the framework's application and form classes (kairo.unity.form): the app life cycle
-// that Unity drives, and the form stack the game's screens and windows live on.
+// that Unity drives, and the form stack the game's screens and windows live on. Touches the host
+// taps reach the top form just before its update (see surface.GameView).
 using System;
 using System.Collections.Generic;
 using kairo.unity.ui;
@@ -20,6 +21,11 @@ namespace kairo.unity.form
 		public void SetViewport(int width, int height) { viewWidth_ = width; viewHeight_ = height; }
 		public void Terminate() { terminated_ = true; }
 
+		/// <summary>The screen's orientation: 1 portrait (the view is at least as high as wide), 2 landscape.</summary>
+		public int GetOrientation() { return viewHeight_ >= viewWidth_ ? 1 : 2; }
+		/// <summary>The host's screen does not turn, so there is no orientation to go back to.</summary>
+		public void ResetOrientation() { }
+
 		protected virtual void OnCreate() { }
 		protected virtual void OnUpdate() { }
 		protected virtual void OnDraw() { }
@@ -34,8 +40,8 @@ namespace kairo.unity.form
 		{
 			Canvas.GetInstance().BeginFrame();
 			OnUpdate();
-			Graphics g = Graphics.GetInstance();
-			g.BeginFrame();
+			Graphics.GetInstance().BeginFrame();
+			surface.GameView.GetInstance().BeginFrame();
 			OnDraw();
 		}
 		public void Destroy() { OnDestroy(); }
@@ -72,10 +78,18 @@ namespace kairo.unity.form
 			Push(form);
 		}
 
-		public void Push(FormBase form)
+		public bool Push(FormBase form)
 		{
-			forms_.Add(form);
+			return Push(GetTopForm(), form);
+		}
+
+		/// <summary>Puts the form just above parent (on top when parent is not on the stack).</summary>
+		public bool Push(FormBase parent, FormBase form)
+		{
+			int index = forms_.IndexOf(parent);
+			forms_.Insert(index >= 0 ? index + 1 : forms_.Count, form);
 			form.Init();
+			return true;
 		}
 
 		/// <summary>Removes the top form and resumes the one below it.</summary>
@@ -93,6 +107,21 @@ namespace kairo.unity.form
 				forms_[forms_.Count - 1].Resume();
 			}
 			return top;
+		}
+
+		/// <summary>Removes the form wherever it is; the one below resumes when it was on top.</summary>
+		public bool Pop(FormBase form)
+		{
+			if (form == GetTopForm())
+			{
+				return Pop() != null;
+			}
+			if (!forms_.Remove(form))
+			{
+				return false;
+			}
+			form.Finish();
+			return true;
 		}
 
 		public void RemoveAllForms()
@@ -113,9 +142,11 @@ namespace kairo.unity.form
 		public int GetFps() { return targetFps_; }
 		public bool IsPause() { return pause_; }
 
-		/// <summary>Updates the top form; a form whose update answers false is popped.</summary>
+		/// <summary>Gives the top form the touches since the last frame and updates it; a form whose
+		/// update answers false is popped.</summary>
 		public void Execute()
 		{
+			surface.GameView.GetInstance().DeliverTouches(GetTopForm());
 			FormBase top = GetTopForm();
 			if (top != null && !top.Update() && GetTopForm() == top)
 			{
@@ -123,11 +154,28 @@ namespace kairo.unity.form
 			}
 		}
 
+		/// <summary>Draws every form now, from the bottom; what the screen showed so far goes.</summary>
+		public void DrawAllForms()
+		{
+			Graphics.GetInstance().BeginFrame();
+			surface.GameView.GetInstance().BeginFrame();
+			DrawAllForms(Graphics.GetInstance());
+		}
+
+		/// <summary>Each form owns the touch areas it registers while drawn.</summary>
 		public void DrawAllForms(Graphics g)
 		{
-			foreach (FormBase form in forms_.ToArray())
+			try
 			{
-				form.Draw(g);
+				foreach (FormBase form in forms_.ToArray())
+				{
+					surface.GameView.drawingForm_ = form;
+					form.Draw(g);
+				}
+			}
+			finally
+			{
+				surface.GameView.drawingForm_ = null;
 			}
 		}
 

@@ -1,8 +1,9 @@
-// Replacement for the framework's language tables (kairo.unity.util.Language, StringUtil, Log). A
-// table row is the Japanese text first and its translations after it; this build runs in Japanese,
-// the language the game is written in.
+// Replacement for the framework's language tables and text helpers (kairo.unity.util.Language,
+// StringUtil, Log). A table row is the Japanese text first and its translations after it; this
+// build runs in Japanese, the language the game is written in.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using kairo.unity.io;
 
@@ -50,13 +51,21 @@ namespace kairo.unity.util
 		public static string TranslateSoftLabel(string label) { return Translate(softLabels_, label); }
 		public static string TranslateText(string text, bool withTable) { return withTable ? Translate(texts_, text) : text; }
 
-		/// <summary>The text in this language, with each &lt;n&gt; replaced by the n-th argument.</summary>
-		public static string LT(string text, params object[] args)
+		public static string LT(string text)
+		{
+			return Translate(texts_, text);
+		}
+
+		/// <summary>The text in this language, with each &lt;n&gt; replaced by the n-th of the
+		/// arguments. args is one value, or several joined by tabs into one string ("a\tb" gives
+		/// &lt;0&gt; = a and &lt;1&gt; = b).</summary>
+		public static string LT(string text, object args)
 		{
 			string s = Translate(texts_, text);
-			for (int i = 0; i < args.Length; i++)
+			string[] values = Convert.ToString(args, CultureInfo.InvariantCulture).Split('\t');
+			for (int i = 0; i < values.Length; i++)
 			{
-				s = s.Replace("<" + i + ">", Convert.ToString(args[i]));
+				s = s.Replace("<" + i + ">", values[i]);
 			}
 			return s;
 		}
@@ -82,12 +91,47 @@ namespace kairo.unity.util
 
 		public static string[] Split(string text, string separator)
 		{
-			return text.Split(new string[] { separator }, StringSplitOptions.None);
+			return Split(text, separator, false, false, false);
+		}
+
+		/// <summary>The pieces of text between the separators; with trim each piece loses the
+		/// white space at its ends, with removeEmpty empty pieces are left out, and with ignoreCase
+		/// the separator matches in any letter case.</summary>
+		public static string[] Split(string text, string separator, bool trim, bool removeEmpty, bool ignoreCase)
+		{
+			List<string> pieces = new List<string>();
+			StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+			int start = 0;
+			while (true)
+			{
+				int end = text.IndexOf(separator, start, comparison);
+				string piece = text.Substring(start, (end < 0 ? text.Length : end) - start);
+				if (trim)
+				{
+					piece = piece.Trim();
+				}
+				if (!removeEmpty || piece.Length > 0)
+				{
+					pieces.Add(piece);
+				}
+				if (end < 0)
+				{
+					return pieces.ToArray();
+				}
+				start = end + separator.Length;
+			}
 		}
 
 		public static string Replace(string text, string from, string to)
 		{
 			return text.Replace(from, to);
+		}
+
+		/// <summary>text right-aligned in a field of width characters, padded with spaces on the
+		/// left; a longer text is returned whole.</summary>
+		public static string FormatString(string text, int width)
+		{
+			return text.PadLeft(width);
 		}
 	}
 

@@ -11,8 +11,6 @@ using kairo.unity.io;
 
 using game;
 using data;
-using data.local;
-using type;
 
 namespace form
 {

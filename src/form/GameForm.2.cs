@@ -1,15 +1,13 @@
 using game;
 using data;
 using java.lang;
-using bririlin.unity.form;
-using bririlin.unity.graph;
-using bririlin.unity.math;
-using bririlin.unity.sound;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.form;
+using kairo.unity.graph;
+using kairo.unity.math;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
-using sprite;
-using bririlin.unity;
+using kairo.unity;
 namespace form
 {
     public partial class GameForm : MyFormBase
@@ -126,7 +124,7 @@ namespace form
                                 if (human.type_ == 1 && human.draw_ && human.Visible())
                                 {
                                     int[] paintInfo = human.paintInfo_[0];
-                                    if (BririlinMath.CheckHitPointRect(cursorX, cursorY, paintInfo[5] - human.paintCalcOffsetX_ - 7, paintInfo[6] - human.paintCalcOffsetY_ - 25, 15, 25))
+                                    if (kairo.unity.math.KairoMath.CheckHitPointRect(cursorX, cursorY, paintInfo[5] - human.paintCalcOffsetX_ - 7, paintInfo[6] - human.paintCalcOffsetY_ - 25, 15, 25))
                                     {
                                         hitHuman = human;
                                         break;

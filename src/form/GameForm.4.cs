@@ -1,12 +1,11 @@
 using System;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.util;
 using UnityEngine;
-using bririlin.common.cfg;
-using bririlin.unity.graph;
+using kairo.common.cfg;
+using kairo.unity.graph;
 
 using main;
-using menu;
 using game;
 using data;
 
@@ -21,7 +20,7 @@ namespace form{
 
             bool back = ((cm.flag_ & ChipModel.FLAG_BACK)!=0);
             // seb_ packs a resource bank and an entry, so 2015 selects bank 2, entry 15.
-            bririlin.unity.ui.Seb seb = apdat_.resChip_[cm.seb_ / 1000].seb[cm.seb_ % 1000];
+            kairo.unity.ui.Seb seb = apdat_.resChip_[cm.seb_ / 1000].seb[cm.seb_ % 1000];
             int[] rect = apdat_.GetBRectSeb(seb, x, y, frame);
 
             if(cm.id_==IntDef.CHIPMODEL_ID_WATER){

@@ -1,13 +1,8 @@
-using common;
 using data;
 using game;
-using game.info;
-using game.pcamera;
 using kairo.common.cfg;
-using kairo.db.dao;
 using kairo.unity;
 using kairo.unity.graph;
-using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
 using UnityEngine;

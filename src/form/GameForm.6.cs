@@ -2,13 +2,11 @@ using form;
 using game;
 using main;
 using data;
-using ui;
 
 using java.lang;
 using java.util;
 using kairo.unity.ui;
 using kairo.unity.util;
-using kairo.unity.debug;
 
 
 namespace form
@@ -566,7 +564,7 @@ namespace form
                         (state == 4 && this.buildNo_ != -1))
                 {
 
-                    game.ChipModel model = apdat_.chipModels_[this.buildNo_];
+                    data.ChipModel model = apdat_.chipModels_[this.buildNo_];
                     if (model.CheckRotate())
                     {
                         l = 9; //回転・決定

@@ -2,7 +2,6 @@ using System;
 using java.lang;
 using java.util;
 using kairo.unity;
-using kairo.unity.surface;
 using kairo.unity.util;
 using kairo.unity.ui;
 using map = game.Map;

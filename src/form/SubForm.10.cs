@@ -9,12 +9,6 @@ using surface;
 using kairo.unity.graph;
 using kairo.unity.m3d4.util3d;
 using java.io;
-using kairo.unity.m3d4;
-using kairo.unity.m3d4.geom;
-using kairo.unity.m3d4.geom3d;
-using kairo.unity.m3d4.factory;
-using kairo.unity.m3d4.factory3d;
-using kairo.unity.m3d4.light;
 
 namespace form
 {

@@ -1,7 +1,6 @@
 namespace form {
 	using System;
 	using java.lang;
-	using kairo.lib;
 	using kairo.unity;
 	using kairo.unity.ui;
 	using Math = System.Math;

@@ -2,22 +2,17 @@ using UnityEngine;
 
 using java.lang;
 
-using bririlin;
-using bririlin.unity;
-using bririlin.unity.form;
-using bririlin.unity.sound;
-using bririlin.unity.graph;
-using bririlin.unity.raw;
-using bririlin.unity.resource;
-using bririlin.unity.system;
-using bririlin.unity.util;
+using kairo;
+using kairo.unity;
+using kairo.unity.form;
+using kairo.unity.graph;
+using kairo.unity.util;
 
 using data;
 using game;
-using ui;
 using main;
 
-using CP = bririlin.unity.@base.CP;
+using CP = kairo.unity.@base.CP;
 
 namespace form {
 public partial class SubForm : MyFormBase {

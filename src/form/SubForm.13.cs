@@ -8,17 +8,11 @@
 using System;
 using java.lang;
 using kairo.common.cfg;
-using kairo.lib;
-using kairo.unity.audio;
 using kairo.unity.form;
-using kairo.unity.sprite;
-using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
 using kairo.unity.io;
-using surface = main.AppSurface;
 
-using String = kairo.lib.String;
 
 
 namespace form

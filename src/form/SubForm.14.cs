@@ -11,11 +11,8 @@ using kairo.common.cfg;
 using kairo.unity;
 using kairo.unity.form;
 using kairo.unity.graph;
-using kairo.unity.param;
-using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
-using util;
 
 namespace form
 {

@@ -1,6 +1,5 @@
 using System;
 
-using kairo.lib;
 using kairo.unity.ui;
 using kairo.unity.util;
 using game;
@@ -9,7 +8,6 @@ using java.lang;
 using java.util;
 using kairo.unity.graph;
 using kairo.unity;
-using kairo.unity.component;
 
 namespace form
 {

@@ -1,19 +1,15 @@
 using System;
 using kairo.unity.ui;
-using kairo.common.sg;
 using kairo.unity.form;
-using kairo.unity.sound;
 using kairo.common.cfg;
-using kairo.unity.surface;
 using kairo.unity.util;
 using kairo.unity.graph;
-using kairo.common.grp;
 using data;
 using game;
 using main;
 namespace form{
 	
-	public class SubForm : MyFormBase
+	public partial class SubForm : MyFormBase
 	{
 		private void _draw(Graphics g)
 		{

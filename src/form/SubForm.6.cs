@@ -1,6 +1,6 @@
-using bririlin.unity;
-using bririlin.unity.graph;
-using bririlin.unity.ui;
+using kairo.unity;
+using kairo.unity.graph;
+using kairo.unity.ui;
 using game;
 using main;
 using data;
@@ -15,7 +15,7 @@ namespace form
 		/// Draws the facility panel (type 22), the tasting-event panel (type 23) and the
 		/// developer-selection panel (type 28); every other type falls through to _draw3.
 		/// </summary>
-		private void _draw2(bririlin.unity.ui.Graphics g)
+		private void _draw2(kairo.unity.ui.Graphics g)
 		{
 			if (this.type_ == 22)
 			{
@@ -38,10 +38,10 @@ namespace form
 					building = this.mapchip_.GetBuilding();
 				}
 				int num = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num2 = this.GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
+				int num2 = GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
 				// The second GetBoxHeaderY call repeats the first with the same argument and
 				// leaves num2 unchanged.
-				num2 = this.GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
+				num2 = GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
 				int num3 = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int num4 = num2 + 10;
 				// num5 is the content id of the current tab: 0 is the overview, 1 is the assigned
@@ -55,9 +55,9 @@ namespace form
 					{
 						g.SetColor(30, 30, 30);
 						g.DrawString(this.chipModel_.name_, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + (120 - array[MyFormBase.WNDRET_BOX_LEFT]) / 2), (float)num2, 2);
-						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, (float)num2, 17);
-						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", (float)array[MyFormBase.WNDRET_BOX_RIGHT], (float)num2, 4);
 					}
 					else
@@ -135,7 +135,7 @@ namespace form
 						// two columns, where the second is a money value.
 						if (this.chipModel_.type_ == 3)
 						{
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1), (float)(num9 - 1 + 2), 16f);
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
 							g.DrawRect((float)(num7 + TYPE_SHOP), (float)(num2 - 3), (float)(num9 - TYPE_SHOP - 4), (float)(num10 - 1));
@@ -143,32 +143,32 @@ namespace form
 							// branch, it is used here to index SPECNAMES and array2 before it is
 							// checked against -1.
 							int num11 = this.chipModel_.specTable_[0];
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num11], (float)(num7 + TYPE_SHOP + (num9 - TYPE_SHOP) / 2), (float)num2, 2);
 							num2 += 16;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)(num7 + 5), (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(JString.ValueOf(array2[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							num2 += 16;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)(num7 + 5), (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(JString.ValueOf(array3[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							num2 += 20;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString("合計", (float)(num7 + 5), (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array4[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							}
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
 							// A base of 0 in slot 0 is shown as "--" instead of a number image.
 							if (array2[0] == 0)
 							{
-								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 								g.DrawString("--", (float)(num7 - 13), (float)num2, 4);
 							}
 							else
@@ -178,7 +178,7 @@ namespace form
 						}
 						else
 						{
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1), (float)(num9 - 1 + 2), 16f);
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
 							// Column offsets and widths differ between the Japanese and other
@@ -189,7 +189,7 @@ namespace form
 							g.DrawRect(num7 + num12 + num13, num2 - 3, (float)(num9 - TYPE_UPKEEP - (MyFormBase.Jp() ? 0 : 2)), (float)(num10 - 1));
 							int num11 = this.chipModel_.specTable_[0];
 							int num14 = this.chipModel_.specTable_[1];
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							// A specTable_ entry of -1 means that column is empty, so its header
 							// and values are skipped.
 							if (num11 != -1)
@@ -201,9 +201,9 @@ namespace form
 								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num14], (float)(num3 + 28 + (array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (num3 + 28)) / 2 + 2), (float)num2, 2);
 							}
 							num2 += 16;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)num7, (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array2[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
@@ -213,9 +213,9 @@ namespace form
 								g.DrawString(MyFormBase.YEN("\\", (long)array2[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
 							num2 += 16;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)num7, (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array3[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
@@ -225,9 +225,9 @@ namespace form
 								g.DrawString(MyFormBase.YEN("\\", (long)array3[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
 							num2 += 20;
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "合計", (float)num7, (float)num2, 17);
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array4[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
@@ -236,11 +236,11 @@ namespace form
 							{
 								g.DrawString(MyFormBase.YEN("\\", (long)array4[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
-							g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
 							if (array2[0] == 0)
 							{
-								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 								g.DrawString("--", (float)(num7 - 13), (float)num2, 4);
 							}
 							else
@@ -307,7 +307,7 @@ namespace form
 					if (this.chipModel_.specEnables_[0] && !flag)
 					{
 						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - TYPE_LEVELUP_INGREXEC;
-						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)num4, 4);
 						this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, ":", (long)array4[0], string.Empty, 125, num4, 0);
 					}
@@ -324,13 +324,13 @@ namespace form
 						{
 							text2 = this.chipModel_.explain2_;
 						}
-						bririlin.unity.ui.TextLayout.Draw(g, text2, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
+						kairo.unity.ui.TextLayout.Draw(g, text2, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
 					}
 					else
 					{
-						bririlin.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, bririlin.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, TYPE_NEW_COOKTYPE);
+						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, TYPE_NEW_COOKTYPE);
 					}
-					num2 = this.GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
 					// Models with flag 131072 offer the use-item command. It is drawn in gray
 					// unless some item is in state 1, has flag TYPE_NEW_BUILD and has stock left.
 					if (this.chipModel_.Check(131072))
@@ -379,14 +379,14 @@ namespace form
 				}
 				else if (num5 == 2)
 				{
-					g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString("相性によって品質と料金が更にｱｯﾌﾟ", 120f, (float)num2, 2);
 					num2 = array[MyFormBase.WNDRET_BOX_TOP] + 7 + 18;
 					for (int k = 0; k < Customer.VERTICAL_TABLE.Length; k++)
 					{
 						int[] array7 = Customer.VERTICAL_TABLE[k];
 						num4 = num2 + 6 + k * 22;
-						g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[array7[0]], (float)num, (float)num4, 17);
 						for (int l = 0; l < array7.Length; l++)
 						{
@@ -401,12 +401,12 @@ namespace form
 								string s;
 								if (l == 0)
 								{
-									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(0, 0, 255));
+									g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(0, 0, 255));
 									s = "男性";
 								}
 								else
 								{
-									g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
+									g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
 									s = "女性";
 								}
 								g.DrawString(s, (float)(evenlyDivisionArea[0] + num26 / 2), (float)(num4 - 22), 2);
@@ -432,8 +432,8 @@ namespace form
 							}
 						}
 					}
-					num2 = this.GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
-					g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 					// specialEffect_ 0 marks an appetite facility; any other value marks a
 					// sushi-coin facility.
 					if (this.chipModel_.specialEffect_ == 0)
@@ -593,18 +593,18 @@ namespace form
 							GameView.AddTouch(g, 3, array9[0], array9[1], array9[2], array9[3], 131073);
 						}
 					}
-					num2 = this.GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
 					g.SetColor(TYPE_JUDGMENT, 100, 200);
 					if (this.mapchip_ == null)
 					{
-						bririlin.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
 						return;
 					}
 					// This line is reached only with a mapchip_; without an assigned human the
 					// footer shows the model description.
 					if (building.human_ == null)
 					{
-						bririlin.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
 						return;
 					}
 					this.apdat_.DrawHuman(g, array[MyFormBase.WNDRET_BOX_LEFT] + 10 - 2, num2 + 7, 0, 1, character2.id_);
@@ -617,35 +617,35 @@ namespace form
 					{
 						if (character2.state_ == 2)
 						{
-							bririlin.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						bririlin.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 						return;
 					}
 					else
 					{
 						if (human3.state_ == 3)
 						{
-							bririlin.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (human3.state_ == 6)
 						{
-							bririlin.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (human3.state_ == 7)
 						{
-							bririlin.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (human3.makeRecipe_ != null)
 						{
-							bririlin.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", human3.makeRecipe_.name_), (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", human3.makeRecipe_.name_), (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						bririlin.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 						return;
 					}
 				}
@@ -655,7 +655,7 @@ namespace form
 				string text3 = "試食会";
 				int[] array10 = this.DrawWindow(g, 226, 186, text3, 8, 8, 18, 0);
 				int num47 = array10[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num48 = this.GetBoxHeaderY(array10[MyFormBase.WNDRET_BOX_TOP]);
+				int num48 = GetBoxHeaderY(array10[MyFormBase.WNDRET_BOX_TOP]);
 				// The tasting panel assumes trialRecipe_ is non-null; its affinities, ranks and
 				// points are read without a check.
 				Recipe recipe_ = this.apdat_.trialRecipe_;
@@ -789,7 +789,7 @@ namespace form
 				{
 					int[] array13 = Customer.VERTICAL_TABLE[num72];
 					int num73 = array13[0];
-					g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[num73], (float)num70, (float)num71, 17);
 					for (int num74 = 0; num74 < array13.Length; num74++)
 					{
@@ -869,8 +869,8 @@ namespace form
 					{
 						if (this.textLay_ == null)
 						{
-							this.textLay_ = new bririlin.unity.ui.TextLayout();
-							this.textLay_.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(7, 7, 7));
+							this.textLay_ = new kairo.unity.ui.TextLayout();
+							this.textLay_.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(7, 7, 7));
 							this.textLay_.SetSpeed(2000);
 							this.textLay_.SetSize((float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 5 - num87), 28f);
 							this.textLay_.SetFontSize(10);
@@ -932,8 +932,8 @@ namespace form
 					}
 					this.apdat_.DrawHuman(g, num49 + 14, num50 + num52 - 3, 7, 0, ((JInteger)array11[0]).IntValue(), 0, -1, num89);
 				}
-				num48 = this.GetBoxFooterY(array10[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+				num48 = GetBoxFooterY(array10[MyFormBase.WNDRET_BOX_BOTTOM]);
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 				// Modes 2 and 3 show the result dialog, centered on a 240px game area. The y_
 				// shift is undone in the finally block so later frames start from the original
 				// offset.
@@ -980,7 +980,7 @@ namespace form
 							int num95 = num94 + TYPE_FACILITY_TOP10 + 7;
 							if (this.select_ >= 1)
 							{
-								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 								g.DrawString("美味しさ", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CUSTOMER), (float)num95, 17);
 								if (value1_ != 0)
 								{
@@ -996,7 +996,7 @@ namespace form
 							num95 += 18;
 							if (this.select_ >= 2)
 							{
-								g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 								g.DrawString("価格", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CUSTOMER), (float)num95, 17);
 								if (this.value2_ != 0)
 								{
@@ -1033,14 +1033,14 @@ namespace form
 			{
 				int[] array15 = this.DrawWindow(g, 218, 186, "開発者の選択", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
 				int num96 = array15[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num97 = this.GetBoxHeaderY(array15[MyFormBase.WNDRET_BOX_TOP]);
+				int num97 = GetBoxHeaderY(array15[MyFormBase.WNDRET_BOX_TOP]);
 				int num98 = this.tabs_[this.page_];
 				this.DrawCharacterList(g, array15, num98, this.list1_, 5, this.list2_);
 				num96 = array15[MyFormBase.WNDRET_BOX_LEFT] + 5;
 				num97 = array15[MyFormBase.WNDRET_BOX_BOTTOM] - 21 - 16;
 				// Gathers the character ids whose list2_ flag is 1; these are the selected
 				// developers whose powers are summed.
-				bririlin.unity.util.FastVector fastVector = new bririlin.unity.util.FastVector();
+				kairo.unity.util.FastVector fastVector = new kairo.unity.util.FastVector();
 				for (int num56 = 0; num56 < this.list2_.Length; num56++)
 				{
 					if (this.list2_[num56] == 1)
@@ -1068,7 +1068,7 @@ namespace form
 				// Shows selected count over the value1_ limit; the two numbers are tab-joined for
 				// LT.
 				g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> / <1> 人", AppData.Sum(this.list2_) + "\t" + this.value1_), (float)(num96 + 102 - 3), (float)num97, 4);
-				g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 				for (int num99 = 0; num99 < data.Character.TRIAL_STATUS.Length; num99++)
 				{
 					int num100 = data.Character.TRIAL_STATUS[num99];
@@ -1112,8 +1112,8 @@ namespace form
 						this.apdat_.resCom_.DrawSebAnchor(g, (float)(num103 + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(num97 + 11), TYPE_SHOP, mainIngredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
 					}
 				}
-				num97 = this.GetBoxFooterY(array15[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				num97 = GetBoxFooterY(array15[MyFormBase.WNDRET_BOX_BOTTOM]);
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 				g.DrawString("調理を行う人を選んでください", 120f, (float)num97, 2);
 				return;
 			}

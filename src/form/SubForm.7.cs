@@ -1,5 +1,4 @@
 using kairo.unity.ui;
-using kairo.unity.surface;
 using kairo.unity.util;
 using java.lang;
 using java.util;

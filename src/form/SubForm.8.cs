@@ -4,7 +4,6 @@ namespace form
 	using kairo.unity.math;
 	using kairo.unity.ui;
 	using kairo.unity.util;
-	using kairo.unity.surface;
 	using kairo.unity.form;
 	using data;
 	using game;

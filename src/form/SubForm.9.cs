@@ -1,5 +1,4 @@
 using kairo.unity.graph;
-using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
 

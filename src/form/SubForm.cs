@@ -1,9 +1,6 @@
 using System;
 using form;
 using game;
-using kairo.unity.global;
-using kairo.unity.input;
-using kairo.unity.render;
 using kairo.unity.ui;
 using kairo.unity.util;
 using java.lang;

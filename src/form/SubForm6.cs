@@ -4,7 +4,6 @@ using main;
 using data;
 using game;
 using form;
-using kairo.unity.surface;
 using kairo.unity.graph;
 using kairo.unity.util;
 

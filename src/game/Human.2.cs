@@ -1,5 +1,4 @@
 using java.lang;
-using kairo.unity.sound;
 using kairo.unity.util;
 using java.util;
 using System;

@@ -1,7 +1,7 @@
 using System;
-using game.data;
+using data;
 using main;
-using bririlin.unity;
+using kairo.unity;
 
 namespace game
 {
@@ -25,11 +25,11 @@ namespace game
             int drawX = this.drawX_;
             int drawY = this.drawY_;
             int topY = drawY - this.GetHeight();
-            int[] cellLocation = this.apdat_.map_.GetCellLocation(this.x_, this.y_);
+            int[] cellLocation = apdat_.map_.GetCellLocation(this.x_, this.y_);
             // mapchips_ is indexed row first, so cellLocation[1] selects the row and
             // cellLocation[0] the column. The chip may be null, and each check below tests for
             // that.
-            MapChip mapChip = this.apdat_.map_.mapchips_[cellLocation[1]][cellLocation[0]];
+            MapChip mapChip = apdat_.map_.mapchips_[cellLocation[1]][cellLocation[0]];
             int[] info = this.AddPaintInfo();
             info[1] = -1;
             info[5] = drawX + offsetX;
@@ -39,8 +39,8 @@ namespace game
             // tweaks (±ATM_MIN, ±SCR_PICK, +2, +4000, +5000, +20000) shift an entry relative to
             // others at about the same y.
             info[2] = (topY - this.h_) * ATM_MIN;
-            info[3] = this.apdat_.GetRotateBody(2, (int)this.dir_);
-            info[4] = this.apdat_.GetBodyFrame(info[3], this.frame_);
+            info[3] = apdat_.GetRotateBody(2, (int)this.dir_);
+            info[4] = apdat_.GetBodyFrame(info[3], this.frame_);
             // This depth pull applies only when the cell holds a chip of model SCR_CHARA_STATE
             // showing frame 1 or 2, and only when the character is already under the chip.
             if (mapChip != null && mapChip.GetModelId() == SCR_CHARA_STATE && (mapChip.GetFrame() == 1 || mapChip.GetFrame() == 2))
@@ -61,9 +61,9 @@ namespace game
                 // The two edges come from the chip's drawn position moved by ±SCR_CHARA_STATE in x
                 // and ±7 in y, then taken through the top-view transform. They are compared in the
                 // same space as the character's own position.
-                int leftX = this.apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE - SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT - 7);
-                int rightX = this.apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE + SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT + 7);
-                int selfX = this.apdat_.TransormTopViewX((int)this.x_, (int)this.y_);
+                int leftX = apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE - SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT - 7);
+                int rightX = apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE + SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT + 7);
+                int selfX = apdat_.TransormTopViewX((int)this.x_, (int)this.y_);
                 // The edges are exclusive: a character exactly on either edge is not raised.
                 if (leftX < selfX && selfX < rightX)
                 {
@@ -134,7 +134,7 @@ namespace game
                     // from the clock.
                     if (node != null)
                     {
-                        int rotateBody = this.apdat_.GetRotateBody(node[8], (int)this.dir_);
+                        int rotateBody = apdat_.GetRotateBody(node[8], (int)this.dir_);
                         info[3] = rotateBody;
                         info[5] += node[5];
                         info[6] += node[6];
@@ -159,12 +159,12 @@ namespace game
                                     {
                                         if (time % SCR_QUEUE < 6)
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(2, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(2, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                     }
@@ -314,12 +314,12 @@ namespace game
                                     {
                                         if (time % SCR_QUEUE < 6)
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(2, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(2, (int)this.dir_);
                                             info[4] = 1;
                                         }
                                     }
@@ -377,12 +377,12 @@ namespace game
                                     {
                                         if (time % SCR_QUEUE < 6)
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(2, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(2, (int)this.dir_);
                                             info[4] = 1;
                                         }
                                     }
@@ -563,7 +563,7 @@ namespace game
                                     else if (script[1] < (script[2] - SCR_IDLE) / 3 * 3)
                                     {
                                         info[3] = 88;
-                                        info[4] = script[1] / 3 % this.apdat_.resBody_.seb[88].GetMaxFrame();
+                                        info[4] = script[1] / 3 % apdat_.resBody_.seb[88].GetMaxFrame();
                                     }
                                     else
                                     {
@@ -625,7 +625,7 @@ namespace game
                                 // turned body.
                                 if (scriptId == SCR_VISIT && script[1] < (script[2] - SCR_IDLE) / 3 * 3)
                                 {
-                                    info[4] = script[1] / 3 % this.apdat_.resBody_.seb[89].GetMaxFrame();
+                                    info[4] = script[1] / 3 % apdat_.resBody_.seb[89].GetMaxFrame();
                                 }
                                 break;
                             }
@@ -725,7 +725,7 @@ namespace game
                                         int startTime = script[4];
                                         if (startTime - 4 <= time && time <= startTime + 6)
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                     }
@@ -746,12 +746,12 @@ namespace game
                                             else
                                             {
                                                 info[3] = 0;
-                                                info[4] = time % this.apdat_.resBody_.seb[0].GetMaxFrame();
+                                                info[4] = time % apdat_.resBody_.seb[0].GetMaxFrame();
                                             }
                                         }
                                         else if (startTime <= time && time <= startTime + SCR_PICK)
                                         {
-                                            info[3] = this.apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                     }
@@ -836,7 +836,7 @@ namespace game
                 }
                 else if (this.state_ == 5)
                 {
-                    int rotateBody = this.apdat_.GetRotateBody(SCR_PICK, (int)this.dir_);
+                    int rotateBody = apdat_.GetRotateBody(SCR_PICK, (int)this.dir_);
                     info[3] = rotateBody;
                     info[6] += -6;
                     info[4] = 0;
@@ -853,13 +853,13 @@ namespace game
                     // frame_. Otherwise the default walk pose stays.
                     if (this.workType_ == 1)
                     {
-                        info[3] = this.apdat_.GetRotateBody(6, (int)this.dir_);
-                        info[4] = this.apdat_.GetBodyFrame(info[3], this.frame_);
+                        info[3] = apdat_.GetRotateBody(6, (int)this.dir_);
+                        info[4] = apdat_.GetBodyFrame(info[3], this.frame_);
                     }
                 }
                 else if (this.state_ == 6)
                 {
-                    info[3] = this.apdat_.GetRotateBody(78, (int)this.dir_);
+                    info[3] = apdat_.GetRotateBody(78, (int)this.dir_);
                     info[4] = 0;
                     // After SCR_IDLE frames, the frame loops every SCR_NODE_QUEUE frames as 1, 2,
                     // 3 and then back to 2.
@@ -886,7 +886,7 @@ namespace game
                 }
                 else if (this.state_ == 7)
                 {
-                    info[3] = this.apdat_.GetRotateBody(78, (int)this.dir_);
+                    info[3] = apdat_.GetRotateBody(78, (int)this.dir_);
                     info[4] = 0;
                 }
                 else if (this.state_ == 3)
@@ -896,17 +896,17 @@ namespace game
                     // and 8 to 15 gives 3.
                     if (scriptId == SCR_TRIAL_COOK && 0 <= scriptTime && scriptTime < 8)
                     {
-                        info[3] = this.apdat_.GetRotateBody(59, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(59, (int)this.dir_);
                         info[4] = 1;
                     }
                     else
                     {
-                        info[3] = this.apdat_.GetRotateBody(SCR_STANDUP_SEAT, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(SCR_STANDUP_SEAT, (int)this.dir_);
                         info[4] = 2 + this.frame_ / 8 % 2;
                     }
                     // The bubble needs both a trial room and a trial recipe. It is placed at the
                     // room's chip rather than at the character, and takes its depth from the chip.
-                    if (this.trialRoom_ != null && this.apdat_.trialRecipe_ != null)
+                    if (this.trialRoom_ != null && apdat_.trialRecipe_ != null)
                     {
                         int[] bubble = this.AddPaintInfo();
                         MapChip roomChip = this.trialRoom_.mapchip_;
@@ -992,7 +992,7 @@ namespace game
                     }
                     case 32:
                     {
-                        info[3] = this.apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
                         info[4] = 3;
                         // A character with no tea served yet uses the longer timings. In both
                         // timings the frame settles on 3 after the last band.
@@ -1027,7 +1027,7 @@ namespace game
                     }
                     case 33:
                     {
-                        info[3] = this.apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
                         info[4] = 3;
                         // mealMode_ selects one of three timings. For any other mode, and after
                         // the last band, the frame stays 3.
@@ -1080,7 +1080,7 @@ namespace game
                     }
                     case 34:
                     {
-                        info[3] = this.apdat_.GetRotateBody(SCR_ACTION, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(SCR_ACTION, (int)this.dir_);
                         // info[4] is not reset here. If mealMode_ is outside 0 to 2, or time is
                         // past the last band, the frame chosen earlier is kept and wrapped to this
                         // body.
@@ -1233,7 +1233,7 @@ namespace game
                     }
                     case 35:
                     {
-                        info[3] = this.apdat_.GetRotateBody(SCR_SET_NODE_ARG, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(SCR_SET_NODE_ARG, (int)this.dir_);
                         info[4] = 0;
                         // Each meal mode repeats frames 0, 1 and 2. Mode 0 uses mostly 17-tick
                         // rounds, mode 1 24-tick rounds, and mode 2 32-tick rounds. Past the last
@@ -1483,11 +1483,11 @@ namespace game
                         int cookBody = SCR_SET_VISIT;
                         // Needs makeRecipe_ set. Its cook type picks the body: 54 when check 4
                         // passes, SCR_SET_VISIT otherwise.
-                        if (this.apdat_.cookTypeData_[this.makeRecipe_.cookType_].Check(4))
+                        if (apdat_.cookTypeData_[this.makeRecipe_.cookType_].Check(4))
                         {
                             cookBody = 54;
                         }
-                        info[3] = this.apdat_.GetRotateBody(cookBody, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(cookBody, (int)this.dir_);
                         info[4] = 0;
                         // cookTime_ must be above zero once scriptTime reaches it, because the
                         // modulo below divides by it. Example with cookTime 20: ticks 1 to 9 give
@@ -1529,7 +1529,7 @@ namespace game
                                     // direction-based position.
                                     if (this.workshop_.model_.id_ == SCR_FLAG_ON)
                                     {
-                                        bririlin.unity.ui.Seb workSeb = this.workshop_.model_.GetSeb();
+                                        kairo.unity.ui.Seb workSeb = this.workshop_.model_.GetSeb();
                                         int[] workSprite = workSeb.GetSprite(this.workshop_.frame_, 0);
                                         dish[5] = this.workshop_.mapchip_.drawX_ + workSprite[6] + offsetX;
                                         dish[6] = this.workshop_.mapchip_.drawY_ + workSprite[7] + offsetY;
@@ -1560,7 +1560,7 @@ namespace game
                         // ticks and frame 1 after.
                         if (scriptTime == -1)
                         {
-                            info[3] = this.apdat_.GetRotateBody(6, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(6, (int)this.dir_);
                             info[4] = 0;
                         }
                         else
@@ -1572,7 +1572,7 @@ namespace game
                             {
                                 step *= 3;
                             }
-                            info[3] = this.apdat_.GetRotateBody(SCR_SET_QUEUE, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(SCR_SET_QUEUE, (int)this.dir_);
                             info[4] = 1;
                             info[2] += 20000;
                             if (scriptTime < 0)
@@ -1588,7 +1588,7 @@ namespace game
                     }
                     case 38:
                     {
-                        info[3] = this.apdat_.GetRotateBody(58, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(58, (int)this.dir_);
                         info[4] = 0;
                         // Frames 0 and 1 of body 58 play over 8 ticks. Then the character returns
                         // to rotated body 6.
@@ -1602,7 +1602,7 @@ namespace game
                         }
                         else
                         {
-                            info[3] = this.apdat_.GetRotateBody(6, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(6, (int)this.dir_);
                             info[4] = 0;
                         }
                         // The plate shows only during the first 4 ticks. info[3] - 58 is used as
@@ -1655,21 +1655,21 @@ namespace game
                             }
                             else if (scriptTime < SCR_EVENT)
                             {
-                                info[3] = this.apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
                             }
                             else if (scriptTime < SCR_IDLE)
                             {
                             }
                             else if (scriptTime < SCR_SET_QUEUE)
                             {
-                                info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                             }
                             else if (scriptTime < SCR_EAT_DESSERT)
                             {
                             }
                             else if (scriptTime < SCR_SHOPOUT_START)
                             {
-                                info[3] = this.apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
                             }
                         }
                         else
@@ -1680,7 +1680,7 @@ namespace game
                             }
                             else if (scriptTime < (limit += SCR_IDLE))
                             {
-                                info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 // Frames 0 and 1 alternate every 4 ticks.
                                 info[4] = scriptTime / 4 % 2;
                             }
@@ -1689,7 +1689,7 @@ namespace game
                             }
                             else if (scriptTime < (limit += SCR_PICK))
                             {
-                                info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 info[4] = 1;
                             }
                         }
@@ -1702,7 +1702,7 @@ namespace game
                             // The earlier body is saved first so that some bands can return to it
                             // after this case overrides it.
                             int prevBody = info[3];
-                            info[3] = this.apdat_.GetRotateBody(SCR_PLACE_SUSHI, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(SCR_PLACE_SUSHI, (int)this.dir_);
                             info[4] = 0;
                             // Needs at least three script entries. script[2] picks one of three
                             // timings; any other value leaves body SCR_PLACE_SUSHI at frame 0.
@@ -1714,7 +1714,7 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_FLAG_OFF)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                                 }
                                 else if (scriptTime < SCR_START_NODE_QUEUE)
                                 {
@@ -1758,7 +1758,7 @@ namespace game
                                 }
                                 else if (scriptTime < 70)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                                 }
                                 else if (scriptTime < 75)
                                 {
@@ -1766,7 +1766,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1777,7 +1777,7 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_FLAG_OFF)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                                 }
                                 else if (scriptTime < SCR_START_NODE_QUEUE)
                                 {
@@ -1813,7 +1813,7 @@ namespace game
                                 }
                                 else if (scriptTime < 55)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                                 }
                                 else if (scriptTime < 60)
                                 {
@@ -1821,7 +1821,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
@@ -1852,7 +1852,7 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_SET_QUEUE)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
                                 }
                                 else if (scriptTime < SCR_EAT_DESSERT)
                                 {
@@ -1860,7 +1860,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
                                 }
                             }
                         }
@@ -1876,14 +1876,14 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_EVENT)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 }
                                 else if (scriptTime < 58)
                                 {
                                 }
                                 else if (scriptTime < 68)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1893,14 +1893,14 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_EVENT)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 }
                                 else if (scriptTime < SCR_CLEAR_SEAT)
                                 {
                                 }
                                 else if (scriptTime < 53)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
@@ -1910,7 +1910,7 @@ namespace game
                                 }
                                 else if (scriptTime < SCR_HEAD_DIR)
                                 {
-                                    info[3] = this.apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
                                 }
                             }
                         }
@@ -1918,14 +1918,14 @@ namespace game
                     }
                     case 46:
                     {
-                        info[3] = this.apdat_.GetRotateBody(74, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(74, (int)this.dir_);
                         // The frame follows the script clock instead of frame_.
-                        info[4] = this.apdat_.GetBodyFrame(info[3], scriptTime);
+                        info[4] = apdat_.GetBodyFrame(info[3], scriptTime);
                         break;
                     }
                     case 49:
                     {
-                        info[3] = this.apdat_.GetRotateBody(78, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(78, (int)this.dir_);
                         info[4] = 0;
                         if (scriptTime < 16)
                         {
@@ -1939,7 +1939,7 @@ namespace game
             // line wraps it back into range. For example, frame 9 on a 4-frame body draws frame 1.
             // It also means info[3] must index a body in resBody_.seb whose GetMaxFrame is above
             // zero, or the modulo divides by zero.
-            info[4] %= this.apdat_.resBody_.seb[info[3]].GetMaxFrame();
+            info[4] %= apdat_.resBody_.seb[info[3]].GetMaxFrame();
             // Body 8 also gets a duplicate entry placed 2 depth units above the original.
             if (8 <= info[3] && info[3] <= 8)
             {
@@ -1951,7 +1951,7 @@ namespace game
             // The sprite lookup uses the physique-specific body, while info[3] keeps the shared
             // id.
             int physiqueSeb = AppData.GetPhysiqueSeb(ch.physique_, info[3]);
-            int[][] sprites = this.apdat_.resBody_.seb[physiqueSeb].GetSprites(info[4]);
+            int[][] sprites = apdat_.resBody_.seb[physiqueSeb].GetSprites(info[4]);
             for (int i = 0; i < sprites.Length; i++)
             {
                 int[] sprite = sprites[i];
@@ -2048,7 +2048,7 @@ namespace game
                     // chip's drawn y.
                     if (info[4] == 2)
                     {
-                        int[] laneSprite = this.apdat_.resLane_.seb[0].GetSprite(this.visit_.frame_, 0);
+                        int[] laneSprite = apdat_.resLane_.seb[0].GetSprite(this.visit_.frame_, 0);
                         item[2] = this.visit_.mapchip_.GetDepth(laneSprite[7]) + ATM_MIN + (topY + itemOffsetY) - this.visit_.mapchip_.drawY_;
                     }
                 }

@@ -1,7 +1,6 @@
 namespace game
 {
 	using AppData							= main.AppData;
-	using Building							= game.Building;
 	using ChipModel							= data.ChipModel;
 	using FastVector						= kairo.unity.util.FastVector;
 	using KairoMath							= kairo.unity.math.KairoMath;

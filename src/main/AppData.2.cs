@@ -9,6 +9,7 @@ namespace main
 	using kairo.unity.form;
 	using kairo.unity.graph;
 	using kairo.unity.io;
+	using kairo.unity.media;
 	using kairo.unity.util;
 	using game;
 	using data;
@@ -867,7 +868,7 @@ namespace main
 						}
 					}
 					// Starts at the final entry, so only the newest request is played.
-					int num4 = this.ClampMin(num2 - 1, 0);
+					int num4 = AppData.ClampMin(num2 - 1, 0);
 					for (int l = num4; l < num2; l++)
 					{
 						this.playSeTime_[array[l]] = num;
@@ -1014,7 +1015,7 @@ namespace main
 				AppData.apdat_.AddReport(0, report, add);
 			}
 			// The sum is computed in long, so adding an int stays well inside the clamp range.
-			this.save_.lngs[0] = this.Clamp(this.save_.lngs[0] + (long)add, long.MinValue, long.MaxValue);
+			this.save_.lngs[0] = AppData.Clamp(this.save_.lngs[0] + (long)add, long.MinValue, long.MaxValue);
 			// Updates the money record, and the stored name with it, only while this flag is 0.
 			if (this.save_.ints[12] == 0 && this.save_.lngs[0] > this.GetMoneyHighScore())
 			{
@@ -1035,7 +1036,7 @@ namespace main
 			{
 				AppData.apdat_.AddReport(1, report, sub);
 			}
-			this.save_.lngs[0] = this.Clamp(this.save_.lngs[0] + (long)sub, long.MinValue, long.MaxValue);
+			this.save_.lngs[0] = AppData.Clamp(this.save_.lngs[0] + (long)sub, long.MinValue, long.MaxValue);
 			return this.save_.lngs[0];
 		}
 

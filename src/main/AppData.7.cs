@@ -1,17 +1,12 @@
 using System;
 
 using kairo.common.cfg;
-using kairo.common.io;
-using kairo.common.media;
-using kairo.common.socket;
 using kairo.common.util;
 using kairo.unity.form;
 using kairo.unity.io;
-using kairo.unity.panel;
 using kairo.unity.ui;
 using kairo.unity.util;
 using kfw.panel;
-using kfw.util;
 using native;
 
 using analytics;
@@ -21,11 +16,9 @@ using game;
 using java.io;
 using java.lang;
 using java.util;
-using kairo.unity.socket;
 using surface;
 using panel;
 // AppData:
-using common;
 using kairo.unity.media;
 
 namespace main{

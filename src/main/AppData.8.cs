@@ -18,6 +18,7 @@ namespace main
 			if (instance_ == null)
 			{
 				instance_ = new AppData();
+				apdat_ = instance_;
 				instance_.Init();
 			}
 			return instance_;
@@ -25,6 +26,7 @@ namespace main
 
 		private void Init()
 		{
+			canvas_ = kairo.unity.ui.Canvas.GetInstance();
 			frmBoot_ = new form.BootForm();
 			LoadSystem();
 		}
