@@ -5,9 +5,24 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
+		/// <summary>
+		/// One frame of the window: the title, menus, talk and system windows first, then the
+		/// shop's windows, then the recipe, development, ingredient and contest windows; each answers
+		/// null for a type it does not handle, and the rest go to _update3.
+		/// </summary>
 		public override bool Update()
 		{
-			throw new NotImplementedException("SubForm: the update of the title, menus, talk and system windows");
+			loopCounter_++;
+			bool? result = UpdateSystemWindows();
+			if (result == null)
+			{
+				result = UpdateShopWindows();
+			}
+			if (result == null)
+			{
+				result = UpdateRecipeWindows();
+			}
+			return result ?? _update3();
 		}
 
 		protected override int GetLoopCounter()
