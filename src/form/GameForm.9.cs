@@ -1,4 +1,5 @@
 using System;
+using kairo.common.cfg;
 using kairo.unity.ui;
 using kairo.unity.util;
 using game;
@@ -16,12 +17,22 @@ namespace form
 		// The zoom in percent: the map is never drawn larger than its pixels.
 		private const int SCALE_MIN = 50;
 		private const int SCALE_MAX = 100;
+		/// <summary>save_.ints index of the speed setting (SubForm.CONFIG_SPEED), where the config
+		/// window keeps it (SubForm.GetConfigValue): 1 高速, two steps of the shop a frame; 0 普通,
+		/// one.</summary>
+		public const int SAVE_SPEED = 16;
+		/// <summary>Frames the popularity popup shows (_drawGame: in over 8, out after 52).</summary>
+		private const int POPULARITY_FRAMES = 60;
+		/// <summary>Frames of one blink of the build preview (shown below 10).</summary>
+		private const int CONSTRUCT_BLINK = 20;
 
 		/// <summary>The soft keys of each state_ as {left, right} indexes into AppData.softLabels_;
 		/// a null row leaves the labels as they are. 0 the shop, 1 build, 2 lane build, 3
-		/// demolish, 4 move, 5 the cursor flies to a target, 6 the lot grows, 7 a contest.</summary>
+		/// demolish, 4 move, 5 the cursor flies to a target, 6 the lot grows, 7 a contest. The
+		/// shop's menu is on the right key, the one a touch on the top bar presses (_drawGame);
+		/// the main menu goes back on the same key.</summary>
 		private static readonly int[][] softLabels_ = {
-			new int[]{3, 0},
+			new int[]{0, 4},
 			new int[]{0, 2},
 			new int[]{0, 2},
 			new int[]{0, 2},
@@ -173,6 +184,11 @@ namespace form
 		public bool isBuildTrack_;
 		public bool touchBuildDrag_;
 		public int touchBuildDragFrame_;
+		// The touch on the map: where it was last, and its last move in map units (the fling).
+		public int touchLastX_;
+		public int touchLastY_;
+		public int touchMoveX_;
+		public int touchMoveY_;
 
 		// The lot growing (state 6).
 		public MapChip expandLotChip_;
@@ -241,17 +257,99 @@ namespace form
 
 		public GameForm() : base(2)
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
 		}
 
+		/// <summary>The shop opens in its normal state with the view on the cursor.</summary>
 		public override bool Init()
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
+			base.Init();
+			VIEW_W = view_.GetGameWidth();
+			VIEW_H = view_.GetGameHeight() - VIEW_Y;
+			fadeType_ = -1;
+			seasonFrame_ = int.MaxValue;
+			ResetOffscreen();
+			ClearBuildLaneList();
+			ChangeState(0);
+			SetCameraPosition(apdat_.save_.ints[5] - VIEW_W * 50 / scale_, apdat_.save_.ints[6] - VIEW_H * 50 / scale_);
+			return true;
 		}
 
+		/// <summary>One frame: the window this screen waited on is acted on once it has closed,
+		/// then the shop runs as many steps as the speed setting asks (_update), only the first
+		/// reading the keys; while a fade runs the steps hold the shop still. Then the fade, the
+		/// blinking and the popups go on, the menu key opens the main menu and a new day is saved.</summary>
 		public override bool Update()
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
+			loopCounter_++;
+			if (dialog_ != null && formMan_.GetFormIndex(dialog_) == -1)
+			{
+				SubForm dialog = dialog_;
+				dialog_ = null;
+				if (dialog.dialogId_ == DLGID_TESTLIMIT)
+				{
+					// The Lite version ends here: the site of the full version opens and the
+					// program ends, as the talk said.
+					Canvas.OpenBrowser(Config.URL_SITE);
+					app_.Terminate();
+					return true;
+				}
+			}
+			SetStateSoftLabel();
+			int steps = apdat_.save_.ints[SAVE_SPEED] == 1 ? 2 : 1;
+			for (int i = 0; i < steps; i++)
+			{
+				if (!_update(i, fadeType_ != -1))
+				{
+					break;
+				}
+			}
+			UpdateFade();
+			if (state_ >= 1 && state_ <= 4)
+			{
+				constructBlinkWait_ = (constructBlinkWait_ + 1) % CONSTRUCT_BLINK;
+			}
+			if (popularityFrame_ != -1 && ++popularityFrame_ >= POPULARITY_FRAMES)
+			{
+				popularityFrame_ = -1;
+			}
+			if (!Active() || dialog_ != null || state_ != 0 || fadeType_ != -1)
+			{
+				return true;
+			}
+			if (apdat_.IsPushSoftLabel(4))
+			{
+				return Push(new SubForm(2));
+			}
+			if (autoSave_)
+			{
+				autoSave_ = false;
+				apdat_.SaveGame(true);
+			}
+			return true;
+		}
+
+		/// <summary>A fade to black ends in the state SetFade named, which fades in; at the end of
+		/// that the state's soft keys come back.</summary>
+		private void UpdateFade()
+		{
+			if (fadeType_ == -1 || ++fadeFrame_ < IntDef.FADE_COUNT)
+			{
+				return;
+			}
+			if (fadeType_ == IntDef.FADE_TO_BLACK)
+			{
+				ChangeState(fadeState_);
+				ResetOffscreen();
+				fadeType_ = 0;
+				fadeFrame_ = 0;
+				sceneMode_ = true;
+			}
+			else
+			{
+				fadeType_ = -1;
+				sceneMode_ = state_ == 6;
+				SetStateSoftLabel();
+			}
 		}
 
 		private static bool Check(int bits, int flag)
@@ -333,24 +431,218 @@ namespace form
 			SetCameraPosition(camX, camY);
 		}
 
-		/// <summary>A touch on the map: dragging the camera or, while building, the cursor.</summary>
+		/// <summary>A touch on the map (area 17, registered by _drawGame). In the shop a drag moves
+		/// the camera, flinging on when let go, and a tap puts the cursor there and presses select,
+		/// as the keys would; a second tap on the person followed opens their window. While
+		/// building a drag carries the cursor (edges scroll, MoveCursor), a tap sends it to the
+		/// tapped cell and a tap on the cursor's cell presses select.</summary>
 		public void OnTouchCamera(int type, int value, TouchEvent e)
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
+			int sx = view_.lastTouchX;
+			int sy = view_.lastTouchY;
+			int mapX = camX_ + sx * 100 / scale_;
+			int mapY = camY_ + (sy - VIEW_Y) * 100 / scale_;
+			bool build = state_ == 1 || state_ == 2 || state_ == 3 || state_ == 4;
+			if (type == TouchEvent.DOWN)
+			{
+				touchLastX_ = sx;
+				touchLastY_ = sy;
+				touchMoveX_ = 0;
+				touchMoveY_ = 0;
+				touchCameraSpeed_.Set(0f, 0f, 0f);
+				touchBuildDrag_ = false;
+			}
+			else if (type == TouchEvent.MOVE)
+			{
+				touchMoveX_ = (sx - touchLastX_) * 100 / scale_;
+				touchMoveY_ = (sy - touchLastY_) * 100 / scale_;
+				touchLastX_ = sx;
+				touchLastY_ = sy;
+				if (build)
+				{
+					if (!isBuildTrack_)
+					{
+						touchBuildDrag_ = true;
+						touchBuildDragFrame_ = 0;
+						SetCursor(mapX, mapY);
+					}
+				}
+				else if (state_ == 0 || state_ == 5)
+				{
+					SetCameraPosition(camX_ - touchMoveX_, camY_ - touchMoveY_);
+					touchCursorRevision_ = true;
+					cursorHideWait_ = 0;
+				}
+			}
+			else if (type == TouchEvent.UP)
+			{
+				if (!build && (touchMoveX_ != 0 || touchMoveY_ != 0))
+				{
+					touchCameraSpeed_.Set(-touchMoveX_, 0f, -touchMoveY_);
+				}
+			}
+			else if (type == TouchEvent.CLICK)
+			{
+				if (build)
+				{
+					int[] cell = apdat_.map_.GetCellLocation(mapX, mapY);
+					if (!apdat_.map_.CheckDataRange(cell[0], cell[1]))
+					{
+						return;
+					}
+					MapChip chip = apdat_.map_.mapchips_[cell[1]][cell[0]];
+					if (chip != null && chip == GetCursorChip())
+					{
+						canvas_.KeyDown(Canvas.NKEY_B, true);
+					}
+					else if (chip != null)
+					{
+						catchHuman_ = null;
+						catchMapChip_ = chip;
+						catchFrame_ = 0;
+						catchStartCursorX_ = apdat_.save_.ints[5];
+						catchStartCursorY_ = apdat_.save_.ints[6];
+						isBuildTrack_ = true;
+					}
+				}
+				else if (state_ == 0)
+				{
+					if (!(trackingFocus_ && focus_ != null && CheckHitHuman(focus_, mapX, mapY)))
+					{
+						focus_ = null;
+						focusSushi_ = null;
+						trackingFocus_ = false;
+						SetCursor(mapX, mapY);
+					}
+					touchCursorRevision_ = false;
+					cursorHideWait_ = 40;
+					canvas_.KeyDown(Canvas.NKEY_B, true);
+				}
+			}
 		}
 
-		/// <summary>Plans the lane of model no (frame as the first piece) from the drag start to the
-		/// cursor into buildMapLane_.</summary>
+		/// <summary>Whether the map point is on the person, in the box Key finds people by.</summary>
+		private static bool CheckHitHuman(Human human, int x, int y)
+		{
+			int[] paintInfo = human.paintInfo_[0];
+			int left = paintInfo[5] - human.paintCalcOffsetX_ - 7;
+			int top = paintInfo[6] - human.paintCalcOffsetY_ - 25;
+			return left < x && x < left + 15 && top < y && y < top + 25;
+		}
+
+		/// <summary>Plans the lane of model no from the drag start to the cursor into buildMapLane_
+		/// (the area between them, see below), and notes the cursor's cell: Key plans anew when the
+		/// cursor leaves it.</summary>
 		public void UpdateBuildLaneList(int no, int frame)
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
+			int[] cell = apdat_.map_.GetCellLocation(apdat_.save_.ints[5], apdat_.save_.ints[6]);
+			buildLaneLastXi_ = cell[0];
+			buildLaneLastYi_ = cell[1];
+			int[] rect = GetBuildRoadRect();
+			if (rect == null)
+			{
+				return;
+			}
+			UpdateBuildLaneList(rect[0], rect[1], rect[2], rect[3], no, frame);
 		}
 
-		/// <summary>Plans the lane of model no over the cells x, y, w, h into buildMapLane_; no -1
-		/// marks the lanes there for demolition.</summary>
+		/// <summary>Plans the lane of model no over the cells x, y, w, h into buildMapLane_ (model *
+		/// 100 + the lane's frame, the row of AppData.LANE_PARAM whose steps to the previous and
+		/// the next piece join the pieces); no -1 marks the cells there holding the lane being
+		/// demolished (destructRoadModel_) with -99. A lane is a loop round the area's edge, so an
+		/// area at least two cells wide and high; it runs clockwise (to the right along the top
+		/// row), so that the inside, where ResetFloor lays the floor from each lane's
+		/// AppData.LANE_CLOSE steps, is on the same side of every loop, whatever frame the model
+		/// was turned to. A cell that can take neither the lane nor holds
+		/// it already leaves nothing planned. The ground is left as it is (buildMapGround_ -1;
+		/// ResetFloor lays the floor by the lanes once they stand).</summary>
 		public void UpdateBuildLaneList(int x, int y, int w, int h, int no, int frame)
 		{
-			throw new NotImplementedException("GameForm: the shop screen runs frame by frame");
+			ClearBuildLaneList();
+			MapChip[][] mapchips = apdat_.map_.mapchips_;
+			if (no == -1)
+			{
+				for (int yi = y; yi < y + h; yi++)
+				{
+					for (int xi = x; xi < x + w; xi++)
+					{
+						MapChip chip = mapchips[yi][xi];
+						if (chip != null && chip.GetModelId() == destructRoadModel_ && buildPermissions_[yi][xi])
+						{
+							buildMapLane_[yi][xi] = -99;
+						}
+					}
+				}
+				return;
+			}
+			if (w < 2 || h < 2)
+			{
+				return;
+			}
+			// The corners clockwise from the top left, and the cells from each up to the next.
+			int[][] corners = {
+				new int[] { x, y },
+				new int[] { x + w - 1, y },
+				new int[] { x + w - 1, y + h - 1 },
+				new int[] { x, y + h - 1 },
+			};
+			int[][] cells = new int[(w + h - 2) * 2][];
+			int n = 0;
+			for (int c = 0; c < corners.Length; c++)
+			{
+				int[] from = corners[c];
+				int[] to = corners[(c + 1) % corners.Length];
+				int stepX = Math.Sign(to[0] - from[0]);
+				int stepY = Math.Sign(to[1] - from[1]);
+				for (int cx = from[0], cy = from[1]; cx != to[0] || cy != to[1]; cx += stepX, cy += stepY)
+				{
+					cells[n++] = new int[] { cx, cy };
+				}
+			}
+			int[] frames = new int[cells.Length];
+			for (int i = 0; i < cells.Length; i++)
+			{
+				int[] cell = cells[i];
+				int[] prev = cells[(i + cells.Length - 1) % cells.Length];
+				int[] next = cells[(i + 1) % cells.Length];
+				frames[i] = GetLaneFrame(prev[0] - cell[0], prev[1] - cell[1], next[0] - cell[0], next[1] - cell[1]);
+				if (frames[i] == -1 || GetBuildPossible(no, cell[0], cell[1]) != 0 && mapchips[cell[1]][cell[0]].GetModelId() != no)
+				{
+					return;
+				}
+			}
+			for (int i = 0; i < cells.Length; i++)
+			{
+				buildMapLane_[cells[i][1]][cells[i][0]] = no * DLGID_TESTLIMIT + frames[i];
+			}
+		}
+
+		/// <summary>The lane type (row of AppData.LANE_PARAM) whose piece joins the previous piece
+		/// and the next one at these steps; -1 when there is none.</summary>
+		private static int GetLaneFrame(int prevX, int prevY, int nextX, int nextY)
+		{
+			for (int i = 0; i < AppData.LANE_PARAM.Length; i++)
+			{
+				int[] param = AppData.LANE_PARAM[i];
+				if (param[2] == prevX && param[3] == prevY && param[4] == nextX && param[5] == nextY)
+				{
+					return i;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>Plans nothing: buildMapLane_ and buildMapGround_ as large as the map, all -1.</summary>
+		private void ClearBuildLaneList()
+		{
+			MapChip[][] mapchips = apdat_.map_.mapchips_;
+			if (buildMapLane_ == null || buildMapLane_.Length != mapchips.Length || buildMapLane_[0].Length != mapchips[0].Length)
+			{
+				buildMapLane_ = java.util.JTool.MakeArray<int[][]>(mapchips.Length, mapchips[0].Length);
+				buildMapGround_ = java.util.JTool.MakeArray<int[][]>(mapchips.Length, mapchips[0].Length);
+			}
+			AppData.ArrayInit(buildMapLane_, -1);
+			AppData.ArrayInit(buildMapGround_, -1);
 		}
 
 		/// <summary>The chips of the map for this frame's depth lists. With frontClips (the part of

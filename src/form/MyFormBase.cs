@@ -172,7 +172,7 @@ namespace form
 		/// tab-separated arguments.</summary>
 		public static string LT(string text, object args)
 		{
-			return Language.LT(text, (object[])StringUtil.Split(Convert.ToString(args), "\t"));
+			return Language.LT(text, args);
 		}
 
 		/// <summary>A font spec "size,x,y" (x and y an offset such as "+1"), for the draw calls that

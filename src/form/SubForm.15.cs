@@ -12,6 +12,8 @@ namespace form
 		/// </summary>
 		public override bool Update()
 		{
+			// A window stays hidden (untilActiveHide_) until its first frame on top.
+			untilActiveHide_ = false;
 			loopCounter_++;
 			bool? result = UpdateSystemWindows();
 			if (result == null)

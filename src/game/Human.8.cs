@@ -237,7 +237,7 @@ namespace game
             if (payment > 0)
             {
                 AddMoney(payment, 1);
-                money_ = AppData.ClampMin(money_ + payment, 0);
+                money_ = AppData.ClampMin(money_ - payment, 0);
             }
 
             return payment;

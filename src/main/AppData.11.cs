@@ -110,33 +110,22 @@ namespace main
 			return most * 25;
 		}
 
-		/// <summary>True when every lane chain is full of plates, or no cook has any work left.</summary>
+		/// <summary>
+		/// True once the day's business is over (GameForm then stops the lanes and sends the staff
+		/// home): the season's opening hours, 11 to 71, have passed and every customer who came in
+		/// (Human.FLAG_ENTERING) has left or is leaving (Human.FLAG_EXIT).
+		/// </summary>
 		public bool CheckLaneEnd()
 		{
-			bool full = true;
-			for (int i = 0; map_.laneChains_ != null && i < map_.laneChains_.Length; i++)
+			int hour = GetSeasonHour();
+			if (11 <= hour && hour < 71)
 			{
-				int length = 0;
-				int plates = 0;
-				for (int j = 0; j < map_.laneChains_[i].Length; j++)
-				{
-					Lane lane = map_.laneChains_[i][j];
-					length += LANE_POSITION[lane.type_].Length;
-					plates += lane.sushi_.elementCount;
-				}
-				if (plates < length)
-				{
-					full = false;
-				}
+				return false;
 			}
-			if (full)
+			for (int i = 0; i < humans_[1].elementCount; i++)
 			{
-				return true;
-			}
-			for (int i = 0; i < humans_[0].elementCount; i++)
-			{
-				Human human = (Human)humans_[0].elementData[i];
-				if (human.workType_ == 0 && human.GetFirstScript() != null)
+				Human human = (Human)humans_[1].elementData[i];
+				if (human.Check(Human.FLAG_ENTERING) && !human.Check(Human.FLAG_EXIT))
 				{
 					return false;
 				}
@@ -207,7 +196,7 @@ namespace main
 
 		// ---- customers
 
-		/// <summary>Customers sitting; with a lane, only those served by it.</summary>
+		/// <summary>Customers sitting; with a lane, only those at a seat of its lane chain.</summary>
 		public int GetSeatCustoemrs()
 		{
 			return GetSeatCustoemrs(null, false);
@@ -231,7 +220,7 @@ namespace main
 				{
 					continue;
 				}
-				if (lane != null && human.GetProvideLane() != lane)
+				if (lane != null && (!seated || human.seat_.lane_ == null || human.seat_.lane_.chain_ != lane.chain_))
 				{
 					continue;
 				}
@@ -395,13 +384,14 @@ namespace main
 		}
 
 		/// <summary>
-		/// Where the queue slot index stands: the head on the cell's centre, the others 10 px
-		/// apart along the queue's direction. [2] is the direction to face, -1 for the queue's
-		/// own. The result is a shared buffer.
+		/// Where the queue slot index stands: the head on the centre of the cell beside (xi, yi)
+		/// on the queue's side (direction, the side it is approached from), the others a third of
+		/// a cell apart further out. [2] is the direction to face, -1 for the queue's own. The
+		/// result is a shared buffer.
 		/// </summary>
 		public int[] GetOrderPosition(int xi, int yi, int direction, int index, Human human, int queueType)
 		{
-			int[] center = GetCellCenter(xi, yi);
+			int[] center = GetCellCenter(xi + DIRECT1[direction][0], yi + DIRECT1[direction][1]);
 			getOrderPosition_tmp[0] = center[0] + DIRECT4[direction][0] * index * 5 * 2;
 			getOrderPosition_tmp[1] = center[1] + DIRECT4[direction][1] * index * 5;
 			getOrderPosition_tmp[2] = -1;

@@ -11,8 +11,6 @@ namespace main
 		// Staff, the tasting trial, plans and the recipe picture cache
 		// --------------------------------------
 
-		private const string ISSUE_GAME_FLOW = "AppData: new game, the event script runner, load game and the system save";
-
 		/// <summary>The cooking power of a group: status 1 (調理) weighted as in GetTalkPower.</summary>
 		public int GetCookPower(FastVector list)
 		{
@@ -249,59 +247,6 @@ namespace main
 				((RecipeImage)recipeImages_.elementData[i]).Dispose();
 			}
 			recipeImages_.RemoveAllElements();
-		}
-
-		// ---- the pieces of the game flow still to come
-
-		/// <summary>True once the event has run.</summary>
-		public bool CheckAlreadyEvent(int eventId)
-		{
-			return eventNum_[eventId] > 0;
-		}
-
-		public void ExecEvent(int eventId)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecEvent(int eventId, string args)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecEvent(int eventId, string args, int[] argi)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecuteScript(int[] command)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecuteScript(int[] command, bool direct, string args, int[] argi)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecuteScript(int[][] script, bool direct)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void ExecuteScript(int[][] script, bool direct, string args, int[] argi, int line)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void NewGame()
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
-		}
-
-		public void LoadGame(int slot, bool auto)
-		{
-			throw new System.NotImplementedException(ISSUE_GAME_FLOW);
 		}
 	}
 }

@@ -1036,7 +1036,7 @@ namespace main
 			{
 				AppData.apdat_.AddReport(1, report, sub);
 			}
-			this.save_.lngs[0] = AppData.Clamp(this.save_.lngs[0] + (long)sub, long.MinValue, long.MaxValue);
+			this.save_.lngs[0] = AppData.Clamp(this.save_.lngs[0] - (long)sub, long.MinValue, long.MaxValue);
 			return this.save_.lngs[0];
 		}
 

@@ -88,20 +88,24 @@ namespace main
 			new int[][] { new int[] { 19, 21 }, new int[] { 26, 17 }, new int[] { 34, 17 }, new int[] { 41, 21 } },
 			new int[][] { new int[] { 19, 21 }, new int[] { 26, 17 }, new int[] { 26, 13 }, new int[] { 19, 9 } },
 		};
-		/// <summary>The cell steps on each lane type's open sides, where the floor is laid up to the next lane.</summary>
+		/// <summary>
+		/// The cell steps from each lane type (the lane chip's frame) toward the inside of a
+		/// clockwise loop, along which the floor is laid up to the next lane: one step for a straight
+		/// piece, two for an inner corner, and for an outer corner the two neighbouring lanes.
+		/// </summary>
 		public static readonly int[][] LANE_CLOSE = {
-			new int[] { 0, -1, 0, 1 },
-			new int[] { 0, -1, 0, 1 },
-			new int[] { 1, 0, -1, 0 },
-			new int[] { 1, 0, -1, 0 },
-			new int[] { 1, 0, 0, 1 },
-			new int[] { 0, -1, 1, 0 },
-			new int[] { 0, 1, -1, 0 },
+			new int[] { 0, 1 },
+			new int[] { 0, -1 },
+			new int[] { -1, 0 },
+			new int[] { 1, 0 },
+			new int[] { 0, 1, 1, 0 },
+			new int[] { -1, 0, 0, 1 },
+			new int[] { 1, 0, 0, -1 },
 			new int[] { 0, -1, -1, 0 },
-			new int[] { 0, 1, -1, 0 },
+			new int[] { -1, 0, 0, 1 },
+			new int[] { -1, 0, 0, -1 },
 			new int[] { 1, 0, 0, 1 },
-			new int[] { 0, -1, -1, 0 },
-			new int[] { 0, -1, 1, 0 },
+			new int[] { 1, 0, 0, -1 },
 		};
 
 		/// <summary>

@@ -1,0 +1,203 @@
+using System;
+using System.IO;
+using System.Linq;
+using data;
+using game;
+using main;
+using Xunit;
+
+public class AppDataTests
+{
+	/// <summary>A run of the program on the commands, with the save folder given; what it printed.</summary>
+	private static string RunIn(string saves, string commands)
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
+		StringWriter output = new StringWriter();
+		Host.Run(new StringReader(commands), output);
+		return output.ToString();
+	}
+
+	private static string NewSaves()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	/// <summary>The date and money of the game in play, as the top bar shows them.</summary>
+	private static string DateAndMoney(AppData apdat)
+	{
+		return apdat.save_.ints[1] + "/" + apdat.save_.ints[2] + "/" + apdat.save_.ints[3] + "/" + apdat.save_.ints[4] + " " + apdat.save_.lngs[0];
+	}
+
+	private static string Map(AppData apdat)
+	{
+		return string.Join(",", Enumerable.Range(0, apdat.map_.buildings_.elementCount)
+			.Select(i => (Building)apdat.map_.buildings_.elementData[i])
+			.Select(b => b.model_.id_ + "@" + b.mapchip_.xi_ + ":" + b.mapchip_.yi_));
+	}
+
+	private static string Staff(AppData apdat)
+	{
+		return string.Join(",", Enumerable.Range(0, apdat.staves_.elementCount).Select(i => ((Character)apdat.staves_.elementData[i]).id_));
+	}
+
+	private static string Recipes(AppData apdat)
+	{
+		return string.Join(",", apdat.recipes_.SelectMany(list => Enumerable.Range(0, list.elementCount)
+			.Select(i => (Recipe)list.elementData[i]).Select(r => r.id_ + r.name_ + r.GetPrice())));
+	}
+
+	[Fact]
+	public void ANewGameSavedAndLoadedComesBackTheSame()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		Assert.Equal(AppData.START_MONEY, apdat.save_.lngs[0]);
+		Assert.Same(apdat.frmGame_, form.FormManager.GetInstance().GetForm(0));
+		apdat.save_.ints[4] += 5000;
+		apdat.AddMoney(1234);
+		string date = DateAndMoney(apdat), map = Map(apdat), staff = Staff(apdat), recipes = Recipes(apdat);
+		Assert.NotEmpty(map);
+		Assert.NotEmpty(staff);
+		Assert.NotEmpty(recipes);
+		apdat.currentSaveSlot_ = 0;
+		apdat.SaveGame(false);
+
+		apdat.NewGame();
+		Assert.NotEqual(date, DateAndMoney(apdat));
+		apdat.LoadGame(0, false);
+		Assert.Equal(date, DateAndMoney(apdat));
+		Assert.Equal(map, Map(apdat));
+		Assert.Equal(staff, Staff(apdat));
+		Assert.Equal(recipes, Recipes(apdat));
+		Assert.Same(apdat.frmGame_, form.FormManager.GetInstance().GetForm(0));
+	}
+
+	/// <summary>The last amount of money the top bar showed.</summary>
+	private static string LastMoney(string output)
+	{
+		return output.Replace("\r", "").Split('\n').Last(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^\\\\[0-9,]+$"));
+	}
+
+	[Fact]
+	public void ContinueInANewRunShowsTheDateAndMoneySaved()
+	{
+		string saves = NewSaves();
+		string talk = string.Concat(Enumerable.Repeat("select\nwait 1\n", 20));
+		string system = string.Concat(Enumerable.Repeat("down\nwait 1\n", 6));
+		// 最初から, the opening talk read, some hundreds of frames, then the main menu's system
+		// menu, セーブ, the first slot.
+		string play = RunIn(saves, "wait 30\ndown\nselect\nwait 1\n" + talk + "wait 300\nsoft2\nwait 2\n" + system
+			+ "select\nwait 2\nselect\nwait 2\nselect\nwait 3\n");
+		Assert.Contains("\n" + form.MyFormBase.YEN(AppData.START_MONEY) + "\n", play.Substring(play.IndexOf("> select")));
+		Assert.Contains("セーブしました", play);
+		AppData apdat = AppData.GetInstance();
+		// The slot's summary in the system save: the date to the minute, and the money.
+		int date = apdat.sysSave_.ints[6];
+		string money = apdat.sysSave_.strs[4];
+
+		string again = RunIn(saves, "wait 30\nselect\n");
+		Assert.Equal(form.MyFormBase.YEN(long.Parse(money)), LastMoney(again));
+		Assert.Equal(date, apdat.save_.ints[1] * 1000000 + apdat.save_.ints[2] * 10000 + apdat.GetTime() / 60);
+	}
+
+	[Fact]
+	public void ALineUnderAFailingConditionIsSkippedAndMoneyIsAdded()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		long money = apdat.save_.lngs[0];
+		// Kind 0 never holds; {1, 0} is its negation, which always does.
+		apdat.ExecuteScript(new int[][] { new[] { AppData.SCRIPT_IF, 0, 0 }, new[] { AppData.SCRIPT_MONEY, 500 }, new[] { AppData.SCRIPT_COIN, 3 } }, true);
+		Assert.Equal(money, apdat.save_.lngs[0]);
+		Assert.Equal(3, apdat.save_.ints[45]);
+		apdat.ExecuteScript(new int[][] { new[] { AppData.SCRIPT_IF, 1, 0 }, new[] { AppData.SCRIPT_MONEY, 500 } }, true);
+		Assert.Equal(money + 500, apdat.save_.lngs[0]);
+		apdat.ExecuteScript(new[] { AppData.SCRIPT_MONEYS, 200, 3, 100, 4 }, false, null, null);
+		Assert.Equal(money + 800, apdat.save_.lngs[0]);
+	}
+
+	[Fact]
+	public void AnEventCountsAsRunAndItsTalkWaitsForTheRestOfTheScript()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		// Event 3 made to talk, then pay: the money comes once the talk is closed.
+		EventData ev = apdat.eventData_[3];
+		int[][] script = ev.execsScript_;
+		ev.execsScript_ = new int[][] { new[] { AppData.SCRIPT_TALK, 0 }, new[] { AppData.SCRIPT_MONEY, 700 } };
+		try
+		{
+			long money = apdat.save_.lngs[0];
+			Assert.False(apdat.CheckAlreadyEvent(3));
+			apdat.ExecEvent(3);
+			Assert.True(apdat.CheckAlreadyEvent(3));
+			Assert.Equal(money, apdat.save_.lngs[0]);
+			form.FormManager forms = form.FormManager.GetInstance();
+			forms.Pop(forms.GetTopForm());
+			Assert.Equal(money + 700, apdat.save_.lngs[0]);
+		}
+		finally
+		{
+			ev.execsScript_ = script;
+		}
+	}
+
+	[Fact]
+	public void AWaitingLineIsSavedAndRunsAfterTheLoad()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		EventData ev = apdat.eventData_[3];
+		int[][] script = ev.execsScript_;
+		ev.execsScript_ = new int[][] { new[] { AppData.SCRIPT_WAIT, 1 }, new[] { AppData.SCRIPT_COIN, 9 } };
+		try
+		{
+			apdat.ExecEvent(3);
+			Assert.Equal(0, apdat.save_.ints[45]);
+			apdat.currentSaveSlot_ = 1;
+			apdat.SaveGame(false);
+			apdat.LoadGame(1, false);
+			DelayEvent delay = (DelayEvent)Assert.Single(apdat.delayEvents_.elementData.Take(apdat.delayEvents_.elementCount));
+			apdat.ExecuteScript(apdat.GetDelayScript(delay.delayId_), true, delay.args_, delay.argi_, delay.line_);
+			Assert.Equal(9, apdat.save_.ints[45]);
+		}
+		finally
+		{
+			ev.execsScript_ = script;
+		}
+	}
+
+	[Fact]
+	public void TheSystemSaveKeepsAConfigValueAcrossARestart()
+	{
+		string saves = NewSaves();
+		RunIn(saves, "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.sysSave_.ints[17] = 1;
+		apdat.SaveSystem();
+		apdat.sysSave_.ints[17] = 0;
+		RunIn(saves, "wait 3\n");
+		Assert.Equal(1, apdat.sysSave_.ints[17]);
+		RunIn(NewSaves(), "wait 3\n");
+		Assert.Equal(0, apdat.sysSave_.ints[17]);
+	}
+
+	[Fact]
+	public void DeletingASlotClearsItsGameAndSummary()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		apdat.currentSaveSlot_ = 1;
+		apdat.SaveGame(false);
+		Assert.NotEqual("", apdat.sysSave_.strs[3]);
+		apdat.DeleteGame(1);
+		Assert.Empty(kairo.unity.io.RecordStore.ReadRecord(0, 2));
+		Assert.Equal("", apdat.sysSave_.strs[3]);
+		Assert.Equal(0, apdat.sysSave_.ints[7]);
+	}
+}

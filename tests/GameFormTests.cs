@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using kairo.unity.form;
+using kairo.unity.ui;
+using Xunit;
+
+/// <summary>The shop screen (form.GameForm) run through the host from a new game.</summary>
+public class GameFormTests
+{
+	/// <summary>A new game through the title menu (最初から), its opening talk closed: the program
+	/// with the shop screen on top.</summary>
+	private static IApplication NewGame()
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		IApplication app = new main.Main();
+		app.Create();
+		app.Frame();
+		Run(app, "wait 5", "down", "select");
+		CloseWindows(app);
+		return app;
+	}
+
+	private static main.AppData Data()
+	{
+		return main.AppData.GetInstance();
+	}
+
+	/// <summary>Carries out the commands; what the host printed after the last.</summary>
+	private static string Run(IApplication app, params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			Assert.Null(Host.Command(app, command));
+		}
+		StringWriter output = new StringWriter();
+		Host.Print(output);
+		return output.ToString();
+	}
+
+	/// <summary>Presses select until the shop screen is on top again (talks end on it).</summary>
+	private static void CloseWindows(IApplication app)
+	{
+		for (int i = 0; i < 100 && FormManagerTop() != Data().frmGame_; i++)
+		{
+			Run(app, "select", "wait 2");
+		}
+		Assert.Same(Data().frmGame_, FormManagerTop());
+	}
+
+	private static FormBase FormManagerTop()
+	{
+		return form.FormManager.GetInstance().GetTopForm();
+	}
+
+	/// <summary>The day count: 4 days a month, 12 months a year.</summary>
+	private static int Day()
+	{
+		int[] ints = Data().save_.ints;
+		return (ints[1] * 12 + ints[2]) * 4 + ints[3];
+	}
+
+	[Fact]
+	public void FramesOfANewGameRunTheClockOnADay()
+	{
+		IApplication app = NewGame();
+		string shown = Run(app, "wait 1");
+		Assert.StartsWith(form.MyFormBase.YEN(Data().save_.lngs[0]) + Environment.NewLine, shown);
+		Assert.EndsWith("[] [メニュー]" + Environment.NewLine, shown);
+		int day = Day();
+		int time = Data().save_.ints[4];
+		for (int i = 0; i < 40 && Day() == day; i++)
+		{
+			Run(app, "wait 50");
+			CloseWindows(app);
+		}
+		Assert.Equal(day + 1, Day());
+		Assert.NotEqual(time, Data().save_.ints[4]);
+	}
+
+	[Fact]
+	public void TheMenuKeyAndATouchOnTheTopBarOpenTheMainMenu()
+	{
+		IApplication app = NewGame();
+		string shown = Run(app, "soft2", "wait 2");
+		form.SubForm menu = Assert.IsType<form.SubForm>(FormManagerTop());
+		Assert.Equal(2, menu.type_);
+		Assert.Contains("建築", shown);
+		Assert.EndsWith("[] [メニュー]" + Environment.NewLine, Run(app, "soft2", "wait 2"));
+		Assert.Same(Data().frmGame_, FormManagerTop());
+
+		Run(app, "tap 120 10");
+		Assert.Equal(2, Assert.IsType<form.SubForm>(FormManagerTop()).type_);
+	}
+
+	[Fact]
+	public void TheFastSpeedSettingRunsTwoStepsAFrame()
+	{
+		IApplication app = NewGame();
+		int[] ints = Data().save_.ints;
+		int t0 = ints[4];
+		Run(app, "wait 1");
+		int t1 = ints[4];
+		ints[form.GameForm.SAVE_SPEED] = 1;
+		Run(app, "wait 1");
+		Assert.Same(Data().frmGame_, FormManagerTop());
+		Assert.NotEqual(t0, t1);
+		Assert.Equal(2 * (t1 - t0), ints[4] - t1);
+	}
+
+	[Fact]
+	public void TheLiteVersionEndsAtItsLimitAndOpensTheSite()
+	{
+		IApplication app = NewGame();
+		int[] ints = Data().save_.ints;
+		ints[1] = 1;
+		ints[2] = 2;
+		ints[3] = 3;
+		ints[4] = 86400 - 1;
+		Assert.Contains("おつかれさまでした。", Run(app, "wait 5"));
+		for (int i = 0; i < 20 && !app.terminated_; i++)
+		{
+			Run(app, "select", "wait 3");
+		}
+		Assert.True(app.terminated_);
+		Assert.Equal(kairo.common.cfg.Config.URL_SITE, Canvas.lastUrl_);
+		Assert.Equal(1, ints[1]);
+	}
+
+	/// <summary>Taps the centre of the map's cell on the screen.</summary>
+	private static string TapCell(IApplication app, int xi, int yi)
+	{
+		form.GameForm shop = Data().frmGame_;
+		int[] center = Data().GetCellCenter(xi, yi, 0, 0);
+		return Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + form.GameForm.VIEW_Y), "wait 8");
+	}
+
+	[Fact]
+	public void TappedOutLaneIsALoopRunningClockwiseRoundTheArea()
+	{
+		IApplication app = NewGame();
+		form.GameForm shop = Data().frmGame_;
+		game.Map map = Data().map_;
+		int x = map.lotLeft_ + 1;
+		int y = map.lotTop_ + 1;
+		shop.BuildMode(20, true);
+		TapCell(app, x, y);
+		TapCell(app, x, y);
+		Assert.Equal(x, shop.buildRoadStartX_);
+		string shown = TapCell(app, x + 3, y + 2);
+		Assert.Contains("どこまで敷きますか？", shown);
+		Assert.Contains(form.MyFormBase.YEN(10 * Data().chipModels_[20].price_), shown);
+
+		int[][] plan = shop.buildMapLane_;
+		Assert.Equal(2000, plan[y][x + 1]);
+		int count = 0;
+		for (int yi = 0; yi < plan.Length; yi++)
+		{
+			for (int xi = 0; xi < plan[yi].Length; xi++)
+			{
+				if (plan[yi][xi] == -1)
+				{
+					continue;
+				}
+				count++;
+				// Each piece's next piece leads back to it, as Lane.GetLane joins them.
+				int[] param = main.AppData.LANE_PARAM[plan[yi][xi] % 100];
+				int[] next = main.AppData.LANE_PARAM[plan[yi + param[5]][xi + param[4]] % 100];
+				Assert.Equal(xi, xi + param[4] + next[2]);
+				Assert.Equal(yi, yi + param[5] + next[3]);
+			}
+		}
+		Assert.Equal(10, count);
+	}
+
+	[Fact]
+	public void ATapOnAFacilityInTheShopOpensItsInformation()
+	{
+		IApplication app = NewGame();
+		form.GameForm shop = Data().frmGame_;
+		game.MapChip[][] mapchips = Data().map_.mapchips_;
+		game.MapChip facility = null;
+		for (int yi = 0; facility == null && yi < mapchips.Length; yi++)
+		{
+			for (int xi = 0; facility == null && xi < mapchips[yi].Length; xi++)
+			{
+				if (mapchips[yi][xi] != null && mapchips[yi][xi].CheckSelect())
+				{
+					facility = mapchips[yi][xi];
+				}
+			}
+		}
+		int[] center = Data().GetCellCenter(facility.xi_, facility.yi_, 0, 0);
+		shop.SetCameraPosition(center[0] - shop.VIEW_W / 2, center[1] - shop.VIEW_H / 2);
+		Run(app, "wait 1");
+		TapCell(app, facility.xi_, facility.yi_);
+		form.SubForm info = Assert.IsType<form.SubForm>(FormManagerTop());
+		Assert.Equal(22, info.type_);
+		Assert.Same(facility, info.mapchip_);
+	}
+}

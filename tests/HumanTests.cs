@@ -1,0 +1,216 @@
+using System;
+using System.IO;
+using game;
+using main;
+using kairo.unity.form;
+using Xunit;
+
+/// <summary>Customers and staff going through the shop (game.Human), run through the host from a new game.</summary>
+public class HumanTests
+{
+	private static main.AppData Data()
+	{
+		return main.AppData.GetInstance();
+	}
+
+	/// <summary>
+	/// A new game through the title menu (最初から) with the shop screen on top. When the start
+	/// map has no kitchen, a lane loop with its counter seats and a kitchen feeding it are built on
+	/// the lot, as the build menu builds them.
+	/// </summary>
+	private static IApplication NewShop()
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		IApplication app = new main.Main();
+		app.Create();
+		app.Frame();
+		Host.Command(app, "wait 5");
+		Host.Command(app, "down");
+		Host.Command(app, "select");
+		Frames(app, 200, () => Top() == Data().frmGame_);
+		Map map = Data().map_;
+		if (map.modelTypeTable_[4].elementCount == 0)
+		{
+			int[][] lanes = { new[] { 26, 28, 10 }, new[] { 27, 28, 0 }, new[] { 28, 28, 0 }, new[] { 29, 28, 5 },
+				new[] { 29, 29, 9 }, new[] { 28, 29, 1 }, new[] { 27, 29, 1 }, new[] { 26, 29, 6 } };
+			foreach (int[] lane in lanes)
+			{
+				map.Build(20, lane[0], lane[1], true, lane[2]);
+			}
+			map.Build(17, 27, 30, true, 0);
+		}
+		return app;
+	}
+
+	private static FormBase Top()
+	{
+		return form.FormManager.GetInstance().GetTopForm();
+	}
+
+	/// <summary>Runs frames, closing the windows that open over the shop, until done holds; whether it did.</summary>
+	private static bool Frames(IApplication app, int frames, Func<bool> done)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			Assert.Null(Host.Command(app, Top() != Data().frmGame_ && i % 2 == 0 ? "select" : "wait 1"));
+		}
+		return done();
+	}
+
+	private static Building Register()
+	{
+		return (Building)Data().map_.modelTable_[13].elementData[0];
+	}
+
+	/// <summary>A customer of the first customer type come to eat, standing in front of the register.</summary>
+	private static Human NewCustomer()
+	{
+		Human human = Data().CreateHuman(Human.TYPE_CUSTOMER, Data().customers_[0].id_);
+		human.customerType_ = Human.CUSTOMERTYPE_EAT;
+		int[] front = AppData.DIRECT1[Register().GetRotateDirect()];
+		human.SetPosition(Data().GetCellCenter(Register().mapchip_.xi_ + front[0], Register().mapchip_.yi_ + front[1]), Human.DIR_DOWN);
+		return human;
+	}
+
+	private static Human Worker(int workType)
+	{
+		for (int i = 0; i < Data().humans_[Human.TYPE_WORKER].elementCount; i++)
+		{
+			Human worker = (Human)Data().humans_[Human.TYPE_WORKER].elementData[i];
+			if (worker.workType_ == workType)
+			{
+				return worker;
+			}
+		}
+		return null;
+	}
+
+	private static Human Customer(Func<Human, bool> which)
+	{
+		for (int i = 0; i < Data().humans_[Human.TYPE_CUSTOMER].elementCount; i++)
+		{
+			Human human = (Human)Data().humans_[Human.TYPE_CUSTOMER].elementData[i];
+			if (which(human))
+			{
+				return human;
+			}
+		}
+		return null;
+	}
+
+	[Fact]
+	public void ACustomerComesInEatsAndPaysAtTheRegister()
+	{
+		IApplication app = NewShop();
+		Assert.True(Frames(app, 2500, () => Customer(h => h.plates_.elementCount > 0) != null), "no customer ate");
+		Human eater = Customer(h => h.plates_.elementCount > 0);
+		Assert.True(Data().save_.ints[70] > 0);
+		Human.EatRecord meal = (Human.EatRecord)eater.history_.elementData[0];
+		Assert.Equal(meal.recipe_.GetPrice(), meal.price_);
+		Assert.True(eater.price_ >= meal.price_);
+
+		int customers = Data().save_.ints[49];
+		long gained = 0;
+		for (int i = 0; i < 3000 && Data().save_.ints[49] == customers; i++)
+		{
+			long money = Data().save_.lngs[0];
+			Frames(app, 1, () => false);
+			gained = Data().save_.lngs[0] - money;
+		}
+		Assert.Equal(customers + 1, Data().save_.ints[49]);
+		Assert.True(gained > 0);
+		Assert.True(Data().recordReports_[0][0][0] >= gained);
+	}
+
+	[Fact]
+	public void TheCookPutsTheDishesHeMakesOnTheLane()
+	{
+		IApplication app = NewShop();
+		Human cook = Worker(Human.WORKTYPE_COOK);
+		Assert.NotNull(cook);
+		Lane lane = cook.GetProvideLane();
+		Assert.NotNull(lane);
+		Lane[] chain = Data().map_.laneChains_[lane.chain_];
+		Assert.True(Frames(app, 600, () => Array.Exists(chain, l => l.sushi_.elementCount > 0)), "no dish on the lane");
+		Assert.True(cook.makeRecipe_.info_[Recipe.INFO_TOTAL_PROVIDE] > 0);
+		Assert.Same(cook.workshop_, Data().map_.GetMapChip(cook.x_, cook.y_).GetBuilding());
+	}
+
+	[Fact]
+	public void TheRegisterServesOneCustomerAtATimeAtItsNode()
+	{
+		NewShop();
+		Building register = Register();
+		Human first = NewCustomer();
+		Human second = NewCustomer();
+		foreach (Human human in new[] { first, second })
+		{
+			human.queueType_ = Human.QUEUETYPE_RECEPTION;
+			human.queueXi_ = register.mapchip_.xi_;
+			human.queueYi_ = register.mapchip_.yi_;
+			human.queueIndex_ = 0;
+		}
+		Assert.True(first.ArriveQueue());
+		Assert.Equal(0, first.queueBaseNode_);
+		Assert.Equal(Human.SCR_RECEIPT, ((int[])first.script_.elementData[first.script_.elementCount - 1])[0]);
+		Assert.False(second.ArriveQueue());
+		Assert.Equal(-1, second.queueBaseNode_);
+	}
+
+	[Fact]
+	public void ACustomerGivingUpAQueueGoesBackToTheSeatItLeftElseLeaves()
+	{
+		NewShop();
+		Building seat = null;
+		for (int i = 0; i < Data().map_.modelTypeTable_[3].elementCount && seat == null; i++)
+		{
+			Building lane = (Building)Data().map_.modelTypeTable_[3].elementData[i];
+			seat = lane.CheckSeat() ? lane : null;
+		}
+		Human back = NewCustomer();
+		back.seat_ = seat;
+		back.flag_ |= Human.FLAG_TEMPLEFT;
+		back.ReturnQueue(false);
+		Assert.Same(seat, back.visit_);
+		Assert.False(back.Check(Human.FLAG_EXIT));
+
+		Human leaving = NewCustomer();
+		leaving.seat_ = seat;
+		leaving.flag_ |= Human.FLAG_TEMPLEFT;
+		leaving.ReturnQueue(true);
+		Assert.Null(leaving.seat_);
+		Assert.True(leaving.Check(Human.FLAG_EXIT));
+	}
+
+	[Fact]
+	public void AtClosingTheCooksGoOffDutyAndTheCashierStaysForTheCustomers()
+	{
+		IApplication app = NewShop();
+		Human cook = Worker(Human.WORKTYPE_COOK);
+		Human cashier = Worker(Human.WORKTYPE_REGI);
+		cook.ShopOut(false);
+		cashier.ShopOut(false);
+		Assert.False(cashier.Check(Human.FLAG_EXIT));
+		Assert.True(cook.Check(Human.FLAG_EXIT));
+		Assert.True(Frames(app, 40, () => cook.state_ == Human.STATE_HIDE));
+		Assert.Equal(cook.GetCharacter().status_[0], cook.power_);
+	}
+
+	[Fact]
+	public void BusinessEndsAfterClosingTimeOnceTheCustomersInsideHaveLeft()
+	{
+		NewShop();
+		int[] ints = Data().save_.ints;
+		ints[2] = 5;
+		ints[3] = 3;
+		ints[4] = 5 * 3600 * 4;
+		Assert.Equal(71, Data().GetSeasonHour());
+		Human customer = NewCustomer();
+		customer.flag_ |= Human.FLAG_ENTERING;
+		Assert.False(Data().CheckLaneEnd());
+		customer.flag_ |= Human.FLAG_EXIT;
+		Assert.True(Data().CheckLaneEnd());
+		ints[4] = 4 * 3600 * 4;
+		Assert.False(Data().CheckLaneEnd());
+	}
+}

@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Linq;
+using form;
+using kairo.unity.form;
+using main;
+using Xunit;
+
+public class SystemWindowsTests
+{
+	/// <summary>A save folder of its own, kept between runs of the host.</summary>
+	private static string NewSaves()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	/// <summary>The program started on the save folder and past the boot, on the title menu.</summary>
+	private static IApplication Start(string saves)
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
+		main.Main app = new main.Main();
+		app.Create();
+		Host.Command(app, "wait 3");
+		return app;
+	}
+
+	private static IApplication Boot()
+	{
+		return Start(NewSaves());
+	}
+
+	/// <summary>Carries out the host's commands; what the last one printed.</summary>
+	private static string Do(IApplication app, params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			Assert.Null(Host.Command(app, command));
+		}
+		return Printed();
+	}
+
+	/// <summary>From the title, a new game and its opening windows read through to the shop.</summary>
+	private static void NewGame(IApplication app)
+	{
+		Do(app, "down", "select", "wait 2");
+		for (int i = 0; i < 20 && FormManager.GetInstance().GetTopForm() is SubForm; i++)
+		{
+			Do(app, "wait 30", "select");
+		}
+		Do(app, "wait 2");
+		Assert.IsType<GameForm>(FormManager.GetInstance().GetTopForm());
+	}
+
+	/// <summary>In the shop, the system menu (the main menu's last entry) and its entry at down
+	/// steps from the top.</summary>
+	private static string SystemMenu(IApplication app, int down)
+	{
+		Do(app, "soft2", "wait 1", "up", "select", "wait 1");
+		for (int i = 0; i < down; i++)
+		{
+			Do(app, "down", "wait 1");
+		}
+		return Do(app, "select", "wait 2");
+	}
+
+	/// <summary>In the shop, saves the game in slot 1 from the system menu.</summary>
+	private static void SaveInSlot1(IApplication app)
+	{
+		Assert.Contains("ｽﾛｯﾄ1\nｽﾛｯﾄ2\n", SystemMenu(app, 0));
+		Assert.Contains("セーブしました", Do(app, "select", "wait 3"));
+		Do(app, "select", "wait 1");
+	}
+
+	/// <summary>What the last frame drew and the soft labels, as the host prints them.</summary>
+	private static string Printed()
+	{
+		StringWriter output = new StringWriter();
+		Host.Print(output);
+		return output.ToString().Replace("\r", "");
+	}
+
+	private const string TITLE = "続きから\n最初から\n削除する\n";
+
+	/// <summary>Asks a question when it first runs, and keeps the answer it gets back.</summary>
+	private class Asker : MyFormBase
+	{
+		public int answer_ = -2;
+		private bool asked_;
+
+		public Asker() : base(5)
+		{
+		}
+
+		public override bool Update()
+		{
+			if (!asked_)
+			{
+				asked_ = true;
+				return Push("どれにしますか", "松\t竹\t梅");
+			}
+			if (dialog_ != null)
+			{
+				answer_ = dialog_.result_;
+				dialog_ = null;
+			}
+			return true;
+		}
+	}
+
+	[Fact]
+	public void ADialogAnswersTheButtonChosenToTheFormThatOpenedIt()
+	{
+		IApplication app = Boot();
+		Asker asker = new Asker();
+		FormManager.GetInstance().Push(asker);
+		Assert.Contains("どれにしますか\n松\n竹\n梅\n", Do(app, "wait 2"));
+		Do(app, "right", "wait 1", "right", "select", "wait 1");
+		Assert.Equal(2, asker.answer_);
+		Assert.Same(asker, FormManager.GetInstance().GetTopForm());
+	}
+
+	[Fact]
+	public void ADialogBackedOutOfAnswersNoButton()
+	{
+		IApplication app = Boot();
+		Asker asker = new Asker();
+		FormManager.GetInstance().Push(asker);
+		Do(app, "wait 2", "right", "soft2", "wait 1");
+		Assert.Equal(-1, asker.answer_);
+	}
+
+	[Fact]
+	public void ATalkTurnsItsPagesAndClosesAfterTheLast()
+	{
+		IApplication app = Boot();
+		FormManager forms = FormManager.GetInstance();
+		FormBase title = forms.GetTopForm();
+		forms.Push(SubForm.MakeTalkForm(0, "いらっしゃいませ\tまたどうぞ", null));
+		string first = Do(app, "wait 10");
+		Assert.Contains("いらっしゃいませ", first);
+		Assert.DoesNotContain("またどうぞ", first);
+		string second = Do(app, "select", "wait 10");
+		Assert.Contains("またどうぞ", second);
+		Assert.DoesNotContain("いらっしゃいませ", second);
+		string after = Do(app, "select", "wait 1");
+		Assert.Same(title, forms.GetTopForm());
+		Assert.Contains(TITLE, after);
+	}
+
+	[Fact]
+	public void NewGameOnTheTitleOpensTheShop()
+	{
+		IApplication app = Boot();
+		string shop = Do(app, "down", "select", "wait 2");
+		Assert.IsType<GameForm>(FormManager.GetInstance().GetForm(0));
+		Assert.DoesNotContain(TITLE, shop);
+	}
+
+	[Fact]
+	public void AGameSavedIsContinuedFromTheTitle()
+	{
+		string saves = NewSaves();
+		IApplication app = Start(saves);
+		NewGame(app);
+		Do(app, "wait 20");
+		SaveInSlot1(app);
+		AppData apdat = AppData.GetInstance();
+		int[] date = apdat.save_.ints.Take(5).ToArray();
+		long money = apdat.save_.lngs[0];
+
+		app = Start(saves);
+		string continued = Do(app, "select");
+		Assert.IsType<GameForm>(FormManager.GetInstance().GetTopForm());
+		Assert.Equal(date, apdat.save_.ints.Take(5).ToArray());
+		Assert.Equal(money, apdat.save_.lngs[0]);
+		Assert.Contains(MyFormBase.YEN(money), continued);
+	}
+
+	[Fact]
+	public void DeleteOnTheTitleEmptiesTheSlot()
+	{
+		string saves = NewSaves();
+		IApplication app = Start(saves);
+		NewGame(app);
+		SaveInSlot1(app);
+
+		app = Start(saves);
+		Assert.Contains("ｽﾛｯﾄ1\nｽﾛｯﾄ2\n", Do(app, "up", "select", "wait 1"));
+		Assert.Contains("ｽﾛｯﾄ1のデータを\n削除しますか\nはい\nいいえ\n", Do(app, "select", "wait 2"));
+		Assert.Contains("削除しました", Do(app, "select", "wait 2"));
+		Assert.Contains(TITLE, Do(app, "select", "wait 1"));
+		Assert.Contains("セーブデータがありません", Do(app, "select", "wait 1"));
+	}
+
+	[Fact]
+	public void AVolumeChangedInTheConfigIsKeptAfterARestart()
+	{
+		string saves = NewSaves();
+		IApplication app = Start(saves);
+		NewGame(app);
+		Assert.Contains("BGM\n0\n", SystemMenu(app, 1));
+		Assert.Contains("BGM\n1\n", Do(app, "down", "wait 1", "down", "wait 1", "right", "wait 1"));
+		Assert.Equal(51, kairo.unity.media.SoundPlayer.GetInstance().GetVolume(0));
+		Do(app, "soft2", "wait 1");
+
+		app = Start(saves);
+		NewGame(app);
+		Assert.Contains("BGM\n1\n", SystemMenu(app, 1));
+	}
+
+	[Fact]
+	public void TheFastSpeedWaitsForTheGameToBeCleared()
+	{
+		IApplication app = Boot();
+		AppData apdat = AppData.GetInstance();
+		apdat.sysSave_.ints[11] = 0;
+		NewGame(app);
+		SystemMenu(app, 1);
+		Do(app, "down", "wait 1", "right", "wait 1");
+		Assert.Equal(0, apdat.save_.ints[16]);
+
+		apdat.sysSave_.ints[11] = 1;
+		Do(app, "left", "wait 1");
+		Assert.Equal(1, apdat.save_.ints[16]);
+	}
+}
