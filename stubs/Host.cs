@@ -1,6 +1,6 @@
 // The host program: a stand-in for the engine's player loop. It creates main.Main, runs its life cycle
 // frame by frame, takes typed commands from standard input and prints the text each frame drew.
-//   a key name (up down left right select soft1 soft2 0-9 * #)  held for one frame
+//   a key name (up down left right select soft1 soft2 0-9 * #)  pressed for one frame, then let go for one
 //   wait N        run N frames with no key
 //   tap X Y       touch the screen at game coordinates
 //   text S        the next text the game asks for
@@ -61,6 +61,10 @@ public static class Host
 			canvas.SetNextKeys(key);
 			app.Frame();
 			canvas.SetNextKeys(0);
+			if (!app.terminated_)
+			{
+				app.Frame();
+			}
 			return null;
 		}
 		switch (words[0])

@@ -75,7 +75,8 @@ namespace kairo.unity.ui
 		public void SetCurFrame(int frame) { curFrame_ = Frame(frame); }
 		public void Frame() { curFrame_ = (curFrame_ + 1) % frames_.Length; }
 		public int[][] GetSprites(int frame) { return frames_[Frame(frame)]; }
-		public int[] GetSprite(int frame, int layer) { return frames_[Frame(frame)][layer]; }
+		/// <summary>A frame's sprite on a layer; a blank set answers its one blank sprite for any layer.</summary>
+		public int[] GetSprite(int frame, int layer) { int[][] sprites = frames_[Frame(frame)]; return sprites[Math.Min(layer, sprites.Length - 1)]; }
 		/// <summary>A frame's first sprite.</summary>
 		public int[] GetSprite(int frame) { return GetSprite(frame, 0); }
 

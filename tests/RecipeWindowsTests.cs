@@ -21,7 +21,7 @@ public class RecipeWindowsTests
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
 		main.Main app = new main.Main();
 		app.Create();
-		app.Frame();
+		Host.Command(app, "wait 3");
 		AppData.GetInstance().NewGame();
 		app.Frame();
 		FormManager.GetInstance().ChangeCurrentForm(AppData.GetInstance().frmGame_, false);

@@ -22,10 +22,16 @@ public static class Play
 public class StartTests
 {
 	[Fact]
-	public void TheStartShowsTheBootForm()
+	public void TheStartShowsTheBootFormThenTheTitleWithItsSoftLabels()
 	{
-		string output = Play.Run("wait 5\n");
-		Assert.Contains("Now Loading...", output);
+		main.Main app = new main.Main();
+		app.Create();
+		app.Frame();
+		Assert.Contains("Now Loading...", Graphics.GetInstance().GetTexts());
+		app.Frame();
+		app.Frame();
+		Assert.Contains("最初から", Graphics.GetInstance().GetTexts());
+		Assert.Equal("戻る", Canvas.GetInstance().GetSoftLabelR());
 	}
 
 	private class Failing : FormBase

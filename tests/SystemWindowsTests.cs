@@ -165,13 +165,14 @@ public class SystemWindowsTests
 		Do(app, "wait 20");
 		SaveInSlot1(app);
 		AppData apdat = AppData.GetInstance();
-		int[] date = apdat.save_.ints.Take(5).ToArray();
+		// The date without the time of day: the shop runs on for the frame after the key.
+		int[] date = apdat.save_.ints.Take(4).ToArray();
 		long money = apdat.save_.lngs[0];
 
 		app = Start(saves);
 		string continued = Do(app, "select");
 		Assert.IsType<GameForm>(FormManager.GetInstance().GetTopForm());
-		Assert.Equal(date, apdat.save_.ints.Take(5).ToArray());
+		Assert.Equal(date, apdat.save_.ints.Take(4).ToArray());
 		Assert.Equal(money, apdat.save_.lngs[0]);
 		Assert.Contains(MyFormBase.YEN(money), continued);
 	}

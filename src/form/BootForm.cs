@@ -10,6 +10,7 @@ namespace form
 	public class BootForm : FormBase
 	{
 		private bool loaded_;
+		private bool drawn_;
 
 		public BootForm() : base(1)
 		{
@@ -19,15 +20,16 @@ namespace form
 		public override bool Init()
 		{
 			loaded_ = false;
+			drawn_ = false;
 			return true;
 		}
 
-		/// <summary>The first frame loads the data tables, the resources and the system save (the
-		/// text tables are loaded by then) and opens the title menu; the boot form then stays
-		/// under the forms that follow.</summary>
+		/// <summary>Once the boot form has been drawn, the next frame loads the data tables, the
+		/// resources and the system save (the text tables are loaded by then) and opens the title
+		/// menu; the boot form then stays under the forms that follow.</summary>
 		public override bool Update()
 		{
-			if (!loaded_)
+			if (!loaded_ && drawn_)
 			{
 				AppData apdat = AppData.GetInstance();
 				apdat.LoadData();
@@ -43,6 +45,7 @@ namespace form
 		{
 			if (!loaded_)
 			{
+				drawn_ = true;
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString("Now Loading...", 120, 140, 2);
 			}

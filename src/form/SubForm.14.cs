@@ -478,6 +478,13 @@ namespace form
 				result = buildCategory_;
 				break;
 			default:
+				// The config window reads each setting by its CONFIG_VALUES type.
+				int config = Array.IndexOf(CONFIG_VALUES, type);
+				if (config != -1)
+				{
+					result = GetConfigValue(config);
+					break;
+				}
 				result = base.GetTouchValue(type, index);
 				break;
 			}
@@ -499,6 +506,12 @@ namespace form
 				buildCategory_ = value;
 				break;
 			default:
+				int config = Array.IndexOf(CONFIG_VALUES, type);
+				if (config != -1)
+				{
+					SetConfigValue(config, value);
+					break;
+				}
 				base.SetTouchValue(type, value);
 				break;
 			}

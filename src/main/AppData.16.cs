@@ -122,6 +122,9 @@ namespace main
 					recipe.Find(false);
 				}
 			}
+			// The best recipe so far (the shop information and its best recipe window show it):
+			// the best of the first recipes.
+			UpdateBestRecipe();
 
 			// The map's set-up redraws the shop screen's still layer, so the screen comes first.
 			frmGame_ = new form.GameForm();
