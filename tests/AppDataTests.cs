@@ -200,4 +200,73 @@ public class AppDataTests
 		Assert.Equal("", apdat.sysSave_.strs[3]);
 		Assert.Equal(0, apdat.sysSave_.ints[7]);
 	}
+
+	private static string Repeat(string commands, int times)
+	{
+		return string.Concat(Enumerable.Repeat(commands, times));
+	}
+
+	/// <summary>From a new game: 最初から, the opening read, the main menu open.</summary>
+	private const string OPENING = "wait 30\ndown\nselect\nwait 5\n" + "select\nwait 1\nselect\nwait 1\nselect\nwait 1\n"
+		+ "select\nwait 1\nselect\nwait 1\nselect\nwait 1\nwait 10\nsoft2\nwait 2\n";
+
+	[Fact]
+	public void TheShopInformationOfANewGameShowsItsBestRecipe()
+	{
+		// 情報 → 店舗情報.
+		string shown = Play.Run(OPENING + Repeat("down\nwait 1\n", 5) + "select\nwait 2\ndown\nwait 1\ndown\nwait 1\nselect\nwait 3\n");
+		string info = shown.Substring(shown.LastIndexOf("お店の情報"));
+		Assert.Contains("最高美味\n" + AppData.GetInstance().bestRecipe_.name_ + "\n維持費", info);
+	}
+
+	[Fact]
+	public void AJobAdvertEndsInTheHiringWindowWhoseHireIsPaidAndJoinsTheStaff()
+	{
+		// ｺﾝｻﾙ → 人事 (its first talk read), 求人広告, はい, its talk read; back to the shop; the
+		// plan's end talk read, then 雇用する, はい, the newcomer's talk read; 経営 → 職人管理.
+		string shown = Play.Run(OPENING + Repeat("down\nwait 1\n", 3) + "select\nwait 2\nselect\nwait 5\nselect\nwait 3\n"
+			+ "down\nwait 1\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\n" + Repeat("soft2\nwait 3\n", 3)
+			+ "wait 200\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\n"
+			+ "wait 30\nsoft2\nwait 3\n" + Repeat("down\nwait 1\n", 4) + "select\nwait 3\ndown\nwait 1\ndown\nwait 1\nselect\nwait 3\n");
+		AppData apdat = AppData.GetInstance();
+		Character cook = apdat.characters_[7];
+		string[] frames = shown.Replace("\r", "").Split("\n> ");
+		Predicate<string> question = f => f.Contains(cook.name_ + "さんを\n雇用します");
+		int asked = Array.FindIndex(frames, question);
+		Assert.True(asked > 0);
+		Assert.Contains("職人の雇用", frames[asked - 1]);
+		// The money the top bar shows with the question and after the answer.
+		asked = Array.FindLastIndex(frames, question);
+		long before = long.Parse(frames[asked].Split('\n')[1].Trim('\\').Replace(",", ""));
+		long after = long.Parse(frames[asked + 1].Split('\n')[1].Trim('\\').Replace(",", ""));
+		Assert.Equal(cook.money_, before - after);
+		Assert.NotEqual(-1, apdat.staves_.IndexOf(cook));
+		Assert.Contains("職人管理", frames[frames.Length - 1]);
+		Assert.Contains(cook.name_, frames[frames.Length - 1]);
+	}
+
+	[Fact]
+	public void AFormThatOpensAnotherAsItClosesLeavesTheNewCurrentFormOnTop()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		form.FormManager forms = form.FormManager.GetInstance();
+		// A talk with more to say: closing it opens the next window.
+		EventData ev = apdat.eventData_[3];
+		int[][] script = ev.execsScript_;
+		ev.execsScript_ = new int[][] { new[] { AppData.SCRIPT_TALK, 0 }, new[] { AppData.SCRIPT_TALK, 0 } };
+		try
+		{
+			apdat.ExecEvent(3);
+			kairo.unity.form.FormBase next = new kairo.unity.form.FormBase(9);
+			forms.ChangeCurrentForm(next, false);
+			Assert.Equal(1, forms.GetFormsNum());
+			Assert.Same(next, forms.GetTopForm());
+		}
+		finally
+		{
+			ev.execsScript_ = script;
+		}
+	}
 }

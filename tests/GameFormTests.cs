@@ -197,4 +197,18 @@ public class GameFormTests
 		Assert.Equal(22, info.type_);
 		Assert.Same(facility, info.mapchip_);
 	}
+
+	[Fact]
+	public void ACustomersSpeechBalloonInTheViewIsPrinted()
+	{
+		IApplication app = NewGame();
+		int[] ints = Data().save_.ints;
+		game.Human customer = Data().CreateHuman(game.Human.TYPE_CUSTOMER, Data().customers_[0].id_);
+		customer.customerType_ = game.Human.CUSTOMERTYPE_EAT;
+		// The cursor, at the centre of the view.
+		customer.SetPosition(ints[5], ints[6], game.Human.DIR_DOWN);
+		customer.SetFukidashi(7, 30);
+		Assert.Contains("満席…" + Environment.NewLine, Run(app, "wait 1"));
+		Assert.True(customer.draw_);
+	}
 }

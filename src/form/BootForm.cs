@@ -26,10 +26,15 @@ namespace form
 
 		/// <summary>Once the boot form has been drawn, the next frame loads the data tables, the
 		/// resources and the system save (the text tables are loaded by then) and opens the title
-		/// menu; the boot form then stays under the forms that follow.</summary>
+		/// menu; the boot form then stays under the forms that follow. On top again after that (the
+		/// title menu backed out of), it ends the program.</summary>
 		public override bool Update()
 		{
-			if (!loaded_ && drawn_)
+			if (loaded_)
+			{
+				IApplication.GetCurrentApp().Terminate();
+			}
+			else if (drawn_)
 			{
 				AppData apdat = AppData.GetInstance();
 				apdat.LoadData();

@@ -64,6 +64,9 @@ namespace form
 				{
 					forms_.RemoveAt(i);
 					other.Finish();
+					// A form closing may open another (the rest of its script): that one closes
+					// too, so the search starts again from the top.
+					i = forms_.Count;
 				}
 			}
 			if (forms_.Count == 0)

@@ -64,10 +64,12 @@ namespace form
                 game.MapChip mouseCursoedChip = GetCursorChip();
                 errLine_ = 4;
                 DrawTopBar(g);
+                UpdateOffscreen();
                 if (offGameScreen_ != null)
                 {
                     g.DrawScaledImage(offGameScreen_.Image, 0, VIEW_Y, VIEW_W, VIEW_H, 0, VIEW_Y, GetGameWidth(), GetGameHeight());
                 }
+                DrawMovingObjects(g);
                 if (apdat_.save_.ints[45] > 0)
                 {
                     apdat_.On(2);

@@ -49,11 +49,14 @@ namespace form
 			new int[]{0, 1},
 		};
 
-		/// <summary>The static part of the shop drawn once into an image of the view's size;
-		/// drawn under the moving part each frame.</summary>
+		/// <summary>The static part of the shop drawn once into an image of the game's size, at
+		/// the camera and zoom it was drawn for; drawn under the moving part each frame.</summary>
 		public class Offscreen
 		{
 			public Image Image;
+			public int CamX;
+			public int CamY;
+			public int Scale;
 
 			public void Dispose()
 			{
@@ -249,6 +252,7 @@ namespace form
 		public int[] getCurCellLocation_tmp = new int[2];
 		public Map.EntryPoint[] getEntryPoint_tmp = new Map.EntryPoint[Map.ENTRY_POINT.Length];
 		public int[] updateOffscreenTopBar_tmp = new int[2];
+		public int[] drawGame_frontClips = new int[4];
 		public int[] updateRollLane_moveLaneIndices = new int[10];
 		public int[] updateRollLane_moveSushiIndices = new int[10];
 		public Sushi[] updateRollLane_moveSushi = new Sushi[0];
@@ -365,6 +369,68 @@ namespace form
 				offGameScreen_.Dispose();
 				offGameScreen_ = null;
 			}
+		}
+
+		/// <summary>Draws the static part of the shop (MakeStaticsZMapChips) into a new offscreen
+		/// unless the one there was drawn at this camera and zoom.</summary>
+		private void UpdateOffscreen()
+		{
+			if (offGameScreen_ != null && offGameScreen_.CamX == camX_ && offGameScreen_.CamY == camY_ && offGameScreen_.Scale == scale_)
+			{
+				return;
+			}
+			ResetOffscreen();
+			Offscreen offscreen = new Offscreen();
+			offscreen.Image = Image.CreateImage(GetGameWidth(), GetGameHeight(), Image.Format.ALPHA, Image.Filter.NONE);
+			offscreen.CamX = camX_;
+			offscreen.CamY = camY_;
+			offscreen.Scale = scale_;
+			apdat_.ClearZSortObjects();
+			MakeStaticsZMapChips();
+			DrawZObjects(offscreen.Image.GetGraphics());
+			offGameScreen_ = offscreen;
+		}
+
+		/// <summary>The moving part of the shop over the offscreen: the people, their balloons and
+		/// icons, the plates, the effects and the chips in front of them (MakeZObjects, the front
+		/// clip being the part of the map in the view). A person is drawn (draw_, which Key finds
+		/// people by) when visible and standing in the view, with this frame's paint entries in map
+		/// space.</summary>
+		private void DrawMovingObjects(Graphics g)
+		{
+			int[] frontClips = drawGame_frontClips;
+			frontClips[0] = camX_;
+			frontClips[1] = camY_;
+			frontClips[2] = VIEW_W * 100 / scale_;
+			frontClips[3] = VIEW_H * 100 / scale_;
+			for (int i = 0; i < apdat_.allHumans_.elementCount; i++)
+			{
+				Human human = (Human)apdat_.allHumans_.elementData[i];
+				// The box round the feet holds the body and the balloon above the head.
+				human.draw_ = human.Visible() && kairo.unity.math.KairoMath.CheckHitRect(frontClips[0], frontClips[1], frontClips[2], frontClips[3], human.drawX_ - 30, human.drawY_ - 60, 60, 70);
+				if (human.draw_)
+				{
+					human.UpdatePaintInfo(0, 0);
+				}
+			}
+			apdat_.ClearZSortObjects();
+			MakeZObjects(frontClips);
+			g.SetClip(0, VIEW_Y, VIEW_W, VIEW_H);
+			DrawZObjects(g);
+			g.ClearClip();
+		}
+
+		/// <summary>Draws depth list 0 sorted, map points placed in the view below the top bar at
+		/// the camera and zoom, and empties the lists.</summary>
+		private void DrawZObjects(Graphics g)
+		{
+			apdat_.Zsort(0);
+			g.PushOrigin(-camX_, VIEW_Y - camY_, false);
+			g.PushMatrix(Matrix.ScaleTemporary(scale_ / 100f, scale_ / 100f, 0, VIEW_Y));
+			apdat_.DrawZSortObjects(g, 0);
+			g.PopMatrix();
+			g.PopOrigin();
+			apdat_.ClearZSortObjects();
 		}
 
 		public int GetScaleMin()

@@ -202,6 +202,25 @@ namespace main
 		}
 
 		/// <summary>
+		/// The ids of the cooks who can be hired: known (found) and not on the staff; the list the
+		/// hiring window (SubForm.TYPE_EMPLOY) takes in list1_.
+		/// </summary>
+		public int[] GetEmployList()
+		{
+			FastVector list = new FastVector();
+			for (int i = 0; i < characters_.Length; i++)
+			{
+				Character chara = characters_[i];
+				if (chara != null && chara.Check(Character.FLAG_STAFF) && chara.state_ == Character.STATE_FINDED
+					&& staves_.IndexOf(chara) == -1)
+				{
+					list.AddElement(new JInteger(chara.id_));
+				}
+			}
+			return IntegerFastVectorToIntAry(list);
+		}
+
+		/// <summary>
 		/// Pays for a plan, in money or in coins (save_.ints[45]) as the plan is priced, starts
 		/// its development and runs its start script with name and argi as arguments.
 		/// </summary>

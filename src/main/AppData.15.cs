@@ -34,7 +34,8 @@ namespace main
 		//  12  {12, ingredient}             an ingredient can be used (window "新しい食材")
 		//  13  {13, cookType}               a kind of dish can be made (window "新しい料理")
 		//  14  {14, recipe}                 a regular recipe joins the menu (RegularRecipeData.Find)
-		//  15  {15, character}              a cook can be hired
+		//  15  {15, character}              a cook can be hired: the hiring window opens over
+		//                                   every cook who can (GetEmployList), the new first
 		//  16  {16, plan}                   a plan is found (PlanData.Find)
 		//  17  {17, character}              a customer starts coming (window "新しい客層")
 		//  18  {18, customerType, count}    an advertisement: up to count customers of the type
@@ -272,8 +273,11 @@ namespace main
 				regularRecipeData_[s[1]].Find(direct);
 				return null;
 			case SCRIPT_FIND_STAFF:
+			{
 				characters_[s[1]].ChangeState(Character.STATE_FINDED);
-				return null;
+				int[] candidates = GetEmployList();
+				return direct && candidates.Length > 0 ? new SubForm(SubForm.TYPE_EMPLOY) { list1_ = candidates } : null;
+			}
 			case SCRIPT_FIND_PLAN:
 				planData_[s[1]].Find(direct);
 				return null;

@@ -20,6 +20,8 @@ namespace main
 		public const int START_MONTH = 3;
 		/// <summary>The most cooks a new game may employ (save_.ints[52]); scripts raise it.</summary>
 		public const int START_STAFF_MAX = 4;
+		/// <summary>The plans that may run at once in a new game (save_.ints[72]); scripts raise it.</summary>
+		public const int START_PLAN_MAX = 1;
 		/// <summary>The shop's name in a new game (save_.strs[0]).</summary>
 		public const string START_SHOP_NAME = "すし屋";
 
@@ -51,6 +53,7 @@ namespace main
 			save_.ints[82] = -1;
 			save_.ints[2] = START_MONTH;
 			save_.ints[52] = START_STAFF_MAX;
+			save_.ints[72] = START_PLAN_MAX;
 			save_.lngs[0] = START_MONEY;
 			save_.strs[0] = START_SHOP_NAME;
 
@@ -132,7 +135,7 @@ namespace main
 			map_ = new Map();
 			map_.Init(startMap_);
 			// The cursor on the middle of the lot.
-			int[] center = GetCellCenter((Map.MY_AREA[0] + Map.MY_AREA[2]) / 2, (Map.MY_AREA[1] + Map.MY_AREA[3]) / 2);
+			int[] center = GetCellCenter((map_.lotLeft_ + map_.lotRight_) / 2, (map_.lotTop_ + map_.lotBottom_) / 2);
 			save_.ints[5] = center[0];
 			save_.ints[6] = center[1];
 

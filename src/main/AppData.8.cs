@@ -1,4 +1,5 @@
 using kairo.unity.io;
+using kairo.unity.media;
 
 namespace main
 {
@@ -31,15 +32,32 @@ namespace main
 			LoadSystem();
 		}
 
-		/// <summary>Reads the system save from record 0 of store 0, or starts one from its defaults.</summary>
+		/// <summary>The BGM and SE settings (sysSave_.ints[3] and [4], 0 to 5 in the config window)
+		/// a new system save starts with.</summary>
+		private const int DEFAULT_VOLUME = 3;
+
+		/// <summary>Reads the system save from record 0 of store 0, or starts one from its defaults,
+		/// and gives the sound player its volumes: the setting times 51, as the config window does.</summary>
 		public void LoadSystem()
 		{
 			byte[][] record = RecordStore.ReadRecord(0, 0);
-			sysSave_ = record.Length > 0 ? new SaveData(record[0]) : new SaveData(32, 8, 16, 4, 0);
+			if (record.Length > 0)
+			{
+				sysSave_ = new SaveData(record[0]);
+			}
+			else
+			{
+				sysSave_ = new SaveData(32, 8, 16, 4, 0);
+				sysSave_.ints[3] = DEFAULT_VOLUME;
+				sysSave_.ints[4] = DEFAULT_VOLUME;
+			}
 			if (sysSave_.bins[1] == null)
 			{
 				sysSave_.bins[1] = new byte[256];
 			}
+			SoundPlayer player = SoundPlayer.GetInstance();
+			player.SetVolume(0, sysSave_.ints[3] * 51);
+			player.SetVolume(1, sysSave_.ints[4] * 51);
 		}
 
 		public void SaveSystem()
