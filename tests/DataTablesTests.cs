@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using data;
+using kairo.unity.media;
 using main;
 using Xunit;
 
@@ -39,6 +40,68 @@ public class DataTablesTests
 		Assert.Equal(apdat.planData_.Length, apdat.checkScriptData_.Sum(t => t.Length));
 		Assert.NotEmpty(apdat.customers_);
 		Assert.NotEmpty(apdat.startMap_);
+	}
+
+	/// <summary>From a new game: 最初から, the opening read, the main menu open.</summary>
+	private const string OPENING = "wait 30\ndown\nselect\nwait 5\n" + "select\nwait 1\nselect\nwait 1\nselect\nwait 1\n"
+		+ "select\nwait 1\nselect\nwait 1\nselect\nwait 1\nwait 10\nsoft2\nwait 2\n";
+
+	/// <summary>The frames the host printed, each starting with its command.</summary>
+	private static string[] Frames(string output)
+	{
+		return output.Replace("\r", "").Split("\n> ");
+	}
+
+	[Fact]
+	public void BackingOutOfTheTitleMenuEndsTheProgram()
+	{
+		string[] frames = Frames(Play.Run("wait 30\nsoft2\nwait 5\n"));
+		Assert.True(kairo.unity.form.IApplication.GetCurrentApp().terminated_);
+		Assert.StartsWith("soft2", frames[frames.Length - 1]);
+	}
+
+	[Fact]
+	public void TheSavedVolumesReachTheSoundPlayerAtTheStart()
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		SoundPlayer player = SoundPlayer.GetInstance();
+		main.Main app = new main.Main();
+		app.Create();
+		Host.Command(app, "wait 3");
+		AppData apdat = AppData.GetInstance();
+		// A new system save starts audible, at settings the config window has.
+		Assert.InRange(apdat.sysSave_.ints[3], 1, 5);
+		Assert.InRange(apdat.sysSave_.ints[4], 1, 5);
+		Assert.Equal(apdat.sysSave_.ints[3] * 51, player.GetVolume(0));
+		Assert.Equal(apdat.sysSave_.ints[4] * 51, player.GetVolume(1));
+
+		apdat.sysSave_.ints[3] = 1;
+		apdat.sysSave_.ints[4] = 5;
+		apdat.SaveSystem();
+		player.SetVolume(0, 0);
+		player.SetVolume(1, 0);
+		app = new main.Main();
+		app.Create();
+		Host.Command(app, "wait 3");
+		Assert.Equal(51, player.GetVolume(0));
+		Assert.Equal(255, player.GetVolume(1));
+	}
+
+	[Fact]
+	public void ARecipesWindowDrawsItsDishAndWhatFollowsIt()
+	{
+		// 料理 → the first recipe: the dish is drawn from its ingredients' paints, then the rest.
+		string[] frames = Frames(Play.Run(OPENING + "down\nwait 1\nselect\nwait 3\nselect\nwait 3\n"));
+		Assert.Contains("料理の選択", frames[frames.Length - 1]);
+		Assert.Contains("決定ｷｰでｱｲﾃﾑを使う", frames[frames.Length - 1]);
+	}
+
+	[Fact]
+	public void TheFirstOpeningOfTheBuildListTalksAboutBuilding()
+	{
+		// 建築: the build list opens with its talk.
+		string[] frames = Frames(Play.Run(OPENING + "select\nwait 10\n"));
+		Assert.Contains("会話ウィンドウ\n建てたい施設を選んで", frames[frames.Length - 1]);
 	}
 
 	[Fact]

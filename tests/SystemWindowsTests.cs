@@ -199,14 +199,14 @@ public class SystemWindowsTests
 		string saves = NewSaves();
 		IApplication app = Start(saves);
 		NewGame(app);
-		Assert.Contains("BGM\n0\n", SystemMenu(app, 1));
-		Assert.Contains("BGM\n1\n", Do(app, "down", "wait 1", "down", "wait 1", "right", "wait 1"));
-		Assert.Equal(51, kairo.unity.media.SoundPlayer.GetInstance().GetVolume(0));
+		Assert.Contains("BGM\n3\n", SystemMenu(app, 1));
+		Assert.Contains("BGM\n4\n", Do(app, "down", "wait 1", "down", "wait 1", "right", "wait 1"));
+		Assert.Equal(4 * 51, kairo.unity.media.SoundPlayer.GetInstance().GetVolume(0));
 		Do(app, "soft2", "wait 1");
 
 		app = Start(saves);
 		NewGame(app);
-		Assert.Contains("BGM\n1\n", SystemMenu(app, 1));
+		Assert.Contains("BGM\n4\n", SystemMenu(app, 1));
 	}
 
 	[Fact]
