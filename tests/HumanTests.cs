@@ -13,11 +13,7 @@ public class HumanTests
 		return main.AppData.GetInstance();
 	}
 
-	/// <summary>
-	/// A new game through the title menu (最初から) with the shop screen on top. When the start
-	/// map has no kitchen, a lane loop with its counter seats and a kitchen feeding it are built on
-	/// the lot, as the build menu builds them.
-	/// </summary>
+	/// <summary>A new game through the title menu (最初から) with the shop screen on top, on the start map's shop.</summary>
 	private static IApplication NewShop()
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
@@ -28,17 +24,6 @@ public class HumanTests
 		Host.Command(app, "down");
 		Host.Command(app, "select");
 		Frames(app, 200, () => Top() == Data().frmGame_);
-		Map map = Data().map_;
-		if (map.modelTypeTable_[4].elementCount == 0)
-		{
-			int[][] lanes = { new[] { 26, 28, 10 }, new[] { 27, 28, 0 }, new[] { 28, 28, 0 }, new[] { 29, 28, 5 },
-				new[] { 29, 29, 9 }, new[] { 28, 29, 1 }, new[] { 27, 29, 1 }, new[] { 26, 29, 6 } };
-			foreach (int[] lane in lanes)
-			{
-				map.Build(20, lane[0], lane[1], true, lane[2]);
-			}
-			map.Build(17, 27, 30, true, 0);
-		}
 		return app;
 	}
 
@@ -98,6 +83,30 @@ public class HumanTests
 		return null;
 	}
 
+	/// <summary>
+	/// Through the host, a new game's start map is a shop that works: with a talk window closed now
+	/// and then, customers pay (the money shown rises) and the shop information counts them.
+	/// </summary>
+	[Fact]
+	public void ANewGamesShopTakesMoneyFromCustomersItCounts()
+	{
+		string commands = "wait 5\ndown\nselect\n";
+		for (int i = 0; i < 60; i++)
+		{
+			commands += "wait 100\nselect\n";
+		}
+		string shown = Play.Run(commands + "soft2\ndown\ndown\ndown\ndown\ndown\nselect\ndown\ndown\nselect\n");
+		System.Text.RegularExpressions.MatchCollection money = System.Text.RegularExpressions.Regex.Matches(shown, @"^\\([0-9,]+)$", System.Text.RegularExpressions.RegexOptions.Multiline);
+		bool rose = false;
+		for (int i = 1; i < money.Count; i++)
+		{
+			rose |= long.Parse(money[i].Groups[1].Value.Replace(",", "")) > long.Parse(money[i - 1].Groups[1].Value.Replace(",", ""));
+		}
+		Assert.True(rose, "the money never rose");
+		string[] info = shown.Substring(shown.LastIndexOf("来客\n")).Split('\n');
+		Assert.True(int.Parse(info[1].TrimEnd('人')) > 0);
+	}
+
 	[Fact]
 	public void ACustomerComesInEatsAndPaysAtTheRegister()
 	{
@@ -136,25 +145,34 @@ public class HumanTests
 		Assert.Same(cook.workshop_, Data().map_.GetMapChip(cook.x_, cook.y_).GetBuilding());
 	}
 
+	/// <summary>
+	/// The register has two base nodes, so a customer being received and one paying are served at
+	/// once; a third waits for a node.
+	/// </summary>
 	[Fact]
-	public void TheRegisterServesOneCustomerAtATimeAtItsNode()
+	public void TheRegisterServesAReceptionAndAPaymentAtOnceAtItsTwoNodes()
 	{
 		NewShop();
 		Building register = Register();
-		Human first = NewCustomer();
-		Human second = NewCustomer();
-		foreach (Human human in new[] { first, second })
+		Human received = NewCustomer();
+		Human paying = NewCustomer();
+		Human third = NewCustomer();
+		int[] queueTypes = { Human.QUEUETYPE_RECEPTION, Human.QUEUETYPE_VISIT, Human.QUEUETYPE_VISIT };
+		Human[] humans = { received, paying, third };
+		for (int i = 0; i < humans.Length; i++)
 		{
-			human.queueType_ = Human.QUEUETYPE_RECEPTION;
-			human.queueXi_ = register.mapchip_.xi_;
-			human.queueYi_ = register.mapchip_.yi_;
-			human.queueIndex_ = 0;
+			humans[i].queueType_ = queueTypes[i];
+			humans[i].queueXi_ = register.mapchip_.xi_;
+			humans[i].queueYi_ = register.mapchip_.yi_;
+			humans[i].queueIndex_ = 0;
 		}
-		Assert.True(first.ArriveQueue());
-		Assert.Equal(0, first.queueBaseNode_);
-		Assert.Equal(Human.SCR_RECEIPT, ((int[])first.script_.elementData[first.script_.elementCount - 1])[0]);
-		Assert.False(second.ArriveQueue());
-		Assert.Equal(-1, second.queueBaseNode_);
+		Assert.True(received.ArriveQueue());
+		Assert.Equal(Human.SCR_RECEIPT, ((int[])received.script_.elementData[received.script_.elementCount - 1])[0]);
+		Assert.True(paying.ArriveQueue());
+		Assert.Equal(Human.SCR_REGI, ((int[])paying.script_.elementData[paying.script_.elementCount - 1])[0]);
+		Assert.NotEqual(received.queueBaseNode_, paying.queueBaseNode_);
+		Assert.False(third.ArriveQueue());
+		Assert.Equal(-1, third.queueBaseNode_);
 	}
 
 	[Fact]

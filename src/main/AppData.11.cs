@@ -90,7 +90,7 @@ namespace main
 			return fans / 10;
 		}
 
-		/// <summary>The longest chain of lanes, in centimetres: each plate position is 25 cm.</summary>
+		/// <summary>The longest chain of lanes, in centimetres: each plate position is 5 cm, a cell 1 m.</summary>
 		public int GetMostLaneLength()
 		{
 			int most = 0;
@@ -107,7 +107,7 @@ namespace main
 				}
 				most = Max(most, length);
 			}
-			return most * 25;
+			return most * 5;
 		}
 
 		/// <summary>

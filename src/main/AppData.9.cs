@@ -73,20 +73,61 @@ namespace main
 			new int[] { 2, 1, 0, 1, 1, 0 },
 			new int[] { 2, 3, 0, 1, -1, 0 },
 		};
-		/// <summary>Plate positions along each lane type, from entry to exit, in pixels from the chip's draw point.</summary>
+		/// <summary>
+		/// Plate positions along each lane type, from entry to exit, in pixels from the chip's draw
+		/// point: twenty a cell (the readers put a plate on at 6 before the middle, take it off at
+		/// the middle and keep plates 5 apart), from the entry side's edge through the cell's centre
+		/// to the exit side's edge.
+		/// </summary>
 		public static readonly int[][][] LANE_POSITION = {
-			new int[][] { new int[] { 19, 9 }, new int[] { 26, 13 }, new int[] { 34, 17 }, new int[] { 41, 21 } },
-			new int[][] { new int[] { 41, 21 }, new int[] { 34, 17 }, new int[] { 26, 13 }, new int[] { 19, 9 } },
-			new int[][] { new int[] { 41, 9 }, new int[] { 34, 13 }, new int[] { 26, 17 }, new int[] { 19, 21 } },
-			new int[][] { new int[] { 19, 21 }, new int[] { 26, 17 }, new int[] { 34, 13 }, new int[] { 41, 9 } },
-			new int[][] { new int[] { 19, 9 }, new int[] { 26, 13 }, new int[] { 34, 13 }, new int[] { 41, 9 } },
-			new int[][] { new int[] { 19, 9 }, new int[] { 26, 13 }, new int[] { 26, 17 }, new int[] { 19, 21 } },
-			new int[][] { new int[] { 41, 21 }, new int[] { 34, 17 }, new int[] { 34, 13 }, new int[] { 41, 9 } },
-			new int[][] { new int[] { 41, 21 }, new int[] { 34, 17 }, new int[] { 26, 17 }, new int[] { 19, 21 } },
-			new int[][] { new int[] { 41, 9 }, new int[] { 34, 13 }, new int[] { 34, 17 }, new int[] { 41, 21 } },
-			new int[][] { new int[] { 41, 9 }, new int[] { 34, 13 }, new int[] { 26, 13 }, new int[] { 19, 9 } },
-			new int[][] { new int[] { 19, 21 }, new int[] { 26, 17 }, new int[] { 34, 17 }, new int[] { 41, 21 } },
-			new int[][] { new int[] { 19, 21 }, new int[] { 26, 17 }, new int[] { 26, 13 }, new int[] { 19, 9 } },
+			new int[][] {
+				new int[] { 16, 8 }, new int[] { 17, 9 }, new int[] { 19, 9 }, new int[] { 20, 10 }, new int[] { 22, 11 }, new int[] { 23, 12 }, new int[] { 25, 12 }, new int[] { 26, 13 }, new int[] { 28, 14 }, new int[] { 29, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 16 }, new int[] { 34, 17 }, new int[] { 35, 18 }, new int[] { 37, 18 }, new int[] { 38, 19 }, new int[] { 40, 20 }, new int[] { 41, 21 }, new int[] { 43, 21 }, new int[] { 44, 22 },
+			},
+			new int[][] {
+				new int[] { 44, 22 }, new int[] { 43, 21 }, new int[] { 41, 21 }, new int[] { 40, 20 }, new int[] { 38, 19 }, new int[] { 37, 18 }, new int[] { 35, 18 }, new int[] { 34, 17 }, new int[] { 32, 16 }, new int[] { 31, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 14 }, new int[] { 26, 13 }, new int[] { 25, 12 }, new int[] { 23, 12 }, new int[] { 22, 11 }, new int[] { 20, 10 }, new int[] { 19, 9 }, new int[] { 17, 9 }, new int[] { 16, 8 },
+			},
+			new int[][] {
+				new int[] { 44, 8 }, new int[] { 43, 9 }, new int[] { 41, 9 }, new int[] { 40, 10 }, new int[] { 38, 11 }, new int[] { 37, 12 }, new int[] { 35, 12 }, new int[] { 34, 13 }, new int[] { 32, 14 }, new int[] { 31, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 16 }, new int[] { 26, 17 }, new int[] { 25, 18 }, new int[] { 23, 18 }, new int[] { 22, 19 }, new int[] { 20, 20 }, new int[] { 19, 21 }, new int[] { 17, 21 }, new int[] { 16, 22 },
+			},
+			new int[][] {
+				new int[] { 16, 22 }, new int[] { 17, 21 }, new int[] { 19, 21 }, new int[] { 20, 20 }, new int[] { 22, 19 }, new int[] { 23, 18 }, new int[] { 25, 18 }, new int[] { 26, 17 }, new int[] { 28, 16 }, new int[] { 29, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 14 }, new int[] { 34, 13 }, new int[] { 35, 12 }, new int[] { 37, 12 }, new int[] { 38, 11 }, new int[] { 40, 10 }, new int[] { 41, 9 }, new int[] { 43, 9 }, new int[] { 44, 8 },
+			},
+			new int[][] {
+				new int[] { 16, 8 }, new int[] { 17, 9 }, new int[] { 19, 9 }, new int[] { 20, 10 }, new int[] { 22, 11 }, new int[] { 23, 12 }, new int[] { 25, 12 }, new int[] { 26, 13 }, new int[] { 28, 14 }, new int[] { 29, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 14 }, new int[] { 34, 13 }, new int[] { 35, 12 }, new int[] { 37, 12 }, new int[] { 38, 11 }, new int[] { 40, 10 }, new int[] { 41, 9 }, new int[] { 43, 9 }, new int[] { 44, 8 },
+			},
+			new int[][] {
+				new int[] { 16, 8 }, new int[] { 17, 9 }, new int[] { 19, 9 }, new int[] { 20, 10 }, new int[] { 22, 11 }, new int[] { 23, 12 }, new int[] { 25, 12 }, new int[] { 26, 13 }, new int[] { 28, 14 }, new int[] { 29, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 16 }, new int[] { 26, 17 }, new int[] { 25, 18 }, new int[] { 23, 18 }, new int[] { 22, 19 }, new int[] { 20, 20 }, new int[] { 19, 21 }, new int[] { 17, 21 }, new int[] { 16, 22 },
+			},
+			new int[][] {
+				new int[] { 44, 22 }, new int[] { 43, 21 }, new int[] { 41, 21 }, new int[] { 40, 20 }, new int[] { 38, 19 }, new int[] { 37, 18 }, new int[] { 35, 18 }, new int[] { 34, 17 }, new int[] { 32, 16 }, new int[] { 31, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 14 }, new int[] { 34, 13 }, new int[] { 35, 12 }, new int[] { 37, 12 }, new int[] { 38, 11 }, new int[] { 40, 10 }, new int[] { 41, 9 }, new int[] { 43, 9 }, new int[] { 44, 8 },
+			},
+			new int[][] {
+				new int[] { 44, 22 }, new int[] { 43, 21 }, new int[] { 41, 21 }, new int[] { 40, 20 }, new int[] { 38, 19 }, new int[] { 37, 18 }, new int[] { 35, 18 }, new int[] { 34, 17 }, new int[] { 32, 16 }, new int[] { 31, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 16 }, new int[] { 26, 17 }, new int[] { 25, 18 }, new int[] { 23, 18 }, new int[] { 22, 19 }, new int[] { 20, 20 }, new int[] { 19, 21 }, new int[] { 17, 21 }, new int[] { 16, 22 },
+			},
+			new int[][] {
+				new int[] { 44, 8 }, new int[] { 43, 9 }, new int[] { 41, 9 }, new int[] { 40, 10 }, new int[] { 38, 11 }, new int[] { 37, 12 }, new int[] { 35, 12 }, new int[] { 34, 13 }, new int[] { 32, 14 }, new int[] { 31, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 16 }, new int[] { 34, 17 }, new int[] { 35, 18 }, new int[] { 37, 18 }, new int[] { 38, 19 }, new int[] { 40, 20 }, new int[] { 41, 21 }, new int[] { 43, 21 }, new int[] { 44, 22 },
+			},
+			new int[][] {
+				new int[] { 44, 8 }, new int[] { 43, 9 }, new int[] { 41, 9 }, new int[] { 40, 10 }, new int[] { 38, 11 }, new int[] { 37, 12 }, new int[] { 35, 12 }, new int[] { 34, 13 }, new int[] { 32, 14 }, new int[] { 31, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 14 }, new int[] { 26, 13 }, new int[] { 25, 12 }, new int[] { 23, 12 }, new int[] { 22, 11 }, new int[] { 20, 10 }, new int[] { 19, 9 }, new int[] { 17, 9 }, new int[] { 16, 8 },
+			},
+			new int[][] {
+				new int[] { 16, 22 }, new int[] { 17, 21 }, new int[] { 19, 21 }, new int[] { 20, 20 }, new int[] { 22, 19 }, new int[] { 23, 18 }, new int[] { 25, 18 }, new int[] { 26, 17 }, new int[] { 28, 16 }, new int[] { 29, 15 },
+				new int[] { 31, 15 }, new int[] { 32, 16 }, new int[] { 34, 17 }, new int[] { 35, 18 }, new int[] { 37, 18 }, new int[] { 38, 19 }, new int[] { 40, 20 }, new int[] { 41, 21 }, new int[] { 43, 21 }, new int[] { 44, 22 },
+			},
+			new int[][] {
+				new int[] { 16, 22 }, new int[] { 17, 21 }, new int[] { 19, 21 }, new int[] { 20, 20 }, new int[] { 22, 19 }, new int[] { 23, 18 }, new int[] { 25, 18 }, new int[] { 26, 17 }, new int[] { 28, 16 }, new int[] { 29, 15 },
+				new int[] { 29, 15 }, new int[] { 28, 14 }, new int[] { 26, 13 }, new int[] { 25, 12 }, new int[] { 23, 12 }, new int[] { 22, 11 }, new int[] { 20, 10 }, new int[] { 19, 9 }, new int[] { 17, 9 }, new int[] { 16, 8 },
+			},
 		};
 		/// <summary>
 		/// The cell steps from each lane type (the lane chip's frame) toward the inside of a
