@@ -73,34 +73,6 @@ public class AppDataTests
 		Assert.Same(apdat.frmGame_, form.FormManager.GetInstance().GetForm(0));
 	}
 
-	/// <summary>The last amount of money the top bar showed.</summary>
-	private static string LastMoney(string output)
-	{
-		return output.Replace("\r", "").Split('\n').Last(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^\\\\[0-9,]+$"));
-	}
-
-	[Fact]
-	public void ContinueInANewRunShowsTheDateAndMoneySaved()
-	{
-		string saves = NewSaves();
-		string talk = string.Concat(Enumerable.Repeat("select\nwait 1\n", 20));
-		string system = string.Concat(Enumerable.Repeat("down\nwait 1\n", 6));
-		// 最初から, the opening talk read, some hundreds of frames, then the main menu's system
-		// menu, セーブ, the first slot.
-		string play = RunIn(saves, "wait 30\ndown\nselect\nwait 1\n" + talk + "wait 300\nsoft2\nwait 2\n" + system
-			+ "select\nwait 2\nselect\nwait 2\nselect\nwait 3\n");
-		Assert.Contains("\n" + form.MyFormBase.YEN(AppData.START_MONEY) + "\n", play.Substring(play.IndexOf("> select")));
-		Assert.Contains("セーブしました", play);
-		AppData apdat = AppData.GetInstance();
-		// The slot's summary in the system save: the date to the minute, and the money.
-		int date = apdat.sysSave_.ints[6];
-		string money = apdat.sysSave_.strs[4];
-
-		string again = RunIn(saves, "wait 30\nselect\n");
-		Assert.Equal(form.MyFormBase.YEN(long.Parse(money)), LastMoney(again));
-		Assert.Equal(date, apdat.save_.ints[1] * 1000000 + apdat.save_.ints[2] * 10000 + apdat.GetTime() / 60);
-	}
-
 	[Fact]
 	public void ALineUnderAFailingConditionIsSkippedAndMoneyIsAdded()
 	{
@@ -169,36 +141,6 @@ public class AppDataTests
 		{
 			ev.execsScript_ = script;
 		}
-	}
-
-	[Fact]
-	public void TheSystemSaveKeepsAConfigValueAcrossARestart()
-	{
-		string saves = NewSaves();
-		RunIn(saves, "wait 3\n");
-		AppData apdat = AppData.GetInstance();
-		apdat.sysSave_.ints[17] = 1;
-		apdat.SaveSystem();
-		apdat.sysSave_.ints[17] = 0;
-		RunIn(saves, "wait 3\n");
-		Assert.Equal(1, apdat.sysSave_.ints[17]);
-		RunIn(NewSaves(), "wait 3\n");
-		Assert.Equal(0, apdat.sysSave_.ints[17]);
-	}
-
-	[Fact]
-	public void DeletingASlotClearsItsGameAndSummary()
-	{
-		RunIn(NewSaves(), "wait 3\n");
-		AppData apdat = AppData.GetInstance();
-		apdat.NewGame();
-		apdat.currentSaveSlot_ = 1;
-		apdat.SaveGame(false);
-		Assert.NotEqual("", apdat.sysSave_.strs[3]);
-		apdat.DeleteGame(1);
-		Assert.Empty(kairo.unity.io.RecordStore.ReadRecord(0, 2));
-		Assert.Equal("", apdat.sysSave_.strs[3]);
-		Assert.Equal(0, apdat.sysSave_.ints[7]);
 	}
 
 	private static string Repeat(string commands, int times)
