@@ -93,129 +93,207 @@ public class RecipeWindowsTests
 		throw new InvalidOperationException("no room for model " + model);
 	}
 
-	[Fact]
-	public void ADevelopmentWithOneCookAndTwoIngredientsEndsInANewRecipeInTheList()
+	/// <summary>A new game through the title menu (最初から), its opening talks read: the program
+	/// with the shop screen on top.</summary>
+	private static main.Main NewShop()
 	{
-		main.Main app = NewGame();
-		AppData apdat = AppData.GetInstance();
-		// One development kitchen: one of the staff develops.
-		Build(27);
-		FormManager.GetInstance().Push(new SubForm(SubForm.TYPE_RECIPE_LIST));
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		main.Main app = new main.Main();
+		app.Create();
 		app.Frame();
-		long money = apdat.save_.lngs[0];
-		// [ 新商品を開発する ], the kind of sushi, the base (the first ingredient), 次へ進む,
-		// 開発を開始する and yes; the talks the windows open on the way are closed as they come.
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPE_LIST)));
-		foreach (int window in new int[] { SubForm.TYPE_COOKTYPE_SELECT, SubForm.TYPE_ORG_BASELIST, SubForm.TYPE_ORG_BASESEL, SubForm.TYPE_RECIPE_EDITOR })
+		Run(app, "wait 5", "down", "select");
+		ToShop(app);
+		return app;
+	}
+
+	/// <summary>Carries out the commands through the host; what it printed after the last.</summary>
+	private static string Run(main.Main app, params string[] commands)
+	{
+		foreach (string command in commands)
 		{
-			Press(app, SELECT);
-			Assert.True(RunUntil(app, () => TopIs(window)));
+			Assert.Null(Host.Command(app, command));
 		}
-		Recipe baseRecipe = Top().recipe_;
-		Press(app, SELECT);
-		Assert.True(TopIs(SubForm.TYPE_DIALOG));
-		Press(app, SELECT);
+		StringWriter output = new StringWriter();
+		Host.Print(output);
+		return output.ToString();
+	}
 
-		Assert.NotNull(apdat.trialRecipe_);
-		Assert.Equal(1, apdat.trialStaves_.elementCount);
-		Assert.Equal(money - baseRecipe.GetMainIngredientData().GetDevelopCost(), apdat.save_.lngs[0]);
-		// The cook goes to the kitchen and works the main ingredient; then the second ingredient
-		// is added: the topping slot, the first topping, 完了 and yes.
-		FormManager.GetInstance().ChangeCurrentForm(apdat.frmGame_, false);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_TRIAL_ADDITION)));
-		Press(app, Canvas.NKEY_D);
-		Press(app, SELECT);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPE_EDITOR_INGREDIENT)));
-		IngredientData topping = apdat.ingredientData_[Top().list1_[0]];
-		Press(app, Canvas.NKEY_D);
-		Press(app, SELECT);
-		Press(app, SOFT2);
-		Press(app, SELECT);
-		// The topping is worked, the tasting names the recipe and the result keeps it.
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_TRIAL_RESULT)));
-		Recipe made = Top().recipe_;
-		Press(app, SELECT);
+	/// <summary>Carries out the commands, then reads the talks they opened; what shows then.</summary>
+	private static string Play(main.Main app, params string[] commands)
+	{
+		string shown = Run(app, commands);
+		for (int i = 0; i < 50 && shown.Contains("会話ウィンドウ"); i++)
+		{
+			shown = Run(app, "select", "wait 2");
+		}
+		return shown;
+	}
 
-		Assert.Null(apdat.trialRecipe_);
-		Assert.Equal(1, apdat.recipes_[0].elementCount);
-		Assert.Same(made, apdat.recipes_[0].elementData[0]);
-		Assert.Equal(baseRecipe.GetMainIngredient(), made.GetMainIngredient());
-		Assert.Contains(topping.id_, made.contents_[1]);
-		FormManager.GetInstance().ChangeCurrentForm(apdat.frmGame_, false);
-		FormManager.GetInstance().Push(new SubForm(SubForm.TYPE_RECIPE_LIST));
-		app.Frame();
-		Assert.Contains(made.name_, Texts());
+	/// <summary>Carries out the commands over and over, reading the talks they open, until the
+	/// text shows (in a talk too); what shows then.</summary>
+	private static string Until(main.Main app, string text, params string[] commands)
+	{
+		string shown = Run(app, "wait 1");
+		for (int i = 0; i < 400 && !shown.Contains(text); i++)
+		{
+			shown = Run(app, shown.Contains("会話ウィンドウ") ? new string[] { "select", "wait 2" } : commands);
+		}
+		Assert.Contains(text, shown);
+		return shown;
+	}
+
+	/// <summary>Runs the shop on, answering each window that opens with select, until the text
+	/// shows; what shows then.</summary>
+	private static string RunOn(main.Main app, string text)
+	{
+		string shown = Run(app, "wait 1");
+		for (int i = 0; i < 1000 && !shown.Contains(text); i++)
+		{
+			shown = Run(app, FormManager.GetInstance().GetTopForm() == AppData.GetInstance().frmGame_ ? "wait 10" : "select");
+		}
+		Assert.Contains(text, shown);
+		return shown;
+	}
+
+	/// <summary>Backs out of the windows (reading the talks) to the shop screen.</summary>
+	private static void ToShop(main.Main app)
+	{
+		for (int i = 0; i < 50 && FormManager.GetInstance().GetTopForm() != AppData.GetInstance().frmGame_; i++)
+		{
+			Run(app, Texts().Contains("会話ウィンドウ") ? "select" : "soft2", "wait 2");
+		}
+		Assert.Same(AppData.GetInstance().frmGame_, FormManager.GetInstance().GetTopForm());
+	}
+
+	/// <summary>The row of the main menu chosen from the shop; what shows then.</summary>
+	private static string Menu(main.Main app, int row)
+	{
+		ToShop(app);
+		Run(app, "soft2");
+		for (int i = 0; i < row; i++)
+		{
+			Run(app, "down");
+		}
+		return Play(app, "select");
+	}
+
+	/// <summary>The line after the one that is the text.</summary>
+	private static string LineAfter(string shown, string text)
+	{
+		string[] lines = shown.Split(Environment.NewLine);
+		return lines[Array.IndexOf(lines, text) + 1];
 	}
 
 	[Fact]
-	public void AnItemUsedOnARecipesIngredientRaisesItsElementsAndTheRecipe()
+	public void ARecipeDevelopedInTheNewRoomIsListedRecommendedAndServedOnALane()
 	{
-		main.Main app = NewGame();
+		main.Main app = NewShop();
 		AppData apdat = AppData.GetInstance();
-		// The first item that raises an element of the first recipe's main ingredient.
+		GameForm shop = apdat.frmGame_;
+		// 建築, 施設: the development room, built on a cell of the lot that takes it (a tap
+		// brings the cursor there, a second one builds).
+		Menu(app, 0);
+		Run(app, "right");
+		Until(app, "試作室", "down");
+		Run(app, "select");
+		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { apdat.map_.lotLeft_ + i % 10, apdat.map_.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(27, c[0], c[1]) == 0);
+		int[] center = apdat.GetCellCenter(cell[0], cell[1]);
+		string tap = "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y);
+		Run(app, tap, "wait 8", tap, "wait 8");
+		Until(app, "試作室ができた", "wait 10");
+		// 料理: [ 新商品を開発する ], the kind of sushi, the base, 次へ進む, 開発を開始する (the
+		// one cook the room takes) and yes.
+		Assert.Contains("[ 新商品を開発する ]", Menu(app, 1));
+		foreach (string next in new string[] { "お寿司の種類を選択", "ベースにする料理の一覧", "ベースにする料理の選択", "お寿司の開発", "これで宜しいですか" })
+		{
+			Assert.Contains(next, Play(app, "select"));
+		}
+		Play(app, "select");
+		Assert.NotNull(apdat.trialRecipe_);
+		// In the shop the cook works the base and judges it; then a second sushi topping, the
+		// first of the list (an empty slot opens it on no line), 完了 and yes.
+		ToShop(app);
+		Until(app, "目利きスタート", "wait 30");
+		Run(app, "select");
+		Until(app, "目利き評価", "wait 20");
+		Play(app, "select");
+		Until(app, "追加食材", "wait 30");
+		Assert.Contains("寿司ネタの追加", Play(app, "select"));
+		Play(app, "select");
+		Assert.Contains("これで宜しいですか", Run(app, "soft2"));
+		Play(app, "select");
+		// The tasting, then the recipe made, kept (保管する).
+		Until(app, "試食会", "wait 30");
+		string name = LineAfter(RunOn(app, "創作寿司の完成"), "創作寿司の完成");
+		Play(app, "select");
+		Assert.Null(apdat.trialRecipe_);
+		Assert.Equal(name, ((Recipe)Assert.Single(apdat.recipes_[0].elementData.Take(apdat.recipes_[0].elementCount))).name_);
+		Assert.Contains(name, Menu(app, 1));
+		// 経営, おすすめ: the new recipe recommended; the lanes soon carry it (the main menu's
+		// 流れている皿, beside 料理).
+		Menu(app, 4);
+		Play(app, "select");
+		string[] list = Play(app, "select").Split(Environment.NewLine);
+		for (int i = Array.IndexOf(list, "美味しさ") + 1; list[i] != name; i++)
+		{
+			Run(app, "down");
+		}
+		Assert.Equal(name, LineAfter(Play(app, "select"), "おすすめ料理を優先して流します"));
+		string lanes = "";
+		for (int i = 0; i < 30 && !lanes.Contains(name); i++)
+		{
+			ToShop(app);
+			Play(app, "wait 100");
+			ToShop(app);
+			string menu = Run(app, "soft2", "down");
+			lanes = menu.Substring(menu.IndexOf("流れている皿"));
+		}
+		Assert.Contains(name, lanes);
+	}
+
+	[Fact]
+	public void AnItemBoughtAndUsedFromTheRecipeWindowRaisesItsIngredient()
+	{
+		main.Main app = NewShop();
+		AppData apdat = AppData.GetInstance();
+		// 購入: the first item on sale, which works on ingredients, and yes.
+		string shop = Menu(app, 2);
+		ItemData item = apdat.itemData_.Where(i => i != null && shop.Contains(i.name_)).OrderBy(i => shop.IndexOf(i.name_)).First();
+		Assert.Contains("購入します", Play(app, "select"));
+		Play(app, "select");
+		Assert.Equal(1, item.stock_);
+		// 料理: the first recipe, 決定ｷｰでｱｲﾃﾑを使う, the item.
+		Menu(app, 1);
 		Recipe recipe = (Recipe)apdat.recipes_[1].elementData[0];
 		IngredientData ingredient = recipe.GetMainIngredientData();
-		ItemData item = apdat.itemData_.First(i => i.state_ == 1 && i.useEffectIngredient_[ingredient.id_] != null && i.useEffectIngredient_[ingredient.id_].Length > 0);
-		int element = item.useEffectIngredient_[ingredient.id_][0][0] - 3;
-		int value = ingredient.elements_[element];
-		int points = recipe.GetTotalElementPoint(element);
-		item.stock_ = 1;
-		FormManager.GetInstance().Push(new SubForm(SubForm.TYPE_RECIPE_LIST));
-		app.Frame();
-		// The recipe, アイテムを使う, the item.
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPE_LIST)));
-		Press(app, SELECT);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPE_STOCK)));
-		Press(app, SELECT);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_POWERUP_INGRITEM)));
-		for (int i = 0; i < Top().list1_.Length && Top().list1_[i] != item.id_; i++)
-		{
-			Press(app, Canvas.NKEY_D);
-		}
-		Press(app, SELECT);
-		Assert.True(TopIs(SubForm.TYPE_POWERUP_INGREXEC));
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_POWERUP_INGRITEM)));
+		int[] elements = (int[])ingredient.elements_.Clone();
+		Assert.Contains(ingredient.name_ + " を強化します", Play(app, "select"));
+		Assert.Contains("アイテムの一覧", Play(app, "select"));
+		Assert.Contains(ingredient.name_ + " + " + item.name_, Play(app, "select"));
+		Until(app, "アップしました", "wait 10");
 
 		Assert.Equal(0, item.stock_);
-		Assert.True(ingredient.elements_[element] > value);
-		Recipe updated = apdat.SearchRecipeInstance(recipe.id_);
-		Assert.True(updated.GetTotalElementPoint(element) > points);
-		// Back in the recipe, the window shows the recipe as it is now.
-		Press(app, SOFT2);
-		Assert.True(TopIs(SubForm.TYPE_RECIPE_STOCK));
-		Assert.Same(updated, Top().ary1_.elementData[Top().page_]);
+		Assert.True(Enumerable.Range(0, elements.Length).Any(i => ingredient.elements_[i] > elements[i]));
 	}
 
 	[Fact]
-	public void EnteringAContestRunsItToARankAndAPrize()
+	public void AContestEnteredIsHeldNextMonthToItsResultAndPrize()
 	{
-		main.Main app = NewGame();
+		main.Main app = NewShop();
 		AppData apdat = AppData.GetInstance();
-		FormManager.GetInstance().Push(new SubForm(SubForm.TYPE_CONTEST_INFO));
-		app.Frame();
-		// The contest, the best recipe for it, 応募する.
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_CONTEST_INFO)));
-		ContestData contest = apdat.contestData_[Top().list1_[Top().page_]];
-		Press(app, SELECT);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPELIST_CONTEST)));
-		Press(app, SELECT);
-		Assert.True(RunUntil(app, () => TopIs(SubForm.TYPE_RECIPE_CONTEST)));
-		Recipe entered = (Recipe)Top().ary1_.elementData[Top().page_];
-		Press(app, SELECT);
-		app.Frame();
-
-		Assert.Equal(contest.id_, apdat.save_.ints[40]);
-		Assert.Equal(entered.id_, apdat.contestRecipe_.id_);
-		// Next month the contest is held; its rank comes, then the prize of the rank.
-		FormManager.GetInstance().ChangeCurrentForm(apdat.frmGame_, false);
-		Assert.True(RunUntil(app, () => apdat.save_.ints[42] != -1));
-		int rank = apdat.save_.ints[42];
-		long money = apdat.save_.lngs[0];
-		Assert.True(RunUntil(app, () => apdat.save_.ints[40] == -1 && apdat.popupScriptBuffer_.elementCount == 0 && Top() == null));
-
-		Assert.InRange(rank, 0, contest.entrant_.Length);
-		Assert.Equal(1, contest.tryCount_);
-		Assert.True(apdat.save_.lngs[0] > money);
+		// 経営, コンクール: the contest, its best recipe, 応募する.
+		Menu(app, 4);
+		Run(app, "down");
+		string contest = LineAfter(Play(app, "select"), "コンクールの選択");
+		Assert.Contains("出品する料理の選択", Play(app, "select"));
+		Assert.Contains("応募する", Play(app, "select"));
+		Play(app, "select", "wait 5");
+		Assert.Equal(contest, apdat.contestData_[apdat.save_.ints[40]].name_);
+		// The shop runs on; the contest is held, judged, and its result brings the prize.
+		ToShop(app);
+		RunOn(app, "おめでとうございました");
+		RunOn(app, "獲得");
+		Assert.Equal(-1, apdat.save_.ints[40]);
 	}
 
 	/// <summary>The development window of the first base recipe, opened over the shop with one

@@ -476,14 +476,19 @@ namespace form
 
 		/// <summary>
 		/// The ingredients a slot of the trial recipe may take (list1_, -1 the line that takes
-		/// the slot's one out): select answers the ingredient, or -99 to take it out.
+		/// the slot's one out): select answers the ingredient, or -99 to take it out. An empty
+		/// slot opens it on no line (select_ -1): the cursor starts on the first.
 		/// </summary>
 		private bool UpdateRecipeEditorIngredient()
 		{
+			if (select_ < 0)
+			{
+				select_ = 0;
+			}
 			ScrollControlTable(list1_.Length, 6);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM))
 			{
-				if (select_ >= 0 && select_ < list1_.Length)
+				if (select_ < list1_.Length)
 				{
 					return Pop(list1_[select_] == -1 ? -99 : list1_[select_]);
 				}
