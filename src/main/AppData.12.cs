@@ -420,7 +420,7 @@ namespace main
 
 		/// <summary>
 		/// Draws the messages upward from bottom, newest lowest: the boxes, or with text set the
-		/// words and icons over them. key -1 shows every message, any other key only its own.
+		/// words (with their colour tags) and icons over them. key -1 shows every message, any other key only its own.
 		/// </summary>
 		public void DrawPopupMessage(Graphics g, int bottom, bool text, int key)
 		{
@@ -454,7 +454,7 @@ namespace main
 					tx += 16;
 				}
 				g.SetColor(COLOR_FONT_BLACK);
-				g.DrawString(message.text_, tx, y + 2, 17);
+				g.DrawString2(message.text_, tx, y + 2, 17);
 			}
 		}
 
