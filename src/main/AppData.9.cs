@@ -290,8 +290,8 @@ namespace main
 			new int[] { 9, 1949 },
 			new int[] { 10, 2000 },
 		};
-		/// <summary>Prize money for each RANKING_RANK_PARAM row.</summary>
-		public static readonly int[] RANKING_RANK_PRIZE = { 0, 5000, 10000, 20000, 30000, 50000, 80000, 120000, 160000, 200000, 300000 };
+		/// <summary>Prize money for each RANKING_RANK_PARAM row; every rank gets one (the ranking window gives it without a check).</summary>
+		public static readonly int[] RANKING_RANK_PRIZE = { 1000, 5000, 10000, 20000, 30000, 50000, 80000, 120000, 160000, 200000, 300000 };
 
 		/// <summary>The rows of the balance sheet; the report index passed to AddMoney and SubMoney.</summary>
 		public static readonly string[] REPORTTEXT = { "売上", "設備", "コンクール", "イベント", "人件費", "試作", "その他" };
