@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using kairo.unity.form;
 using kairo.unity.ui;
 using Xunit;
@@ -7,44 +6,9 @@ using Xunit;
 /// <summary>The shop screen (form.GameForm) run through the host from a new game.</summary>
 public class GameFormTests
 {
-	/// <summary>A new game through the title menu (最初から), its opening talk closed: the program
-	/// with the shop screen on top.</summary>
-	private static IApplication NewGame()
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		IApplication app = new main.Main();
-		app.Create();
-		app.Frame();
-		Run(app, "wait 5", "down", "select");
-		CloseWindows(app);
-		return app;
-	}
-
 	private static main.AppData Data()
 	{
 		return main.AppData.GetInstance();
-	}
-
-	/// <summary>Carries out the commands; what the host printed after the last.</summary>
-	private static string Run(IApplication app, params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Assert.Null(Host.Command(app, command));
-		}
-		StringWriter output = new StringWriter();
-		Host.Print(output);
-		return output.ToString();
-	}
-
-	/// <summary>Presses select until the shop screen is on top again (talks end on it).</summary>
-	private static void CloseWindows(IApplication app)
-	{
-		for (int i = 0; i < 100 && FormManagerTop() != Data().frmGame_; i++)
-		{
-			Run(app, "select", "wait 2");
-		}
-		Assert.Same(Data().frmGame_, FormManagerTop());
 	}
 
 	private static FormBase FormManagerTop()
@@ -62,16 +26,16 @@ public class GameFormTests
 	[Fact]
 	public void FramesOfANewGameRunTheClockOnADay()
 	{
-		IApplication app = NewGame();
-		string shown = Run(app, "wait 1");
+		IApplication app = Play.NewShop();
+		string shown = Play.Run(app, "wait 1");
 		Assert.StartsWith(form.MyFormBase.YEN(Data().save_.lngs[0]) + Environment.NewLine, shown);
 		Assert.EndsWith("[] [メニュー]" + Environment.NewLine, shown);
 		int day = Day();
 		int time = Data().save_.ints[4];
 		for (int i = 0; i < 40 && Day() == day; i++)
 		{
-			Run(app, "wait 50");
-			CloseWindows(app);
+			Play.Run(app, "wait 50");
+			Play.CloseWindows(app);
 		}
 		Assert.Equal(day + 1, Day());
 		Assert.NotEqual(time, Data().save_.ints[4]);
@@ -80,28 +44,28 @@ public class GameFormTests
 	[Fact]
 	public void TheMenuKeyAndATouchOnTheTopBarOpenTheMainMenu()
 	{
-		IApplication app = NewGame();
-		string shown = Run(app, "soft2", "wait 2");
+		IApplication app = Play.NewShop();
+		string shown = Play.Run(app, "soft2", "wait 2");
 		form.SubForm menu = Assert.IsType<form.SubForm>(FormManagerTop());
 		Assert.Equal(2, menu.type_);
 		Assert.Contains("建築", shown);
-		Assert.EndsWith("[] [メニュー]" + Environment.NewLine, Run(app, "soft2", "wait 2"));
+		Assert.EndsWith("[] [メニュー]" + Environment.NewLine, Play.Run(app, "soft2", "wait 2"));
 		Assert.Same(Data().frmGame_, FormManagerTop());
 
-		Run(app, "tap 120 10");
+		Play.Run(app, "tap 120 10");
 		Assert.Equal(2, Assert.IsType<form.SubForm>(FormManagerTop()).type_);
 	}
 
 	[Fact]
 	public void TheFastSpeedSettingRunsTwoStepsAFrame()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		int[] ints = Data().save_.ints;
 		int t0 = ints[4];
-		Run(app, "wait 1");
+		Play.Run(app, "wait 1");
 		int t1 = ints[4];
 		ints[form.GameForm.SAVE_SPEED] = 1;
-		Run(app, "wait 1");
+		Play.Run(app, "wait 1");
 		Assert.Same(Data().frmGame_, FormManagerTop());
 		Assert.NotEqual(t0, t1);
 		Assert.Equal(2 * (t1 - t0), ints[4] - t1);
@@ -110,16 +74,16 @@ public class GameFormTests
 	[Fact]
 	public void TheLiteVersionEndsAtItsLimitAndOpensTheSite()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		int[] ints = Data().save_.ints;
 		ints[1] = 1;
 		ints[2] = 2;
 		ints[3] = 3;
 		ints[4] = 86400 - 1;
-		Assert.Contains("おつかれさまでした。", Run(app, "wait 5"));
+		Assert.Contains("おつかれさまでした。", Play.Run(app, "wait 5"));
 		for (int i = 0; i < 20 && !app.terminated_; i++)
 		{
-			Run(app, "select", "wait 3");
+			Play.Run(app, "select", "wait 3");
 		}
 		Assert.True(app.terminated_);
 		Assert.Equal(kairo.common.cfg.Config.URL_SITE, Canvas.lastUrl_);
@@ -131,13 +95,13 @@ public class GameFormTests
 	{
 		form.GameForm shop = Data().frmGame_;
 		int[] center = Data().GetCellCenter(xi, yi, 0, 0);
-		return Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + form.GameForm.VIEW_Y), "wait 8");
+		return Play.Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + form.GameForm.VIEW_Y), "wait 8");
 	}
 
 	[Fact]
 	public void TappedOutLaneIsALoopRunningClockwiseRoundTheArea()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		form.GameForm shop = Data().frmGame_;
 		game.Map map = Data().map_;
 		int x = map.lotLeft_ + 1;
@@ -175,7 +139,7 @@ public class GameFormTests
 	[Fact]
 	public void ATapOnAFacilityInTheShopOpensItsInformation()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		form.GameForm shop = Data().frmGame_;
 		game.MapChip[][] mapchips = Data().map_.mapchips_;
 		game.MapChip facility = null;
@@ -191,7 +155,7 @@ public class GameFormTests
 		}
 		int[] center = Data().GetCellCenter(facility.xi_, facility.yi_, 0, 0);
 		shop.SetCameraPosition(center[0] - shop.VIEW_W / 2, center[1] - shop.VIEW_H / 2);
-		Run(app, "wait 1");
+		Play.Run(app, "wait 1");
 		TapCell(app, facility.xi_, facility.yi_);
 		form.SubForm info = Assert.IsType<form.SubForm>(FormManagerTop());
 		Assert.Equal(22, info.type_);
@@ -201,14 +165,14 @@ public class GameFormTests
 	[Fact]
 	public void ACustomersSpeechBalloonInTheViewIsPrinted()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		int[] ints = Data().save_.ints;
 		game.Human customer = Data().CreateHuman(game.Human.TYPE_CUSTOMER, Data().customers_[0].id_);
 		customer.customerType_ = game.Human.CUSTOMERTYPE_EAT;
 		// The cursor, at the centre of the view.
 		customer.SetPosition(ints[5], ints[6], game.Human.DIR_DOWN);
 		customer.SetFukidashi(7, 30);
-		Assert.Contains("満席…" + Environment.NewLine, Run(app, "wait 1"));
+		Assert.Contains("満席…" + Environment.NewLine, Play.Run(app, "wait 1"));
 		Assert.True(customer.draw_);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using game;
 using main;
 using kairo.unity.form;
@@ -11,20 +10,6 @@ public class HumanTests
 	private static main.AppData Data()
 	{
 		return main.AppData.GetInstance();
-	}
-
-	/// <summary>A new game through the title menu (最初から) with the shop screen on top, on the start map's shop.</summary>
-	private static IApplication NewShop()
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		IApplication app = new main.Main();
-		app.Create();
-		app.Frame();
-		Host.Command(app, "wait 5");
-		Host.Command(app, "down");
-		Host.Command(app, "select");
-		Frames(app, 200, () => Top() == Data().frmGame_);
-		return app;
 	}
 
 	private static FormBase Top()
@@ -110,7 +95,7 @@ public class HumanTests
 	[Fact]
 	public void ACustomerComesInEatsAndPaysAtTheRegister()
 	{
-		IApplication app = NewShop();
+		IApplication app = Play.NewShop();
 		Assert.True(Frames(app, 2500, () => Customer(h => h.plates_.elementCount > 0) != null), "no customer ate");
 		Human eater = Customer(h => h.plates_.elementCount > 0);
 		Assert.True(Data().save_.ints[70] > 0);
@@ -134,7 +119,7 @@ public class HumanTests
 	[Fact]
 	public void TheCookPutsTheDishesHeMakesOnTheLane()
 	{
-		IApplication app = NewShop();
+		IApplication app = Play.NewShop();
 		Human cook = Worker(Human.WORKTYPE_COOK);
 		Assert.NotNull(cook);
 		Lane lane = cook.GetProvideLane();
@@ -152,7 +137,7 @@ public class HumanTests
 	[Fact]
 	public void TheRegisterServesAReceptionAndAPaymentAtOnceAtItsTwoNodes()
 	{
-		NewShop();
+		Play.NewShop();
 		Building register = Register();
 		Human received = NewCustomer();
 		Human paying = NewCustomer();
@@ -178,7 +163,7 @@ public class HumanTests
 	[Fact]
 	public void ACustomerGivingUpAQueueGoesBackToTheSeatItLeftElseLeaves()
 	{
-		NewShop();
+		Play.NewShop();
 		Building seat = null;
 		for (int i = 0; i < Data().map_.modelTypeTable_[3].elementCount && seat == null; i++)
 		{
@@ -203,7 +188,7 @@ public class HumanTests
 	[Fact]
 	public void AtClosingTheCooksGoOffDutyAndTheCashierStaysForTheCustomers()
 	{
-		IApplication app = NewShop();
+		IApplication app = Play.NewShop();
 		Human cook = Worker(Human.WORKTYPE_COOK);
 		Human cashier = Worker(Human.WORKTYPE_REGI);
 		cook.ShopOut(false);
@@ -217,7 +202,7 @@ public class HumanTests
 	[Fact]
 	public void BusinessEndsAfterClosingTimeOnceTheCustomersInsideHaveLeft()
 	{
-		NewShop();
+		Play.NewShop();
 		int[] ints = Data().save_.ints;
 		ints[2] = 5;
 		ints[3] = 3;

@@ -93,38 +93,13 @@ public class RecipeWindowsTests
 		throw new InvalidOperationException("no room for model " + model);
 	}
 
-	/// <summary>A new game through the title menu (最初から), its opening talks read: the program
-	/// with the shop screen on top.</summary>
-	private static main.Main NewShop()
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		main.Main app = new main.Main();
-		app.Create();
-		app.Frame();
-		Run(app, "wait 5", "down", "select");
-		ToShop(app);
-		return app;
-	}
-
-	/// <summary>Carries out the commands through the host; what it printed after the last.</summary>
-	private static string Run(main.Main app, params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Assert.Null(Host.Command(app, command));
-		}
-		StringWriter output = new StringWriter();
-		Host.Print(output);
-		return output.ToString();
-	}
-
 	/// <summary>Carries out the commands, then reads the talks they opened; what shows then.</summary>
-	private static string Play(main.Main app, params string[] commands)
+	private static string RunReadingTalks(main.Main app, params string[] commands)
 	{
-		string shown = Run(app, commands);
+		string shown = Play.Run(app, commands);
 		for (int i = 0; i < 50 && shown.Contains("会話ウィンドウ"); i++)
 		{
-			shown = Run(app, "select", "wait 2");
+			shown = Play.Run(app, "select", "wait 2");
 		}
 		return shown;
 	}
@@ -133,10 +108,10 @@ public class RecipeWindowsTests
 	/// text shows (in a talk too); what shows then.</summary>
 	private static string Until(main.Main app, string text, params string[] commands)
 	{
-		string shown = Run(app, "wait 1");
+		string shown = Play.Run(app, "wait 1");
 		for (int i = 0; i < 400 && !shown.Contains(text); i++)
 		{
-			shown = Run(app, shown.Contains("会話ウィンドウ") ? new string[] { "select", "wait 2" } : commands);
+			shown = Play.Run(app, shown.Contains("会話ウィンドウ") ? new string[] { "select", "wait 2" } : commands);
 		}
 		Assert.Contains(text, shown);
 		return shown;
@@ -146,10 +121,10 @@ public class RecipeWindowsTests
 	/// shows; what shows then.</summary>
 	private static string RunOn(main.Main app, string text)
 	{
-		string shown = Run(app, "wait 1");
+		string shown = Play.Run(app, "wait 1");
 		for (int i = 0; i < 1000 && !shown.Contains(text); i++)
 		{
-			shown = Run(app, FormManager.GetInstance().GetTopForm() == AppData.GetInstance().frmGame_ ? "wait 10" : "select");
+			shown = Play.Run(app, FormManager.GetInstance().GetTopForm() == AppData.GetInstance().frmGame_ ? "wait 10" : "select");
 		}
 		Assert.Contains(text, shown);
 		return shown;
@@ -160,7 +135,7 @@ public class RecipeWindowsTests
 	{
 		for (int i = 0; i < 50 && FormManager.GetInstance().GetTopForm() != AppData.GetInstance().frmGame_; i++)
 		{
-			Run(app, Texts().Contains("会話ウィンドウ") ? "select" : "soft2", "wait 2");
+			Play.Run(app, Texts().Contains("会話ウィンドウ") ? "select" : "soft2", "wait 2");
 		}
 		Assert.Same(AppData.GetInstance().frmGame_, FormManager.GetInstance().GetTopForm());
 	}
@@ -169,12 +144,12 @@ public class RecipeWindowsTests
 	private static string Menu(main.Main app, int row)
 	{
 		ToShop(app);
-		Run(app, "soft2");
+		Play.Run(app, "soft2");
 		for (int i = 0; i < row; i++)
 		{
-			Run(app, "down");
+			Play.Run(app, "down");
 		}
-		return Play(app, "select");
+		return RunReadingTalks(app, "select");
 	}
 
 	/// <summary>The line after the one that is the text.</summary>
@@ -187,65 +162,65 @@ public class RecipeWindowsTests
 	[Fact]
 	public void ARecipeDevelopedInTheNewRoomIsListedRecommendedAndServedOnALane()
 	{
-		main.Main app = NewShop();
+		main.Main app = Play.NewShop();
 		AppData apdat = AppData.GetInstance();
 		GameForm shop = apdat.frmGame_;
 		// 建築, 施設: the development room, built on a cell of the lot that takes it (a tap
 		// brings the cursor there, a second one builds).
 		Menu(app, 0);
-		Run(app, "right");
+		Play.Run(app, "right");
 		Until(app, "試作室", "down");
-		Run(app, "select");
+		Play.Run(app, "select");
 		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { apdat.map_.lotLeft_ + i % 10, apdat.map_.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(27, c[0], c[1]) == 0);
 		int[] center = apdat.GetCellCenter(cell[0], cell[1]);
 		string tap = "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y);
-		Run(app, tap, "wait 8", tap, "wait 8");
+		Play.Run(app, tap, "wait 8", tap, "wait 8");
 		Until(app, "試作室ができた", "wait 10");
 		// 料理: [ 新商品を開発する ], the kind of sushi, the base, 次へ進む, 開発を開始する (the
 		// one cook the room takes) and yes.
 		Assert.Contains("[ 新商品を開発する ]", Menu(app, 1));
 		foreach (string next in new string[] { "お寿司の種類を選択", "ベースにする料理の一覧", "ベースにする料理の選択", "お寿司の開発", "これで宜しいですか" })
 		{
-			Assert.Contains(next, Play(app, "select"));
+			Assert.Contains(next, RunReadingTalks(app, "select"));
 		}
-		Play(app, "select");
+		RunReadingTalks(app, "select");
 		Assert.NotNull(apdat.trialRecipe_);
 		// In the shop the cook works the base and judges it; then a second sushi topping, the
 		// first of the list (an empty slot opens it on no line), 完了 and yes.
 		ToShop(app);
 		Until(app, "目利きスタート", "wait 30");
-		Run(app, "select");
+		Play.Run(app, "select");
 		Until(app, "目利き評価", "wait 20");
-		Play(app, "select");
+		RunReadingTalks(app, "select");
 		Until(app, "追加食材", "wait 30");
-		Assert.Contains("寿司ネタの追加", Play(app, "select"));
-		Play(app, "select");
-		Assert.Contains("これで宜しいですか", Run(app, "soft2"));
-		Play(app, "select");
+		Assert.Contains("寿司ネタの追加", RunReadingTalks(app, "select"));
+		RunReadingTalks(app, "select");
+		Assert.Contains("これで宜しいですか", Play.Run(app, "soft2"));
+		RunReadingTalks(app, "select");
 		// The tasting, then the recipe made, kept (保管する).
 		Until(app, "試食会", "wait 30");
 		string name = LineAfter(RunOn(app, "創作寿司の完成"), "創作寿司の完成");
-		Play(app, "select");
+		RunReadingTalks(app, "select");
 		Assert.Null(apdat.trialRecipe_);
 		Assert.Equal(name, ((Recipe)Assert.Single(apdat.recipes_[0].elementData.Take(apdat.recipes_[0].elementCount))).name_);
 		Assert.Contains(name, Menu(app, 1));
 		// 経営, おすすめ: the new recipe recommended; the lanes soon carry it (the main menu's
 		// 流れている皿, beside 料理).
 		Menu(app, 4);
-		Play(app, "select");
-		string[] list = Play(app, "select").Split(Environment.NewLine);
+		RunReadingTalks(app, "select");
+		string[] list = RunReadingTalks(app, "select").Split(Environment.NewLine);
 		for (int i = Array.IndexOf(list, "美味しさ") + 1; list[i] != name; i++)
 		{
-			Run(app, "down");
+			Play.Run(app, "down");
 		}
-		Assert.Equal(name, LineAfter(Play(app, "select"), "おすすめ料理を優先して流します"));
+		Assert.Equal(name, LineAfter(RunReadingTalks(app, "select"), "おすすめ料理を優先して流します"));
 		string lanes = "";
 		for (int i = 0; i < 30 && !lanes.Contains(name); i++)
 		{
 			ToShop(app);
-			Play(app, "wait 100");
+			RunReadingTalks(app, "wait 100");
 			ToShop(app);
-			string menu = Run(app, "soft2", "down");
+			string menu = Play.Run(app, "soft2", "down");
 			lanes = menu.Substring(menu.IndexOf("流れている皿"));
 		}
 		Assert.Contains(name, lanes);
@@ -254,22 +229,22 @@ public class RecipeWindowsTests
 	[Fact]
 	public void AnItemBoughtAndUsedFromTheRecipeWindowRaisesItsIngredient()
 	{
-		main.Main app = NewShop();
+		main.Main app = Play.NewShop();
 		AppData apdat = AppData.GetInstance();
 		// 購入: the first item on sale, which works on ingredients, and yes.
 		string shop = Menu(app, 2);
 		ItemData item = apdat.itemData_.Where(i => i != null && shop.Contains(i.name_)).OrderBy(i => shop.IndexOf(i.name_)).First();
-		Assert.Contains("購入します", Play(app, "select"));
-		Play(app, "select");
+		Assert.Contains("購入します", RunReadingTalks(app, "select"));
+		RunReadingTalks(app, "select");
 		Assert.Equal(1, item.stock_);
 		// 料理: the first recipe, 決定ｷｰでｱｲﾃﾑを使う, the item.
 		Menu(app, 1);
 		Recipe recipe = (Recipe)apdat.recipes_[1].elementData[0];
 		IngredientData ingredient = recipe.GetMainIngredientData();
 		int[] elements = (int[])ingredient.elements_.Clone();
-		Assert.Contains(ingredient.name_ + " を強化します", Play(app, "select"));
-		Assert.Contains("アイテムの一覧", Play(app, "select"));
-		Assert.Contains(ingredient.name_ + " + " + item.name_, Play(app, "select"));
+		Assert.Contains(ingredient.name_ + " を強化します", RunReadingTalks(app, "select"));
+		Assert.Contains("アイテムの一覧", RunReadingTalks(app, "select"));
+		Assert.Contains(ingredient.name_ + " + " + item.name_, RunReadingTalks(app, "select"));
 		Until(app, "アップしました", "wait 10");
 
 		Assert.Equal(0, item.stock_);
@@ -279,15 +254,15 @@ public class RecipeWindowsTests
 	[Fact]
 	public void AContestEnteredIsHeldNextMonthToItsResultAndPrize()
 	{
-		main.Main app = NewShop();
+		main.Main app = Play.NewShop();
 		AppData apdat = AppData.GetInstance();
 		// 経営, コンクール: the contest, its best recipe, 応募する.
 		Menu(app, 4);
-		Run(app, "down");
-		string contest = LineAfter(Play(app, "select"), "コンクールの選択");
-		Assert.Contains("出品する料理の選択", Play(app, "select"));
-		Assert.Contains("応募する", Play(app, "select"));
-		Play(app, "select", "wait 5");
+		Play.Run(app, "down");
+		string contest = LineAfter(RunReadingTalks(app, "select"), "コンクールの選択");
+		Assert.Contains("出品する料理の選択", RunReadingTalks(app, "select"));
+		Assert.Contains("応募する", RunReadingTalks(app, "select"));
+		RunReadingTalks(app, "select", "wait 5");
 		Assert.Equal(contest, apdat.contestData_[apdat.save_.ints[40]].name_);
 		// The shop runs on; the contest is held, judged, and its result brings the prize.
 		ToShop(app);

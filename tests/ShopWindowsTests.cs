@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using data;
 using form;
@@ -10,23 +9,6 @@ using Xunit;
 /// <summary>The shop's windows (SubForm.17.cs), played through the host from a new game.</summary>
 public class ShopWindowsTests
 {
-	/// <summary>A new game through the title menu (最初から), its opening talk read: the program
-	/// with the shop screen on top.</summary>
-	private static IApplication NewGame()
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		IApplication app = new main.Main();
-		app.Create();
-		app.Frame();
-		Run(app, "wait 5", "down", "select");
-		for (int i = 0; i < 100 && Top() != Data().frmGame_; i++)
-		{
-			Run(app, "select", "wait 2");
-		}
-		Assert.Same(Data().frmGame_, Top());
-		return app;
-	}
-
 	private static AppData Data()
 	{
 		return AppData.GetInstance();
@@ -37,27 +19,15 @@ public class ShopWindowsTests
 		return FormManager.GetInstance().GetTopForm();
 	}
 
-	/// <summary>Carries out the host's commands; what it printed after the last.</summary>
-	private static string Run(IApplication app, params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Assert.Null(Host.Command(app, command));
-		}
-		StringWriter output = new StringWriter();
-		Host.Print(output);
-		return output.ToString();
-	}
-
 	/// <summary>Presses the keys one after the other, a frame without keys after each (a key held
 	/// on is not pressed again); what is shown then.</summary>
 	private static string Keys(IApplication app, params string[] keys)
 	{
 		foreach (string key in keys)
 		{
-			Run(app, key, "wait 1");
+			Play.Run(app, key, "wait 1");
 		}
-		return Run(app, "wait 1");
+		return Play.Run(app, "wait 1");
 	}
 
 	/// <summary>Reads the talk on top, if any, to its end; what is shown then.</summary>
@@ -65,18 +35,18 @@ public class ShopWindowsTests
 	{
 		for (int i = 0; i < 50 && Top() is SubForm talk && talk.type_ == SubForm.TYPE_TALK; i++)
 		{
-			Run(app, "select", "wait 2");
+			Play.Run(app, "select", "wait 2");
 		}
-		return Run(app, "wait 1");
+		return Play.Run(app, "wait 1");
 	}
 
 	/// <summary>The main menu's entry the keys go to (from 建築, the first), chosen, and the
 	/// window it opens past its first talk; what is shown then.</summary>
 	private static string FromMenu(IApplication app, params string[] keys)
 	{
-		Run(app, "soft2", "wait 2");
+		Play.Run(app, "soft2", "wait 2");
 		Keys(app, keys);
-		Run(app, "select", "wait 2");
+		Play.Run(app, "select", "wait 2");
 		return CloseTalks(app);
 	}
 
@@ -92,13 +62,13 @@ public class ShopWindowsTests
 	{
 		GameForm shop = Data().frmGame_;
 		int[] center = Data().GetCellCenter(cell.xi_, cell.yi_, 0, 0);
-		Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y), "wait 8");
+		Play.Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y), "wait 8");
 	}
 
 	[Fact]
 	public void ABenchChosenInTheBuildListIsBuiltOnTheMapForItsPrice()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		ChipModel bench = apdat.chipModels_[14];
 		string shown = FromMenu(app);
@@ -117,7 +87,7 @@ public class ShopWindowsTests
 			}
 		}
 		Assert.Contains(form.MyFormBase.YEN(bench.price_), shown);
-		Run(app, "select", "wait 2");
+		Play.Run(app, "select", "wait 2");
 
 		GameForm shop = apdat.frmGame_;
 		Assert.Same(shop, Top());
@@ -150,7 +120,7 @@ public class ShopWindowsTests
 	[Fact]
 	public void EmployingACandidateAddsThemToTheStaffAndPaysTheirMonth()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		Character chara = apdat.characters_.First(c => c != null && c.Check(Character.FLAG_STAFF) && apdat.staves_.IndexOf(c) == -1 && c.money_ > 0);
 		apdat.save_.ints[SubForm.TYPE_LEVELUP_COOKSELECT] = apdat.staves_.elementCount + 1;
@@ -169,7 +139,7 @@ public class ShopWindowsTests
 	[Fact]
 	public void EmployingPastTheMostStaffIsRefusedAndCostsNothing()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		Character chara = apdat.characters_.First(c => c != null && c.Check(Character.FLAG_STAFF) && apdat.staves_.IndexOf(c) == -1);
 		apdat.save_.ints[SubForm.TYPE_LEVELUP_COOKSELECT] = apdat.staves_.elementCount;
@@ -179,8 +149,8 @@ public class ShopWindowsTests
 		employ.list1_ = new int[] { chara.id_ };
 		Open(app, employ);
 
-		Assert.Contains("職人は最大", Run(app, "select", "wait 2"));
-		Run(app, "select", "wait 2");
+		Assert.Contains("職人は最大", Play.Run(app, "select", "wait 2"));
+		Play.Run(app, "select", "wait 2");
 
 		Assert.Equal(staff, apdat.staves_.elementCount);
 		Assert.Equal(money, apdat.save_.lngs[0]);
@@ -190,7 +160,7 @@ public class ShopWindowsTests
 	[Fact]
 	public void BuyingAnItemMovesTheMoneyAndTheStock()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		string shown = FromMenu(app, "down", "down");
 		Assert.Contains("ツキジ鮮魚店", shown);
@@ -211,14 +181,14 @@ public class ShopWindowsTests
 	[Fact]
 	public void BuyingWithoutTheMoneyIsRefused()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		string shown = FromMenu(app, "down", "down");
 		ItemData item = apdat.itemData_.First(i => shown.Contains(i.name_));
 		apdat.save_.lngs[0] = item.price_ - 1;
 		int stock = item.stock_;
 
-		Assert.Contains("お金が足りません", Run(app, "select", "wait 2"));
+		Assert.Contains("お金が足りません", Play.Run(app, "select", "wait 2"));
 
 		Assert.Equal(item.price_ - 1L, apdat.save_.lngs[0]);
 		Assert.Equal(stock, item.stock_);
@@ -227,7 +197,7 @@ public class ShopWindowsTests
 	[Fact]
 	public void TheIngredientListListsTheIngredientsTheShopHasAndOpensOne()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		FromMenu(app, "up", "up");
 		string shown = Keys(app, "down", "select");
@@ -244,14 +214,14 @@ public class ShopWindowsTests
 				Assert.DoesNotContain(ingredient.name_, shown);
 			}
 		}
-		Run(app, "select", "wait 2");
+		Play.Run(app, "select", "wait 2");
 		Assert.Equal(SubForm.TYPE_INGREDIENT, Assert.IsType<SubForm>(Top()).type_);
 	}
 
 	[Fact]
 	public void LayingOffFromTheStaffInformationTakesTheMemberOffTheStaff()
 	{
-		IApplication app = NewGame();
+		IApplication app = Play.NewShop();
 		AppData apdat = Data();
 		Character chara = (Character)apdat.staves_.elementData[apdat.staves_.elementCount - 1];
 		FromMenu(app, "up", "up", "up");
@@ -261,7 +231,7 @@ public class ShopWindowsTests
 		Keys(app, "up", "select");
 		Assert.Equal(SubForm.TYPE_COOK_INFO, Assert.IsType<SubForm>(Top()).type_);
 
-		Assert.Contains("職人の解雇", Run(app, "soft1", "wait 2"));
+		Assert.Contains("職人の解雇", Play.Run(app, "soft1", "wait 2"));
 		Keys(app, "select", "select");
 		CloseTalks(app);
 

@@ -1,23 +1,9 @@
 using System;
-using System.IO;
 using kairo.unity.form;
 using kairo.unity.ui;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-public static class Play
-{
-	/// <summary>Runs the host on the commands with a save folder of its own; what it printed.</summary>
-	public static string Run(string commands)
-	{
-		string saves = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
-		StringWriter output = new StringWriter();
-		Host.Run(new StringReader(commands), output);
-		return output.ToString();
-	}
-}
 
 public class StartTests
 {
