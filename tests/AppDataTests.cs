@@ -74,6 +74,18 @@ public class AppDataTests
 	}
 
 	[Fact]
+	public void ANewGamesSeatsHaveTheLevelTheirSurroundingsGive()
+	{
+		RunIn(NewSaves(), "wait 3\n");
+		AppData apdat = AppData.GetInstance();
+		apdat.NewGame();
+		Building[] seats = apdat.map_.modelTypeTable_[3].elementData.Take(apdat.map_.modelTypeTable_[3].elementCount).Cast<Building>().ToArray();
+
+		Assert.Contains(seats, seat => seat.chairLevel_ > 0);
+		Assert.All(seats, seat => Assert.Equal(apdat.GetChairLevel(seat), seat.chairLevel_));
+	}
+
+	[Fact]
 	public void ALineUnderAFailingConditionIsSkippedAndMoneyIsAdded()
 	{
 		RunIn(NewSaves(), "wait 3\n");

@@ -166,7 +166,7 @@ public class RecipeWindowsTests
 		AppData apdat = AppData.GetInstance();
 		GameForm shop = apdat.frmGame_;
 		// 建築, 施設: the development room, built on a cell of the lot that takes it (a tap
-		// brings the cursor there, a second one builds).
+		// brings the cursor there, a second one builds; 戻る leaves build mode for the menu, and the menu).
 		Menu(app, 0);
 		Play.Run(app, "right");
 		Until(app, "試作室", "down");
@@ -174,7 +174,7 @@ public class RecipeWindowsTests
 		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { apdat.map_.lotLeft_ + i % 10, apdat.map_.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(27, c[0], c[1]) == 0);
 		int[] center = apdat.GetCellCenter(cell[0], cell[1]);
 		string tap = "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y);
-		Play.Run(app, tap, "wait 8", tap, "wait 8");
+		Play.Run(app, tap, "wait 8", tap, "wait 8", "soft2", "wait 2", "soft2", "wait 2");
 		Until(app, "試作室ができた", "wait 10");
 		// 料理: [ 新商品を開発する ], the kind of sushi, the base, 次へ進む, 開発を開始する (the
 		// one cook the room takes) and yes.

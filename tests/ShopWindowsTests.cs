@@ -238,4 +238,29 @@ public class ShopWindowsTests
 		Assert.Equal(-1, apdat.staves_.IndexOf(chara));
 		Assert.Equal(SubForm.TYPE_COOK_INFO, Assert.IsType<SubForm>(Top()).type_);
 	}
+
+	[Fact]
+	public void AKitchenWhoseCookWasLaidOffTakesAnotherFromItsInformation()
+	{
+		IApplication app = Play.NewShop();
+		AppData apdat = Data();
+		game.Building kitchen = (game.Building)apdat.map_.modelTable_[17].elementData[0];
+		Character cook = kitchen.human_.GetCharacter();
+		Character other = (Character)apdat.staves_.elementData[1 - apdat.staves_.IndexOf(cook)];
+		SubForm layoff = new SubForm(SubForm.TYPE_LAYOFF);
+		layoff.page_ = apdat.staves_.IndexOf(cook);
+		Assert.Contains(cook.name_, Open(app, layoff));
+		Keys(app, "select", "select");
+		CloseTalks(app);
+		Assert.Null(kitchen.human_);
+
+		// The kitchen's window shows no cook and its commands; select picks the one left.
+		TapCell(app, kitchen.mapchip_);
+		Assert.Contains("職人が未設定", Play.Run(app, "wait 1"));
+		Assert.Contains(other.name_, Keys(app, "select"));
+		Keys(app, "select");
+
+		Assert.Equal(other.id_, kitchen.human_.characterIndex_);
+		Assert.Equal(SubForm.TYPE_BUILD_INFO, Assert.IsType<SubForm>(Top()).type_);
+	}
 }

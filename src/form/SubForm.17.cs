@@ -179,8 +179,8 @@ namespace form
 			TurnPage(tabs_.Length);
 			int tab = tabs_[page_];
 			// The kitchen's commands: one for the part-timer, two for a staff member.
-			bool kitchen = tab == 1 && building != null && building.buildWait_ <= 0 && building.human_ != null;
-			bool partTimer = kitchen && building.human_.characterIndex_ == 6;
+			bool kitchen = tab == 1 && building != null && building.buildWait_ <= 0;
+			bool partTimer = kitchen && building.human_ != null && building.human_.characterIndex_ == 6;
 			if (kitchen && !partTimer && (canvas_.CheckKeyRepeat(CP.MN_UP) || canvas_.CheckKeyRepeat(CP.MN_DOWN)))
 			{
 				select_ = (select_ + 1) % 2;

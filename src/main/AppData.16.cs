@@ -134,6 +134,8 @@ namespace main
 			LoadSeasonChips();
 			map_ = new Map();
 			map_.Init(startMap_);
+			// The seats take the level their surroundings give them (building or removing updates it later).
+			frmGame_.UpdateAllChair();
 			// The cursor on the middle of the lot.
 			int[] center = GetCellCenter((map_.lotLeft_ + map_.lotRight_) / 2, (map_.lotTop_ + map_.lotBottom_) / 2);
 			save_.ints[5] = center[0];

@@ -342,11 +342,11 @@ namespace main
 		/// <summary>
 		/// Soft-key labels by number: 0 none, 1 decide, 2 back, 3 close, 4 menu, 5 the site,
 		/// 6 remove, 7 details, 8 sort, 9 rotate, 10 done, 11 switch tab, 12 yes, 13 delete,
-		/// 14 buy, 15 rename, 16 decide (the only action left).
+		/// 14 edit (a recipe's rename and erase), 15 rename, 16 decide (the only action left).
 		/// </summary>
 		public static readonly string[] softLabels_ = {
 			"", "決定", "戻る", "閉じる", "メニュー", "サイトへ", "外す", "詳細",
-			"並替", "回転", "完了", "切替", "はい", "削除", "購入", "改名", "決定",
+			"並替", "回転", "完了", "切替", "はい", "削除", "編集", "改名", "決定",
 		};
 
 		public static readonly int COLOR_FONT_BLACK = Graphics.GetColorOfRGB(30, 30, 30);
