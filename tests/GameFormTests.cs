@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using kairo.unity.form;
 using kairo.unity.ui;
 using Xunit;
@@ -134,6 +135,28 @@ public class GameFormTests
 			}
 		}
 		Assert.Equal(10, count);
+	}
+
+	[Fact]
+	public void DemolishingPartOfALaneTakesItsWholeLoop()
+	{
+		IApplication app = Play.NewShop();
+		game.Map map = Data().map_;
+		Func<int> lanes = () => Enumerable.Range(0, map.GetHeightNum()).Sum(yi => Enumerable.Range(0, map.GetWidthNum()).Count(xi => map.mapchips_[yi][xi].GetModelId() == 20));
+		int x = Enumerable.Range(0, map.GetWidthNum()).First(xi => Enumerable.Range(0, map.GetHeightNum()).Any(yi => map.mapchips_[yi][xi].GetModelId() == 20));
+		int y = Enumerable.Range(0, map.GetHeightNum()).First(yi => map.mapchips_[yi][x].GetModelId() == 20);
+		Assert.Equal(8, lanes());
+		// 建築 (its talk read), 撤去 (the list's last entry), then the first piece and the one below.
+		Play.Run(app, "soft2", "select");
+		Play.CloseWindows(app);
+		Play.Run(app, "soft2", "select", "up", "select", "wait 2");
+		TapCell(app, x, y);
+		TapCell(app, x, y);
+		Assert.Contains("どこまで撤去しますか？", TapCell(app, x, y + 1));
+		TapCell(app, x, y + 1);
+
+		Assert.Equal(0, lanes());
+		Assert.DoesNotContain("エラー", Play.Run(app, "wait 2"));
 	}
 
 	[Fact]

@@ -614,12 +614,12 @@ namespace form
 
 		/// <summary>Plans the lane of model no over the cells x, y, w, h into buildMapLane_ (model *
 		/// 100 + the lane's frame, the row of AppData.LANE_PARAM whose steps to the previous and
-		/// the next piece join the pieces); no -1 marks the cells there holding the lane being
-		/// demolished (destructRoadModel_) with -99. A lane is a loop round the area's edge, so an
-		/// area at least two cells wide and high; it runs clockwise (to the right along the top
-		/// row), so that the inside, where ResetFloor lays the floor from each lane's
-		/// AppData.LANE_CLOSE steps, is on the same side of every loop, whatever frame the model
-		/// was turned to. A cell that can take neither the lane nor holds
+		/// the next piece join the pieces); no -1 marks with -99 the whole loop of each lane being
+		/// demolished (destructRoadModel_) that has a piece there. A lane is a loop round the
+		/// area's edge, so an area at least two cells wide and high; it runs clockwise (to the
+		/// right along the top row), so that the inside, where ResetFloor lays the floor from each
+		/// lane's AppData.LANE_CLOSE steps, is on the same side of every loop, whatever frame the
+		/// model was turned to. A cell that can take neither the lane nor holds
 		/// it already leaves nothing planned. The ground is left as it is (buildMapGround_ -1;
 		/// ResetFloor lays the floor by the lanes once they stand).</summary>
 		public void UpdateBuildLaneList(int x, int y, int w, int h, int no, int frame)
@@ -633,9 +633,13 @@ namespace form
 					for (int xi = x; xi < x + w; xi++)
 					{
 						MapChip chip = mapchips[yi][xi];
-						if (chip != null && chip.GetModelId() == destructRoadModel_ && buildPermissions_[yi][xi])
+						// A lane goes as a whole loop, along its pieces' next steps: none is left open.
+						for (int cx = xi, cy = yi; chip != null && chip.GetModelId() == destructRoadModel_ && buildPermissions_[cy][cx] && buildMapLane_[cy][cx] != -99; chip = mapchips[cy][cx])
 						{
-							buildMapLane_[yi][xi] = -99;
+							buildMapLane_[cy][cx] = -99;
+							int[] param = AppData.LANE_PARAM[chip.GetFrame()];
+							cx += param[4];
+							cy += param[5];
 						}
 					}
 				}
