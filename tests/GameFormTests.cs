@@ -160,6 +160,29 @@ public class GameFormTests
 	}
 
 	[Fact]
+	public void ARiseInTheRankingBringsItsTalkAndItsBonus()
+	{
+		IApplication app = Play.NewShop();
+		form.SubForm ranking = new form.SubForm(form.SubForm.TYPE_RANKING);
+		form.FormManager.GetInstance().Push(ranking);
+		Play.Run(app, "wait 2");
+		// Four sections of 100 points: 400, the third rank.
+		for (int i = 0; i < 4; i++)
+		{
+			ranking.qlist1_[i][1] = 100;
+		}
+		string shown = "";
+		for (int i = 0; i < 200 && FormManagerTop() != Data().frmGame_; i++)
+		{
+			shown += Play.Run(app, "select", "wait 3");
+		}
+
+		Assert.Equal(2, Data().greatestRank_);
+		Assert.Contains("番付が上がって一つ星になった", shown);
+		Assert.Contains("副賞『旨味だし』1個獲得", shown);
+	}
+
+	[Fact]
 	public void ATapOnAFacilityInTheShopOpensItsInformation()
 	{
 		IApplication app = Play.NewShop();

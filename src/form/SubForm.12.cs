@@ -634,6 +634,7 @@ public partial class SubForm : MyFormBase {
 						apdat_.latestScore_ = list1_[1];
 						apdat_.greatestScore_ = AppData.Max(apdat_.greatestScore_, apdat_.latestScore_);
 						apdat_.latestRank_ = list1_[2];
+						int ranking1 = apdat_.greatestRank_;
 						apdat_.greatestRank_ = AppData.Max(apdat_.greatestRank_, apdat_.latestRank_);
 						for (int i = 0; i < 4; ++i) {
 							apdat_.latestSectionScore_[i] = qlist1_[i][1];
@@ -642,7 +643,6 @@ public partial class SubForm : MyFormBase {
 						int pri = AppData.RANKING_RANK_PRIZE[apdat_.latestRank_];
 						apdat_.ExecEvent(173, YEN(pri), new int[] { pri }); //ランキング貰賞金
 						RankingData rdata = apdat_.rankingData_[0];
-						int ranking1 = apdat_.greatestRank_;
 						int ranking2 = list1_[2];
 						if (ranking1 < ranking2) {
 							int star1 = AppData.RANKING_RANK_PARAM[ranking1][0] / 2;
