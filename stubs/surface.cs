@@ -198,10 +198,17 @@ namespace surface
 			tapped_.Clear();
 		}
 
+		/// <summary>The step of a slider (TouchOption.Drag's track) under the touch.</summary>
+		private int SliderStep(int[] slider)
+		{
+			int step = (lastTouchX - slider[0]) * slider[4] / System.Math.Max(slider[2], 1);
+			return slider[5] + System.Math.Max(0, System.Math.Min(slider[4] - 1, step));
+		}
+
 		/// <summary>A click the form left to the view: each value of the area (its own, then its
 		/// option's) is set, a key value pressing its key (for this frame) and a form value going to
-		/// the form's SetTouchValue; then a confirming area presses select, and so does a list row
-		/// that was already the one selected.</summary>
+		/// the form's SetTouchValue (a slider's own value as the step tapped); then a confirming
+		/// area presses select, and so does a list row that was already the one selected.</summary>
 		private void Apply(FormBase form, TouchComponent component)
 		{
 			Canvas canvas = Canvas.GetInstance();
@@ -226,7 +233,8 @@ namespace surface
 				}
 				else if (kind > 1)
 				{
-					form.SetTouchValue(value, (short)value);
+					int[] slider = value == component.value && component.option_ != null ? component.option_.drag_ : null;
+					form.SetTouchValue(value, slider != null && slider.Length == 6 ? SliderStep(slider) : (short)value);
 				}
 			}
 			if (System.Array.IndexOf(CONFIRM_IDS, component.id) >= 0 || rowAgain)

@@ -138,6 +138,27 @@ public class GameFormTests
 	}
 
 	[Fact]
+	public void TheLanePlanIsRedrawnTheFrameTheCursorEntersANewCell()
+	{
+		IApplication app = Play.NewShop();
+		form.GameForm shop = Data().frmGame_;
+		game.Map map = Data().map_;
+		shop.BuildMode(20, true);
+		TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
+		TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
+		int xi = shop.buildLaneLastXi_;
+		int yi = shop.buildLaneLastYi_;
+		form.GameForm.Offscreen drawn = null;
+		for (int i = 0; i < 30 && shop.buildLaneLastXi_ == xi && shop.buildLaneLastYi_ == yi; i++)
+		{
+			drawn = shop.offGameScreen_;
+			Play.Run(app, "down");
+		}
+		Assert.NotEqual(yi, shop.buildLaneLastYi_);
+		Assert.NotSame(drawn, shop.offGameScreen_);
+	}
+
+	[Fact]
 	public void DemolishingPartOfALaneTakesItsWholeLoop()
 	{
 		IApplication app = Play.NewShop();

@@ -279,9 +279,10 @@ namespace form
 		}
 
 		/// <summary>One frame: the window this screen waited on is acted on once it has closed,
+		/// the build preview blinks on (before the keys, so the frame draws the restart they set),
 		/// then the shop runs as many steps as the speed setting asks (_update), only the first
-		/// reading the keys; while a fade runs the steps hold the shop still. Then the fade, the
-		/// blinking and the popups go on, the menu key opens the main menu and a new day is saved.</summary>
+		/// reading the keys; while a fade runs the steps hold the shop still. Then the fade and the
+		/// popups go on, the menu key opens the main menu and a new day is saved.</summary>
 		public override bool Update()
 		{
 			loopCounter_++;
@@ -299,6 +300,10 @@ namespace form
 				}
 			}
 			SetStateSoftLabel();
+			if (state_ >= 1 && state_ <= 4)
+			{
+				constructBlinkWait_ = (constructBlinkWait_ + 1) % CONSTRUCT_BLINK;
+			}
 			int steps = apdat_.save_.ints[SAVE_SPEED] == 1 ? 2 : 1;
 			for (int i = 0; i < steps; i++)
 			{
@@ -308,10 +313,6 @@ namespace form
 				}
 			}
 			UpdateFade();
-			if (state_ >= 1 && state_ <= 4)
-			{
-				constructBlinkWait_ = (constructBlinkWait_ + 1) % CONSTRUCT_BLINK;
-			}
 			if (popularityFrame_ != -1 && ++popularityFrame_ >= POPULARITY_FRAMES)
 			{
 				popularityFrame_ = -1;
