@@ -54,13 +54,13 @@ namespace kairo.unity.ui
 			form_ = form;
 		}
 
-		internal bool Contains(int x, int y)
+		internal bool Contains(int x, int y, bool margins)
 		{
 			if (whole_)
 			{
 				return true;
 			}
-			int[] margin = option_ != null ? option_.margin_ : new int[4];
+			int[] margin = option_ != null && margins ? option_.margin_ : new int[4];
 			return x >= left_ - margin[0] && x < right_ + margin[1] && y >= top_ - margin[2] && y < bottom_ + margin[3];
 		}
 	}

@@ -149,7 +149,8 @@ namespace surface
 		/// no area of that form.</summary>
 		public bool Tap(int x, int y)
 		{
-			TouchComponent hit = Find(x, y, false) ?? Find(x, y, true);
+			// An area hit itself goes before one hit only in its margins.
+			TouchComponent hit = Find(x, y, false, false) ?? Find(x, y, false, true) ?? Find(x, y, true, false) ?? Find(x, y, true, true);
 			if (hit == null)
 			{
 				return false;
@@ -159,8 +160,9 @@ namespace surface
 			return true;
 		}
 
-		/// <summary>The topmost area of the top form at x, y, among the background areas or the others.</summary>
-		private TouchComponent Find(int x, int y, bool background)
+		/// <summary>The topmost area of the top form at x, y, among the background areas or the others,
+		/// with or without their margins.</summary>
+		private TouchComponent Find(int x, int y, bool background, bool margins)
 		{
 			IApplication app = IApplication.GetCurrentApp();
 			FormBase top = app != null ? app.GetFormManager().GetTopForm() : null;
@@ -168,7 +170,7 @@ namespace surface
 			{
 				TouchComponent component = components_[i];
 				bool back = component.option_ != null && (component.option_.flags_ & TouchOption.FLAG_BACKGROUND) != 0;
-				if (back == background && (component.form_ == null || component.form_ == top) && component.Contains(x, y))
+				if (back == background && (component.form_ == null || component.form_ == top) && component.Contains(x, y, margins))
 				{
 					return component;
 				}
@@ -205,10 +207,20 @@ namespace surface
 			return slider[5] + System.Math.Max(0, System.Math.Min(slider[4] - 1, step));
 		}
 
+		/// <summary>The scroll value of a scroll strip (TouchOption.Create's {count, rows shown,
+		/// value type}) at the height touched: its top the first, its bottom the last.</summary>
+		private int StripStep(TouchComponent component, int[] strip)
+		{
+			int positions = System.Math.Max(strip[0] - strip[1], 0) + 1;
+			int step = (int)((lastTouchY - component.top_) * positions / System.Math.Max(component.bottom_ - component.top_, 1));
+			return System.Math.Max(0, System.Math.Min(positions - 1, step));
+		}
+
 		/// <summary>A click the form left to the view: each value of the area (its own, then its
 		/// option's) is set, a key value pressing its key (for this frame) and a form value going to
-		/// the form's SetTouchValue (a slider's own value as the step tapped); then a confirming
-		/// area presses select, and so does a list row that was already the one selected.</summary>
+		/// the form's SetTouchValue (a slider's or a scroll strip's own value as the step tapped);
+		/// then a confirming area presses select, and so does a list row that was already the one
+		/// selected.</summary>
 		private void Apply(FormBase form, TouchComponent component)
 		{
 			Canvas canvas = Canvas.GetInstance();
@@ -234,7 +246,9 @@ namespace surface
 				else if (kind > 1)
 				{
 					int[] slider = value == component.value && component.option_ != null ? component.option_.drag_ : null;
-					form.SetTouchValue(value, slider != null && slider.Length == 6 ? SliderStep(slider) : (short)value);
+					int[] strip = value == component.value && component.option_ != null ? component.option_.params_ : null;
+					form.SetTouchValue(value, slider != null && slider.Length == 6 ? SliderStep(slider)
+						: strip != null && strip.Length == 3 ? StripStep(component, strip) : (short)value);
 				}
 			}
 			if (System.Array.IndexOf(CONFIRM_IDS, component.id) >= 0 || rowAgain)
