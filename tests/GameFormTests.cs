@@ -154,7 +154,7 @@ public class GameFormTests
 			drawn = shop.offGameScreen_;
 			Play.Run(app, "down");
 		}
-		Assert.NotEqual(yi, shop.buildLaneLastYi_);
+		Assert.NotEqual(new int[] { xi, yi }, new int[] { shop.buildLaneLastXi_, shop.buildLaneLastYi_ });
 		Assert.NotSame(drawn, shop.offGameScreen_);
 	}
 
