@@ -263,4 +263,30 @@ public class ShopWindowsTests
 		Assert.Equal(other.id_, kitchen.human_.characterIndex_);
 		Assert.Equal(SubForm.TYPE_BUILD_INFO, Assert.IsType<SubForm>(Top()).type_);
 	}
+
+	[Fact]
+	public void AfterTheShopExtensionAFacilityIsMovedForTheRelocationPrice()
+	{
+		IApplication app = Play.NewShop();
+		AppData apdat = Data();
+		// What the 店舗拡張 plan does when it finishes: お茶処 and 配置替え in the build list.
+		apdat.ExecuteScript(apdat.planData_.First(plan => plan.name_ == "店舗拡張").finishScript_, false);
+		Play.CloseWindows(app);
+		GameForm shop = apdat.frmGame_;
+		long money = apdat.save_.lngs[0];
+		FromMenu(app);
+		Assert.Contains("配置替え", Keys(app, "up"));
+		Assert.Contains("どの施設を配置換えしますか？", Keys(app, "select"));
+		// The kitchen, picked up by two taps, put down on a free cell by two more.
+		game.MapChip kitchen = ((game.Building)apdat.map_.modelTable_[17].elementData[0]).mapchip_;
+		TapCell(app, kitchen);
+		TapCell(app, kitchen);
+		game.MapChip free = Enumerable.Range(0, 100).Select(i => apdat.map_.mapchips_[apdat.map_.lotTop_ + i / 10][apdat.map_.lotLeft_ + i % 10]).First(cell => shop.GetBuildPossible(17, cell.xi_, cell.yi_) == 0);
+		TapCell(app, free);
+		TapCell(app, free);
+
+		Assert.Equal(money - 5000, apdat.save_.lngs[0]);
+		Assert.Equal(17, free.GetModelId());
+		Assert.NotEqual(17, kitchen.GetModelId());
+	}
 }
