@@ -43,6 +43,23 @@ public class GameFormTests
 	}
 
 	[Fact]
+	public void AContestLeftOpenBringsItsInvitation()
+	{
+		IApplication app = Play.NewShop();
+		int day = Day();
+		string shown = "";
+		for (int i = 0; i < 2000 && Day() < day + 20 && !shown.Contains("応募できる"); i++)
+		{
+			shown = Play.Run(app, "wait 20");
+			if (!shown.Contains("応募できる"))
+			{
+				Play.CloseWindows(app);
+			}
+		}
+		Assert.Contains("応募できる", shown);
+	}
+
+	[Fact]
 	public void TheMenuKeyAndATouchOnTheTopBarOpenTheMainMenu()
 	{
 		IApplication app = Play.NewShop();

@@ -46,11 +46,11 @@ namespace main
 			ClearGame();
 			save_ = new SaveData(defSaveI_.Length, SAVE_LNGS, SAVE_STRS, SAVE_BINS, SAVE_PROS);
 			JSystem.Arraycopy(defSaveI_, 0, save_.ints, 0, defSaveI_.Length);
-			// No one speaks for a script yet, no contest is entered or judged.
+			// No one speaks for a script yet, no contest is entered or judged (ints[82], the days to
+			// the contest invitation, starts from 0).
 			save_.ints[9] = -1;
 			save_.ints[40] = -1;
 			save_.ints[42] = -1;
-			save_.ints[82] = -1;
 			save_.ints[2] = START_MONTH;
 			save_.ints[52] = START_STAFF_MAX;
 			save_.ints[72] = START_PLAN_MAX;
