@@ -114,12 +114,17 @@ public class AppDataTests
 		ev.execsScript_ = new int[][] { new[] { AppData.SCRIPT_TALK, 0 }, new[] { AppData.SCRIPT_MONEY, 700 } };
 		try
 		{
+			// The opening's windows closed first.
+			form.FormManager forms = form.FormManager.GetInstance();
+			for (int i = 0; i < 50 && forms.GetTopForm() != apdat.frmGame_; i++)
+			{
+				forms.Pop(forms.GetTopForm());
+			}
 			long money = apdat.save_.lngs[0];
 			Assert.False(apdat.CheckAlreadyEvent(3));
 			apdat.ExecEvent(3);
 			Assert.True(apdat.CheckAlreadyEvent(3));
 			Assert.Equal(money, apdat.save_.lngs[0]);
-			form.FormManager forms = form.FormManager.GetInstance();
 			forms.Pop(forms.GetTopForm());
 			Assert.Equal(money + 700, apdat.save_.lngs[0]);
 		}
@@ -127,6 +132,24 @@ public class AppDataTests
 		{
 			ev.execsScript_ = script;
 		}
+	}
+
+	[Fact]
+	public void TheWindowsOfEventsRunTogetherShowInTheOrderTheyRan()
+	{
+		main.Main app = Play.NewShop();
+		AppData apdat = AppData.GetInstance();
+		// A contest won: the win and its prize, then the talk of the bonus.
+		apdat.ExecEvent(160, "町内すし大会\t" + form.MyFormBase.YEN(30000), new int[] { 30000, 6 });
+		apdat.ExecEvent(248);
+
+		Assert.Contains("町内すし大会で優勝だ", Play.Run(app, "wait 60"));
+		string next = "";
+		for (int i = 0; i < 10 && !next.Contains("優勝の副賞"); i++)
+		{
+			next = Play.Run(app, "select", "wait 60");
+		}
+		Assert.Contains("優勝の副賞", next);
 	}
 
 	[Fact]

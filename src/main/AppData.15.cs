@@ -143,6 +143,9 @@ namespace main
 			ExecuteScript(script, direct, null, null, 0);
 		}
 
+		/// <summary>The form the last run's windows opened above, and the one of them on top.</summary>
+		private FormBase scriptParent_, scriptWindow_;
+
 		/// <summary>Runs the script from the line line on (see the list above).</summary>
 		public void ExecuteScript(int[][] script, bool direct, string args, int[] argi, int line)
 		{
@@ -188,9 +191,17 @@ namespace main
 				if (parent == null)
 				{
 					parent = FormManager.GetInstance().GetCurrentForm();
+					// A run while the last run's first window is still on top opens its windows
+					// under it, above the same form: windows show in the order their runs came.
+					if (parent == scriptWindow_ && scriptParent_ != null)
+					{
+						parent = scriptParent_;
+					}
 				}
 				// Windows of one run open one after the other above the form that was on top.
 				FormManager.GetInstance().Push(parent, form);
+				scriptParent_ = parent;
+				scriptWindow_ = FormManager.GetInstance().GetTopForm();
 				if (i + 1 < script.Length)
 				{
 					int delayId = GetDelayId(script);
