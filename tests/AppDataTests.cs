@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using data;
+using form;
 using game;
 using main;
 using Xunit;
@@ -150,6 +151,45 @@ public class AppDataTests
 			next = Play.Run(app, "select", "wait 60");
 		}
 		Assert.Contains("優勝の副賞", next);
+	}
+
+	[Fact]
+	public void ACookSentToTrainingComesBackAFinishedPlanLaterALevelUp()
+	{
+		main.Main app = Play.NewShop();
+		AppData apdat = AppData.GetInstance();
+		apdat.save_.ints[45] = 100;
+		// ｺﾝｻﾙ, 人事, 職人修業 (the third), its talk, the first cook, yes.
+		string shown = Play.Run(app, "soft2", "down", "down", "down", "select", "wait 2", "select", "wait 3");
+		for (int i = 0; i < 10 && !shown.Contains("提案書"); i++)
+		{
+			shown = Play.Run(app, "select", "wait 3");
+		}
+		shown = Play.Run(app, "down", "wait 2", "down", "wait 2", "select", "wait 3");
+		for (int i = 0; i < 5 && !shown.Contains("修業に出す"); i++)
+		{
+			shown = Play.Run(app, "select", "wait 3");
+		}
+		Assert.Contains("修業に出す", shown);
+		Play.Run(app, "select", "wait 3");
+		Character cook = (Character)apdat.staves_.elementData[0];
+		Play.Run(app, "select", "wait 3");
+		Assert.Equal(Character.STATE_TRAINING, cook.state_);
+		Assert.Equal(100 - 20, apdat.save_.ints[45]);
+
+		for (int i = 0; i < 3000 && !(FormManager.GetInstance().GetTopForm() is SubForm levelup && levelup.type_ == SubForm.TYPE_LEVELUP_COOKEXEC); i++)
+		{
+			bool reading = Play.Run(app, "wait 20").Contains("会話ウィンドウ");
+			if (FormManager.GetInstance().GetTopForm() is SubForm window && window.type_ != SubForm.TYPE_LEVELUP_COOKEXEC)
+			{
+				Play.Run(app, reading || window.type_ == SubForm.TYPE_DIALOG ? "select" : "soft2", "wait 2");
+			}
+		}
+		Assert.Contains("Lv.2", Play.Run(app, "wait 1"));
+		Assert.Contains("やった!", Play.Run(app, "wait 100"));
+		Play.Run(app, "select", "wait 2");
+		Assert.Equal(2, cook.level_);
+		Assert.Equal(Character.STATE_FINDED, cook.state_);
 	}
 
 	[Fact]

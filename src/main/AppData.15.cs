@@ -50,6 +50,10 @@ namespace main
 		//                                   ints[52], the stock a delivery adds ints[32], ...)
 		//  24  {24, index, value}           save_.ints[index] set to value
 		//  25  {25, coins}                  sushi coins (save_.ints[45])
+		//  26  {26}                         the cook back from training (the first of the staff
+		//                                   in Character.STATE_TRAINING, whom a type 1 plan's
+		//                                   finish names): at work again, and the level-up window
+		//                                   (TYPE_LEVELUP_COOKEXEC) opens over them
 		//  30  {30}                         the talk of the plan whose script this is
 		//                                   (PlanData.CheckSpecialTalk puts it first)
 		//  32  {32, plan}                   the plan is complete (PlanData puts it last in its
@@ -88,6 +92,7 @@ namespace main
 		public const int SCRIPT_ADD_INT = 23;
 		public const int SCRIPT_SET_INT = 24;
 		public const int SCRIPT_COIN = 25;
+		public const int SCRIPT_LEVELUP = 26;
 		public const int SCRIPT_PLAN_TALK = 30;
 		public const int SCRIPT_PLAN_COMPLETE = 32;
 		public const int SCRIPT_MONEYS = 35;
@@ -342,6 +347,17 @@ namespace main
 				return null;
 			case SCRIPT_COIN:
 				save_.ints[45] += s[1];
+				return null;
+			case SCRIPT_LEVELUP:
+				for (int j = 0; j < staves_.elementCount; j++)
+				{
+					Character chara = (Character)staves_.elementData[j];
+					if (chara.state_ == Character.STATE_TRAINING)
+					{
+						chara.ChangeState(Character.STATE_FINDED);
+						return direct ? new SubForm(SubForm.TYPE_LEVELUP_COOKEXEC) { chara_ = chara } : null;
+					}
+				}
 				return null;
 			case SCRIPT_PLAN_TALK:
 			{
