@@ -60,6 +60,30 @@ public class GameFormTests
 	}
 
 	[Fact]
+	public void ABonfireLitAtNightBringsItsCookToTheShop()
+	{
+		IApplication app = Play.NewShop();
+		form.GameForm shop = Data().frmGame_;
+		game.Map map = Data().map_;
+		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { map.lotLeft_ + i % 10, map.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(46, c[0], c[1]) == 0);
+		map.Build(46, cell[0], cell[1], true);
+		data.Character cook = Data().characters_[main.AppData.CHARA_COOK_KAIRO];
+		Assert.Equal(0, cook.state_);
+		string shown = "";
+		for (int i = 0; i < 500 && !shown.Contains("働かせて"); i++)
+		{
+			shown = Play.Run(app, "wait 10");
+			if (!shown.Contains("働かせて"))
+			{
+				Play.CloseWindows(app);
+			}
+		}
+
+		Assert.True(Data().CheckLamp());
+		Assert.Equal(1, cook.state_);
+	}
+
+	[Fact]
 	public void TheMenuKeyAndATouchOnTheTopBarOpenTheMainMenu()
 	{
 		IApplication app = Play.NewShop();
@@ -184,10 +208,10 @@ public class GameFormTests
 		int x = Enumerable.Range(0, map.GetWidthNum()).First(xi => Enumerable.Range(0, map.GetHeightNum()).Any(yi => map.mapchips_[yi][xi].GetModelId() == 20));
 		int y = Enumerable.Range(0, map.GetHeightNum()).First(yi => map.mapchips_[yi][x].GetModelId() == 20);
 		Assert.Equal(8, lanes());
-		// 建築 (its talk read), 撤去 (the list's last entry), then the first piece and the one below.
+		// 建築 (its talk read), 撤去 (the list's second entry), then the first piece and the one below.
 		Play.Run(app, "soft2", "select");
 		Play.CloseWindows(app);
-		Play.Run(app, "soft2", "select", "up", "select", "wait 2");
+		Play.Run(app, "soft2", "select", "down", "select", "wait 2");
 		TapCell(app, x, y);
 		TapCell(app, x, y);
 		Assert.Contains("どこまで撤去しますか？", TapCell(app, x, y + 1));

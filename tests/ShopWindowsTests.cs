@@ -274,8 +274,12 @@ public class ShopWindowsTests
 		Play.CloseWindows(app);
 		GameForm shop = apdat.frmGame_;
 		long money = apdat.save_.lngs[0];
-		FromMenu(app);
-		Assert.Contains("配置替え", Keys(app, "up"));
+		string shown = FromMenu(app);
+		for (int i = 0; i < 5 && !shown.Contains("配置替え"); i++)
+		{
+			shown = Keys(app, "down");
+		}
+		Assert.Contains("配置替え", shown);
 		Assert.Contains("どの施設を配置換えしますか？", Keys(app, "select"));
 		// The kitchen, picked up by two taps, put down on a free cell by two more.
 		game.MapChip kitchen = ((game.Building)apdat.map_.modelTable_[17].elementData[0]).mapchip_;
