@@ -67,7 +67,6 @@ namespace java.lang
 	/// <summary>String.valueOf: the decimal text of a number.</summary>
 	public static class JString
 	{
-		public static string ValueOf(int i) { return i.ToString(CultureInfo.InvariantCulture); }
 		public static string ValueOf(long l) { return l.ToString(CultureInfo.InvariantCulture); }
 
 		/// <summary>The shortest text that reads back as the same number, without a ".0" on a whole

@@ -3,7 +3,6 @@ namespace kairo.common.util
 {
 	public class NotPermitException : System.Exception
 	{
-		public NotPermitException(string message) : base(message) { }
 		public string DisplayMessage { get { return Message; } }
 	}
 }

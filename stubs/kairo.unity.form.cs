@@ -154,14 +154,6 @@ namespace kairo.unity.form
 			}
 		}
 
-		/// <summary>Draws every form now, from the bottom; what the screen showed so far goes.</summary>
-		public void DrawAllForms()
-		{
-			Graphics.GetInstance().BeginFrame();
-			surface.GameView.GetInstance().BeginFrame();
-			DrawAllForms(Graphics.GetInstance());
-		}
-
 		/// <summary>Each form owns the touch areas it registers while drawn.</summary>
 		public void DrawAllForms(Graphics g)
 		{

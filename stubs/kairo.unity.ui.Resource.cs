@@ -15,8 +15,6 @@ namespace kairo.unity.ui
 
 		private readonly int width_, height_;
 		private Graphics graphics_;
-		private int transparentColor_;
-		private bool transparentEnabled_;
 
 		public Image(int width, int height)
 		{
@@ -41,8 +39,8 @@ namespace kairo.unity.ui
 
 		public int GetWidth() { return width_; }
 		public int GetHeight() { return height_; }
-		public void SetTransparentColor(int color) { transparentColor_ = color; }
-		public void SetTransparentEnabled(bool enabled) { transparentEnabled_ = enabled; }
+		public void SetTransparentColor(int color) { }
+		public void SetTransparentEnabled(bool enabled) { }
 		public void Clear(int x, int y, int width, int height, int color) { }
 		public void Dispose() { graphics_ = null; }
 
@@ -115,7 +113,6 @@ namespace kairo.unity.ui
 		/// <summary>Slots of each kind: the data tables name sprite sets modulo 1000.</summary>
 		private const int SLOTS = 1000;
 		private const int IMAGE_SIZE = 256;
-		private readonly string[] names_;
 		public Image[] img;
 		public Seb[] seb;
 		public SoundBase[] sound;
@@ -123,7 +120,6 @@ namespace kairo.unity.ui
 		/// <summary>The names of the index files (images, sprite sets, ...); null where there is none.</summary>
 		public ResourceManager(params string[] names)
 		{
-			names_ = names;
 			img = new Image[SLOTS];
 			seb = new Seb[SLOTS];
 			sound = new SoundBase[SLOTS];

@@ -15,8 +15,6 @@ namespace kairo.unity.ui
 		private int fontSize_ = Font.DEFAULT_SIZE;
 		private int lineSpace_;
 		private int speed_;
-		private int anchor_;
-		private int color_;
 		private int checkSize_;
 		private string text_ = "";
 		private List<string> lines_ = new List<string>();
@@ -53,8 +51,8 @@ namespace kairo.unity.ui
 		public void SetLineSpace(int lineSpace) { lineSpace_ = lineSpace; }
 		/// <summary>Thousandths of a character typed a frame (1000 is one a frame); 0 shows all at once.</summary>
 		public void SetSpeed(int speed) { speed_ = speed; }
-		public void SetAnchor(int anchor) { anchor_ = anchor; }
-		public void SetColor(int color) { color_ = color; }
+		public void SetAnchor(int anchor) { }
+		public void SetColor(int color) { }
 		/// <summary>-1 shows every line, past the height, instead of a page at a time.</summary>
 		public void SetTextCheckSize(int checkSize) { checkSize_ = checkSize; }
 
@@ -266,23 +264,17 @@ namespace kairo.unity.ui
 		public delegate void SpaceDrawer(Graphics g, float y, RectangleF left, RectangleF right);
 
 		private readonly string text_;
-		private readonly int color_;
 		private int spaceLeft_, spaceRight_, spaceTop_, spaceBottom_;
-		private Seb seb_;
-		private int sebFrame_;
 		private SpaceDrawer drawer_;
 
 		public Balloon(string text, int color)
 		{
 			text_ = text ?? "";
-			color_ = color;
 		}
 
 		/// <summary>Room for a sprite frame left of the text, as wide as the frame, moved by x, y.</summary>
 		public void SetSpace(Image[] images, int margin, Seb seb, int frame, int x, int y, SpaceDrawer drawer)
 		{
-			seb_ = seb;
-			sebFrame_ = frame;
 			spaceLeft_ = margin + (seb != null ? seb.GetBoundingRect(frame)[2] : 0);
 			drawer_ = drawer;
 		}

@@ -24,8 +24,6 @@ namespace kairo.unity.ui
 		private int keys_, nextKeys_, lastKeys_;
 		private int holdFrames_;
 		private string softLabelL_ = "", softLabelR_ = "";
-		public object display_;
-		public int background_;
 		public static string lastUrl_;
 
 		public static Canvas GetInstance()
@@ -73,8 +71,8 @@ namespace kairo.unity.ui
 		}
 		public string GetSoftLabelL() { return softLabelL_; }
 		public string GetSoftLabelR() { return softLabelR_; }
-		public void SetBackground(int color) { background_ = color; }
-		public void SetDisplayCurrent(object display) { display_ = display; }
+		public void SetBackground(int color) { }
+		public void SetDisplayCurrent(object display) { }
 		/// <summary>No browser here: the address is only kept.</summary>
 		public static void OpenBrowser(string url) { lastUrl_ = url; }
 	}
@@ -93,14 +91,13 @@ namespace kairo.unity.ui
 		private int color_;
 		private int originX_, originY_;
 		private readonly Stack<int[]> origins_ = new Stack<int[]>();
-		private float[] clip_, imageClip_;
+		private float[] clip_;
 		private readonly Stack<float[]> clips_ = new Stack<float[]>();
 		private int renderOperator_ = RENDER_NORMAL, renderSrc_ = 255, renderDst_ = 0;
 		private readonly Stack<int[]> renderModes_ = new Stack<int[]>();
 		private Matrix matrix_ = new Matrix();
 		private readonly Stack<Matrix> matrices_ = new Stack<Matrix>();
 		private readonly graphics.MeshManager meshManager_ = new graphics.MeshManager();
-		private bool sharpness_;
 
 		/// <summary>The screen's graphics; an image's own comes from Image.GetGraphics.</summary>
 		public static Graphics GetInstance()
@@ -190,12 +187,8 @@ namespace kairo.unity.ui
 		public void PopClip() { clip_ = clips_.Count > 0 ? clips_.Pop() : null; }
 		public void ClearClip() { clip_ = null; }
 
-		public void SetImageClip(float x, float y, float width, float height)
-		{
-			imageClip_ = new float[] { originX_ + x, originY_ + y, width, height };
-		}
-
-		public void ClearImageClip() { imageClip_ = null; }
+		public void SetImageClip(float x, float y, float width, float height) { }
+		public void ClearImageClip() { }
 
 		/// <summary>Operator 0 is plain, 1 alpha blending; src and dst are the blend ratios (0-255).</summary>
 		public void SetRenderMode(int op, int src, int dst)
@@ -244,12 +237,10 @@ namespace kairo.unity.ui
 		/// <summary>A point of the current origin and matrix on the screen.</summary>
 		internal float ScreenX(float x) { return matrix_.X(originX_ + x); }
 		internal float ScreenY(float y) { return matrix_.Y(originY_ + y); }
-		internal float ScreenScaleX() { return matrix_.sx_; }
-		internal float ScreenScaleY() { return matrix_.sy_; }
 
 		public graphics.MeshManager GetMeshManager() { return meshManager_; }
-		public void SetSharpnessEnable(bool enable) { sharpness_ = enable; }
-		public void SetSharpnessEnable(bool enable, int level, int width, int height) { sharpness_ = enable; }
+		public void SetSharpnessEnable(bool enable) { }
+		public void SetSharpnessEnable(bool enable, int level, int width, int height) { }
 		public void BeginGLRender(bool clear) { }
 		public void EndGLRender(bool flush) { }
 		public void Dispose(bool disposeImage) { }
@@ -262,7 +253,6 @@ namespace kairo.unity.ui
 
 		public void DrawString(string text, float x, float y) { AddText(text); }
 		public void DrawString(string text, float x, float y, int anchor) { AddText(text); }
-		public void DrawString(string spec, string text, float x, float y) { AddText(text); }
 		public void DrawString(string spec, string text, float x, float y, int anchor) { AddText(text); }
 		public void DrawString(long value, float x, float y, int anchor) { AddText(value.ToString()); }
 

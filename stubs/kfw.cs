@@ -9,7 +9,7 @@ namespace kfw.panel
 	public class MainPanel
 	{
 		public static readonly Queue<string> typed_ = new Queue<string>();
-		private string label_ = "", defaultText_ = "";
+		private string defaultText_ = "";
 		private int maxLength_ = 14;
 
 		public MainPanel()
@@ -18,7 +18,6 @@ namespace kfw.panel
 
 		public MainPanel(string label, string defaultText, int maxLength, int mode, object option)
 		{
-			label_ = label;
 			defaultText_ = defaultText ?? "";
 			maxLength_ = maxLength;
 		}

@@ -11,12 +11,11 @@ namespace native
 	public static class WebBoxPlugin
 	{
 		private static bool visible_;
-		public static string url_;
 
 		/// <summary>There is no web view to create.</summary>
 		public static bool Create() { return false; }
 		public static void SetViewRect(int x, int y, int width, int height) { }
-		public static void LoadUrl(string url) { url_ = url; }
+		public static void LoadUrl(string url) { }
 		public static void Dispose() { }
 		public static bool Visible() { return visible_; }
 		public static void SetVisible(bool visible) { visible_ = visible; }

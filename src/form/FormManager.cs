@@ -17,42 +17,6 @@ namespace form
 			return instance_;
 		}
 
-		/// <summary>Opens form directly above parent, so forms pushed one after another from the
-		/// same parent show in the order they were pushed. With parent not in the stack the form
-		/// goes on top. Answers true.</summary>
-		public bool Push(FormBase parent, FormBase form)
-		{
-			int index = forms_.IndexOf(parent);
-			if (index == -1 || index == forms_.Count - 1)
-			{
-				Push(form);
-			}
-			else
-			{
-				forms_.Insert(index + 1, form);
-				form.Init();
-			}
-			return true;
-		}
-
-		/// <summary>Closes form wherever it is in the stack; the form under it resumes when form
-		/// was on top.</summary>
-		public void Pop(FormBase form)
-		{
-			int index = forms_.IndexOf(form);
-			if (index == -1)
-			{
-				return;
-			}
-			if (index == forms_.Count - 1)
-			{
-				Pop();
-				return;
-			}
-			forms_.RemoveAt(index);
-			form.Finish();
-		}
-
 		/// <summary>Closes every form but form and leaves form as the current one; it is started
 		/// (Init) only when init is true, so a screen already running goes on as it was.</summary>
 		public void ChangeCurrentForm(FormBase form, bool init)

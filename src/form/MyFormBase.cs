@@ -218,7 +218,7 @@ namespace form
 
 		public static string Format(string text, int width)
 		{
-			return text.PadLeft(width);
+			return StringUtil.FormatString(text, width);
 		}
 
 		/// <summary>A touch value: the kind in the upper 16 bits, the value in the lower.</summary>
