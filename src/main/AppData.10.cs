@@ -69,7 +69,7 @@ namespace main
 		public int[] checkScriptIndex_ = new int[6];
 		public int checkScriptWait_;
 		/// <summary>[0] the month's, [1] the season's and [2] the year's totals of [0] income and [1] spending by report row.</summary>
-		public long[][][] recordReports_ = NewRecordReports();
+		public long[][][] recordReports_ = java.util.JTool.MakeArray<long[][][]>(3, 2, REPORTTEXT.Length);
 		/// <summary>[0] the recipes of the regular menu, [1] the shop's own recipes.</summary>
 		public FastVector[] recipes_ = { new FastVector(), new FastVector() };
 		/// <summary>The recommended recipes, one per slot; null for an empty slot.</summary>
@@ -115,7 +115,7 @@ namespace main
 		public FastVector trialStaves_;
 		/// <summary>The trial's ingredients in the order they are added: int[] {row, slot} of the recipe contents, or {ingredient} for one to draw.</summary>
 		public FastVector trialIngredients_ = new FastVector();
-		/// <summary>The trial's cooking tasks, int[] { character index, time }.</summary>
+		/// <summary>The trial's cooking tasks, int[] { status, value (negative for a failure), time }.</summary>
 		public FastVector trialTask_ = new FastVector();
 		public int[] trialStatusEffect_ = new int[4];
 		public int[] trialStatusAdd_ = new int[4];
@@ -151,7 +151,6 @@ namespace main
 		/// <summary>The last step SaveGame reached, for tracing a failed save.</summary>
 		public int saveLine_;
 		private FastVector strTable_;
-		/// <summary>The recipes of the save being written or read; saved recipes refer to them by position.</summary>
 		/// <summary>The recipes, and the recipe information arrays, of the save being written or read; saved recipes refer to them by position.</summary>
 		public FastVector recipeSerializeBuffer_;
 		public FastVector recipeInfoSerializeBuffer_;
@@ -196,8 +195,7 @@ namespace main
 		private Character[] getTalkPower_tmp = new Character[64];
 		private int[] transormIsometricView_tmp = new int[2];
 		private int[] transormTopView_tmp = new int[2];
-		private int[][] drawCooks_tmp = NewRows(32, 3);
-		private int[] drawMeter_tmp = new int[4];
+		private int[][] drawCooks_tmp = java.util.JTool.MakeArray<int[][]>(32, 3);
 		private int[] recipeUpdate_oldElements = new int[4];
 		private int[] recipeUpdate_nowElements = new int[4];
 		private int[] recipeUpdate_addElements = new int[4];
@@ -208,29 +206,5 @@ namespace main
 		private int[] recipeUpdate_nowQualityPrice = new int[2];
 		private int[] recipeUpdate_addQualityPrice = new int[2];
 		private int[][] recipeUpdate_result = new int[9][];
-
-		private static long[][][] NewRecordReports()
-		{
-			long[][][] reports = new long[3][][];
-			for (int i = 0; i < reports.Length; i++)
-			{
-				reports[i] = new long[2][];
-				for (int j = 0; j < reports[i].Length; j++)
-				{
-					reports[i][j] = new long[REPORTTEXT.Length];
-				}
-			}
-			return reports;
-		}
-
-		private static int[][] NewRows(int rows, int columns)
-		{
-			int[][] list = new int[rows][];
-			for (int i = 0; i < rows; i++)
-			{
-				list[i] = new int[columns];
-			}
-			return list;
-		}
 	}
 }

@@ -416,7 +416,7 @@ namespace main
 			eventNum_ = new int[Max(eventNum_.Length, eventData_.Length)];
 			checkScriptIndex_ = new int[checkScriptIndex_.Length];
 			checkScriptWait_ = 0;
-			recordReports_ = NewRecordReports();
+			recordReports_ = java.util.JTool.MakeArray<long[][][]>(3, 2, REPORTTEXT.Length);
 			recipes_ = new FastVector[] { new FastVector(), new FastVector() };
 			endorse_ = new Recipe[endorse_.Length];
 			bestRecipe_ = null;
