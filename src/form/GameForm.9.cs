@@ -281,7 +281,7 @@ namespace form
 		/// <summary>One frame: the window this screen waited on is acted on once it has closed,
 		/// the build preview blinks on (before the keys, so the frame draws the restart they set),
 		/// then the shop runs as many steps as the speed setting asks (_update), only the first
-		/// reading the keys; while a fade runs the steps hold the shop still. Then the fade and the
+		/// reading the keys, and none while a fade runs (the shop goes on). Then the fade and the
 		/// popups go on, the menu key opens the main menu and a new day is saved.</summary>
 		public override bool Update()
 		{
@@ -359,7 +359,7 @@ namespace form
 
 		private static bool Check(int bits, int flag)
 		{
-			return (bits & flag) != 0;
+			return BitUtil.Check(bits, flag);
 		}
 
 		/// <summary>Drops the static layer; it is drawn anew for the next frame.</summary>
@@ -746,7 +746,7 @@ namespace form
 					{
 						alpha = mapChip.alpha_;
 					}
-					if (model.spaceTable_ != null && 0 <= frame && frame < model.spaceTable_.Length && model.spaceTable_[frame])
+					if (mapChip.CheckSpace())
 					{
 						InsertGameObjectMapChip(mapChip.drawX_, mapChip.drawY_, zDepth - 1, 0, mapChip, mapChip.groundModel_, mapChip.groundFrame_, frontClips, alpha, false);
 					}
