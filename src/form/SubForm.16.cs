@@ -449,14 +449,7 @@ namespace form
 			frame_++;
 			int pages = apdat_.manualTexts_.Length;
 			int page = page_;
-			if (canvas_.CheckKeyRepeat(CP.MN_LEFT))
-			{
-				page_ = (page_ + pages - 1) % pages;
-			}
-			else if (canvas_.CheckKeyRepeat(CP.MN_RIGHT))
-			{
-				page_ = (page_ + 1) % pages;
-			}
+			TurnPage(pages);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM))
 			{
 				if (page_ + 1 >= pages)

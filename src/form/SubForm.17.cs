@@ -41,11 +41,12 @@ namespace form
 				SetSoftlabel();
 				return true;
 			case TYPE_INGREDIENT_LIST:
-				return UpdateIngredientList();
+				return UpdateIngredientList(TYPE_INGREDIENT);
 			case TYPE_SHOP:
 				return UpdateShop();
 			case TYPE_POWERUP_FACIITEM:
-				return UpdateFacilityItem();
+				// As the items for an ingredient (SubForm.18.cs).
+				return UpdatePowerupItem();
 			default:
 				return null;
 			}
@@ -514,10 +515,7 @@ namespace form
 		/// </summary>
 		private bool UpdateShopInfo()
 		{
-			if (canvas_.CheckKeyRepeat(CP.MN_LEFT) || canvas_.CheckKeyRepeat(CP.MN_RIGHT))
-			{
-				page_ = (page_ + 1) % 2;
-			}
+			TurnPage(2);
 			if (page_ == 0)
 			{
 				if (canvas_.CheckKeyRepeat(CP.MN_UP))
@@ -557,10 +555,12 @@ namespace form
 		}
 
 		/// <summary>
-		/// The ingredients, six to a column: the keys move as in the recipe list, the switch soft
-		/// label turns the columns shown, select opens the ingredient's window over the same list.
+		/// The ingredients, six to a column (the ingredient list, and the list of those to power
+		/// up): the keys move as in the recipe list, the switch soft label turns the columns shown,
+		/// select opens the ingredient's window of type windowType (TYPE_INGREDIENT, or
+		/// TYPE_POWERUP_INGRSELECT) over the same list.
 		/// </summary>
-		private bool UpdateIngredientList()
+		private bool UpdateIngredientList(int windowType)
 		{
 			if (dialog_ != null)
 			{
@@ -573,7 +573,7 @@ namespace form
 			{
 				if (select_ < list1_.Length)
 				{
-					SubForm ingredient = new SubForm(TYPE_INGREDIENT);
+					SubForm ingredient = new SubForm(windowType);
 					ingredient.list1_ = list1_;
 					ingredient.page_ = select_;
 					return Push(dialog_ = ingredient);
@@ -640,39 +640,6 @@ namespace form
 						apdat_.itemData_[i].new_ = false;
 					}
 				}
-				return Pop();
-			}
-			SetSoftlabel();
-			return true;
-		}
-
-		/// <summary>
-		/// The items to use on a facility (list1_): up and down choose, select uses one of those in
-		/// stock on chipModel_ (and the building on mapchip_, if any), showing the result in
-		/// TYPE_POWERUP_FACIEXEC, which makes the change.
-		/// </summary>
-		private bool UpdateFacilityItem()
-		{
-			ScrollControl(list1_.Length, 5);
-			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM))
-			{
-				if (select_ < list1_.Length)
-				{
-					ItemData item = apdat_.itemData_[list1_[select_]];
-					if (item.stock_ <= 0)
-					{
-						return Push("持っていません");
-					}
-					item.stock_--;
-					SubForm exec = new SubForm(TYPE_POWERUP_FACIEXEC);
-					exec.mapchip_ = mapchip_;
-					exec.chipModel_ = chipModel_;
-					exec.itemData_ = item;
-					return Push(exec);
-				}
-			}
-			else if (apdat_.IsPushSoftLabel(2))
-			{
 				return Pop();
 			}
 			SetSoftlabel();

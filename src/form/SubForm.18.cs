@@ -47,11 +47,12 @@ namespace form
 				case TYPE_INGREDIENT:
 					return UpdateIngredient();
 				case TYPE_POWERUP_INGRLIST:
-					return UpdatePowerupIngredientList();
+					// As the ingredient list (SubForm.17.cs), opening the one to power up.
+					return UpdateIngredientList(TYPE_POWERUP_INGRSELECT);
 				case TYPE_POWERUP_INGRSELECT:
 					return UpdatePowerupIngredientSelect();
 				case TYPE_POWERUP_INGRITEM:
-					return UpdatePowerupIngredientItem();
+					return UpdatePowerupItem();
 			}
 			return null;
 		}
@@ -521,51 +522,18 @@ namespace form
 			return true;
 		}
 
-		/// <summary>The ingredients to power up (list1_): select shows the one chosen.</summary>
-		private bool UpdatePowerupIngredientList()
-		{
-			if (dialog_ != null)
-			{
-				select_ = dialog_.page_;
-				ScrollUpdateTable(list1_.Length, 6);
-				dialog_ = null;
-			}
-			ScrollControlTable(list1_.Length, 6);
-			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM))
-			{
-				if (select_ < list1_.Length)
-				{
-					dialog_ = new SubForm(TYPE_POWERUP_INGRSELECT);
-					dialog_.list1_ = list1_;
-					dialog_.page_ = select_;
-					return Push(dialog_);
-				}
-			}
-			else if (apdat_.IsPushSoftLabel(2))
-			{
-				return Pop();
-			}
-			else if (apdat_.IsPushSoftLabel(11))
-			{
-				tab_ = (tab_ + 1) % tabs_.Length;
-			}
-			SetSoftlabel();
-			return true;
-		}
-
 		/// <summary>The ingredient to power up, paged through the list (list1_): アイテムを使う opens the items.</summary>
 		private bool UpdatePowerupIngredientSelect()
 		{
-			dialog_ = null;
 			ControlPageAndTab(list1_.Length);
 			if (scrollValue_ == 0 && canvas_.CheckKeyPulse(CP.MN_CONFIRM))
 			{
-				dialog_ = MakeIngredientItemList(apdat_.ingredientData_[list1_[page_]]);
-				if (dialog_ == null)
+				SubForm items = MakeIngredientItemList(apdat_.ingredientData_[list1_[page_]]);
+				if (items == null)
 				{
 					return Push("使えるアイテムがありません");
 				}
-				return Push(dialog_);
+				return Push(items);
 			}
 			else if (apdat_.IsPushSoftLabel(2))
 			{
@@ -611,10 +579,12 @@ namespace form
 		}
 
 		/// <summary>
-		/// The items to use on ingredient_ (list1_): select uses one owned, which opens the
-		/// power-up (POWERUP_INGREXEC, with recipe_ when the list came from a recipe).
+		/// The items to use (list1_) on ingredient_, or on chipModel_ and the building on mapchip_,
+		/// if any (TYPE_POWERUP_FACIITEM): up and down choose, select uses one owned, which opens
+		/// the power-up that makes the change (POWERUP_INGREXEC, with recipe_ when the list came
+		/// from a recipe, or POWERUP_FACIEXEC).
 		/// </summary>
-		private bool UpdatePowerupIngredientItem()
+		private bool UpdatePowerupItem()
 		{
 			if (dialog_ != null)
 			{
@@ -636,8 +606,10 @@ namespace form
 						return Push("持っていません");
 					}
 					item.stock_--;
-					dialog_ = new SubForm(TYPE_POWERUP_INGREXEC);
+					dialog_ = new SubForm(type_ == TYPE_POWERUP_FACIITEM ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_INGREXEC);
 					dialog_.ingredient_ = ingredient_;
+					dialog_.mapchip_ = mapchip_;
+					dialog_.chipModel_ = chipModel_;
 					dialog_.itemData_ = item;
 					dialog_.recipe_ = recipe_;
 					return Push(dialog_);
