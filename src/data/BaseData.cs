@@ -43,19 +43,14 @@ namespace data
 
 		//テーブルの欄の読み込み
 		//数の並びは "," 区切り、その並びの並びは "&" 区切り、さらにその並びは "@" 区切り
-		//（AppData.GetIntArray / GetInt2Array / GetInt3Array と同じ）。空の欄は空の配列になる
+		//（AppData.GetIntArray / GetInt2Array / GetInt3Array で読む）。空の欄は空の配列になる
 
 		public static int[] ReadInts(string src)
 		{
 			if (src == null || src.Trim().Length == 0) {
 				return new int[0];
 			}
-			string[] b = StringUtil.Split(src, ",");
-			int[] result = new int[b.Length];
-			for (int i = 0; i < b.Length; i++) {
-				result[i] = JInteger.ParseInt(b[i].Trim());
-			}
-			return result;
+			return AppData.GetIntArray(src);
 		}
 
 		public static int[][] ReadInts2(string src)
@@ -63,12 +58,7 @@ namespace data
 			if (src == null || src.Trim().Length == 0) {
 				return new int[0][];
 			}
-			string[] b = StringUtil.Split(src, "&");
-			int[][] result = new int[b.Length][];
-			for (int i = 0; i < b.Length; i++) {
-				result[i] = ReadInts(b[i]);
-			}
-			return result;
+			return AppData.GetInt2Array(src);
 		}
 
 		public static int[][][] ReadInts3(string src)
@@ -76,12 +66,7 @@ namespace data
 			if (src == null || src.Trim().Length == 0) {
 				return new int[0][][];
 			}
-			string[] b = StringUtil.Split(src, "@");
-			int[][][] result = new int[b.Length][][];
-			for (int i = 0; i < b.Length; i++) {
-				result[i] = ReadInts2(b[i]);
-			}
-			return result;
+			return AppData.GetInt3Array(src);
 		}
 
 		/// <summary>"1,0,1" gives {true, false, true}: any number but 0 is true.</summary>
@@ -161,42 +146,6 @@ namespace data
 				System.Array.Copy(array, 0, result, 0, System.Math.Min(array.Length, length));
 			}
 			return result;
-		}
-
-		/// <summary>Writes the count then each value, for ReadIntList.</summary>
-		public static void WriteIntList(java.io.OutputStream os, int[] list)
-		{
-			StreamUtil.WriteShort(os, (short)list.Length);
-			for (int i = 0; i < list.Length; i++) {
-				StreamUtil.WriteInt(os, list[i]);
-			}
-		}
-
-		public static int[] ReadIntList(java.io.InputStream stream)
-		{
-			int[] list = new int[StreamUtil.ReadShort(stream)];
-			for (int i = 0; i < list.Length; i++) {
-				list[i] = StreamUtil.ReadInt(stream);
-			}
-			return list;
-		}
-
-		/// <summary>Writes the count then each flag, for ReadBoolList.</summary>
-		public static void WriteBoolList(java.io.OutputStream os, bool[] list)
-		{
-			StreamUtil.WriteShort(os, (short)list.Length);
-			for (int i = 0; i < list.Length; i++) {
-				StreamUtil.WriteBoolean(os, list[i]);
-			}
-		}
-
-		public static bool[] ReadBoolList(java.io.InputStream stream)
-		{
-			bool[] list = new bool[StreamUtil.ReadShort(stream)];
-			for (int i = 0; i < list.Length; i++) {
-				list[i] = StreamUtil.ReadBoolean(stream);
-			}
-			return list;
 		}
 	}
 }

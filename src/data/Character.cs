@@ -153,7 +153,7 @@ namespace data
 			state_				= StreamUtil.ReadByte(stream);
 			new_				= StreamUtil.ReadBoolean(stream);
 			level_				= StreamUtil.ReadByte(stream);
-			status_				= ReadIntList(stream);
+			status_				= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true));
 			money_				= StreamUtil.ReadInt(stream);
 			fan_				= StreamUtil.ReadInt(stream);
 			estimation_			= StreamUtil.ReadInt(stream);
@@ -167,7 +167,7 @@ namespace data
 			StreamUtil.WriteByte(os, (sbyte)state_);
 			StreamUtil.WriteBoolean(os, new_);
 			StreamUtil.WriteByte(os, (sbyte)level_);
-			WriteIntList(os, status_);
+			StreamUtil.Write(os, apdat_.IntToByteArray(status_), true);
 			StreamUtil.WriteInt(os, money_);
 			StreamUtil.WriteInt(os, fan_);
 			StreamUtil.WriteInt(os, estimation_);

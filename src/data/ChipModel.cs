@@ -207,10 +207,10 @@ namespace data
 			state_				= StreamUtil.ReadByte(stream);
 			new_				= StreamUtil.ReadBoolean(stream);
 			haveNum_			= StreamUtil.ReadInt(stream);
-			bonusSpec_			= ReadIntList(stream);
-			affinities_			= ReadIntList(stream);
-			itemUseNum_			= Fit(ReadIntList(stream), apdat_.itemData_.Length);
-			itemUseFind_		= Fit(ReadBoolList(stream), apdat_.itemData_.Length);
+			bonusSpec_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true));
+			affinities_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true));
+			itemUseNum_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true), apdat_.itemData_.Length);
+			itemUseFind_		= apdat_.SbyteArrayToBoolean(StreamUtil.Read(stream, true), apdat_.itemData_.Length);
 		}
 
 		public void Serialize(java.io.OutputStream os)
@@ -218,10 +218,10 @@ namespace data
 			StreamUtil.WriteByte(os, (sbyte)state_);
 			StreamUtil.WriteBoolean(os, new_);
 			StreamUtil.WriteInt(os, haveNum_);
-			WriteIntList(os, bonusSpec_);
-			WriteIntList(os, affinities_);
-			WriteIntList(os, itemUseNum_);
-			WriteBoolList(os, itemUseFind_);
+			StreamUtil.Write(os, apdat_.IntToByteArray(bonusSpec_), true);
+			StreamUtil.Write(os, apdat_.IntToByteArray(affinities_), true);
+			StreamUtil.Write(os, apdat_.IntToByteArray(itemUseNum_), true);
+			StreamUtil.Write(os, apdat_.BooleanToByteArray(itemUseFind_), true);
 		}
 
 		/// <summary>Units owned in all: those not placed and those on the map.</summary>

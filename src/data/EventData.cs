@@ -45,29 +45,12 @@ namespace data
 		/// <summary>
 		/// A script is lines of ints, each line a command code followed by its arguments. In a
 		/// table cell the lines are separated by "&amp;" and the numbers of a line by ",", as in
-		/// AppData.GetInt2Array: "30&amp;9,2,1&amp;32,5" gives {{30}, {9, 2, 1}, {32, 5}}. Spaces
-		/// around numbers are ignored, and an empty cell (or empty line) gives no line.
+		/// AppData.GetInt2Array: "30&amp;9,2,1&amp;32,5" gives {{30}, {9, 2, 1}, {32, 5}}. An empty
+		/// cell gives no line.
 		/// </summary>
 		public static int[][] ReadScript(string src)
 		{
-			if (src == null) {
-				return new int[0][];
-			}
-			string[] lines = StringUtil.Split(src, "&");
-			int count = 0;
-			for (int i = 0; i < lines.Length; i++) {
-				if (lines[i].Trim().Length > 0) {
-					count++;
-				}
-			}
-			int[][] script = new int[count][];
-			int n = 0;
-			for (int i = 0; i < lines.Length; i++) {
-				if (lines[i].Trim().Length > 0) {
-					script[n++] = ReadInts(lines[i]);
-				}
-			}
-			return script;
+			return ReadInts2(src);
 		}
 	}
 }

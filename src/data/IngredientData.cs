@@ -161,11 +161,11 @@ namespace data
 			state_				= StreamUtil.ReadByte(stream);
 			level_				= StreamUtil.ReadByte(stream);
 			experience_			= StreamUtil.ReadInt(stream);
-			elements_			= ReadIntList(stream);
-			affinities_			= ReadIntList(stream);
-			toppingFind_		= Fit(ReadBoolList(stream), apdat_.ingredientData_.Length);
-			itemUseNum_			= Fit(ReadIntList(stream), apdat_.itemData_.Length);
-			itemUseFind_		= Fit(ReadBoolList(stream), apdat_.itemData_.Length);
+			elements_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true));
+			affinities_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true));
+			toppingFind_		= apdat_.SbyteArrayToBoolean(StreamUtil.Read(stream, true), apdat_.ingredientData_.Length);
+			itemUseNum_			= apdat_.SbyteArrayToInt(StreamUtil.Read(stream, true), apdat_.itemData_.Length);
+			itemUseFind_		= apdat_.SbyteArrayToBoolean(StreamUtil.Read(stream, true), apdat_.itemData_.Length);
 			topping_			= Fit(topping_, apdat_.ingredientData_.Length);
 		}
 
@@ -174,11 +174,11 @@ namespace data
 			StreamUtil.WriteByte(os, (sbyte)state_);
 			StreamUtil.WriteByte(os, (sbyte)level_);
 			StreamUtil.WriteInt(os, experience_);
-			WriteIntList(os, elements_);
-			WriteIntList(os, affinities_);
-			WriteBoolList(os, toppingFind_);
-			WriteIntList(os, itemUseNum_);
-			WriteBoolList(os, itemUseFind_);
+			StreamUtil.Write(os, apdat_.IntToByteArray(elements_), true);
+			StreamUtil.Write(os, apdat_.IntToByteArray(affinities_), true);
+			StreamUtil.Write(os, apdat_.BooleanToByteArray(toppingFind_), true);
+			StreamUtil.Write(os, apdat_.IntToByteArray(itemUseNum_), true);
+			StreamUtil.Write(os, apdat_.BooleanToByteArray(itemUseFind_), true);
 		}
 
 		//調理
