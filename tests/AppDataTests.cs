@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using data;
 using form;
@@ -9,20 +8,6 @@ using Xunit;
 
 public class AppDataTests
 {
-	/// <summary>A run of the program on the commands, with the save folder given; what it printed.</summary>
-	private static string RunIn(string saves, string commands)
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
-		StringWriter output = new StringWriter();
-		Host.Run(new StringReader(commands), output);
-		return output.ToString();
-	}
-
-	private static string NewSaves()
-	{
-		return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-	}
-
 	/// <summary>The date and money of the game in play, as the top bar shows them.</summary>
 	private static string DateAndMoney(AppData apdat)
 	{
@@ -50,7 +35,7 @@ public class AppDataTests
 	[Fact]
 	public void ANewGameSavedAndLoadedComesBackTheSame()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		Assert.Equal(AppData.START_MONEY, apdat.save_.lngs[0]);
@@ -77,7 +62,7 @@ public class AppDataTests
 	[Fact]
 	public void ANewGamesSeatsHaveTheLevelTheirSurroundingsGive()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		Building[] seats = apdat.map_.modelTypeTable_[3].elementData.Take(apdat.map_.modelTypeTable_[3].elementCount).Cast<Building>().ToArray();
@@ -89,7 +74,7 @@ public class AppDataTests
 	[Fact]
 	public void ALineUnderAFailingConditionIsSkippedAndMoneyIsAdded()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		long money = apdat.save_.lngs[0];
@@ -106,7 +91,7 @@ public class AppDataTests
 	[Fact]
 	public void AnEventCountsAsRunAndItsTalkWaitsForTheRestOfTheScript()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		// Event 3 made to talk, then pay: the money comes once the talk is closed.
@@ -195,7 +180,7 @@ public class AppDataTests
 	[Fact]
 	public void AWaitingLineIsSavedAndRunsAfterTheLoad()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		EventData ev = apdat.eventData_[3];
@@ -223,15 +208,11 @@ public class AppDataTests
 		return string.Concat(Enumerable.Repeat(commands, times));
 	}
 
-	/// <summary>From a new game: 最初から, the opening read, the main menu open.</summary>
-	private const string OPENING = "wait 30\ndown\nselect\nwait 5\n" + "select\nwait 1\nselect\nwait 1\nselect\nwait 1\n"
-		+ "select\nwait 1\nselect\nwait 1\nselect\nwait 1\nwait 10\nsoft2\nwait 2\n";
-
 	[Fact]
 	public void TheShopInformationOfANewGameShowsItsBestRecipe()
 	{
 		// 情報 → 店舗情報.
-		string shown = Play.Run(OPENING + Repeat("down\nwait 1\n", 5) + "select\nwait 2\ndown\nwait 1\ndown\nwait 1\nselect\nwait 3\n");
+		string shown = Play.Run(Play.OPENING + Repeat("down\nwait 1\n", 5) + "select\nwait 2\ndown\nwait 1\ndown\nwait 1\nselect\nwait 3\n");
 		string info = shown.Substring(shown.LastIndexOf("お店の情報"));
 		Assert.Contains("最高美味\n" + AppData.GetInstance().bestRecipe_.name_ + "\n維持費", info);
 	}
@@ -241,13 +222,13 @@ public class AppDataTests
 	{
 		// ｺﾝｻﾙ → 人事 (its first talk read), 求人広告, はい, its talk read; back to the shop; the
 		// plan's end talk read, then 雇用する, はい, the newcomer's talk read; 経営 → 職人管理.
-		string shown = Play.Run(OPENING + Repeat("down\nwait 1\n", 3) + "select\nwait 2\nselect\nwait 5\nselect\nwait 3\n"
+		string shown = Play.Run(Play.OPENING + Repeat("down\nwait 1\n", 3) + "select\nwait 2\nselect\nwait 5\nselect\nwait 3\n"
 			+ "down\nwait 1\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\n" + Repeat("soft2\nwait 3\n", 3)
 			+ "wait 200\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\nselect\nwait 3\n"
 			+ "wait 30\nsoft2\nwait 3\n" + Repeat("down\nwait 1\n", 4) + "select\nwait 3\ndown\nwait 1\ndown\nwait 1\nselect\nwait 3\n");
 		AppData apdat = AppData.GetInstance();
 		Character cook = apdat.characters_[7];
-		string[] frames = shown.Replace("\r", "").Split("\n> ");
+		string[] frames = Play.Frames(shown);
 		Predicate<string> question = f => f.Contains(cook.name_ + "さんを\n雇用します");
 		int asked = Array.FindIndex(frames, question);
 		Assert.True(asked > 0);
@@ -265,7 +246,7 @@ public class AppDataTests
 	[Fact]
 	public void AFormThatOpensAnotherAsItClosesLeavesTheNewCurrentFormOnTop()
 	{
-		RunIn(NewSaves(), "wait 3\n");
+		Play.Run("wait 3\n");
 		AppData apdat = AppData.GetInstance();
 		apdat.NewGame();
 		form.FormManager forms = form.FormManager.GetInstance();

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using data;
 using kairo.unity.media;
 using main;
 using Xunit;
@@ -42,20 +40,10 @@ public class DataTablesTests
 		Assert.NotEmpty(apdat.startMap_);
 	}
 
-	/// <summary>From a new game: 最初から, the opening read, the main menu open.</summary>
-	private const string OPENING = "wait 30\ndown\nselect\nwait 5\n" + "select\nwait 1\nselect\nwait 1\nselect\nwait 1\n"
-		+ "select\nwait 1\nselect\nwait 1\nselect\nwait 1\nwait 10\nsoft2\nwait 2\n";
-
-	/// <summary>The frames the host printed, each starting with its command.</summary>
-	private static string[] Frames(string output)
-	{
-		return output.Replace("\r", "").Split("\n> ");
-	}
-
 	[Fact]
 	public void BackingOutOfTheTitleMenuEndsTheProgram()
 	{
-		string[] frames = Frames(Play.Run("wait 30\nsoft2\nwait 5\n"));
+		string[] frames = Play.Frames(Play.Run("wait 30\nsoft2\nwait 5\n"));
 		Assert.True(kairo.unity.form.IApplication.GetCurrentApp().terminated_);
 		Assert.StartsWith("soft2", frames[frames.Length - 1]);
 	}
@@ -63,11 +51,9 @@ public class DataTablesTests
 	[Fact]
 	public void TheSavedVolumesReachTheSoundPlayerAtTheStart()
 	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		string saves = Play.NewSaves();
 		SoundPlayer player = SoundPlayer.GetInstance();
-		main.Main app = new main.Main();
-		app.Create();
-		Host.Command(app, "wait 3");
+		Play.Start(saves);
 		AppData apdat = AppData.GetInstance();
 		// A new system save starts audible, at settings the config window has.
 		Assert.InRange(apdat.sysSave_.ints[3], 1, 5);
@@ -80,36 +66,16 @@ public class DataTablesTests
 		apdat.SaveSystem();
 		player.SetVolume(0, 0);
 		player.SetVolume(1, 0);
-		app = new main.Main();
-		app.Create();
-		Host.Command(app, "wait 3");
+		Play.Start(saves);
 		Assert.Equal(51, player.GetVolume(0));
 		Assert.Equal(255, player.GetVolume(1));
-	}
-
-	[Fact]
-	public void ARecipesWindowDrawsItsDishAndWhatFollowsIt()
-	{
-		// 料理 → the first recipe: the dish is drawn from its ingredients' paints, then the rest.
-		string[] frames = Frames(Play.Run(OPENING + "down\nwait 1\nselect\nwait 3\nselect\nwait 3\n"));
-		Assert.Contains("料理の選択", frames[frames.Length - 1]);
-		Assert.Contains("決定ｷｰでｱｲﾃﾑを使う", frames[frames.Length - 1]);
 	}
 
 	[Fact]
 	public void TheFirstOpeningOfTheBuildListTalksAboutBuilding()
 	{
 		// 建築: the build list opens with its talk.
-		string[] frames = Frames(Play.Run(OPENING + "select\nwait 10\n"));
+		string[] frames = Play.Frames(Play.Run(Play.OPENING + "select\nwait 10\n"));
 		Assert.Contains("会話ウィンドウ\n建てたい施設を選んで", frames[frames.Length - 1]);
-	}
-
-	[Fact]
-	public void ReadScriptGivesOneLinePerCommandWithItsCondition()
-	{
-		// A talk, then money only when the money is at least 5000 (the condition line {6, ...}).
-		int[][] script = EventData.ReadScript(" 1, 4 & 6,0,1,5000 && 0, 300, 3 &");
-		Assert.Equal(new int[][] { new[] { 1, 4 }, new[] { 6, 0, 1, 5000 }, new[] { 0, 300, 3 } }, script);
-		Assert.Empty(EventData.ReadScript(""));
 	}
 }

@@ -63,10 +63,7 @@ public class GameFormTests
 	public void ABonfireLitAtNightBringsItsCookToTheShop()
 	{
 		IApplication app = Play.NewShop();
-		form.GameForm shop = Data().frmGame_;
-		game.Map map = Data().map_;
-		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { map.lotLeft_ + i % 10, map.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(46, c[0], c[1]) == 0);
-		map.Build(46, cell[0], cell[1], true);
+		Play.Build(46);
 		data.Character cook = Data().characters_[main.AppData.CHARA_COOK_KAIRO];
 		Assert.Equal(0, cook.state_);
 		string shown = "";
@@ -132,14 +129,6 @@ public class GameFormTests
 		Assert.Equal(1, ints[1]);
 	}
 
-	/// <summary>Taps the centre of the map's cell on the screen.</summary>
-	private static string TapCell(IApplication app, int xi, int yi)
-	{
-		form.GameForm shop = Data().frmGame_;
-		int[] center = Data().GetCellCenter(xi, yi, 0, 0);
-		return Play.Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + form.GameForm.VIEW_Y), "wait 8");
-	}
-
 	[Fact]
 	public void TappedOutLaneIsALoopRunningClockwiseRoundTheArea()
 	{
@@ -149,10 +138,10 @@ public class GameFormTests
 		int x = map.lotLeft_ + 1;
 		int y = map.lotTop_ + 1;
 		shop.BuildMode(20, true);
-		TapCell(app, x, y);
-		TapCell(app, x, y);
+		Play.TapCell(app, x, y);
+		Play.TapCell(app, x, y);
 		Assert.Equal(x, shop.buildRoadStartX_);
-		string shown = TapCell(app, x + 3, y + 2);
+		string shown = Play.TapCell(app, x + 3, y + 2);
 		Assert.Contains("どこまで敷きますか？", shown);
 		Assert.Contains(form.MyFormBase.YEN(10 * Data().chipModels_[20].price_), shown);
 
@@ -185,8 +174,8 @@ public class GameFormTests
 		form.GameForm shop = Data().frmGame_;
 		game.Map map = Data().map_;
 		shop.BuildMode(20, true);
-		TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
-		TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
+		Play.TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
+		Play.TapCell(app, map.lotLeft_ + 1, map.lotTop_ + 1);
 		int xi = shop.buildLaneLastXi_;
 		int yi = shop.buildLaneLastYi_;
 		form.GameForm.Offscreen drawn = null;
@@ -212,10 +201,10 @@ public class GameFormTests
 		Play.Run(app, "soft2", "select");
 		Play.CloseWindows(app);
 		Play.Run(app, "soft2", "select", "down", "select", "wait 2");
-		TapCell(app, x, y);
-		TapCell(app, x, y);
-		Assert.Contains("どこまで撤去しますか？", TapCell(app, x, y + 1));
-		TapCell(app, x, y + 1);
+		Play.TapCell(app, x, y);
+		Play.TapCell(app, x, y);
+		Assert.Contains("どこまで撤去しますか？", Play.TapCell(app, x, y + 1));
+		Play.TapCell(app, x, y + 1);
 
 		Assert.Equal(0, lanes());
 		Assert.DoesNotContain("エラー", Play.Run(app, "wait 2"));
@@ -264,7 +253,7 @@ public class GameFormTests
 		int[] center = Data().GetCellCenter(facility.xi_, facility.yi_, 0, 0);
 		shop.SetCameraPosition(center[0] - shop.VIEW_W / 2, center[1] - shop.VIEW_H / 2);
 		Play.Run(app, "wait 1");
-		TapCell(app, facility.xi_, facility.yi_);
+		Play.TapCell(app, facility.xi_, facility.yi_);
 		form.SubForm info = Assert.IsType<form.SubForm>(FormManagerTop());
 		Assert.Equal(22, info.type_);
 		Assert.Same(facility, info.mapchip_);

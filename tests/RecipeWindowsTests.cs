@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using data;
 using form;
@@ -18,10 +17,7 @@ public class RecipeWindowsTests
 	/// windows the opening left closed.</summary>
 	private static main.Main NewGame()
 	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		main.Main app = new main.Main();
-		app.Create();
-		Host.Command(app, "wait 3");
+		main.Main app = Play.Start(Play.NewSaves());
 		AppData.GetInstance().NewGame();
 		app.Frame();
 		FormManager.GetInstance().ChangeCurrentForm(AppData.GetInstance().frmGame_, false);
@@ -73,24 +69,6 @@ public class RecipeWindowsTests
 	private static string Texts()
 	{
 		return string.Join("\n", Graphics.GetInstance().GetTexts());
-	}
-
-	/// <summary>Builds the model, finished, on the first cell of the lot that takes it.</summary>
-	private static void Build(int model)
-	{
-		AppData apdat = AppData.GetInstance();
-		for (int yi = 0; yi < apdat.map_.GetHeightNum(); yi++)
-		{
-			for (int xi = 0; xi < apdat.map_.GetWidthNum(); xi++)
-			{
-				if (apdat.frmGame_.GetBuildPossible(model, xi, yi) == 0)
-				{
-					apdat.map_.Build(model, xi, yi, true);
-					return;
-				}
-			}
-		}
-		throw new InvalidOperationException("no room for model " + model);
 	}
 
 	/// <summary>Carries out the commands, then reads the talks they opened; what shows then.</summary>
@@ -164,17 +142,16 @@ public class RecipeWindowsTests
 	{
 		main.Main app = Play.NewShop();
 		AppData apdat = AppData.GetInstance();
-		GameForm shop = apdat.frmGame_;
 		// 建築, 施設: the development room, built on a cell of the lot that takes it (a tap
 		// brings the cursor there, a second one builds; 戻る leaves build mode for the menu, and the menu).
 		Menu(app, 0);
 		Play.Run(app, "right");
 		Until(app, "試作室", "down");
 		Play.Run(app, "select");
-		int[] cell = Enumerable.Range(0, 100).Select(i => new int[] { apdat.map_.lotLeft_ + i % 10, apdat.map_.lotTop_ + i / 10 }).First(c => shop.GetBuildPossible(27, c[0], c[1]) == 0);
-		int[] center = apdat.GetCellCenter(cell[0], cell[1]);
-		string tap = "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y);
-		Play.Run(app, tap, "wait 8", tap, "wait 8", "soft2", "wait 2", "soft2", "wait 2");
+		MapChip cell = Play.FreeCell(27);
+		Play.TapCell(app, cell.xi_, cell.yi_);
+		Play.TapCell(app, cell.xi_, cell.yi_);
+		Play.Run(app, "soft2", "wait 2", "soft2", "wait 2");
 		Until(app, "試作室ができた", "wait 10");
 		// 料理: [ 新商品を開発する ], the kind of sushi, the base, 次へ進む, 開発を開始する (the
 		// one cook the room takes) and yes.
@@ -276,7 +253,7 @@ public class RecipeWindowsTests
 	private static SubForm OpenRecipeEditor(main.Main app)
 	{
 		AppData apdat = AppData.GetInstance();
-		Build(27);
+		Play.Build(27);
 		SubForm editor = new SubForm(SubForm.TYPE_RECIPE_EDITOR);
 		int main = apdat.ingredientData_.First(i => i.state_ == 1 && i.type_ == 0 && i.CheckUse(0)).id_;
 		editor.recipe_ = Recipe.Create(0, new int[][] { new int[] { main }, new int[0] });

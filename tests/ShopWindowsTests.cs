@@ -57,14 +57,6 @@ public class ShopWindowsTests
 		return CloseTalks(app);
 	}
 
-	/// <summary>Taps the centre of the map's cell on the screen.</summary>
-	private static void TapCell(IApplication app, game.MapChip cell)
-	{
-		GameForm shop = Data().frmGame_;
-		int[] center = Data().GetCellCenter(cell.xi_, cell.yi_, 0, 0);
-		Play.Run(app, "tap " + (center[0] - shop.camX_) + " " + (center[1] - shop.camY_ + GameForm.VIEW_Y), "wait 8");
-	}
-
 	[Fact]
 	public void ABenchChosenInTheBuildListIsBuiltOnTheMapForItsPrice()
 	{
@@ -110,8 +102,8 @@ public class ShopWindowsTests
 		}
 		long money = apdat.save_.lngs[0];
 		// The first tap brings the cursor to the cell, the second builds there.
-		TapCell(app, cell);
-		TapCell(app, cell);
+		Play.TapCell(app, cell.xi_, cell.yi_);
+		Play.TapCell(app, cell.xi_, cell.yi_);
 
 		Assert.Equal(money - bench.price_, apdat.save_.lngs[0]);
 		Assert.Equal(bench.id_, cell.GetModelId());
@@ -255,7 +247,7 @@ public class ShopWindowsTests
 		Assert.Null(kitchen.human_);
 
 		// The kitchen's window shows no cook and its commands; select picks the one left.
-		TapCell(app, kitchen.mapchip_);
+		Play.TapCell(app, kitchen.mapchip_.xi_, kitchen.mapchip_.yi_);
 		Assert.Contains("職人が未設定", Play.Run(app, "wait 1"));
 		Assert.Contains(other.name_, Keys(app, "select"));
 		Keys(app, "select");
@@ -272,7 +264,6 @@ public class ShopWindowsTests
 		// What the 店舗拡張 plan does when it finishes: お茶処 and 配置替え in the build list.
 		apdat.ExecuteScript(apdat.planData_.First(plan => plan.name_ == "店舗拡張").finishScript_, false);
 		Play.CloseWindows(app);
-		GameForm shop = apdat.frmGame_;
 		long money = apdat.save_.lngs[0];
 		string shown = FromMenu(app);
 		for (int i = 0; i < 5 && !shown.Contains("配置替え"); i++)
@@ -283,11 +274,11 @@ public class ShopWindowsTests
 		Assert.Contains("どの施設を配置換えしますか？", Keys(app, "select"));
 		// The kitchen, picked up by two taps, put down on a free cell by two more.
 		game.MapChip kitchen = ((game.Building)apdat.map_.modelTable_[17].elementData[0]).mapchip_;
-		TapCell(app, kitchen);
-		TapCell(app, kitchen);
-		game.MapChip free = Enumerable.Range(0, 100).Select(i => apdat.map_.mapchips_[apdat.map_.lotTop_ + i / 10][apdat.map_.lotLeft_ + i % 10]).First(cell => shop.GetBuildPossible(17, cell.xi_, cell.yi_) == 0);
-		TapCell(app, free);
-		TapCell(app, free);
+		Play.TapCell(app, kitchen.xi_, kitchen.yi_);
+		Play.TapCell(app, kitchen.xi_, kitchen.yi_);
+		game.MapChip free = Play.FreeCell(17);
+		Play.TapCell(app, free.xi_, free.yi_);
+		Play.TapCell(app, free.xi_, free.yi_);
 
 		Assert.Equal(money - 5000, apdat.save_.lngs[0]);
 		Assert.Equal(17, free.GetModelId());

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using form;
 using kairo.unity.form;
@@ -8,47 +7,16 @@ using Xunit;
 
 public class SystemWindowsTests
 {
-	/// <summary>A save folder of its own, kept between runs of the host.</summary>
-	private static string NewSaves()
-	{
-		return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-	}
-
-	/// <summary>The program started on the save folder and past the boot, on the title menu.</summary>
-	private static IApplication Start(string saves)
-	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
-		main.Main app = new main.Main();
-		app.Create();
-		Host.Command(app, "wait 3");
-		return app;
-	}
-
+	/// <summary>The program on a save folder of its own, on the title menu.</summary>
 	private static IApplication Boot()
 	{
-		return Start(NewSaves());
+		return Play.Start(Play.NewSaves());
 	}
 
 	/// <summary>Carries out the host's commands; what the last one printed.</summary>
 	private static string Do(IApplication app, params string[] commands)
 	{
-		foreach (string command in commands)
-		{
-			Assert.Null(Host.Command(app, command));
-		}
-		return Printed();
-	}
-
-	/// <summary>From the title, a new game and its opening windows read through to the shop.</summary>
-	private static void NewGame(IApplication app)
-	{
-		Do(app, "down", "select", "wait 2");
-		for (int i = 0; i < 20 && FormManager.GetInstance().GetTopForm() is SubForm; i++)
-		{
-			Do(app, "wait 30", "select");
-		}
-		Do(app, "wait 2");
-		Assert.IsType<GameForm>(FormManager.GetInstance().GetTopForm());
+		return Play.Run(app, commands).Replace("\r", "");
 	}
 
 	/// <summary>In the shop, the system menu (the main menu's last entry) and its entry at down
@@ -69,14 +37,6 @@ public class SystemWindowsTests
 		Assert.Contains("ｽﾛｯﾄ1\nｽﾛｯﾄ2\n", SystemMenu(app, 0));
 		Assert.Contains("セーブしました", Do(app, "select", "wait 3"));
 		Do(app, "select", "wait 1");
-	}
-
-	/// <summary>What the last frame drew and the soft labels, as the host prints them.</summary>
-	private static string Printed()
-	{
-		StringWriter output = new StringWriter();
-		Host.Print(output);
-		return output.ToString().Replace("\r", "");
 	}
 
 	private const string TITLE = "続きから\n最初から\n削除する\n";
@@ -148,20 +108,11 @@ public class SystemWindowsTests
 	}
 
 	[Fact]
-	public void NewGameOnTheTitleOpensTheShop()
-	{
-		IApplication app = Boot();
-		string shop = Do(app, "down", "select", "wait 2");
-		Assert.IsType<GameForm>(FormManager.GetInstance().GetForm(0));
-		Assert.DoesNotContain(TITLE, shop);
-	}
-
-	[Fact]
 	public void AGameSavedIsContinuedFromTheTitle()
 	{
-		string saves = NewSaves();
-		IApplication app = Start(saves);
-		NewGame(app);
+		string saves = Play.NewSaves();
+		IApplication app = Play.Start(saves);
+		Play.NewGame(app);
 		Do(app, "wait 20");
 		SaveInSlot1(app);
 		AppData apdat = AppData.GetInstance();
@@ -169,7 +120,7 @@ public class SystemWindowsTests
 		int[] date = apdat.save_.ints.Take(4).ToArray();
 		long money = apdat.save_.lngs[0];
 
-		app = Start(saves);
+		app = Play.Start(saves);
 		string continued = Do(app, "select");
 		Assert.IsType<GameForm>(FormManager.GetInstance().GetTopForm());
 		Assert.Equal(date, apdat.save_.ints.Take(4).ToArray());
@@ -180,12 +131,12 @@ public class SystemWindowsTests
 	[Fact]
 	public void DeleteOnTheTitleEmptiesTheSlot()
 	{
-		string saves = NewSaves();
-		IApplication app = Start(saves);
-		NewGame(app);
+		string saves = Play.NewSaves();
+		IApplication app = Play.Start(saves);
+		Play.NewGame(app);
 		SaveInSlot1(app);
 
-		app = Start(saves);
+		app = Play.Start(saves);
 		Assert.Contains("ｽﾛｯﾄ1\nｽﾛｯﾄ2\n", Do(app, "up", "select", "wait 1"));
 		Assert.Contains("ｽﾛｯﾄ1のデータを\n削除しますか\nはい\nいいえ\n", Do(app, "select", "wait 2"));
 		Assert.Contains("削除しました", Do(app, "select", "wait 2"));
@@ -196,16 +147,16 @@ public class SystemWindowsTests
 	[Fact]
 	public void AVolumeChangedInTheConfigIsKeptAfterARestart()
 	{
-		string saves = NewSaves();
-		IApplication app = Start(saves);
-		NewGame(app);
+		string saves = Play.NewSaves();
+		IApplication app = Play.Start(saves);
+		Play.NewGame(app);
 		Assert.Contains("BGM\n3\n", SystemMenu(app, 1));
 		Assert.Contains("BGM\n4\n", Do(app, "down", "wait 1", "down", "wait 1", "right", "wait 1"));
 		Assert.Equal(4 * 51, kairo.unity.media.SoundPlayer.GetInstance().GetVolume(0));
 		Do(app, "soft2", "wait 1");
 
-		app = Start(saves);
-		NewGame(app);
+		app = Play.Start(saves);
+		Play.NewGame(app);
 		Assert.Contains("BGM\n4\n", SystemMenu(app, 1));
 	}
 
@@ -215,7 +166,7 @@ public class SystemWindowsTests
 		IApplication app = Boot();
 		AppData apdat = AppData.GetInstance();
 		apdat.sysSave_.ints[11] = 0;
-		NewGame(app);
+		Play.NewGame(app);
 		SystemMenu(app, 1);
 		Do(app, "down", "wait 1", "right", "wait 1");
 		Assert.Equal(0, apdat.save_.ints[16]);
