@@ -19,6 +19,13 @@ namespace kairo.unity.util
 			os.WriteInt((int)v);
 		}
 
+		/// <summary>What WriteLong writes: the high int, then the low one.</summary>
+		public static long ReadLong(InputStream stream)
+		{
+			long hi = ReadInt(stream);
+			return (hi << 32) | (ReadInt(stream) & 0xffffffffL);
+		}
+
 		/// <summary>A string as the count of its UTF-8 bytes (an int; -1 for null) and the bytes.</summary>
 		public static void WriteString(OutputStream os, string s)
 		{

@@ -218,7 +218,7 @@ namespace main
 				{
 					for (int id = 0; id < recordReports_[s][lvl].Length; id++)
 					{
-						recordReports_[s][lvl][id] = ReadLong(stream);
+						recordReports_[s][lvl][id] = StreamUtil.ReadLong(stream);
 					}
 				}
 			}
@@ -470,14 +470,6 @@ namespace main
 		private InputStream Section(int index)
 		{
 			return new ByteArrayInputStream(save_.bins[index]);
-		}
-
-		/// <summary>What StreamUtil.WriteLong writes: the high int, then the low one.</summary>
-		private static long ReadLong(InputStream stream)
-		{
-			long hi = StreamUtil.ReadInt(stream);
-			long lo = StreamUtil.ReadInt(stream) & 0xffffffffL;
-			return (hi << 32) | lo;
 		}
 
 		/// <summary>A recipe saved as its serialize id (GetRecipeSerializeId); null for -1.</summary>
