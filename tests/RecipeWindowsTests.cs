@@ -137,13 +137,10 @@ public class RecipeWindowsTests
 		return lines[Array.IndexOf(lines, text) + 1];
 	}
 
-	[Fact]
-	public void ARecipeDevelopedInTheNewRoomIsListedRecommendedAndServedOnALane()
+	/// <summary>建築, 施設: the development room, built on a cell of the lot that takes it (a tap
+	/// brings the cursor there, a second one builds; 戻る leaves build mode for the menu, and the menu).</summary>
+	private static void BuildRoom(main.Main app)
 	{
-		main.Main app = Play.NewShop();
-		AppData apdat = AppData.GetInstance();
-		// 建築, 施設: the development room, built on a cell of the lot that takes it (a tap
-		// brings the cursor there, a second one builds; 戻る leaves build mode for the menu, and the menu).
 		Menu(app, 0);
 		Play.Run(app, "right");
 		Until(app, "試作室", "down");
@@ -153,6 +150,12 @@ public class RecipeWindowsTests
 		Play.TapCell(app, cell.xi_, cell.yi_);
 		Play.Run(app, "soft2", "wait 2", "soft2", "wait 2");
 		Until(app, "試作室ができた", "wait 10");
+	}
+
+	/// <summary>A development from the recipe menu through to its recipe kept; the recipe's name.</summary>
+	private static string Develop(main.Main app)
+	{
+		AppData apdat = AppData.GetInstance();
 		// 料理: [ 新商品を開発する ], the kind of sushi, the base, 次へ進む, 開発を開始する (the
 		// one cook the room takes) and yes.
 		Assert.Contains("[ 新商品を開発する ]", Menu(app, 1));
@@ -179,6 +182,16 @@ public class RecipeWindowsTests
 		string name = LineAfter(RunOn(app, "創作寿司の完成"), "創作寿司の完成");
 		RunReadingTalks(app, "select");
 		Assert.Null(apdat.trialRecipe_);
+		return name;
+	}
+
+	[Fact]
+	public void ARecipeDevelopedInTheNewRoomIsListedRecommendedAndServedOnALane()
+	{
+		main.Main app = Play.NewShop();
+		AppData apdat = AppData.GetInstance();
+		BuildRoom(app);
+		string name = Develop(app);
 		Assert.Equal(name, ((Recipe)Assert.Single(apdat.recipes_[0].elementData.Take(apdat.recipes_[0].elementCount))).name_);
 		Assert.Contains(name, Menu(app, 1));
 		// 経営, おすすめ: the new recipe recommended; the lanes soon carry it (the main menu's
@@ -201,6 +214,18 @@ public class RecipeWindowsTests
 			lanes = menu.Substring(menu.IndexOf("流れている皿"));
 		}
 		Assert.Contains(name, lanes);
+	}
+
+	/// <summary>A second development started at once after the first (its cook's figure still on
+	/// the way out) runs to its result too.</summary>
+	[Fact]
+	public void ADevelopmentStartedAsTheLastEndsRunsToItsResult()
+	{
+		main.Main app = Play.NewShop();
+		BuildRoom(app);
+		Develop(app);
+		Develop(app);
+		Assert.Equal(2, AppData.GetInstance().recipes_[0].elementCount);
 	}
 
 	[Fact]

@@ -46,3 +46,20 @@ public class StartTests
 		Assert.Contains(Graphics.GetInstance().GetTexts(), t => t.Contains("broken form"));
 	}
 }
+
+public class WebBoxTests
+{
+	[Fact]
+	public void TheWebViewIsCreatedAndPlacedAtTheRectangleMovedByTheDrawingOrigin()
+	{
+		main.WebBox box = main.WebBox.Create();
+		Graphics g = Graphics.GetInstance();
+		g.SetOrigin(30, 40);
+		box.SetViewRect(g, 5, 6, 100, 50);
+		g.SetOrigin(0, 0);
+		box.SetVisible(true);
+
+		Assert.Equal(new int[] { 35, 46, 100, 50 }, native.WebBoxPlugin.rect_);
+		Assert.True(box.Visible());
+	}
+}

@@ -415,11 +415,16 @@ namespace form
 				Human human = apdat_.SearchHuman(chara);
 				if (human == null)
 				{
-					// One of the staff with no kitchen of their own comes in for the
-					// development, hidden until it enters the kitchen; it leaves again when
-					// the development ends, having no workshop.
 					human = apdat_.CreateHuman(Human.TYPE_WORKER, chara);
 					human.workType_ = Human.WORKTYPE_COOK;
+				}
+				if (human.workshop_ == null)
+				{
+					// One of the staff with no kitchen of their own comes in for the
+					// development, hidden until it enters the kitchen; it leaves again when
+					// the development ends, having no workshop. The figure of the last
+					// development, still on its way out, stops leaving and comes in again.
+					human.ClearScript();
 					human.ChangeState(Human.STATE_HIDE);
 				}
 				human.trialRoom_ = room;

@@ -294,9 +294,9 @@ namespace main
 		public static readonly int[] RANKING_RANK_PRIZE = { 1000, 5000, 10000, 20000, 30000, 50000, 80000, 120000, 160000, 200000, 300000 };
 
 		/// <summary>The rows of the balance sheet; the report index passed to AddMoney and SubMoney.</summary>
-		public static readonly string[] REPORTTEXT = { "売上", "設備", "コンクール", "イベント", "人件費", "試作", "その他" };
+		public static readonly string[] REPORTTEXT = { "売上", "設備", "コンクール", "維持費", "人件費", "試作", "その他" };
 		/// <summary>Bit 1: the row shows income; bit 2: the row shows spending.</summary>
-		public static readonly int[] REPORTFLAGS = { 1, 3, 1, 3, 2, 2, 3 };
+		public static readonly int[] REPORTFLAGS = { 1, 3, 1, 2, 2, 2, 3 };
 
 		/// <summary>Season names in GetSeason order.</summary>
 		public static readonly string[] SEASONNAME = { "春", "夏", "秋", "冬" };
