@@ -254,7 +254,7 @@ public class RecipeWindowsTests
 	}
 
 	[Fact]
-	public void AContestEnteredIsHeldNextMonthToItsResultAndPrize()
+	public void AContestEnteredIsHeldNextMonthToItsPrizeWhoseCoinsBuyAPlan()
 	{
 		main.Main app = Play.NewShop();
 		AppData apdat = AppData.GetInstance();
@@ -271,6 +271,20 @@ public class RecipeWindowsTests
 		RunOn(app, "おめでとうございました");
 		RunOn(app, "獲得");
 		Assert.Equal(-1, apdat.save_.ints[40]);
+		// Its prize pays sushi coins too; ｺﾝｻﾙ, 人事: they buy 職人研修 (the first), whose end
+		// pays more coins than it took.
+		RunOn(app, "すしコイン』");
+		int coins = apdat.save_.ints[45];
+		Assert.True(coins >= 10);
+		Menu(app, 3);
+		Assert.Contains("提案書", RunReadingTalks(app, "select"));
+		Assert.Contains("実行します", RunReadingTalks(app, "select"));
+		RunReadingTalks(app, "select");
+		Assert.Equal(coins - 10, apdat.save_.ints[45]);
+		ToShop(app);
+		RunOn(app, "研修が終わりました");
+		ToShop(app);
+		Assert.Equal(coins + 5, apdat.save_.ints[45]);
 	}
 
 	/// <summary>The development window of the first base recipe, opened over the shop with one
