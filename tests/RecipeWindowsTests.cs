@@ -272,7 +272,7 @@ public class RecipeWindowsTests
 		RunOn(app, "獲得");
 		Assert.Equal(-1, apdat.save_.ints[40]);
 		// Its prize pays sushi coins too; ｺﾝｻﾙ, 人事: they buy 職人研修 (the first), whose end
-		// pays more coins than it took.
+		// pays more coins than it took (customers may add a few meanwhile).
 		RunOn(app, "すしコイン』");
 		int coins = apdat.save_.ints[45];
 		Assert.True(coins >= 10);
@@ -280,11 +280,11 @@ public class RecipeWindowsTests
 		Assert.Contains("提案書", RunReadingTalks(app, "select"));
 		Assert.Contains("実行します", RunReadingTalks(app, "select"));
 		RunReadingTalks(app, "select");
-		Assert.Equal(coins - 10, apdat.save_.ints[45]);
+		Assert.InRange(apdat.save_.ints[45], coins - 10, coins - 1);
 		ToShop(app);
 		RunOn(app, "研修が終わりました");
 		ToShop(app);
-		Assert.Equal(coins + 5, apdat.save_.ints[45]);
+		Assert.True(apdat.save_.ints[45] >= coins + 5);
 	}
 
 	/// <summary>The development window of the first base recipe, opened over the shop with one
