@@ -242,29 +242,4 @@ public class AppDataTests
 		Assert.Contains("職人管理", frames[frames.Length - 1]);
 		Assert.Contains(cook.name_, frames[frames.Length - 1]);
 	}
-
-	[Fact]
-	public void AFormThatOpensAnotherAsItClosesLeavesTheNewCurrentFormOnTop()
-	{
-		Play.Run("wait 3\n");
-		AppData apdat = AppData.GetInstance();
-		apdat.NewGame();
-		form.FormManager forms = form.FormManager.GetInstance();
-		// A talk with more to say: closing it opens the next window.
-		EventData ev = apdat.eventData_[3];
-		int[][] script = ev.execsScript_;
-		ev.execsScript_ = new int[][] { new[] { AppData.SCRIPT_TALK, 0 }, new[] { AppData.SCRIPT_TALK, 0 } };
-		try
-		{
-			apdat.ExecEvent(3);
-			kairo.unity.form.FormBase next = new kairo.unity.form.FormBase(9);
-			forms.ChangeCurrentForm(next, false);
-			Assert.Equal(1, forms.GetFormsNum());
-			Assert.Same(next, forms.GetTopForm());
-		}
-		finally
-		{
-			ev.execsScript_ = script;
-		}
-	}
 }

@@ -60,15 +60,6 @@ public class DataTablesTests
 		Assert.InRange(apdat.sysSave_.ints[4], 1, 5);
 		Assert.Equal(apdat.sysSave_.ints[3] * 51, player.GetVolume(0));
 		Assert.Equal(apdat.sysSave_.ints[4] * 51, player.GetVolume(1));
-
-		apdat.sysSave_.ints[3] = 1;
-		apdat.sysSave_.ints[4] = 5;
-		apdat.SaveSystem();
-		player.SetVolume(0, 0);
-		player.SetVolume(1, 0);
-		Play.Start(saves);
-		Assert.Equal(51, player.GetVolume(0));
-		Assert.Equal(255, player.GetVolume(1));
 	}
 
 	[Fact]

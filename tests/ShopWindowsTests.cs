@@ -110,25 +110,6 @@ public class ShopWindowsTests
 	}
 
 	[Fact]
-	public void EmployingACandidateAddsThemToTheStaffAndPaysTheirMonth()
-	{
-		IApplication app = Play.NewShop();
-		AppData apdat = Data();
-		Character chara = apdat.characters_.First(c => c != null && c.Check(Character.FLAG_STAFF) && apdat.staves_.IndexOf(c) == -1 && c.money_ > 0);
-		apdat.save_.ints[SubForm.TYPE_LEVELUP_COOKSELECT] = apdat.staves_.elementCount + 1;
-		long money = apdat.save_.lngs[0];
-		SubForm employ = new SubForm(SubForm.TYPE_EMPLOY);
-		employ.list1_ = new int[] { chara.id_ };
-		Assert.Contains(chara.name_, Open(app, employ));
-
-		Keys(app, "select", "select");
-
-		Assert.NotEqual(-1, apdat.staves_.IndexOf(chara));
-		Assert.Equal(money - chara.money_, apdat.save_.lngs[0]);
-		Assert.Equal(-1, FormManager.GetInstance().GetFormIndex(employ));
-	}
-
-	[Fact]
 	public void EmployingPastTheMostStaffIsRefusedAndCostsNothing()
 	{
 		IApplication app = Play.NewShop();

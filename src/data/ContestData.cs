@@ -8,8 +8,6 @@ namespace data
 	{
 		public const int STATE_UNFINDED = 0;
 		public const int STATE_FINDED = 1;
-		/// <summary>優勝済み</summary>
-		public const int STATE_CHAMPION = 2;
 		public const int FLAG_INIT_FIND = 1;
 
 		public string name_;

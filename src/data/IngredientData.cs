@@ -9,8 +9,6 @@ namespace data
 	{
 		public const int STATE_UNFINDED = 0;
 		public const int STATE_FINDED = 1;
-		public const int TYPE_MAIN = 0;
-		public const int TYPE_SUB = 1;
 		public const int FLAG_INIT_FIND = 1;
 		public const int LEVEL_MAX = 30;
 
@@ -32,7 +30,7 @@ namespace data
 		/// <summary>The name shortened, used alone as a recipe name.</summary>
 		public string omit_;
 		public string notes_;
-		/// <summary>TYPE_MAIN (ネタ) or TYPE_SUB (トッピング).</summary>
+		/// <summary>0 (ネタ) or 1 (トッピング).</summary>
 		public int type_;
 		/// <summary>Per element: {value at level 1, value at LEVEL_MAX}.</summary>
 		public int[][] elementsDefinition_;

@@ -592,9 +592,7 @@ namespace form
 		private static bool CheckHitHuman(Human human, int x, int y)
 		{
 			int[] paintInfo = human.paintInfo_[0];
-			int left = paintInfo[5] - human.paintCalcOffsetX_ - 7;
-			int top = paintInfo[6] - human.paintCalcOffsetY_ - 25;
-			return left < x && x < left + 15 && top < y && y < top + 25;
+			return kairo.unity.math.KairoMath.CheckHitPointRect(x, y, paintInfo[5] - human.paintCalcOffsetX_ - 7, paintInfo[6] - human.paintCalcOffsetY_ - 25, 15, 25);
 		}
 
 		/// <summary>Plans the lane of model no from the drag start to the cursor into buildMapLane_

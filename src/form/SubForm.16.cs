@@ -59,14 +59,6 @@ namespace form
 					return wait_ > 0 || Pop();
 				case TYPE_CLEARPOINT:
 					return UpdateClearPoint();
-				case TYPE_ENDING:
-				case TYPE_REPORT:
-					// Neither draws a page of its own: select or the soft label closes it.
-					if (canvas_.CheckKeyPulse(CP.MN_CONFIRM) || apdat_.IsPushSoftLabel(2))
-					{
-						return Pop(0);
-					}
-					return true;
 			}
 			return null;
 		}

@@ -33,15 +33,8 @@ namespace form
 				return UpdateCustomer();
 			case TYPE_SHOPINFO:
 				return UpdateShopInfo();
-			case TYPE_BALANCESHEET:
-				if (canvas_.CheckKeyPulse(CP.MN_CONFIRM) || apdat_.IsPushSoftLabel(2))
-				{
-					return Pop();
-				}
-				SetSoftlabel();
-				return true;
 			case TYPE_INGREDIENT_LIST:
-				return UpdateIngredientList(TYPE_INGREDIENT);
+				return UpdateIngredientList();
 			case TYPE_SHOP:
 				return UpdateShop();
 			case TYPE_POWERUP_FACIITEM:
@@ -555,12 +548,11 @@ namespace form
 		}
 
 		/// <summary>
-		/// The ingredients, six to a column (the ingredient list, and the list of those to power
-		/// up): the keys move as in the recipe list, the switch soft label turns the columns shown,
-		/// select opens the ingredient's window of type windowType (TYPE_INGREDIENT, or
-		/// TYPE_POWERUP_INGRSELECT) over the same list.
+		/// The ingredients, six to a column: the keys move as in the recipe list, the switch soft
+		/// label turns the columns shown, select opens the ingredient's window (TYPE_INGREDIENT)
+		/// over the same list.
 		/// </summary>
-		private bool UpdateIngredientList(int windowType)
+		private bool UpdateIngredientList()
 		{
 			if (dialog_ != null)
 			{
@@ -573,7 +565,7 @@ namespace form
 			{
 				if (select_ < list1_.Length)
 				{
-					SubForm ingredient = new SubForm(windowType);
+					SubForm ingredient = new SubForm(TYPE_INGREDIENT);
 					ingredient.list1_ = list1_;
 					ingredient.page_ = select_;
 					return Push(dialog_ = ingredient);

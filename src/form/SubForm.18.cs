@@ -22,8 +22,6 @@ namespace form
 					return UpdateRecipeInfo();
 				case TYPE_RECIPE_CONTEST:
 					return UpdateRecipeContest();
-				case TYPE_DESTROY_RECIPE:
-					return UpdateDestroyRecipe();
 				case TYPE_TRIAL_RESULT:
 					return UpdateTrialResult();
 				case TYPE_ORG_BASELIST:
@@ -36,21 +34,12 @@ namespace form
 					return UpdateTrialRoom();
 				case TYPE_RECIPE_EDITOR_INGREDIENT:
 					return UpdateRecipeEditorIngredient();
-				case TYPE_COOKTEST:
-					// The cook test reads its keys while it draws.
-					SetSoftlabel();
-					return true;
 				case TYPE_NEW_INGREDIENT:
 				case TYPE_NEW_COOKTYPE:
 					// As the new facility and customer type (SubForm.17.cs).
 					return UpdateNewNotice();
 				case TYPE_INGREDIENT:
 					return UpdateIngredient();
-				case TYPE_POWERUP_INGRLIST:
-					// As the ingredient list (SubForm.17.cs), opening the one to power up.
-					return UpdateIngredientList(TYPE_POWERUP_INGRSELECT);
-				case TYPE_POWERUP_INGRSELECT:
-					return UpdatePowerupIngredientSelect();
 				case TYPE_POWERUP_INGRITEM:
 					return UpdatePowerupItem();
 			}
@@ -161,29 +150,6 @@ namespace form
 			{
 				recipe_ = (Recipe)ary1_.elementData[page_];
 				return Pop(0);
-			}
-			else if (apdat_.IsPushSoftLabel(2))
-			{
-				return Pop();
-			}
-			SetSoftlabel();
-			return true;
-		}
-
-		/// <summary>The original recipes (ary1_), paged: select erases the one shown, after a question.</summary>
-		private bool UpdateDestroyRecipe()
-		{
-			if (TakeYes())
-			{
-				recipe_ = (Recipe)ary1_.elementData[page_];
-				EraseRecipe();
-				return Pop(0);
-			}
-			ControlPageAndTab(ary1_.elementCount);
-			if (scrollValue_ == 0 && canvas_.CheckKeyPulse(CP.MN_CONFIRM))
-			{
-				Recipe recipe = (Recipe)ary1_.elementData[page_];
-				return Push(LT("『<0>』を\n消去しますか", recipe.name_), BUTTONSTR_HAI_IIE);
 			}
 			else if (apdat_.IsPushSoftLabel(2))
 			{
@@ -520,27 +486,6 @@ namespace form
 		{
 			ControlPageAndTab(list1_.Length);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM) || apdat_.IsPushSoftLabel(2))
-			{
-				return Pop();
-			}
-			SetSoftlabel();
-			return true;
-		}
-
-		/// <summary>The ingredient to power up, paged through the list (list1_): アイテムを使う opens the items.</summary>
-		private bool UpdatePowerupIngredientSelect()
-		{
-			ControlPageAndTab(list1_.Length);
-			if (scrollValue_ == 0 && canvas_.CheckKeyPulse(CP.MN_CONFIRM))
-			{
-				SubForm items = MakeIngredientItemList(apdat_.ingredientData_[list1_[page_]]);
-				if (items == null)
-				{
-					return Push("使えるアイテムがありません");
-				}
-				return Push(items);
-			}
-			else if (apdat_.IsPushSoftLabel(2))
 			{
 				return Pop();
 			}
