@@ -75,12 +75,15 @@ public class HumanTests
 	[Fact]
 	public void ANewGamesShopTakesMoneyFromCustomersItCounts()
 	{
-		string commands = "wait 5\ndown\nselect\n";
+		IApplication app = Play.Start(Play.NewSaves());
+		string shown = Play.Run(app, "wait 2", "down", "select");
 		for (int i = 0; i < 60; i++)
 		{
-			commands += "wait 100\nselect\n";
+			shown += Play.Run(app, "wait 100", "select");
 		}
-		string shown = Play.Run(commands + "soft2\ndown\ndown\ndown\ndown\ndown\nselect\ndown\ndown\nselect\n");
+		// The talks that are open read (the day's closing one may have just begun), 情報 → 店舗情報.
+		Play.CloseWindows(app);
+		shown += Play.Run(app, "soft2", "down", "down", "down", "down", "down", "select", "down", "down", "select");
 		System.Text.RegularExpressions.MatchCollection money = System.Text.RegularExpressions.Regex.Matches(shown, @"^\\([0-9,]+)$", System.Text.RegularExpressions.RegexOptions.Multiline);
 		bool rose = false;
 		for (int i = 1; i < money.Count; i++)
