@@ -615,11 +615,11 @@ namespace form
                                                     this.apdat_.map_.destructDust_ = true;
                                                     {
                                                         int row = 0;
-                                                        while (row < model.sizeHeight_)
+                                                        while (row < model.GetHeightNum(this.buildFrame_))
                                                         {
                                                             {
                                                                 int col = 0;
-                                                                while (col < model.sizeHeight_)
+                                                                while (col < model.GetWidthNum(this.buildFrame_))
                                                                 {
                                                                     int xi = selectChip.xi_ - col;
                                                                     int yi = selectChip.yi_ - row;
@@ -683,11 +683,11 @@ namespace form
                                                 this.BuildBefore();
                                                 {
                                                     int row = 0;
-                                                    while (row < model.sizeHeight_)
+                                                    while (row < model.GetHeightNum(this.buildFrame_))
                                                     {
                                                         {
                                                             int col = 0;
-                                                            while (col < model.sizeHeight_)
+                                                            while (col < model.GetWidthNum(this.buildFrame_))
                                                             {
                                                                 int xi = selectChip.xi_ - col;
                                                                 int yi = selectChip.yi_ - row;
