@@ -98,7 +98,7 @@ namespace form{
                 if(zListBits==0) continue;
 
                 layerDepth+=depth;
-                InsertGameObjectLayer(zListBits, IntDef.GAMEOBJ_TYPE_CHIP, cm.id_*10000+mc.yi_*DLGID_TESTLIMIT+mc.xi_, layerDepth, cm.seb_,
+                InsertGameObjectLayer(zListBits, IntDef.GAMEOBJ_TYPE_CHIP, cm.id_*10000+mc.yi_*100+mc.xi_, layerDepth, cm.seb_,
                                       frame, x, y, flag, cm.depthLayers_[frame][i][IntDef.CHIPMODEL_LAYER_IDX_LAYER], alpha2);
             }
         }
