@@ -510,7 +510,7 @@ namespace form
 					// The touch id carries the entry index in the low bits, next to the 131072
 					// flag.
 					GameView.AddTouch(g, 3, left + 3, top + 3, w - 6, h - 6, 131072 | i);
-					Recipe recipe = apdat_.endorse_[list1_[i]];
+					Recipe recipe = list1_[i] == -1 ? null : apdat_.endorse_[list1_[i]];
 					g.SetClip(left + 3, top + 3, w - 6, h - 6);
 					int ex = (w - 78) / 2;
 					int ey = (h - TYPE_FACILITY_TOP10) / 2;
