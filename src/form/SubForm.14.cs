@@ -226,7 +226,7 @@ namespace form
 					num11 = Graph.Easing(50, 100, 50, num10 - 20, 0);
 				}
 				// Splits the eased total between coin and power in proportion to their raw shares.
-				num13 = num6 * num11 / num10;
+				num13 = (num10 == 0) ? 0 : num6 * num11 / num10;
 				num12 = num11 - num13;
 			}
 			else
