@@ -226,6 +226,8 @@ public class RecipeWindowsTests
 		Develop(app);
 		Develop(app);
 		Assert.Equal(2, AppData.GetInstance().recipes_[0].elementCount);
+		// The judging's talk of the first development, then the one that follows it at the second.
+		Assert.True(AppData.GetInstance().CheckAlreadyEvent(EventData.EVENT_226));
 	}
 
 	[Fact]

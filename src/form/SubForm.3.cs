@@ -440,7 +440,9 @@ namespace form
                 apdat_.save_.ints[9] = list1_[0];
                 apdat_.ExecEvent(EventData.EVENT_227, apdat_.characters_[list1_[0]].name_, null);
             } else {
-                apdat_.CheckAlreadyEvent(EventData.EVENT_226);
+                if (!apdat_.CheckAlreadyEvent(EventData.EVENT_226)){
+                    apdat_.ExecEvent(EventData.EVENT_226);
+                }
             }
         } else if (type_ == TYPE_TRIAL_ADDITION){
             Recipe recipe = apdat_.trialRecipe_;
