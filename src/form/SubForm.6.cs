@@ -969,7 +969,7 @@ namespace form
 								}
 								else
 								{
-									this.apdat_.resPlate_.DrawSeb(g, 0f, (float)num94, 0, recipe_.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, (float)num93, (float)num94, 0, recipe_.plate_);
 								}
 							}
 							if (this.select_ >= 1 || this.frame_ > 5)
