@@ -599,10 +599,10 @@ namespace form
             subform.nextIndex_ = -1;
             subform.textAry_ = StringUtil.Split(text, "\t");
             subform.textIdx_ = 0;
-            // Unlike the overload above, this gives the layout the whole text, tabs included,
-            // while textAry_ holds the tab-split pieces. nextIndex_ is -1 here because the text
+            // As in the overload above, only the first page goes into the layout, while textAry_
+            // holds the tab-split pieces. nextIndex_ is -1 here because the text
             // carries no next-index field.
-            subform.textLay_ = CreateTextLayout(172, 60, 3000, Graphics.GetColorOfRGB(7, 7, 7), 4, text);
+            subform.textLay_ = CreateTextLayout(172, 60, 3000, Graphics.GetColorOfRGB(7, 7, 7), 4, subform.textAry_[subform.textIdx_]);
             subform.textLay_.SetTextCheckSize(-1);
             return subform;
         }
