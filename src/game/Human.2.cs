@@ -169,7 +169,7 @@ namespace game {
 								bool	selected = false;
 								for (int i = 0;i < apdat_.humans_[1].elementCount;i++) {
 									Human	another = (Human)apdat_.humans_[1].elementData[i];
-									if ((object)another == (object)this || another.queueType_ == -1) {
+									if ((object)another == (object)this || another.queueType_ == -1 || mapchips[another.queueYi_][another.queueXi_] == null) {
 										continue;
 									}
 									Building	another_building = mapchips[another.queueYi_][another.queueXi_].GetBuilding();
@@ -354,12 +354,12 @@ namespace game {
 								renzoku = queueIndex_ - 1;
 								for (int i = 0;i < apdat_.humans_[1].elementCount;i++) {
 									Human	another = (Human)apdat_.humans_[1].elementData[i];
-									if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1) {
+									if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1 || mapchips[another.queueYi_][another.queueXi_] == null) {
 										continue;
 									}
 									// At a SCR_RETURN building, figures of another queue type form
 									// a separate line and are ignored.
-									if (visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
+									if (visit_building2 != null && visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
 										continue;
 									}
 									int	ms = 1;
@@ -373,10 +373,10 @@ namespace game {
 								if (renzoku != -1) {
 									for (int i = 0;i < apdat_.humans_[1].elementCount;i++) {
 										Human	another = (Human)apdat_.humans_[1].elementData[i];
-										if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1) {
+										if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1 || mapchips[another.queueYi_][another.queueXi_] == null) {
 											continue;
 										}
-										if (visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
+										if (visit_building2 != null && visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
 											continue;
 										}
 										Building	another_mt = mapchips[another.queueYi_][another.queueXi_].GetBuilding();
@@ -504,7 +504,7 @@ namespace game {
 									break;
 								}
 							}
-							Sushi	sushi = (Sushi)orderSet[2];
+							Sushi	sushi = (orderSet != null) ? (Sushi)orderSet[2] : null;
 							int	hh = apdat_.GetSeasonHour();
 							if ((orderSet != null) && ((hh < SCR_PUT) || (71 <= hh))) {
 								apdat_.orderQueue_.RemoveElement(orderSet);
@@ -644,7 +644,7 @@ namespace game {
 							renzoku = queueIndex_ - 1;
 							for (int i = 0;i < apdat_.humans_[1].elementCount;i++) {
 								Human	another = (Human)apdat_.humans_[1].elementData[i];
-								if ((object)another == (object)this || (object)another.visit_ != (object)visit_ || another.queueThisNode_ != queueThisNode_) {
+								if ((object)another == (object)this || (object)another.visit_ != (object)visit_ || another.queueThisNode_ != queueThisNode_ || mapchips[another.queueYi_][another.queueXi_] == null) {
 									continue;
 								}
 								Building	another_mt = mapchips[another.queueYi_][another.queueXi_].GetBuilding();
@@ -865,10 +865,10 @@ namespace game {
 						if (scr[1] >= (tmo35 - SCR_PICK)) {
 							eraseWait_ = SCR_IDLE;
 						}
-						if ((tmo35 - 55) == scr[1]) {
+						if ((tmo35 - 55) == scr[1] && sushi_ != null) {
 							SpecialSatisfaction(sushi_.recipe_);
 						}
-						if ((tmo35 - SCR_SET_QUEUE) == scr[1]) {
+						if ((tmo35 - SCR_SET_QUEUE) == scr[1] && sushi_ != null) {
 							AddSatisfaction(sushi_.recipe_, special_);
 						}
 						if ((tmo35) <= scr[1]) {
