@@ -119,6 +119,38 @@ public class HumanTests
 		Assert.True(Data().recordReports_[0][0][0] >= gained);
 	}
 
+	/// <summary>A seated customer who orders chooses among the three best affordable recipes: of six
+	/// copies of one recipe (one affinity), the better ones listed last.</summary>
+	[Fact]
+	public void ASeatedCustomerOrdersOneOfTheThreeBestRecipes()
+	{
+		IApplication app = Play.NewShop();
+		Recipe first = (Recipe)Data().recipes_[1].elementData[0];
+		Data().recipes_[0].RemoveAllElements();
+		Data().recipes_[1].RemoveAllElements();
+		for (int rank = 1; rank <= 6; rank++)
+		{
+			Recipe copy = new Recipe(first);
+			copy.qualityRank_ = rank;
+			Data().recipes_[1].AddElement(copy);
+		}
+		Assert.True(Frames(app, 3000, () => Customer(h => h.state_ == Human.STATE_SEAT && h.sushi_ == null) != null), "no customer sat");
+		Human guest = Customer(h => h.state_ == Human.STATE_SEAT && h.sushi_ == null);
+		// Past the first month (no orders then), its tea drunk, nothing eaten for a while: it
+		// orders, at random, on some of these frames.
+		Data().save_.ints[2] = 4;
+		for (int i = 0; i < 300 && guest.order_ == null; i++)
+		{
+			guest.ClearScript();
+			guest.teaCount_ = 1;
+			guest.mealMode_ = guest.GetMealMode();
+			guest.facilityDesire_ = 0;
+			guest.lastEatenTime_ = 379;
+			guest.Action();
+		}
+		Assert.True(guest.order_.qualityRank_ >= 4);
+	}
+
 	[Fact]
 	public void TheCookPutsTheDishesHeMakesOnTheLane()
 	{

@@ -564,9 +564,9 @@ namespace game
                                     {
                                         val[j] *= 2;
                                     }
-                                    // This assignment overwrites the quality and cook-type score
-                                    // above, so the ranking below uses the affinity bonus alone.
-                                    val[j] = r2.GetAffinityBonus(chara) / POWER_WAIT_MAX;
+                                    // The quality and cook-type score above is scaled by the
+                                    // affinity bonus (in percent), as the satisfaction of eating it is.
+                                    val[j] = val[j] * r2.GetAffinityBonus(chara) / POWER_WAIT_MAX;
                                 }
                                 // Bubble sort, descending by score. The candidates are swapped in
                                 // step so the top three affordable recipes come first; the order
