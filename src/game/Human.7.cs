@@ -605,7 +605,7 @@ namespace game {
 			goalNode = apdat_.GetNearNeighborNode(rnodes, xi, yi, -1);
 			// Prefers the neighbour in the chip's rotate direction, but only if that neighbour has
 			// a route cost and the search reached it (fromX_ != -1).
-			if (m.id_ == SCR_RETURN) {
+			if (m.id_ == SCR_RETURN && mc != null) {
 				int dir = mc.GetRotateDirect();
 				short costp = mc.neighborRouteCost_[0][dir];
 				if (costp >= 0) {
