@@ -16,7 +16,10 @@ namespace game
 
         private int[] getLanePosition_tmp = new int[2];
 
-        public Lane() { }
+        public Lane()
+        {
+            sushi_ = new FastVector();
+        }
 
         public Lane(Building building)
         {
