@@ -1627,14 +1627,15 @@ namespace game
 				for(int i=0;i<routeMap_[j].Length;i++)
 				{
 					RouteNode tar = routeMap_[j][i];
-					sbyte cost = (sbyte)cache[cnt++];
+					sbyte cost = (sbyte)cache[cnt + 1];
 					tar.cost_ = int.MaxValue;
 					if(cost != -128)
 						tar.cost_ = cost * ONE_STEP_COST;
 					tar.fromX_ = (sbyte)i;
 					tar.fromY_ = (sbyte)j;
 					tar.flag_ = 0x02;
-					byte dir = cache[cnt++];
+					byte dir = cache[cnt];
+					cnt += 2;
 					if(dir == 0)
 						tar.fromY_--;
 					else if(dir == 1)
