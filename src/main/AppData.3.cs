@@ -253,7 +253,7 @@ namespace main
 			if (cursor && IsTopForm(form)) {
 				resCom_.DrawSeb(g, x+w+7, y+6, 6, frame%resCom_.seb[6].GetMaxFrame());
 			}
-            drawCommand_tmp[0] = (int)(x-w/2);
+            drawCommand_tmp[0] = (int)(x);
             drawCommand_tmp[1] = (int)(y-1);
             drawCommand_tmp[2] = (int)(w);
             drawCommand_tmp[3] = (int)height+2;
