@@ -550,12 +550,12 @@ namespace main
                     }
                 }
                 int num6 = x + sprite[6] + num4;
-                if (drawSeb_tmp[0] < num6)
+                if (num == 0 && drawSeb_tmp[0] < num6)
                 {
                     drawSeb_tmp[0] = num6;
                 }
                 int num7 = y + sprite[7] + num5;
-                if (drawSeb_tmp[1] < num7)
+                if (num == 0 && drawSeb_tmp[1] < num7)
                 {
                     drawSeb_tmp[1] = num7;
                 }
@@ -1052,7 +1052,7 @@ namespace main
 
         public long IntsToLong(int hi, int lo)
         {
-            return hi | lo;
+            return ((long)hi << 32) | (lo & 0xFFFFFFFFL);
         }
 
         public static long Sum(long[] list)
