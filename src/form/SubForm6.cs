@@ -25,7 +25,7 @@ if(type_ == TYPE_CONSULTING){
 		g, rect, qlist1_[page_].Length, 4, 0, 131072
 	);
 	
-	g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+	g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
 	g.DrawString( LT("<0>に関する御提案", LT( PlanData.CATEGORYNAMES[ tabs_[ page_ ] ] ) ), 120, top, 2 );
 	
 	top = rect[WNDRET_BOX_TOP] + 7 + 2;
@@ -79,7 +79,7 @@ if(type_ == TYPE_CONSULTING){
 				int t = top + 2;
 				int w = rect[WNDRET_BOX_RIGHT] - 10 - l;
 				int h = 8;
-				g.SetColor( Graphics.GetColorOfRGB(16,TYPE_POWERUP_FACIEXEC,16) );
+				g.SetColor( Graphics.GetColorOfRGB(16,48,16) );
 				g.FillRect(l, t, w, h);
 				l++;
 				t++;
@@ -95,7 +95,7 @@ if(type_ == TYPE_CONSULTING){
 				int min = -1, max = -1;
 				for(int l = 0 ; l < ((FastVector<object>)apdat_.staves_).elementCount ; l++){
 					data.Character ch = (data.Character)((FastVector<object>)apdat_.staves_).elementData[l];
-					if(ch.level_ >= apdat_.save_.ints[ TYPE_LEVELUP_COOKEXEC ]){ continue; }
+					if(ch.level_ >= apdat_.save_.ints[ 53 ]){ continue; }
 					int m = ch.GetLevelupData();
 					if(min == -1 || m < min){
 						min = m;
@@ -107,22 +107,22 @@ if(type_ == TYPE_CONSULTING){
 
 				if(min != -1){
 					if(min == max){
-						apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10 - 30, top + 12, 79, TYPE_RECIPELIST_CONTEST );
+						apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10 - 30, top + 12, 79, 68 );
 						apdat_.DrawNumImage(
-							g, max <= apdat_.save_.ints[ TYPE_POWERUP_INGRITEM ] ? 25 : TYPE_NOTES, max,
+							g, max <= apdat_.save_.ints[ 45 ] ? 25 : 72, max,
 							rect[WNDRET_BOX_RIGHT] - 10, top, 0, 4
 						);
 					}else{
 						apdat_.resCom_.DrawSebAnchor(
 							g, rect[WNDRET_BOX_RIGHT] - 10 - ( StringEx.Length(JString.ValueOf(max)) * 8 + 2 ) - 16 - 30, top + 12,
-						79, TYPE_RECIPELIST_CONTEST );
+						79, 68 );
 						apdat_.DrawNumImage(
-							g, min <= apdat_.save_.ints[ TYPE_POWERUP_INGRITEM ] ? 25 : TYPE_NOTES, min,
+							g, min <= apdat_.save_.ints[ 45 ] ? 25 : 72, min,
 							rect[WNDRET_BOX_RIGHT] - 10 - ( StringEx.Length(JString.ValueOf(max)) * 8 + 2 ) - 16, top, 0, 4
 						);
 						g.DrawString(LF("10,,+1"), Jp() ? "〜" : "-", rect[WNDRET_BOX_RIGHT] - 10 - ( StringEx.Length(JString.ValueOf(max)) * 8 + 2 ), top, 4 );
 						apdat_.DrawNumImage(
-							g, max <= apdat_.save_.ints[ TYPE_POWERUP_INGRITEM ] ? 25 : TYPE_NOTES, max,
+							g, max <= apdat_.save_.ints[ 45 ] ? 25 : 72, max,
 							rect[WNDRET_BOX_RIGHT] - 10, top, 0, 4
 						);
 					}
@@ -135,9 +135,9 @@ if(type_ == TYPE_CONSULTING){
 					}
 					g.DrawString( LF("10,,+1"), YEN( cost ), rect[WNDRET_BOX_RIGHT] - 10, top, 4 );
 				}else{
-					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10 - 30, top + 12, 79, TYPE_RECIPELIST_CONTEST );
+					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10 - 30, top + 12, 79, 68 );
 					apdat_.DrawNumImage(
-						g, cost <= apdat_.save_.ints[ TYPE_POWERUP_INGRITEM ] ? 25 : TYPE_NOTES, cost,
+						g, cost <= apdat_.save_.ints[ 45 ] ? 25 : 72, cost,
 						rect[WNDRET_BOX_RIGHT] - 10, top, 0, 4
 					);
 				}
@@ -178,8 +178,8 @@ if(type_ == TYPE_CONSULTING){
 				text += LT("この提案は実行中です。\n");
 			}
 			int min = ( dat.developTimeMax_ - dat.developTime_ ) / 240;
-			int h = ( min / TYPE_JUDGMENT ) % 24;
-			int day = min / TYPE_JUDGMENT / 24;
+			int h = ( min / 60 ) % 24;
+			int day = min / 60 / 24;
 			
 			if(day > 0){
 				if(h == 0){
@@ -202,8 +202,8 @@ if(type_ == TYPE_CONSULTING){
 			rect[WNDRET_BOX_LEFT] + 30,
 			top,
 			rect[WNDRET_BOX_WIDTH]-5 - 30, 28,
-			Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200),
-			4, TYPE_NEW_BUILD
+			Graphics.GetColorOfRGB(60,100,200),
+			4, 32
 		);
 
 		apdat_.DrawResident(
@@ -227,13 +227,13 @@ if(type_ == TYPE_CONSULTING){
 		}
 	}
 	
-	countPlan = apdat_.save_.ints[ TYPE_NOTES ] - countPlan;
-	g.SetColor(TYPE_JUDGMENT,100,200);
+	countPlan = apdat_.save_.ints[ 72 ] - countPlan;
+	g.SetColor(60,100,200);
 	if(countPlan <= 0){
 		g.DrawString("これ以上は実行出来ません", 120, top, 2);
 	}else{
 		g.SetColor(30,30,30);
-		if(apdat_.save_.ints[ TYPE_NOTES ] == 1){
+		if(apdat_.save_.ints[ 72 ] == 1){
 			if(select_ < list.Length && list[select_] != -1){
 				PlanData dat = apdat_.planData_[ list[select_] ];
 				if(dat.type_ == 1){
@@ -259,7 +259,7 @@ if(type_ == TYPE_CONSULTING){
 		g, rect, value1_, 114, 0, 131072
 	);
 	
-	g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+	g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
 	g.DrawString2( LT("料理が <co=30,30,30><0>個</co>更新されました", ((FastVector<object>)ary1_).elementCount), 120, top, 2 );
 	
 	top = rect[WNDRET_BOX_TOP] + 5 - scrollValue_;
@@ -294,19 +294,19 @@ if(type_ == TYPE_CONSULTING){
 		g.SetColor( Graphics.GetColorOfRGB(255,255,255) );
 		g.DrawString(LF("10,,+1"), "No." + ( i + 1 ), lx+1, ty, 17);
 		
-		apdat_.resCom_.DrawSeb(g, lx+TYPE_ORG_BASELIST+1, ty-1, TYPE_CONTEST_INFO, 0);
-		apdat_.resGame_.DrawSeb(g, lx+TYPE_ORG_BASELIST+1+8, ty-1+10, 9, rec.plate_  );
+		apdat_.resCom_.DrawSeb(g, lx+37+1, ty-1, 50, 0);
+		apdat_.resGame_.DrawSeb(g, lx+37+1+8, ty-1+10, 9, rec.plate_  );
 		
-		apdat_.DrawMiniCooks(g, lx+TYPE_ORG_BASELIST+1, ty-1, rec.cookType_, rec.contents_, false);
+		apdat_.DrawMiniCooks(g, lx+37+1, ty-1, rec.cookType_, rec.contents_, false);
 			
 		g.SetColor( Graphics.GetColorOfRGB(255,255,255) );
-		g.DrawString(LF("10,,+1"), rec.name_, lx + TYPE_ORG_BASELIST + 20, ty, 17);
+		g.DrawString(LF("10,,+1"), rec.name_, lx + 37 + 20, ty, 17);
 
 		ty += 16;
 		
 		int numx = 102;
 		
-		g.SetColor(TYPE_JUDGMENT,100,200);
+		g.SetColor(60,100,200);
 		g.DrawString(LF("10,,+1"), "美味", x, ty, 17);
 		
 		lx = numx - 5 - 12 - 4;
@@ -319,16 +319,16 @@ if(type_ == TYPE_CONSULTING){
 			ty -= AppData.ClampMin(12 - frame_ * 2, 0);
 			if(( frame_ / 10 ) % 2 == 0){
 				if(list[0] > 0){
-					apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", list[0], "", lx + 2, ty + 1, 1);
+					apdat_.DrawNumImage(g, 47, ";", list[0], "", lx + 2, ty + 1, 1);
 				}else if(list[0] < 0){
-					apdat_.DrawNumImage(g, TYPE_POWERUP_FACIEXEC, ";", -list[0], "", lx + 2, ty + 1, 1);
+					apdat_.DrawNumImage(g, 48, ";", -list[0], "", lx + 2, ty + 1, 1);
 				}
 			}
 		}else{
 			apdat_.DrawNumImage(g, 76, rec.qualityRank_, lx, ty, 0, 4);
 		}
 		
-		g.SetColor(TYPE_JUDGMENT,100,200);
+		g.SetColor(60,100,200);
 		g.DrawString(LF("10,,+1"), "価格", numx + 5, ty, 17);
 		
 		lx = rx - 28 - 4;
@@ -403,7 +403,7 @@ if(type_ == TYPE_CONSULTING){
 	top  = rect[WNDRET_BOX_TOP] + 7;
 	for(int i = 0 ; i < 4 ; i++){
 		int d = page_ * 4 + i;
-		surface.GameView.AddTouch(g, 3, ec, top - 6, sc - ec, TYPE_ORG_BASESEL, 131072 | d);
+		surface.GameView.AddTouch(g, 3, ec, top - 6, sc - ec, 38, 131072 | d);
 		if(d < list1_.Length){
 			data.Character ch = apdat_.characters_[ list1_[d] ];
 		
@@ -416,12 +416,12 @@ if(type_ == TYPE_CONSULTING){
 			g.DrawString( LF("10,,+1"), YEN(ch.money_), rect[WNDRET_BOX_RIGHT] - 10, top, 4 );
 
 			top += 16;
-			g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+			g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
 			
 			g.DrawString(LF("10,,+1"), "ファン数", left + 30, top, 17 );
 		
 			int fanGaugeX = rect[WNDRET_BOX_RIGHT] - 10 - 24;
-			apdat_.DrawRankingGauge(g, fanGaugeX - TYPE_JUDGMENT, top, TYPE_JUDGMENT, ch.fan_, 100, 1);
+			apdat_.DrawRankingGauge(g, fanGaugeX - 60, top, 60, ch.fan_, 100, 1);
 			apdat_.DrawNumImage(
 				g,  26, ch.fan_,
 				rect[WNDRET_BOX_RIGHT] - 10, top+1, 0, 4
@@ -450,15 +450,15 @@ if(type_ == TYPE_CONSULTING){
 	if(select_ < list1_.Length){
 		selectedCh = apdat_.characters_[list1_[select_]];
 	}
-	g.SetColor(TYPE_JUDGMENT,100,200);
+	g.SetColor(60,100,200);
 	if(Jp()){
 		g.DrawString(LF("10,-6,+1"), "世代", rect[WNDRET_BOX_LEFT] + 5, top, 17 );
 	}
 	g.SetColor(30,30,30);
 	if(selectedCh != null){
-		g.DrawString(LF("10,-37,+1"), data.Customer.AGE_GENDER_NAME[selectedCh.GetCustomerType()], rect[WNDRET_BOX_LEFT] + 5 + TYPE_CUSTOMER, top, 17 );
+		g.DrawString(LF("10,-37,+1"), data.Customer.AGE_GENDER_NAME[selectedCh.GetCustomerType()], rect[WNDRET_BOX_LEFT] + 5 + 35, top, 17 );
 	}
-	g.SetColor(TYPE_JUDGMENT,100,200);
+	g.SetColor(60,100,200);
 	
 	g.DrawString(LF("9,-24,+2"), "期待 " ,120, top, 17);
 	if(selectedCh != null){
@@ -473,7 +473,7 @@ if(type_ == TYPE_CONSULTING){
 			if(i < expectRank){
 				frame = 1;
 			}
-			apdat_.resCom_.DrawSeb(g, x, top - 1, TYPE_NEW_CUSTOMER, frame);
+			apdat_.resCom_.DrawSeb(g, x, top - 1, 31, frame);
 		}
 	}
 }else if(type_ == TYPE_UPKEEP){
@@ -490,7 +490,7 @@ if(type_ == TYPE_CONSULTING){
 		g, rect, ((FastVector<object>)ary1_).elementCount, 7, 0, -1
 	);
 	
-	g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+	g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
 	g.DrawString("名前", rect[WNDRET_BOX_LEFT] + 10, top, 17);
 	g.DrawString("建築", rect[WNDRET_BOX_RIGHT] - 80, top, 4);
 	g.DrawString("維持費", rect[WNDRET_BOX_RIGHT] - 10, top, 4);
@@ -527,7 +527,7 @@ if(type_ == TYPE_CONSULTING){
 	
 	left = rect[WNDRET_BOX_LEFT] + 5;
 	top  = GetBoxFooterY( rect[WNDRET_BOX_BOTTOM] );
-	g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+	g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
 	g.DrawString("合計", rect[WNDRET_BOX_LEFT] + 10, top, 17);
 	g.SetColor( Graphics.GetColorOfRGB(0,0,0) );
 	g.DrawString(JString.ValueOf(value1_), rect[WNDRET_BOX_RIGHT] - 10 - 76, top, 4);
@@ -545,14 +545,14 @@ if(type_ == TYPE_CONSULTING){
 
 	top  = GetBoxHeaderY(rect[WNDRET_BOX_TOP]);
 
-	g.SetColor(TYPE_JUDGMENT,100,200);
+	g.SetColor(60,100,200);
 	if(type_ == TYPE_POWERUP_INGRITEM){
 		g.DrawString(LF("10,,+1"), LT("<0> と", ingredient_.name_), rect[WNDRET_BOX_LEFT] + 5, top, 17);
 	}else{
 		g.DrawString(LF("10,,+1"), LT("<0> と", chipModel_.name_), rect[WNDRET_BOX_LEFT] + 5, top, 17);
 	}
 	g.DrawString(LF("10,,+1"), "所有", rect[WNDRET_BOX_RIGHT] - 10, top, 4);
-	g.DrawString(LF("10,,+1"), "効果", rect[WNDRET_BOX_RIGHT] - TYPE_ENDORSE, top, 4);
+	g.DrawString(LF("10,,+1"), "効果", rect[WNDRET_BOX_RIGHT] - 55, top, 4);
 	
 	int right = rect[WNDRET_BOX_RIGHT] - 10;
 
@@ -610,7 +610,7 @@ if(type_ == TYPE_CONSULTING){
 				}
 				rankName = data.IngredientData.POWERUP_RANK_NAME[powerupRank];
 			}
-			g.DrawString(LF("10,,+1"), rankName, rect[WNDRET_BOX_RIGHT] - TYPE_ENDORSE - 12, top, 2);
+			g.DrawString(LF("10,,+1"), rankName, rect[WNDRET_BOX_RIGHT] - 55 - 12, top, 2);
 		}
 		if(select_ == h){
 			apdat_.resCom_.seb[7].Draw(
@@ -636,11 +636,11 @@ if(type_ == TYPE_CONSULTING){
 			rect[WNDRET_BOX_LEFT] + 10, top,
 			rect[WNDRET_BOX_RIGHT] - rect[WNDRET_BOX_LEFT] - 20, 12,
 			Graphics.GetColorOfRGB(30,30,30),
-			4, TYPE_NEW_COOKTYPE
+			4, 34
 		);
 		
-		g.SetColor( Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
-		g.DrawString(LF("10,,+1"), "使用回数" ,rect[WNDRET_BOX_RIGHT] - 10 - TYPE_SHOP, top + 16, 4);
+		g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
+		g.DrawString(LF("10,,+1"), "使用回数" ,rect[WNDRET_BOX_RIGHT] - 10 - 42, top + 16, 4);
 		int num = 0;
 		if(type_ == TYPE_POWERUP_INGRITEM){
 			num =  ingredient_.itemUseNum_[selected.id_];
@@ -653,7 +653,7 @@ if(type_ == TYPE_CONSULTING){
 	}
 
 	top = GetBoxFooterY( rect[WNDRET_BOX_BOTTOM] );
-	g.SetColor(TYPE_JUDGMENT,100,200);
+	g.SetColor(60,100,200);
 	g.DrawString("決定キーで使用します", 120, top, 2);
 }else if(type_ == TYPE_POWERUP_INGREXEC || type_ == TYPE_POWERUP_FACIEXEC){
 	string title = type_ == TYPE_POWERUP_INGREXEC ? "食材の強化" : "施設の強化";
@@ -721,7 +721,7 @@ if(type_ == TYPE_CONSULTING){
 				int backSpec1 = chipModel_.GetBonusSpec(2);
 				int backSpec2 = chipModel_.GetBonusSpec(1);
 				int backSpec3 = chipModel_.GetBonusSpec(0);
-				if(frame_ < TYPE_COOK_SETTING){
+				if(frame_ < 49){
 					chipModel_.SetBonusSpec(2, (int)list5_[0]);
 					chipModel_.SetBonusSpec(1, (int)list5_[1]);
 					chipModel_.SetBonusSpec(0, (int)list5_[2]);
@@ -740,15 +740,15 @@ if(type_ == TYPE_CONSULTING){
 				chipModel_.SetBonusSpec(1, backSpec2);
 				chipModel_.SetBonusSpec(0, backSpec3);
 			
-				if(chipModel_.type_ == 3 && frame_ >= TYPE_COOK_SETTING){
+				if(chipModel_.type_ == 3 && frame_ >= 49){
 					int lv = 0;
 					if(mapchip_ != null){
 						lv = apdat_.GetChairLevel( mapchip_.GetBuilding() );
 					}else{
 						lv = apdat_.GetChairLevel(chipModel_);
 					}
-					int t = frame_ - TYPE_COOK_SETTING;
-					if(value3_ < lv && t / 2 < apdat_.resGame_.seb[TYPE_COOKTEST].GetMaxFrame()){
+					int t = frame_ - 49;
+					if(value3_ < lv && t / 2 < apdat_.resGame_.seb[41].GetMaxFrame()){
 						kairo.unity.ui.ResourceManager resource = chipModel_.GetResource();
 						int drawFrame = building != null ? building.frame_ : chipModel_.frame_;
 						
@@ -761,33 +761,33 @@ if(type_ == TYPE_CONSULTING){
 						apdat_.resGame_.DrawSeb(
 							g,
 							120 + imgx + or2[0], imgy - 4 + or2[1],
-							TYPE_COOKTEST, t / 2
+							41, t / 2
 						);
 					}
 				}
 			}
 			
-			if( (0 <= frame_ && frame_ <= TYPE_RECIPE_EDITOR)){
-				if(!(frame_ >= 29 && ((frame_ - 29) + 2) % 4 == 0 && frame_ < TYPE_ORG_BASESEL)){
-					apdat_.DrawIcon(g, 112 + x, top + Graph.Easing(-10, TYPE_RECIPE_EDITOR_INGREDIENT, 30 , frame_, TYPE_CONTEST_INFO ) - 8 + y
+			if( (0 <= frame_ && frame_ <= 39)){
+				if(!(frame_ >= 29 && ((frame_ - 29) + 2) % 4 == 0 && frame_ < 38)){
+					apdat_.DrawIcon(g, 112 + x, top + Graph.Easing(-10, 40, 30 , frame_, 50 ) - 8 + y
 						, itemData_.icon_ );
 				}
 			}
 			
-			if(TYPE_SHOP <= frame_){
-				int effectFrame = ( frame_ - TYPE_SHOP );
+			if(42 <= frame_){
+				int effectFrame = ( frame_ - 42 );
 				
 				if(successfulEffect && !plural){
-					apdat_.resCom_.DrawSeb(g, 120 + x, top + TYPE_RECIPE_EDITOR_INGREDIENT - 4 + 12 +  y
-						, TYPE_UPKEEP, AppData.ClampMax(effectFrame, apdat_.resCom_.seb[TYPE_UPKEEP].GetMaxFrame()-1 ));
+					apdat_.resCom_.DrawSeb(g, 120 + x, top + 40 - 4 + 12 +  y
+						, 67, AppData.ClampMax(effectFrame, apdat_.resCom_.seb[67].GetMaxFrame()-1 ));
 				}else{
-					apdat_.resCom_.DrawSeb(g, 120 + x, top + TYPE_RECIPE_EDITOR_INGREDIENT +  y
-						, TYPE_RECIPELIST_CONTEST, AppData.ClampMax(effectFrame, apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame()-1 ));
+					apdat_.resCom_.DrawSeb(g, 120 + x, top + 40 +  y
+						, 68, AppData.ClampMax(effectFrame, apdat_.resCom_.seb[68].GetMaxFrame()-1 ));
 				}
 			}
 			
 			g.ClearClip();
-			int flame = frame_ - TYPE_POWERUP_INGRLIST;
+			int flame = frame_ - 43;
 
 			int l, r;
 			if(type_ == TYPE_POWERUP_INGREXEC && recipe_ != null){
@@ -798,19 +798,19 @@ if(type_ == TYPE_CONSULTING){
 				x = 120;
 				y = top - 6 + y;
 				for(int i = 0 ; i < listY1.Length ; i++){
-					apdat_.resCom_.DrawSeb(g, x - 2, y - 2, TYPE_LEVELUP_INGREXEC, i );
+					apdat_.resCom_.DrawSeb(g, x - 2, y - 2, 54, i );
 
 					l = x + 16;
-					r = rect[WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO;
+					r = rect[WNDRET_BOX_RIGHT] - 50;
 					apdat_.DrawRankingGauge(g, l, y+1, r - l, (int)listY1[i], recipe_.GetRankUpPoint(i, (int)listY2[i]),0 );
-					if(flame >= TYPE_RECIPE_EDITOR_INGREDIENT || flame % 14 >= 6){
+					if(flame >= 40 || flame % 14 >= 6){
 						if(list2[i][0] != 0){
 							g.SetColor(list2[i][0] < 0 ? Graphics.GetColorOfRGB(255,0,0) : Graphics.GetColorOfRGB(0,0,255) );
 							g.DrawString( (list2[i][0] > 0 ? "+" : "") + list2[i][0], r + 2 + Graph.Easing(-2, 0, 2, flame - 6, 0), y + 1, 17);
 						}
 					}
 					
-					if(flame >= TYPE_CONTEST_INFO && list2[i][0] != 0){
+					if(flame >= 50 && list2[i][0] != 0){
 						if(list2[i][1] / 10 != 0 || flame % 2 == 0){
 							if(list2[i][0] > 0){
 								list2[i][0]--;
@@ -862,26 +862,26 @@ if(type_ == TYPE_CONSULTING){
 							qlist2_[1][i] = -1;
 						}
 					}
-					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10, yx, 78, (int)listY2[i], TYPE_SHOPINFO);
+					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10, yx, 78, (int)listY2[i], 36);
 					y += 20;
 				}
 				
 				for(int i = 0 ; i < qary1_.Length ; i++){
 					FastVector ary = qary1_[i];
-					int wy = rect[WNDRET_BOX_BOTTOM] - 5 - TYPE_NEW_CUSTOMER + ( i *18 );
+					int wy = rect[WNDRET_BOX_BOTTOM] - 5 - 31 + ( i *18 );
 					g.SetClip(0, wy, 240, 12);
 					int mx = 0;
 					int my = wy - qlist2_[0][i];
 		
 					if(i == 0){
-						g.SetColor(TYPE_JUDGMENT,100,200);
+						g.SetColor(60,100,200);
 						g.DrawString("美味しさ", 105, wy, 4);
 						mx = 150;
 						for(int j = 0 ; j < ((FastVector<object>)ary).elementCount ; j++){
 							apdat_.DrawNumImage(g, 76, ((JInteger)((FastVector<object>)ary).elementData[j]).IntValue(), mx, my  + j * 14, 0, 2);
 						}
 					}else{
-						g.SetColor(TYPE_JUDGMENT,100,200);
+						g.SetColor(60,100,200);
 						g.DrawString("価格", 93 + (Jp() ? 0 : 12), wy, 4);
 						mx = 150;
 						bool bestSeason = recipe_.CheckBestSeason();
@@ -889,7 +889,7 @@ if(type_ == TYPE_CONSULTING){
 							apdat_.DrawMoney(
 								g, mx, my + j * 14,
 								Recipe.GetPrice( ((JInteger)((FastVector<object>)ary).elementData[j]).IntValue(), bestSeason ),
-								2, (bestSeason ? TYPE_RECIPE_EDITOR : 80)
+								2, (bestSeason ? 39 : 80)
 							);
 						}
 					}
@@ -908,7 +908,7 @@ if(type_ == TYPE_CONSULTING){
 						if(qlist2_[0][2 + i] > 0){
 							my -= 3;
 						}
-						apdat_.resCom_.DrawSeb(g, 180, my, TYPE_NEW_COOKTYPE, (qlist2_[0][2 + i] > 0 ? 0 : 1));
+						apdat_.resCom_.DrawSeb(g, 180, my, 34, (qlist2_[0][2 + i] > 0 ? 0 : 1));
 					}
 				}
 				
@@ -936,21 +936,21 @@ if(type_ == TYPE_CONSULTING){
 					}
 				}
 			}else{
-				top = rect[WNDRET_BOX_BOTTOM] - 5 - TYPE_NEW_BUILD;
+				top = rect[WNDRET_BOX_BOTTOM] - 5 - 32;
 				for(int i = 0 ; i < list2.Length ; i++){
 					int[] or2;
 					if(type_ == TYPE_POWERUP_INGREXEC){
 						or2 = apdat_.GetEvenlyDivisionArea(rect[WNDRET_BOX_LEFT] + 30, rect[WNDRET_BOX_RIGHT] - 10, 5, ( i % 2 ), 2);
-						r = or2[0] +  TYPE_LEVELUP_COOKSELECT;
+						r = or2[0] +  52;
 						y = top + (i/2) * 18;
 						
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+						g.SetColor(Graphics.GetColorOfRGB(60,100,200) );
 						g.DrawString(data.IngredientData.ELEMENTNAME[i], or2[0], y, 17);
 						
 					}else{
 						or2 = apdat_.GetEvenlyDivisionArea(rect[WNDRET_BOX_LEFT] + 10, rect[WNDRET_BOX_RIGHT] - 10, 0, 0, 1);
-						or2[0] = rect[WNDRET_BOX_LEFT] +  TYPE_CONTEST_INFO;
-						r = rect[WNDRET_BOX_RIGHT] -  TYPE_CONTEST_INFO;
+						or2[0] = rect[WNDRET_BOX_LEFT] +  50;
+						r = rect[WNDRET_BOX_RIGHT] -  50;
 						or2[1] = rect[WNDRET_BOX_RIGHT] - 20;
 						y = top +  i * 18;
 						
@@ -960,7 +960,7 @@ if(type_ == TYPE_CONSULTING){
 						if(i == 1 && !chipModel_.specEnables_[2]){
 							y-= 12;
 						}
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200) );
+						g.SetColor(Graphics.GetColorOfRGB(60,100,200) );
 						g.DrawString(i == 0 ? "料金" : "品質", or2[0], y, 17);
 					}
 					
@@ -988,15 +988,15 @@ if(type_ == TYPE_CONSULTING){
 						if( list2[i][1] >= list2[i][0]){
 							label3 = "+" + label3;
 						}
-						if(flame < TYPE_RECIPE_EDITOR_INGREDIENT && ( flame % 14 >= 6) ){
+						if(flame < 40 && ( flame % 14 >= 6) ){
 							g.SetColor( ( list2[i][1] < list2[i][0]) ? Graphics.GetColorOfRGB(255,0,0) : Graphics.GetColorOfRGB(0,0,255) );
 							g.DrawString(label3 , or2[1] - 18, y, 17);
 						}
-						if(flame < TYPE_RECIPE_EDITOR_INGREDIENT){
+						if(flame < 40){
 							g.SetColor( 30, 30, 30 );
 							g.DrawString(label1,  r, y, 4 );
 						}else{
-							int yy = flame - TYPE_RECIPE_EDITOR_INGREDIENT;
+							int yy = flame - 40;
 							g.SetClip(0, y, 240, 12);
 							g.SetColor( 30, 30, 30 );
 							g.DrawString(label1,  r, y - yy, 4 );
@@ -1028,7 +1028,7 @@ if(type_ == TYPE_CONSULTING){
 					}
 				}
 			}else{
-				if( (recipe_ == null && flame >= TYPE_LEVELUP_INGREXEC) || (recipe_ != null && value1_ == 1) ){
+				if( (recipe_ == null && flame >= 54) || (recipe_ != null && value1_ == 1) ){
 					string label = "";
 					if(type_ == TYPE_POWERUP_INGREXEC && recipe_ != null){
 						for(int i = 0 ; i < list2.Length ; i++){
@@ -1064,7 +1064,7 @@ if(type_ == TYPE_CONSULTING){
 						rect[WNDRET_LEFT] + 5, top,
 						rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 2
 					);
-					apdat_.resCom_.DrawSeb(g, rect[WNDRET_BOX_RIGHT] - 5, rect[WNDRET_BOTTOM] - 5, 27, flame - TYPE_LEVELUP_INGREXEC);
+					apdat_.resCom_.DrawSeb(g, rect[WNDRET_BOX_RIGHT] - 5, rect[WNDRET_BOTTOM] - 5, 27, flame - 54);
 				}
 			}
 			
@@ -1087,12 +1087,12 @@ if(type_ == TYPE_CONSULTING){
 			int x2 = 156;
 			top = rect[WNDRET_BOX_BOTTOM] - 5 - 20;
 			
-			g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+			g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 			
 			g.DrawString("魅力" , x, top, 17);
 
 			int lastP = list2[1] - list2[0];
-			if(frame_ < TYPE_RECIPE_EDITOR_INGREDIENT && ( frame_ % 14 >= 6) ){
+			if(frame_ < 40 && ( frame_ % 14 >= 6) ){
 				string label = JString.ValueOf(lastP);
 				if(lastP >= 0){
 					label = "+" + label;
@@ -1100,10 +1100,10 @@ if(type_ == TYPE_CONSULTING){
 				g.SetColor( lastP < 0 ? Graphics.GetColorOfRGB(255,0,0) : Graphics.GetColorOfRGB(0,0,255) );
 				g.DrawString(label , x2 + 10, top, 17);
 			}
-			int flame = AppData.ClampMin(frame_ - TYPE_RECIPE_EDITOR_INGREDIENT, 0);
+			int flame = AppData.ClampMin(frame_ - 40, 0);
 			g.SetClip(0, top, 240, 12);
-			apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, list2[0], x2, top - AppData.ClampMax(flame, 14), 0, 4);
-			apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, list2[1], x2, top + 14 - AppData.ClampMax(flame, 14), 0, 4);
+			apdat_.DrawNumImage(g, 71, list2[0], x2, top - AppData.ClampMax(flame, 14), 0, 4);
+			apdat_.DrawNumImage(g, 71, list2[1], x2, top + 14 - AppData.ClampMax(flame, 14), 0, 4);
 			g.ClearClip();
 		}else if(list[0] == 1){
 			int[][] list2 = (int[][])((FastVector<object>)ary1_).elementData[1];
@@ -1112,7 +1112,7 @@ if(type_ == TYPE_CONSULTING){
 			
 			int x2 = rect[WNDRET_BOX_LEFT] + ( x - rect[WNDRET_BOX_LEFT] ) / 2;
 			
-			int y = top + TYPE_ENDORSE;
+			int y = top + 55;
 			
 			apdat_.resCook_.DrawSeb(g, x2, y, 0, 1);
 			
@@ -1143,7 +1143,7 @@ if(type_ == TYPE_CONSULTING){
 				int[] list3 = data.Customer.VERTICAL_TABLE[i];
 				int ageR = list3[0];
 				
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+				g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 				g.DrawString(LF("9,-4,+2"), data.Customer.AGE_NAME[ageR], x2, y, 17);
 			
 				for(int j = 0 ; j < list3.Length ; j++){
@@ -1164,8 +1164,8 @@ if(type_ == TYPE_CONSULTING){
 					
 					int lastP = list2[ageR][1] - list2[ageR][0];
 
-					if(frame_ < TYPE_RECIPE_EDITOR_INGREDIENT && ( frame_ % 14 >= 6) && lastP != 0){
-						int ico =  ( lastP < 0 ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM);
+					if(frame_ < 40 && ( frame_ % 14 >= 6) && lastP != 0){
+						int ico =  ( lastP < 0 ? 48 : 47);
 						int times = JMath.Abs(lastP);
 						int x4 = ( or2[0] + ( or2[1] - or2[0] ) / 2) - ( times - 1 ) * 6;
 						for(int k = 0 ; k < times ; k++){
@@ -1176,7 +1176,7 @@ if(type_ == TYPE_CONSULTING){
 						}
 					}
 					
-					int flame2 = AppData.ClampMin(frame_ - TYPE_RECIPE_EDITOR_INGREDIENT, 0);
+					int flame2 = AppData.ClampMin(frame_ - 40, 0);
 					g.SetClip(0, y, 240, 12);
 					if(flame2 >= 0){
 
@@ -1200,7 +1200,7 @@ if(type_ == TYPE_CONSULTING){
 		}
 		
 		top = GetBoxFooterY( rect[WNDRET_BOX_BOTTOM] );
-		if(frame_ >= TYPE_LEVELUP_INGREXEC && list[0] != 0){
+		if(frame_ >= 54 && list[0] != 0){
 			g.SetColor( Graphics.GetColorOfRGB(30,30,30) );
 			
 			int[] rect2 = null;
