@@ -66,7 +66,7 @@ namespace form{
 			Font font=g.GetFont(null);
 			if(type_==1||type_==10||type_==15){
 				DrawWindow(g,210,110,"メッセージ",6+5+1,9,28,WNDFLAG_BOX);
-				TextLayout.Draw(g,text_,30,105,180,32, Graphics.GetColorOfRGB(6,6,6),6,TYPE_NEW_COOKTYPE);
+				TextLayout.Draw(g,text_,30,105,180,32, Graphics.GetColorOfRGB(6,6,6),6,34);
 				if(type_!=10||saveState_==2){
 					float textWidth=0;//選択肢の最大width
 					for (int i = 0; i < selectButtons_.Length; i++) {
@@ -75,16 +75,16 @@ namespace form{
 			    	}
 					textWidth+=2;
 					for (int i = 0; i < selectButtons_.Length; i++) {
-			    		// Buttons are spaced TYPE_INGREDIENT_LIST apart and centred on x=120. With
-			    		// three buttons they sit at 120-s, 120 and 120+s.
-			    		int x=120-(selectButtons_.Length-1)*TYPE_INGREDIENT_LIST/2+i*TYPE_INGREDIENT_LIST;
+			    		// Buttons are spaced 65px apart and centred on x=120. With
+			    		// three buttons they sit at 55, 120 and 185.
+			    		int x=120-(selectButtons_.Length-1)*65/2+i*65;
 		    			if(i==select_){
 		    				g.SetColor(Graphics.GetColorOfRGB(255,157,187));
 		    				// The highlight is centred on x and is textWidth+18 wide, giving 9px
 		    				// of padding on each side.
 		    				g.FillRect(x-textWidth/2-5-4, 153, textWidth+10+8, 16);
 						}
-			    		g.SetColor(Graphics.GetColorOfRGB(TYPE_ORG_BASELIST,TYPE_CUSTOMER,TYPE_LEVELUP_INGREXEC));
+			    		g.SetColor(Graphics.GetColorOfRGB(37,35,54));
 			    		g.DrawString(selectButtons_[i],x,155,2);
 						// A lone button makes the whole screen one touch target. With several
 						// buttons, each gets its own area whose value carries the button index as
@@ -105,7 +105,7 @@ namespace form{
 					maxHeight-=(int)(46*pad_.GetScaleRatio()/view_.GetScaleRatio());
 				}
 				apdat_.DrawSebScale(g, 0-x_
-				                    -Graph.Easing(sea[4],0,4, frame_+1,TYPE_CONTEST_INFO),
+				                    -Graph.Easing(sea[4],0,4, frame_+1,50),
 				                    24-g.GetOriginY(),apdat_.resGame_.seb[20], 0, -1, maxHeight);
 				if(apdat_.IsTopForm(this)){
 				
@@ -129,14 +129,14 @@ namespace form{
 						int boxHeight=(10+markets*16+4+2);
 						g.SetColor(149, 76, 11);
 						g.FillRect(x,y,width,boxHeight);
-						g.SetColor(TYPE_NEW_BUILD, TYPE_NEW_BUILD, TYPE_NEW_BUILD);
+						g.SetColor(32, 32, 32);
 						g.DrawRect(x, y, width, boxHeight);//外枠
-						g.SetColor(87, TYPE_POWERUP_INGRSELECT, 23);
+						g.SetColor(87, 44, 23);
 						g.DrawRect(x, y, width-1, 0);
 						apdat_.DrawBox(g,x+2,y+2,x+width-1,y+boxHeight-1);
 						int left_x=x+2+1;
 						int right_x=x+width-3-1;
-						int mid_x=right_x-TYPE_CUSTOMER;
+						int mid_x=right_x-35;
 						int mid_x2=right_x-2;
 						x+=8;
 						int linePut2=y+4+2;
@@ -145,14 +145,14 @@ namespace form{
 						// table 1 entries 0-3.
 						for(int i=0;i<markets;i++){
 							if(i==0){
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+								g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 								g.DrawString(LF("10,,+1"), "売上枚数TOP4", left_x+6, linePut2, 17);
 								g.SetColor(AppData.COLOR_RULED_LINE);
 								g.DrawLine(left_x, linePut2+13, left_x+80, linePut2+13);
 								linePut2++;
 							}else if(i==5){
 								linePut2+=4;
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+								g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 								g.DrawString(LF("10,,+1"), "流れている皿", left_x+6, linePut2, 17);
 								g.SetColor(AppData.COLOR_RULED_LINE);
 								g.DrawLine(left_x, linePut2+13, left_x+80, linePut2+13);
@@ -183,17 +183,17 @@ namespace form{
 										g.SetColor(30,30,30);
 										g.DrawString(LF("10,,+1"), r.name_, x+20, linePut2, 17);
 										if(table==0){
-											apdat_.DrawNumImage(g, TYPE_COOKTEST, r.info_[0], mid_x+(mid_x2-mid_x)/2+14-7, linePut2+1, 0, 4);
+											apdat_.DrawNumImage(g, 41, r.info_[0], mid_x+(mid_x2-mid_x)/2+14-7, linePut2+1, 0, 4);
 										}else if(table==1){
-											apdat_.DrawNumImage(g, TYPE_COOKTEST, l1[2], mid_x+(mid_x2-mid_x)/2+14-7, linePut2+1, 0, 4);
+											apdat_.DrawNumImage(g, 41, l1[2], mid_x+(mid_x2-mid_x)/2+14-7, linePut2+1, 0, 4);
 										}
 										if(r.CheckBestSeason()){
 											if(Jp()){
-												apdat_.resCom_.DrawSeb(g,right_x-9-2,linePut2-2,TYPE_CONSULTING);
+												apdat_.resCom_.DrawSeb(g,right_x-9-2,linePut2-2,62);
 											}else{
 												// Outside Japanese, the season mark alternates
 												// between two frames every 10 loop counts.
-												apdat_.resCom_.DrawSeb(g,right_x-9-1,linePut2-2,TYPE_CONSULTING,loopCounter_/10%2);
+												apdat_.resCom_.DrawSeb(g,right_x-9-1,linePut2-2,62,loopCounter_/10%2);
 											}
 										}
 									}
@@ -213,19 +213,19 @@ namespace form{
 							int iy=8+sy*idx_seat;//メニューアイコンy座標
 							// A value of -1 means no contest is set. Any other value is used as an
 							// index into contestData_.
-							if(apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] != -1){
-								ContestData c=apdat_.contestData_[apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]];
+							if(apdat_.save_.ints[40] != -1){
+								ContestData c=apdat_.contestData_[apdat_.save_.ints[40]];
 								apdat_.DrawSebScale(g,x,iy-4,apdat_.resGame_.seb[2],0,mx,-1);
 								g.SetColor(Graphics.GetColorOfRGB(255,255,255));
-								String s=(apdat_.save_.ints[TYPE_ORG_BASESEL]==0 ? LT("<0> 本日",c.name_) :  LT("<0> 来月",c.name_));
-								TextLayout.Draw(LF("10"),g,s,x+4,iy,mx-8,12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+								String s=(apdat_.save_.ints[38]==0 ? LT("<0> 本日",c.name_) :  LT("<0> 来月",c.name_));
+								TextLayout.Draw(LF("10"),g,s,x+4,iy,mx-8,12, g.GetColor(), 0, 34);
 							}
 						}
 						if(idx_trial!=-1){
 							int iy=8+sy*idx_trial;//メニューアイコンy座標
 							if(apdat_.trialRecipe_!=null){
 								apdat_.DrawSebScale(g,x,iy-4,apdat_.resGame_.seb[2],0,mx,-1);
-								apdat_.resCom_.DrawSeb(g,x+3,iy-1,TYPE_CONTEST_INFO,0);
+								apdat_.resCom_.DrawSeb(g,x+3,iy-1,50,0);
 								apdat_.resGame_.DrawSeb(g,x+3+8,iy-1+10,9,Recipe.GetPlate(apdat_.trialRecipe_.valueRank_));
 								apdat_.DrawMiniCooks(g,x+3, iy-1, apdat_.trialRecipe_.cookType_, apdat_.trialRecipe_.contents_,false);
 								int lx=x+18;
@@ -284,10 +284,10 @@ namespace form{
 					// The origin is zeroed so the footer sits at absolute screen positions, then
 					// restored before the menu is drawn.
 					g.SetOrigin(0,0);
-					apdat_.DrawSebScale(g, sox, height-22, apdat_.resGame_.seb[TYPE_CONTEST_INFO], 0, sgwidth, -1);
+					apdat_.DrawSebScale(g, sox, height-22, apdat_.resGame_.seb[50], 0, sgwidth, -1);
 					int offset_y=height-22;
 					apdat_.DrawNumImage(g, 83, apdat_.GetShopPopularity(), sox+(int)((180+35)*swidthr), offset_y+5, 0, 2);
-					apdat_.DrawNumImage(g, 82, apdat_.GetEatInsideCustomers(), sox+(int)((TYPE_POWERUP_FACIITEM+(Jp()? 0:10))*swidthr), offset_y+4+3, 0, 4);
+					apdat_.DrawNumImage(g, 82, apdat_.GetEatInsideCustomers(), sox+(int)((47+(Jp()? 0:10))*swidthr), offset_y+4+3, 0, 4);
 					apdat_.DrawNumImage(g, 82, apdat_.GetSeatTotal(), sox+(int)((85+26+(Jp()? 0:10))*swidthr), offset_y+4+3, 0, 4);
 					g.SetOrigin(origin_x,origin_y);
 					// The scale is undone in reverse order of setup: the local coordinates end
@@ -341,19 +341,19 @@ namespace form{
 			}else if(type_==7){
 				if(!apdat_.IsTopForm(this)){return;}
 				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-				apdat_.DrawBox(g, 26,TYPE_LEVELUP_INGREXEC, 212, 199);
+				apdat_.DrawBox(g, 26,54, 212, 199);
 				int eidx=eventIds_[page_];
-				int py=TYPE_ENDORSE_LIST;
+				int py=56;
 				resEvents_[eidx].seb[0].DrawFrame(g,29f,py+2, resEvents_[eidx].img,frame2_,-1);
 				// frame2_ loops through the event picture's frames, one per draw.
 				frame2_=(frame2_+1)%resEvents_[eidx].seb[0].GetMaxFrame();
 				frame_++;
-				// The text clip grows 3px per frame up to TYPE_COOK_SETTING, revealing the event
+				// The text clip grows 3px per frame up to 49px, revealing the event
 				// text gradually.
 				int height=frame_*3;
-				if(height>=TYPE_COOK_SETTING)height=TYPE_COOK_SETTING;
+				if(height>=49)height=49;
 				g.SetClip(28f,py+90,182,height);
-				TextLayout.Draw(g,eventTexts_[page_],28f,py+90, 182, 44, Graphics.GetColorOfRGB(TYPE_ORG_BASELIST,TYPE_CUSTOMER,TYPE_LEVELUP_INGREXEC), 4, TYPE_NEW_COOKTYPE);
+				TextLayout.Draw(g,eventTexts_[page_],28f,py+90, 182, 44, Graphics.GetColorOfRGB(37,35,54), 4, 34);
 				g.SetClip(30f,py+2+1, 178,78);
 				
 				// Only events 0 and 1 have bounce tables. Each sprite's y offset is read at its
@@ -375,7 +375,7 @@ namespace form{
 								ay=hane[hane.Length-1];
 							}
 						}
-						resEvents_[eidx].seb[1].DrawFrame(g,74+i*TYPE_POWERUP_INGREXEC,py+82+ay, resEvents_[eidx].img,i,-1);
+						resEvents_[eidx].seb[1].DrawFrame(g,74+i*46,py+82+ay, resEvents_[eidx].img,i,-1);
 						eventAnim_[i]++;
 					}
 				}
@@ -393,21 +393,21 @@ namespace form{
 				if(Language.GetLanguageCode()!="ja-JP"&&Language.GetLanguageCode()!="en-US"){
 					addy=24;
 				}
-				int[] nums=DrawWindow(g,210,210-addy,"設定",4,4,TYPE_RECIPE_EDITOR,80,WNDFLAG_BOX);
+				int[] nums=DrawWindow(g,210,210-addy,"設定",4,4,39,80,WNDFLAG_BOX);
 				int x=nums[WNDRET_BOX_LEFT]+10;
 				int y=nums[WNDRET_BOX_TOP]+10;
-				int x2=x+TYPE_INGREDIENT_LIST;
+				int x2=x+65;
 				int x3=nums[WNDRET_BOX_RIGHT]-15;
 				for(int i=0;i<CONFIG_NAMES.Length;i++){
 					
 					if(Language.GetLanguageCode()!="ja-JP"&&Language.GetLanguageCode()!="en-US"&&i==CONFIG_CURRENCY){
 						continue;
 					}
-					int w=TYPE_SHOPINFO;
+					int w=36;
 					if(i==CONFIG_BGM||i==CONFIG_SE){
-						w=TYPE_LEVELUP_INGREXEC;
+						w=54;
 					}else if(i==CONFIG_CURRENCY||i==CONFIG_ORIENTATION){
-						w=TYPE_POWERUP_FACIEXEC;
+						w=48;
 					}
 					if(select_==i){
 						g.SetColor(159,189,255);
@@ -436,7 +436,7 @@ namespace form{
 						// x2+25 and x3, in place of option buttons.
 						surface.GameView.AddTouch(g,21,x1,y-6,x2+20-x1,24,0x20000 | i,TouchOption.Create().ExtendValues(0x10010));
 						surface.GameView.AddTouch(g,20,x3-20,y-6,240,24,0x20000 | i,TouchOption.Create().ExtendValues(0x10012));
-						surface.GameView.AddTouch(g,19,x2+25,y-6,x3-x2-TYPE_CONTEST_INFO,24,CONFIG_VALUES[i],TouchOption.Drag(g.GetOriginX()+x2+25,g.GetOriginY(),x3-x2-TYPE_CONTEST_INFO,0,6,0).Flag(4).ExtendValues(0x20000 | i));
+						surface.GameView.AddTouch(g,19,x2+25,y-6,x3-x2-50,24,CONFIG_VALUES[i],TouchOption.Drag(g.GetOriginX()+x2+25,g.GetOriginY(),x3-x2-50,0,6,0).Flag(4).ExtendValues(0x20000 | i));
 					}else{
 						for (int j = 0; j < CONFIG_VALUE_NAMES[i].Length; j++) {
 							int[] nums2=apdat_.GetEvenlyDivisionArea(x2,x3,2,j,2);
@@ -526,11 +526,11 @@ namespace form{
 				}
 			}else if(type_==9){
 				int addx=0;
-				if(!Jp())addx=TYPE_RECIPE_EDITOR_INGREDIENT;
+				if(!Jp())addx=40;
 				apdat_.DrawWindow(g, 180+addx, 180, 0, "遊び方 "+(page_+1)+"/"+apdat_.manualTexts_.Length);
-				surface.GameView.AddTouch(g,1,TYPE_POWERUP_INGRSELECT-frame_ % 20 / 5-addx/2,TYPE_ORG_BASELIST,apdat_.resCom_.seb[1],3,16);
-				surface.GameView.AddTouch(g,1,193+frame_ % 20 / 5+addx/2,TYPE_ORG_BASELIST,apdat_.resCom_.seb[1],1,18);
-				apdat_.DrawBox(g,TYPE_ORG_BASELIST-addx/2, TYPE_ENDORSE, 203+addx/2,202);
+				surface.GameView.AddTouch(g,1,44-frame_ % 20 / 5-addx/2,37,apdat_.resCom_.seb[1],3,16);
+				surface.GameView.AddTouch(g,1,193+frame_ % 20 / 5+addx/2,37,apdat_.resCom_.seb[1],1,18);
+				apdat_.DrawBox(g,37-addx/2, 55, 203+addx/2,202);
 				// The last manual page shows the about screen in place of text.
 				if(page_ == apdat_.manualTexts_.Length-1){
 					g.SetColor(Graphics.GetColorOfRGB(30,30,30));
@@ -540,16 +540,16 @@ namespace form{
 					apdat_.DrawHuman(g, 75, py+5, 83, (loopCounter_/3)%apdat_.resBody_.seb[83].GetMaxFrame(), 7,0,-1);
 					apdat_.resGame_.DrawSeb(g, 120, py+0, 9,0);
 					apdat_.DrawHuman(g, 120, py,10+loopCounter_/2%4, 3,117,0,-1,4);
-					apdat_.resGame_.DrawSeb(g, 155, py - 2, TYPE_NEW_COOKTYPE,loopCounter_/3%2);
+					apdat_.resGame_.DrawSeb(g, 155, py - 2, 34,loopCounter_/3%2);
 					g.DrawString(LT("海鮮!!すし街道")+(Config.TRIAL_VERSION? " "+LT("Lite") :""), 120, 162, 2);
 					g.DrawString("(C)カイロソフト",120,178,2);
 				}else{
-					textLay_.Draw(g, TYPE_POWERUP_FACIEXEC - addx/2, 70);
+					textLay_.Draw(g, 48 - addx/2, 70);
 				}
 
 				surface.GameView.AddTouch(2,TouchOption.Create(2));
 			}else if(type_==11){
-				int[] nums=DrawWindow(g,180,180,"魚河岸ﾍｯﾄﾞﾗｲﾝ",8,TYPE_ORG_BASELIST,8,WNDFLAG_BOX,page_,pagesNum_);
+				int[] nums=DrawWindow(g,180,180,"魚河岸ﾍｯﾄﾞﾗｲﾝ",8,37,8,WNDFLAG_BOX,page_,pagesNum_);
 				int miny=GetBoxHeaderY(nums[WNDRET_BOX_TOP]);
 				g.SetColor(30,30,30);
 				// Month and week are stored zero-based and shown from 1.
@@ -570,8 +570,8 @@ namespace form{
 				int miny=0;
 				miny=GetBoxHeaderY(nums[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30,30,30));
-				// The page is labelled by a character counted from TYPE_INGREDIENT_LIST.
-				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算")+" "+(char)(TYPE_INGREDIENT_LIST+page_),120,miny,2);
+				// The page is labelled by a letter counted from 'A'.
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算")+" "+(char)('A'+page_),120,miny,2);
 				miny=nums[WNDRET_BOX_TOP]+10;
 				int eni=0;
 				// POINT_PAGE holds each page's exclusive end index, so a page starts where the
@@ -589,22 +589,22 @@ namespace form{
 						g.DrawString(edItems_[eni],120,GetBoxFooterY(nums[WNDRET_BOX_BOTTOM]),2);
 						break;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					g.DrawString(edItems_[eni],left,miny+sy*16,17);
 					// Entries marked 2 in POINT_LINES place their value on the following line.
 					if(POINT_LINES[eni]==2)
 						sy++;
 					if(eni==6){
-						g.SetColor(Graphics.GetColorOfRGB(0,0,TYPE_JUDGMENT));
+						g.SetColor(Graphics.GetColorOfRGB(0,0,60));
 						g.DrawString(mapchip_== null? "該当無し": mapchip_.GetModel().name_,38,miny+sy*16,17);
 					}
 					if(eni==7){
-						apdat_.resCom_.DrawSeb(g,38,miny+sy*16-1,TYPE_CONTEST_INFO);
-						apdat_.DrawMiniCooks(g,TYPE_ORG_BASESEL,miny+sy*16-1, apdat_.bestRecipe_.cookType_, apdat_.bestRecipe_.contents_);
-						g.SetColor(Graphics.GetColorOfRGB(0,0,TYPE_JUDGMENT));
+						apdat_.resCom_.DrawSeb(g,38,miny+sy*16-1,50);
+						apdat_.DrawMiniCooks(g,38,miny+sy*16-1, apdat_.bestRecipe_.cookType_, apdat_.bestRecipe_.contents_);
+						g.SetColor(Graphics.GetColorOfRGB(0,0,60));
 						g.DrawString(apdat_.bestRecipe_.name_,58,miny+sy*16,17);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(0,0,TYPE_JUDGMENT));
+					g.SetColor(Graphics.GetColorOfRGB(0,0,60));
 					g.DrawString(LT("= + <0>P" ,AppData.CommaSeparate(edEffectPoints_[eni])),right,miny+sy*16,4);
 					sy++;
 				}
@@ -623,31 +623,31 @@ namespace form{
 				if(frame_>3){
 					frame_=3;
 				}
-				int px=baseX+TYPE_RECIPE_UPDATE;
+				int px=baseX+64;
 				int py=baseY+24;
 				int scale=frame_;
-				g.SetColor(87,TYPE_POWERUP_INGRSELECT,23);
+				g.SetColor(87,44,23);
 				g.DrawRect(px,py,166*scale/3,186*scale/3);
 				String[] tabNames=new String[]{"環境","施設","ｲﾝﾃﾘｱ"};
 				int[] tabCategories=new int[]{0,1,2};
 				for(int i=0;i<tabNames.Length;i++){
 					int zoom=1000*frame_/3;
-					int tx=baseX+TYPE_CUSTOMER_LIST+TYPE_LEVELUP_COOKEXEC*i;
+					int tx=baseX+66+53*i;
 					// With a null Graphics only the sprite rectangle is computed. This lets the
 					// background be filled before the tab itself is drawn.
-					int[] rect=apdat_.DrawSeb(null,tx,baseY+20+6,apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT],apdat_.resCom_.img,i==buildCategory_?1:0,zoom,zoom);
+					int[] rect=apdat_.DrawSeb(null,tx,baseY+20+6,apdat_.resCom_.seb[59],apdat_.resCom_.img,i==buildCategory_?1:0,zoom,zoom);
 					if(i==2){
 						rect[2]+=5;
 					}
-					g.SetColor(250,195,TYPE_COOK_SETTING);
+					g.SetColor(250,195,49);
 					g.FillRect(rect[0]-1,rect[1]-1,rect[2]+2,rect[3]+2);
-					apdat_.DrawSeb(g,tx,baseY+20+6,apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT],apdat_.resCom_.img,i==buildCategory_?1:0,zoom,zoom);
+					apdat_.DrawSeb(g,tx,baseY+20+6,apdat_.resCom_.seb[59],apdat_.resCom_.img,i==buildCategory_?1:0,zoom,zoom);
 					if(i==buildCategory_){
 						g.SetColor(0,0,0);
-						g.DrawStringBold(LF("10,,+1"),tabNames[i],tx+26+1,baseY+TYPE_NEW_CUSTOMER-1,Graphics.GetColorOfRGB(255,255,255),2);
+						g.DrawStringBold(LF("10,,+1"),tabNames[i],tx+26+1,baseY+31-1,Graphics.GetColorOfRGB(255,255,255),2);
 					}else{
 						g.SetColor(153,153,153);
-						g.DrawString(LF("10,,+1"),tabNames[i],tx+26+1,baseY+TYPE_NEW_CUSTOMER-1,2);
+						g.DrawString(LF("10,,+1"),tabNames[i],tx+26+1,baseY+31-1,2);
 					}
 					bool hasNew=false;
 					for(int j=0;j<apdat_.chipModels_.Length;j++){
@@ -671,9 +671,9 @@ namespace form{
 					int zoom=1000*frame_/3;
 					int spriteFrame=row==2?4:2;
 					int selected=select_==scrollValue_*2+i?1:0;
-					int bx=baseX+TYPE_COMMAND_MENU+78*col-2;
-					int by=baseY+TYPE_COOK_SETTING+TYPE_LEVELUP_INGREXEC*row-3;
-					int[] rect=apdat_.DrawSeb(null,bx,by,apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT],apdat_.resCom_.img,spriteFrame+selected,zoom,zoom);
+					int bx=baseX+69+78*col-2;
+					int by=baseY+49+54*row-3;
+					int[] rect=apdat_.DrawSeb(null,bx,by,apdat_.resCom_.seb[59],apdat_.resCom_.img,spriteFrame+selected,zoom,zoom);
 					if(col==0){
 						rect[0]--;
 						rect[2]++;
@@ -684,15 +684,15 @@ namespace form{
 					if(row==2){
 						rect[3]++;
 					}
-					g.SetColor(250,195,TYPE_COOK_SETTING);
+					g.SetColor(250,195,49);
 					g.FillRect(rect[0]-1,rect[1]-1,rect[2]+2,rect[3]+2);
-					apdat_.DrawSeb(g,bx,by,apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT],apdat_.resCom_.img,spriteFrame+selected,zoom,zoom);
-					surface.GameView.AddTouch(g,11,baseX+TYPE_CUSTOMER_LIST+78*col,baseY+TYPE_POWERUP_INGREXEC+TYPE_LEVELUP_INGREXEC*row,79*frame_/3,TYPE_ENDORSE_LIST*frame_/3,0x20000 | (scrollValue_*2+i),TouchOption.Create(16).Margin(col==0?10:0,0,0,0));
+					apdat_.DrawSeb(g,bx,by,apdat_.resCom_.seb[59],apdat_.resCom_.img,spriteFrame+selected,zoom,zoom);
+					surface.GameView.AddTouch(g,11,baseX+66+78*col,baseY+46+54*row,79*frame_/3,56*frame_/3,0x20000 | (scrollValue_*2+i),TouchOption.Create(16).Margin(col==0?10:0,0,0,0));
 					int index=scrollValue_*2+i;
 					if(index<buildList_[buildCategory_].Length){
-						g.SetClip(baseX+TYPE_COMMAND_MENU+78*col,baseY+TYPE_COOK_SETTING+TYPE_LEVELUP_INGREXEC*(i/2)-1,73*frame_/3,TYPE_BALANCESHEET*frame_/3);
-						px=baseX+TYPE_COMMAND_MENU+78*col+9-2;
-						py=baseY+TYPE_COOK_SETTING+TYPE_LEVELUP_INGREXEC*row+TYPE_POWERUP_INGRSELECT-2-25;
+						g.SetClip(baseX+69+78*col,baseY+49+54*(i/2)-1,73*frame_/3,51*frame_/3);
+						px=baseX+69+78*col+9-2;
+						py=baseY+49+54*row+44-2-25;
 						int[] item=buildList_[buildCategory_][index];
 						// item[0] of -1 means removal and -2 means relocation. Otherwise item[1]
 						// indexes chipModels_, and item[0] is the count shown for models passing
@@ -700,7 +700,7 @@ namespace form{
 						if(item[0]==-1){
 							apdat_.resGame_.seb[5].Draw(g,px,py,apdat_.resGame_.img,-1);
 						}else if(item[0]==-2){
-							apdat_.resGame_.seb[TYPE_RECIPE_UPDATE].Draw(g,px-6,py+10,apdat_.resGame_.img,-1);
+							apdat_.resGame_.seb[64].Draw(g,px-6,py+10,apdat_.resGame_.img,-1);
 						}else{
 							ChipModel model=apdat_.chipModels_[item[1]];
 							int wn=model.GetWidthNum(model.frame_)-1;
@@ -725,11 +725,11 @@ namespace form{
 								apdat_.DrawChipModel(g,model,cx,cy,false,model.frame_,true,chara,null,loopCounter_);
 							}
 							if(apdat_.chipModels_[model.id_].new_){
-								apdat_.resCom_.DrawSeb(g,baseX+TYPE_COMMAND_MENU+78*col+2,baseY+TYPE_COOK_SETTING+TYPE_LEVELUP_INGREXEC*(i/2)+3,20);
+								apdat_.resCom_.DrawSeb(g,baseX+69+78*col+2,baseY+49+54*(i/2)+3,20);
 							}
-							if(model.Check(TYPE_NEW_BUILD)){
-								px=baseX+TYPE_COMMAND_MENU+78*col+73;
-								py=baseY+(TYPE_COOK_SETTING+TYPE_LEVELUP_INGREXEC*(i/2));
+							if(model.Check(32)){
+								px=baseX+69+78*col+73;
+								py=baseY+(49+54*(i/2));
 								apdat_.DrawNumImage(g,26,":"+item[0],px-2,py+3,2,4);
 							}
 						}
@@ -737,14 +737,14 @@ namespace form{
 					}
 				}
 				for(int i=0;i<3;i++){
-					int tx=baseX+TYPE_CUSTOMER_LIST+TYPE_LEVELUP_COOKEXEC*i;
-					surface.GameView.AddTouch(g,3,tx,baseY+20+6,TYPE_LEVELUP_INGREXEC,20,0x50000 | i,TouchOption.Create().Margin(0,0,30,0));
+					int tx=baseX+66+53*i;
+					surface.GameView.AddTouch(g,3,tx,baseY+20+6,54,20,0x50000 | i,TouchOption.Create().Margin(0,0,30,0));
 				}
 				// The scrollbar is given the row count rounded up. For example, 7 items give 4
 				// rows, 3 of which are visible.
-				surface.GameView.AddTouch(g,14,baseX+TYPE_RECIPE_UPDATE+164-6+1,baseY+TYPE_POWERUP_INGREXEC+1,3,163,0x40000,TouchOption.Create(new int[]{(buildList_[buildCategory_].Length+1)/2,3,0x20000}));
-				surface.GameView.AddTouch(g,18,baseX+TYPE_RECIPE_UPDATE+10-loopCounter_%20/5-5,baseY+TYPE_NEW_CUSTOMER+4,apdat_.resCom_.seb[1],3,16,TouchOption.Create().Margin(20,5,20,5));
-				surface.GameView.AddTouch(g,18,baseX+TYPE_RECIPE_UPDATE+164-10+loopCounter_%20/5,baseY+TYPE_NEW_CUSTOMER+4,apdat_.resCom_.seb[1],1,18,TouchOption.Create().Margin(5,20,20,5));
+				surface.GameView.AddTouch(g,14,baseX+64+164-6+1,baseY+46+1,3,163,0x40000,TouchOption.Create(new int[]{(buildList_[buildCategory_].Length+1)/2,3,0x20000}));
+				surface.GameView.AddTouch(g,18,baseX+64+10-loopCounter_%20/5-5,baseY+31+4,apdat_.resCom_.seb[1],3,16,TouchOption.Create().Margin(20,5,20,5));
+				surface.GameView.AddTouch(g,18,baseX+64+164-10+loopCounter_%20/5,baseY+31+4,apdat_.resCom_.seb[1],1,18,TouchOption.Create().Margin(5,20,20,5));
 				int left=view_.GetSideSoftWidth();
 				int right=left+view_.GetGameWidth()-view_.GetSideSoftWidth()*2;
 				int footerWidth=right-left;
@@ -780,18 +780,18 @@ namespace form{
 						}
 						g.DrawString(YEN(price),right-8f*ratio,footerY+6,4);
 					}
-					if(item[0]==-1 && apdat_.save_.ints[TYPE_NEW_COOKTYPE]>0){
-						g.SetColor(TYPE_JUDGMENT,100,200);
+					if(item[0]==-1 && apdat_.save_.ints[34]>0){
+						g.SetColor(60,100,200);
 						g.DrawString("KUMAXﾊﾝﾏｰ",right-35f*ratio,footerY+6,4);
 						g.SetColor(0,0,0);
-						g.DrawString(LT("<0>本",(long)apdat_.save_.ints[TYPE_NEW_COOKTYPE]),right-8f*ratio,footerY+6,4);
+						g.DrawString(LT("<0>本",(long)apdat_.save_.ints[34]),right-8f*ratio,footerY+6,4);
 					}
 				}
 				g.SetOrigin(origin_x,origin_y);
 				// The cursor position is relative to the first visible row.
 				int selCol=(select_-scrollValue_*2)%2;
 				int selRow=(select_-scrollValue_*2)/2;
-				apdat_.resCom_.seb[6].Draw(g,baseX+135+78*selCol,80+TYPE_LEVELUP_INGREXEC*selRow-2,apdat_.resCom_.img,-1);
+				apdat_.resCom_.seb[6].Draw(g,baseX+135+78*selCol,80+54*selRow-2,apdat_.resCom_.img,-1);
 			} else if(type_==19){
 				int lx=218;
 				
@@ -802,7 +802,7 @@ namespace form{
 				int line=GetBoxHeaderY(nums[WNDRET_BOX_TOP]);
 				int mode=tabs_[page_];
 				DrawScroll(g,nums,list1_.Length,view,0,0x20000);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+				g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 				g.DrawString(LF("10,-2,+1"),"名前",nums[WNDRET_BOX_LEFT]+30,line, 17);
 				if(mode==0){
 					g.DrawString(LF("10,,+1"),"Lv", nums[WNDRET_BOX_LEFT]+125,line, 4);
@@ -810,7 +810,7 @@ namespace form{
 				}else if(mode==1){
 					for (int i = 0; i < Character.MAIN_STATUS.Length; i++) {
 						int st=Character.MAIN_STATUS[i];
-						int hx=nums[WNDRET_BOX_RIGHT]-6-(Character.MAIN_STATUS.Length-i-1)*TYPE_SHOPINFO;
+						int hx=nums[WNDRET_BOX_RIGHT]-6-(Character.MAIN_STATUS.Length-i-1)*36;
 						if(!Jp() && st==2)hx-=2;
 						g.DrawString(LF("10,,+1"), Character.STATUSNAME[st], hx-12,line, 2);
 					}
@@ -848,7 +848,7 @@ namespace form{
 						
 						for (int i = 0; i < Character.MAIN_STATUS.Length; i++) {
 							int st=Character.MAIN_STATUS[i];
-							int x=nums[WNDRET_BOX_RIGHT]-10-(Character.MAIN_STATUS.Length-i-1)*TYPE_SHOPINFO;
+							int x=nums[WNDRET_BOX_RIGHT]-10-(Character.MAIN_STATUS.Length-i-1)*36;
 							g.SetColor(fontColor);
 							int val=p.status_[st];
 							g.DrawString(LF("10,,+1"), java.lang.JString.ValueOf(val),x, line, 4);
@@ -862,7 +862,7 @@ namespace form{
 					line+=19;
 				}
 				line=GetBoxFooterY(nums[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+				g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 				g.DrawString("決定キーで詳細を見ます", 120,line, 2);
 			}  else if(type_==20 ||type_==21||type_==TYPE_COOK_INFO || type_==TYPE_COOK_SETTING || type_==TYPE_LEVELUP_COOKSELECT){
 				String title="職人の雇用";
@@ -888,7 +888,7 @@ namespace form{
 				Character p=apdat_.characters_[list1_[page_]];
 				
 				py=GetBoxHeaderY(nums[WNDRET_BOX_TOP]);
-				g.SetColor(TYPE_JUDGMENT,100,200);
+				g.SetColor(60,100,200);
 				g.DrawString("月給",110+20,py, 17);
 				g.SetColor(30,30,30);
 				g.DrawString(YEN(p.money_),nums[WNDRET_BOX_RIGHT]-5,py, 4);
@@ -904,13 +904,13 @@ namespace form{
 				int dir=8;
 				int lx2=120;
 				int x5=nums[WNDRET_BOX_LEFT]+(lx2-nums[WNDRET_BOX_LEFT])/2;
-				apdat_.DrawHuman(g, x5,py+TYPE_LEVELUP_INGREXEC+12-2, dir, apdat_.GetBodyFrame(dir,loopCounter_), p.id_);
+				apdat_.DrawHuman(g, x5,py+54+12-2, dir, apdat_.GetBodyFrame(dir,loopCounter_), p.id_);
 				apdat_.resCom_.DrawSebAnchor(g,x5,py+4,15,4);
 				apdat_.DrawNumImage(g, 24,p.level_,x5+5,py+4);
 				for(int i=0;i<Character.MAIN_STATUS.Length;i++ ){
 					int st=Character.MAIN_STATUS[i];
 					int y4=py+i*18;
-					g.SetColor(TYPE_JUDGMENT,100,200);
+					g.SetColor(60,100,200);
 					g.DrawString(Character.STATUSNAME[st],lx2,y4, 17);
 					g.SetColor(30,30,30);
 					g.DrawString(java.lang.JString.ValueOf(p.status_[st]),nums[WNDRET_BOX_RIGHT]-10,y4, 4);
@@ -919,17 +919,17 @@ namespace form{
 
 
 				if(type_==21){
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
-					TextLayout.Draw(LF("10"),g,p.layoffComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
+					TextLayout.Draw(LF("10"),g,p.layoffComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, 34);
 				}else if(type_==20){
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
-					TextLayout.Draw(LF("10"),g,p.employComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
+					TextLayout.Draw(LF("10"),g,p.employComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, 34);
 				}else if(type_ == TYPE_COOK_SETTING){
 					Building b=mapchip_.GetBuilding();
 					Human h=null;
 					if(b.human_!=null)h=b.human_;
 					Character selected=apdat_.characters_[list1_[page_]];
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					// The character already assigned to this workshop is reported here, so no
 					// location line is needed for it.
 					if(h!=null && h.characterIndex_ == p.id_){
@@ -959,7 +959,7 @@ namespace form{
 
 					int rx=145;
 					if(Language.GetLanguageCode()=="en-US")rx=nums[WNDRET_BOX_RIGHT]-18;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					g.DrawString("すしｺｲﾝを", rx-26, py, 4);
 					if(p.CheckLevelMax()){
 						g.SetColor(Graphics.GetColorOfRGB(30,30,30));
@@ -967,17 +967,17 @@ namespace form{
 					}else{
 						// A different number image is used when the owned coins are fewer than the
 						// level-up cost.
-						if(apdat_.save_.ints[TYPE_POWERUP_INGRITEM]< p.GetLevelupData()){
-							apdat_.DrawNumImage(g, TYPE_NOTES,p.GetLevelupData(),rx,py,0,4);
+						if(apdat_.save_.ints[45]< p.GetLevelupData()){
+							apdat_.DrawNumImage(g, 72,p.GetLevelupData(),rx,py,0,4);
 						}else{
 							apdat_.DrawNumImage(g, 25,p.GetLevelupData(),rx,py,0,4);
 						}
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT,100,200));
+					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					g.DrawString("消費して", 148, py, 17);
 				}else if(type_==TYPE_COOK_INFO){
 					Human humanResi=apdat_.SearchHuman(p.id_);
-					g.SetColor(TYPE_JUDGMENT,100,200);
+					g.SetColor(60,100,200);
 					// The checks run in priority order: on a training trip, developing a trial
 					// dish, not assigned, then assigned to a workshop.
 					if(p.state_==2){
@@ -1008,7 +1008,7 @@ namespace form{
 					}else{
 						// The command is greyed when coins are short or CheckLastTrialMember
 						// holds, but it is still drawn and registered.
-						if(apdat_.save_.ints[TYPE_POWERUP_INGRITEM]< p.GetLevelupData() || 
+						if(apdat_.save_.ints[45]< p.GetLevelupData() || 
 						   apdat_.CheckLastTrialMember(p)){
 							g.SetColor(128,128,128);
 						}else{
@@ -1017,8 +1017,8 @@ namespace form{
 						val=DrawCommand(g,"修業に出す",120,py, 2,true,10,true);
 					}
 				}else if(type_==TYPE_COOK_INFO){
-					g.SetColor(TYPE_JUDGMENT,100,200);
-					g.DrawString(LT("職人は最大 <0>人まで雇えます",(long)apdat_.save_.ints[TYPE_LEVELUP_COOKSELECT]), 120, py, 2);
+					g.SetColor(60,100,200);
+					g.DrawString(LT("職人は最大 <0>人まで雇えます",(long)apdat_.save_.ints[52]), 120, py, 2);
 				}
 				// val is null on screens without a command (info, or max level), and then no touch
 				// area is added.
