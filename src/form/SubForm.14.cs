@@ -120,16 +120,16 @@ namespace form
 				Pop();
 				return null;
 			}
-			int num = 0;
+			int readyCount = 0;
 			for (int i = 0; i < apdat_.map_.modelTable_[27].elementCount; i++)
 			{
 				// Only buildings with no build wait left count as usable.
 				if (((Building)apdat_.map_.modelTable_[27].elementData[i]).buildWait_ <= 0)
 				{
-					num++;
+					readyCount++;
 				}
 			}
-			if (num == 0)
+			if (readyCount == 0)
 			{
 				apdat_.ExecEvent(124);
 				Pop();
@@ -137,15 +137,15 @@ namespace form
 			}
 			if (apdat_.staves_.elementCount == 0)
 			{
-				bool flag = true;
+				bool noPlanRunning = true;
 				for (int j = 0; j < apdat_.planData_.Length; j++)
 				{
 					if (apdat_.planData_[j].Check(4) && (apdat_.planData_[j].state_ == 2 || apdat_.planData_[j].state_ == 5))
 					{
-						flag = false;
+						noPlanRunning = false;
 					}
 				}
-				if (flag)
+				if (noPlanRunning)
 				{
 					apdat_.ExecEvent(236);
 				}
@@ -173,16 +173,16 @@ namespace form
 		internal int[][] GetJudgment(Recipe recipe, int coin)
 		{
 			IngredientData mainIngredientData = recipe.GetMainIngredientData();
-			int num = apdat_.GetJudgePower(apdat_.trialStaves_);
-			int num2 = coin;
+			int power = apdat_.GetJudgePower(apdat_.trialStaves_);
+			int seasonCoin = coin;
 			if (mainIngredientData.CheckBestSeason())
 			{
-				num = num * 110 / 100;
-				num2 = num2 * 110 / 100;
+				power = power * 110 / 100;
+				seasonCoin = seasonCoin * 110 / 100;
 			}
 			AppData.ArrayInit(judgment_tmp, 0);
-			int judgeDifficulty_ = mainIngredientData.judgeDifficulty_;
-			int[] array = new int[6]
+			int difficulty = mainIngredientData.judgeDifficulty_;
+			int[] divisors = new int[6]
 		{
 			40,
 			70,
@@ -193,75 +193,74 @@ namespace form
 		};
 			// judgeDifficulty_ must be 0..5. A harder ingredient has a larger divisor, so the same
 			// power and coin give a lower score.
-			int num3 = array[judgeDifficulty_];
-			int num4 = 0;
-			num4 = 30;
+			int divisor = divisors[difficulty];
+			int scale = 30;
 			// Power reaches 30 points when it equals the divisor. For example, power 100 at
 			// difficulty 2 (150) gives 100*30/150 = 20.
-			int num5 = num * num4 / num3;
-			num4 = 20;
-			int num6 = num2 * num4 / num3;
+			int powerScore = power * scale / divisor;
+			scale = 20;
+			int coinScore = seasonCoin * scale / divisor;
 			// Coin score above 20 counts at half rate. For example, 45 becomes 20 + 25/2 = 32.
-			if (num6 > num4)
+			if (coinScore > scale)
 			{
-				num6 = num4 + (num6 - num4) / 2;
+				coinScore = scale + (coinScore - scale) / 2;
 			}
-			int num9 = 80;
-			num5 = AppData.ClampMax(num5, num9);
-			int num10 = AppData.ClampMax(num5 + num6, num9);
-			// The total is capped at 80, and num6 is recomputed so that power plus coin still
+			int maxTotal = 80;
+			powerScore = AppData.ClampMax(powerScore, maxTotal);
+			int total = AppData.ClampMax(powerScore + coinScore, maxTotal);
+			// The total is capped at 80, and coinScore is recomputed so that power plus coin still
 			// equals the total. Power keeps its share first.
-			num6 = num10 - num5;
-			int num11 = 0;
-			int num12 = 0;
-			int num13 = 0;
-			if (num10 <= 70)
+			coinScore = total - powerScore;
+			int easedTotal = 0;
+			int easedPower = 0;
+			int easedCoin = 0;
+			if (total <= 70)
 			{
-				if (num10 < 20)
+				if (total < 20)
 				{
-					num11 = Graph.Easing(0, 50, 20, num10, 0);
+					easedTotal = Graph.Easing(0, 50, 20, total, 0);
 				}
 				else
 				{
-					num11 = Graph.Easing(50, 100, 50, num10 - 20, 0);
+					easedTotal = Graph.Easing(50, 100, 50, total - 20, 0);
 				}
 				// Splits the eased total between coin and power in proportion to their raw shares.
-				num13 = (num10 == 0) ? 0 : num6 * num11 / num10;
-				num12 = num11 - num13;
+				easedCoin = (total == 0) ? 0 : coinScore * easedTotal / total;
+				easedPower = easedTotal - easedCoin;
 			}
 			else
 			{
-				int num14 = num10 - 70;
+				int excess = total - 70;
 				int maxFrame = 10;
 				// Only a raw total above 70 can push the eased total past 100, up to 120.
-				num11 = 100 + Graph.Easing(0, 20, maxFrame, num14, 0);
-				num13 = num6 * num11 / num10;
-				num12 = num11 - num13;
+				easedTotal = 100 + Graph.Easing(0, 20, maxFrame, excess, 0);
+				easedCoin = coinScore * easedTotal / total;
+				easedPower = easedTotal - easedCoin;
 			}
-			judgment_tmp[0][0] = num12;
-			judgment_tmp[0][1] = num13;
-			judgment_tmp[0][2] = num11;
-			judgment_tmp[2][0] = num5;
-			judgment_tmp[2][1] = num6;
-			judgment_tmp[2][2] = num10;
+			judgment_tmp[0][0] = easedPower;
+			judgment_tmp[0][1] = easedCoin;
+			judgment_tmp[0][2] = easedTotal;
+			judgment_tmp[2][0] = powerScore;
+			judgment_tmp[2][1] = coinScore;
+			judgment_tmp[2][2] = total;
 			// Uses the uncapped power and a random term. Unlike row 0, this figure varies between
 			// calls with the same inputs.
-			int num15 = 2 + num / 10 + AppData.Random(2 + num / 20);
-			int num16 = coin / 5;
-			if (num16 > 30)
+			int powerPart = 2 + power / 10 + AppData.Random(2 + power / 20);
+			int coinPart = coin / 5;
+			if (coinPart > 30)
 			{
-				num16 = 30 + (num16 - 30) / 2;
+				coinPart = 30 + (coinPart - 30) / 2;
 			}
 			if (mainIngredientData.CheckBestSeason())
 			{
-				num16 = num16 * 110 / 100;
+				coinPart = coinPart * 110 / 100;
 			}
-			judgment_tmp[1][0] = AppData.ClampMin(num15 + num16, 1);
+			judgment_tmp[1][0] = AppData.ClampMin(powerPart + coinPart, 1);
 			// Row 1 column 1 is set only when the coin part of the eased total is zero. Otherwise
 			// it keeps the 0 from ArrayInit.
-			if (num13 == 0)
+			if (easedCoin == 0)
 			{
-				judgment_tmp[1][1] = AppData.ClampMin(num16, 1);
+				judgment_tmp[1][1] = AppData.ClampMin(coinPart, 1);
 			}
 			judgment_tmp[1][2] = judgment_tmp[1][0] + judgment_tmp[1][1];
 			return judgment_tmp;
@@ -274,36 +273,36 @@ namespace form
 		internal string GetJudgmentEstimate(Recipe recipe, int coin)
 		{
 			int[][] judgment = GetJudgment(recipe, coin);
-			int num = judgment[0][2];
-			if (num < 10)
+			int easedTotal = judgment[0][2];
+			if (easedTotal < 10)
 			{
 				return "もう何がなんだか…";
 			}
-			if (num < 20)
+			if (easedTotal < 20)
 			{
 				return "期待しないでください…";
 			}
-			if (num < 30)
+			if (easedTotal < 30)
 			{
 				return "この目利きは難しいですね";
 			}
-			if (num < 40)
+			if (easedTotal < 40)
 			{
 				return "少し質は落ちるかも";
 			}
-			if (num < 60)
+			if (easedTotal < 60)
 			{
 				return "それなりを見つけてきます";
 			}
-			if (num < 75)
+			if (easedTotal < 75)
 			{
 				return "並以上を当てにいきます";
 			}
-			if (num < 90)
+			if (easedTotal < 90)
 			{
 				return "高級品を探してみます";
 			}
-			if (num <= 100)
+			if (easedTotal <= 100)
 			{
 				return "一番上等なのを狙います";
 			}
@@ -324,40 +323,40 @@ namespace form
 				getItemUseEffect_tmp[1] = new int[8];
 			}
 			AppData.ArrayInit(getItemUseEffect_tmp, 0);
-			int[][] array = getItemUseEffect_tmp;
-			int[][] array2 = item.useEffectFacility_[model.id_];
-			int[][] array3 = JTool.MakeArray<int[][]>(new int[2] { 2, 2 });
-			array3[0][0] = (array3[0][1] = ((b != null) ? b.GetSpec(2) : model.GetSpec(2)));
-			array3[1][0] = (array3[1][1] = ((b != null) ? b.GetSpec(1) : model.GetSpec(1)));
-			int[][] array4 = JTool.MakeArray<int[][]>(new int[2] { 8, 2 });
-			for (int i = 0; i < array4.Length; i++)
+			int[][] result = getItemUseEffect_tmp;
+			int[][] effects = item.useEffectFacility_[model.id_];
+			int[][] specs = JTool.MakeArray<int[][]>(new int[2] { 2, 2 });
+			specs[0][0] = (specs[0][1] = ((b != null) ? b.GetSpec(2) : model.GetSpec(2)));
+			specs[1][0] = (specs[1][1] = ((b != null) ? b.GetSpec(1) : model.GetSpec(1)));
+			int[][] affinities = JTool.MakeArray<int[][]>(new int[2] { 8, 2 });
+			for (int i = 0; i < affinities.Length; i++)
 			{
-				array4[i][0] = (array4[i][1] = model.affinities_[i]);
+				affinities[i][0] = (affinities[i][1] = model.affinities_[i]);
 			}
-			int[] array5 = new int[2];
-			array5[0] = (array5[1] = ((b != null) ? b.comfortable_ : model.GetSpec(0)));
-			// num is how many times this item has already been used on the model. It drives the
+			int[] comforts = new int[2];
+			comforts[0] = (comforts[1] = ((b != null) ? b.comfortable_ : model.GetSpec(0)));
+			// useCount is how many times this item has already been used on the model. It drives the
 			// diminishing returns below.
-			int num = model.itemUseNum_[item.id_];
-			for (int j = 0; array2 != null && j < array2.Length; j++)
+			int useCount = model.itemUseNum_[item.id_];
+			for (int j = 0; effects != null && j < effects.Length; j++)
 			{
-				int num2 = array2[j][0];
-				int num3 = 0;
-				int num4 = 0;
-				if (1 < array2[j].Length)
+				int effectCode = effects[j][0];
+				int amount = 0;
+				int slot = 0;
+				if (1 < effects[j].Length)
 				{
-					num3 = array2[j][1];
+					amount = effects[j][1];
 				}
-				int num5 = num3;
-				switch (num2)
+				int baseAmount = amount;
+				switch (effectCode)
 				{
 				case 2:
 					// Comfort and affinity effects apply only on the first use.
-					if (num > 0)
+					if (useCount > 0)
 					{
 						break;
 					}
-					array5[1] += num3;
+					comforts[1] += amount;
 					break;
 				case 8:
 				case 9:
@@ -367,68 +366,68 @@ namespace form
 				case 13:
 				case 14:
 				case 15:
-					if (num > 0)
+					if (useCount > 0)
 					{
 						break;
 					}
-					num4 = num2 - 8;
+					slot = effectCode - 8;
 					// Effect codes 8..15 map to affinity slots 0..7, and the result is kept within
 					// 0..6.
-					array4[num4][1] = AppData.Clamp(array4[num4][1] + num3, 0, 6);
+					affinities[slot][1] = AppData.Clamp(affinities[slot][1] + amount, 0, 6);
 					break;
 				case 0:
 				case 1:
 					if (!item.Check(8))
 					{
-						for (int k = 0; k < num; k++)
+						for (int k = 0; k < useCount; k++)
 						{
 							// Each earlier use cuts the gain to 75%, unless item flag 8 is set.
 							// For example, 40 after two uses becomes 30, then 22.
-							num3 = num3 * 75 / 100;
+							amount = amount * 75 / 100;
 						}
 					}
-					if (num2 == 0 && model.specEnables_[1])
+					if (effectCode == 0 && model.specEnables_[1])
 					{
 						// A positive spec-1 gain that decays to 0 still grants 1, but only while
 						// fewer than 10 uses have been made.
-						if (num3 == 0 && num5 > 0 && num < 10)
+						if (amount == 0 && baseAmount > 0 && useCount < 10)
 						{
-							num3 = 1;
+							amount = 1;
 						}
-						array3[1][1] = AppData.ClampMin(array3[1][1] + num3, 0);
+						specs[1][1] = AppData.ClampMin(specs[1][1] + amount, 0);
 					}
-					else if (num2 == 1 && model.specEnables_[2])
+					else if (effectCode == 1 && model.specEnables_[2])
 					{
 						// Spec-2 gains are rounded down to tens. For example, 37 becomes 30.
-						num3 = num3 / 10 * 10;
-						array3[0][1] = AppData.ClampMin(array3[0][1] + num3, 0);
+						amount = amount / 10 * 10;
+						specs[0][1] = AppData.ClampMin(specs[0][1] + amount, 0);
 					}
 					break;
 				}
 			}
-			if (array3[0][0] < array3[0][1])
+			if (specs[0][0] < specs[0][1])
 			{
 				int spec = model.GetSpec(2);
 				int specMax = model.GetSpecMax(2);
-				int num6 = array3[0][1] - array3[0][0];
+				int gain = specs[0][1] - specs[0][0];
 				// Gain beyond the model's own spec-2 maximum counts at one fifth, rounded down to
 				// tens. For example, spec 90, max 100, gain 60: room 10 plus 50/5 gives 20.
-				if (spec + num6 > specMax)
+				if (spec + gain > specMax)
 				{
-					int num7 = AppData.ClampMin(specMax - spec, 0);
-					num7 += (num6 - num7) / 5;
-					num7 = num7 / 10 * 10;
-					array3[0][1] = array3[0][0] + num7;
+					int allowedGain = AppData.ClampMin(specMax - spec, 0);
+					allowedGain += (gain - allowedGain) / 5;
+					allowedGain = allowedGain / 10 * 10;
+					specs[0][1] = specs[0][0] + allowedGain;
 				}
 			}
-			array[0][0] = array3[0][1] - array3[0][0];
-			array[0][1] = array3[1][1] - array3[1][0];
-			array[0][2] = array5[1] - array5[0];
-			for (int l = 0; l < array4.Length; l++)
+			result[0][0] = specs[0][1] - specs[0][0];
+			result[0][1] = specs[1][1] - specs[1][0];
+			result[0][2] = comforts[1] - comforts[0];
+			for (int l = 0; l < affinities.Length; l++)
 			{
-				array[1][l] = array4[l][1] - array4[l][0];
+				result[1][l] = affinities[l][1] - affinities[l][0];
 			}
-			return array;
+			return result;
 		}
 
 		/// <summary>
@@ -442,17 +441,17 @@ namespace form
 			{
 				return 1;
 			}
-			int num = 0;
+			int score = 0;
 			for (int i = 0; i < itemUseEffect[0].Length; i++)
 			{
-				num += itemUseEffect[0][0] / 25;
-				num += itemUseEffect[0][1];
+				score += itemUseEffect[0][0] / 25;
+				score += itemUseEffect[0][1];
 			}
-			if (num < 0)
+			if (score < 0)
 			{
 				return 0;
 			}
-			if (num <= 6)
+			if (score <= 6)
 			{
 				return 2;
 			}
@@ -528,7 +527,7 @@ namespace form
 			if (type_ == 18)
 			{
 				bool result = true;
-				int num = 0;
+				int step = 0;
 				switch (component.id)
 				{
 				case 3:
@@ -541,7 +540,7 @@ namespace form
 						// A tab touch moves by the difference from the current category, so the
 						// shared wrap-and-reset code below handles it the same way as the arrow
 						// buttons.
-						num = (component.value & 0xFFFF) - buildCategory_;
+						step = (component.value & 0xFFFF) - buildCategory_;
 					}
 					result = false;
 					break;
@@ -552,29 +551,29 @@ namespace form
 						if (component.value == 16)
 						{
 							touchEffect.vx_ = -10f;
-							num = -1;
+							step = -1;
 						}
 						else
 						{
 							touchEffect.vx_ = 10f;
-							num = 1;
+							step = 1;
 						}
 						result = false;
 					}
 					break;
 				}
-				if (num != 0)
+				if (step != 0)
 				{
-					int num2 = buildCategory_;
+					int oldCategory = buildCategory_;
 					// Adding 3 keeps the value non-negative when moving left from category 0. This
 					// code assumes exactly three categories.
-					buildCategory_ = (buildCategory_ + num + 3) % 3;
+					buildCategory_ = (buildCategory_ + step + 3) % 3;
 					// The build list shows two entries per row. For example, 5 entries give 3 rows
 					// and a maximum scroll of 2.
 					scrollMaximum_ = (buildList_[buildCategory_].Length + 1) / 2 - 1;
 					scrollValue_ = 0;
 					select_ = 0;
-					if (num2 != buildCategory_)
+					if (oldCategory != buildCategory_)
 					{
 						// Selection is already reset to 0, so the soft label reflects the first
 						// entry of the new category.
@@ -587,10 +586,10 @@ namespace form
 							SetSoftLabel(main.AppData.softLabels_[configData_[type_][0]], main.AppData.softLabels_[configData_[type_][1]]);
 						}
 					}
-					TouchComponent component2 = view_.GetComponent(3, 327680 | buildCategory_);
-					if (component2 != null)
+					TouchComponent tab = view_.GetComponent(3, 327680 | buildCategory_);
+					if (tab != null)
 					{
-						view_.AddEffect(1, component2.paintX, component2.paintY, -1, component2);
+						view_.AddEffect(1, tab.paintX, tab.paintY, -1, tab);
 					}
 				}
 				return result;
@@ -666,12 +665,12 @@ namespace form
 				{
 					// Non-original recipes have negative ids. For example, id -1 maps to regular
 					// recipe 0 and id -3 maps to 2.
-					int num = -recipe.id_ - 1;
-					if (apdat_.regularRecipeData_[num].notes_ != null)
+					int regularIndex = -recipe.id_ - 1;
+					if (apdat_.regularRecipeData_[regularIndex].notes_ != null)
 					{
 						result = getNotes_result;
-						result[0] = apdat_.regularRecipeData_[num].name_;
-						result[1] = apdat_.regularRecipeData_[num].notes_;
+						result[0] = apdat_.regularRecipeData_[regularIndex].name_;
+						result[1] = apdat_.regularRecipeData_[regularIndex].notes_;
 						result[2] = recipe;
 					}
 				}
@@ -695,13 +694,13 @@ namespace form
 			{
 				if (select_ < list1_.Length)
 				{
-					ItemData itemData2 = apdat_.itemData_[list1_[select_]];
-					if (itemData2.notes_ != null)
+					ItemData itemData = apdat_.itemData_[list1_[select_]];
+					if (itemData.notes_ != null)
 					{
 						result = getNotes_result;
-						result[0] = itemData2.name_;
-						result[1] = itemData2.notes_;
-						result[2] = itemData2;
+						result[0] = itemData.name_;
+						result[1] = itemData.notes_;
+						result[2] = itemData;
 					}
 				}
 			}
@@ -726,81 +725,81 @@ namespace form
 
 		private void DrawConfig_jp(Graphics g)
 		{
-			int[] array = DrawWindow(g, 210, 186, "設定", 4, 4, 39, 80, MyFormBase.WNDFLAG_BOX);
-			int num = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-			int num2 = array[MyFormBase.WNDRET_BOX_TOP] + 10;
-			int num3 = 24;
-			int num4 = num + 65;
-			int num5 = array[MyFormBase.WNDRET_BOX_RIGHT] - 15;
+			int[] rect = DrawWindow(g, 210, 186, "設定", 4, 4, 39, 80, MyFormBase.WNDFLAG_BOX);
+			int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
+			int y = rect[MyFormBase.WNDRET_BOX_TOP] + 10;
+			int rowHeight = 24;
+			int valueLeft = x + 65;
+			int valueRight = rect[MyFormBase.WNDRET_BOX_RIGHT] - 15;
 			for (int i = 0; i < CONFIG_NAMES.Length; i++)
 			{
-				int num6 = 36;
+				int highlightWidth = 36;
 				if (i == CONFIG_BGM || i == CONFIG_SE)
 				{
-					num6 = 54;
+					highlightWidth = 54;
 				}
 				else if (i == CONFIG_ORIENTATION)
 				{
-					num6 = 48;
+					highlightWidth = 48;
 				}
 				if (select_ == i)
 				{
 					g.SetColor(159, 189, 255);
 					if (Jp())
 					{
-						g.FillRect(num - 1, num2 - 1, num6 + 2, 14f);
+						g.FillRect(x - 1, y - 1, highlightWidth + 2, 14f);
 					}
 					else
 					{
-						g.FillRect(num - 1, num2 - 1, 56f, 14f);
+						g.FillRect(x - 1, y - 1, 56f, 14f);
 					}
 				}
-				int num7 = num + 30;
-				GameView.AddTouch(g, 6, -120, num2 - 6, 120 + num7, num3, 131072 | i);
+				int labelRight = x + 30;
+				GameView.AddTouch(g, 6, -120, y - 6, 120 + labelRight, rowHeight, 131072 | i);
 				g.SetColor(30, 30, 30);
-				g.DrawString(LT(CONFIG_NAMES[i]), num, num2);
-				int num8 = GetTouchValue(CONFIG_VALUES[i], 0);
+				g.DrawString(LT(CONFIG_NAMES[i]), x, y);
+				int value = GetTouchValue(CONFIG_VALUES[i], 0);
 				if (CONFIG_VALUE_REVERSE[i])
 				{
 					// Reversed options store the opposite of the shown index, so 0 and 1 swap for
 					// display and for touch values.
-					num8 = (num8 + 1) % 2;
+					value = (value + 1) % 2;
 				}
 				if (i == CONFIG_BGM || i == CONFIG_SE)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString((long)num8, num4 - 12, num2, 4);
-					GameView.AddTouch(g, 21, num7, num2 - 6, num4 + 20 - num7, num3, 131072 | i, TouchOption.Create().ExtendValues(65552));
-					GameView.AddTouch(g, 20, num5 - 20, num2 - 6, 240, num3, 131072 | i, TouchOption.Create().ExtendValues(65554));
-					GameView.AddTouch(g, 19, num4 + 25, num2 - 6, num5 - num4 - 50, num3, CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + num4 + 25, g.GetOriginY(), num5 - num4 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
+					g.DrawString((long)value, valueLeft - 12, y, 4);
+					GameView.AddTouch(g, 21, labelRight, y - 6, valueLeft + 20 - labelRight, rowHeight, 131072 | i, TouchOption.Create().ExtendValues(65552));
+					GameView.AddTouch(g, 20, valueRight - 20, y - 6, 240, rowHeight, 131072 | i, TouchOption.Create().ExtendValues(65554));
+					GameView.AddTouch(g, 19, valueLeft + 25, y - 6, valueRight - valueLeft - 50, rowHeight, CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), valueRight - valueLeft - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
 				}
 				else
 				{
 					for (int j = 0; j < CONFIG_VALUE_NAMES[i].Length; j++)
 					{
-						int[] evenlyDivisionArea = apdat_.GetEvenlyDivisionArea(num4, num5, 2, j, 2);
-						bool flag = false;
+						int[] evenlyDivisionArea = apdat_.GetEvenlyDivisionArea(valueLeft, valueRight, 2, j, 2);
+						bool chosen = false;
 						if (i == CONFIG_ORIENTATION)
 						{
 							// Orientation -1 selects the first choice. Any other value selects the
 							// second, which touches set to the app's current orientation.
-							if (j == 0 && num8 == -1)
+							if (j == 0 && value == -1)
 							{
-								flag = true;
+								chosen = true;
 							}
-							if (j == 1 && num8 != -1)
+							if (j == 1 && value != -1)
 							{
-								flag = true;
+								chosen = true;
 							}
 						}
-						else if (num8 == j)
+						else if (value == j)
 						{
-							flag = true;
+							chosen = true;
 						}
-						if (flag)
+						if (chosen)
 						{
 							g.SetColor(159, 189, 255);
-							g.FillRect(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 26 - 1, num2 - 1, 54f, 14f);
+							g.FillRect(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 26 - 1, y - 1, 54f, 14f);
 						}
 						g.SetColor(30, 30, 30);
 						if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[11] == 0)
@@ -811,75 +810,75 @@ namespace form
 						{
 							g.SetColor(128, 128, 128);
 						}
-						g.DrawString(LT(CONFIG_VALUE_NAMES[i][j]), evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2, num2, 2);
+						g.DrawString(LT(CONFIG_VALUE_NAMES[i][j]), evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2, y, 2);
 						// While sysSave_.ints[11] is 0, the first speed choice is drawn grey and
 						// gets no touch area.
 						if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[11] == 0)
 						{
 							continue;
 						}
-						int num9;
+						int touchValue;
 						if (i == CONFIG_ORIENTATION)
 						{
-							num9 = ((j != 0) ? app_.GetOrientation() : (-1));
+							touchValue = ((j != 0) ? app_.GetOrientation() : (-1));
 						}
 						else
 						{
-							num9 = j;
+							touchValue = j;
 							if (CONFIG_VALUE_REVERSE[i])
 							{
-								num9 = (num9 + 1) % 2;
+								touchValue = (touchValue + 1) % 2;
 							}
 						}
 						if (j == 0)
 						{
 							// The first choice's touch area extends left to the label column. The
 							// last choice's area extends 240 to the right.
-							GameView.AddTouch(g, 6, num7, num2 - 6, evenlyDivisionArea[1] + 2 - num7, num3, Tv(CONFIG_VALUES[i], num9), TouchOption.Create().ExtendValues(131072 | i));
+							GameView.AddTouch(g, 6, labelRight, y - 6, evenlyDivisionArea[1] + 2 - labelRight, rowHeight, Tv(CONFIG_VALUES[i], touchValue), TouchOption.Create().ExtendValues(131072 | i));
 						}
 						else
 						{
-							GameView.AddTouch(g, 6, evenlyDivisionArea[0] - 2, num2 - 6, 240, num3, Tv(CONFIG_VALUES[i], num9), TouchOption.Create().ExtendValues(131072 | i));
+							GameView.AddTouch(g, 6, evenlyDivisionArea[0] - 2, y - 6, 240, rowHeight, Tv(CONFIG_VALUES[i], touchValue), TouchOption.Create().ExtendValues(131072 | i));
 						}
 					}
-					apdat_.resCom_.DrawSeb(g, num4 - 7 - loopCounter_ % 20 / 5, num2 + 4 + 3, 1, 3);
-					apdat_.resCom_.DrawSeb(g, num5 + loopCounter_ % 20 / 5, num2 + 4 + 3, 1, 1);
+					apdat_.resCom_.DrawSeb(g, valueLeft - 7 - loopCounter_ % 20 / 5, y + 4 + 3, 1, 3);
+					apdat_.resCom_.DrawSeb(g, valueRight + loopCounter_ % 20 / 5, y + 4 + 3, 1, 1);
 				}
-				num2 += num3;
+				y += rowHeight;
 			}
-			num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+			y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 			if (select_ == CONFIG_QUALITY)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("速度優先にすると一部の演出や"), array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2, 17);
-				g.DrawString(LT("表示が削除されます"), array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2 + 18, 17);
+				g.DrawString(LT("速度優先にすると一部の演出や"), rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y, 17);
+				g.DrawString(LT("表示が削除されます"), rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y + 18, 17);
 			}
 			else if (select_ == CONFIG_SPEED)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString("ゲームの動作速度を変更します", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2, 17);
+				g.DrawString("ゲームの動作速度を変更します", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-				g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2 + 18);
+				g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y + 18);
 			}
 			else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString("ゲーム中のボリュームを", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2, 17);
-				g.DrawString("設定します", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2 + 18, 17);
+				g.DrawString("ゲーム中のボリュームを", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y, 17);
+				g.DrawString("設定します", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y + 18, 17);
 			}
 			else if (select_ == CONFIG_ORIENTATION)
 			{
 				if (Config.ADMOB_ENABLE)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-					g.DrawString("横画面モードは", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2, 17);
-					g.DrawString("正式版でご利用頂けます!!", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2 + 18, 17);
+					g.DrawString("横画面モードは", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y, 17);
+					g.DrawString("正式版でご利用頂けます!!", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y + 18, 17);
 				}
 				else
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("本体の向きに合わせて", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2, 17);
-					g.DrawString("画面を回転するか設定します", array[MyFormBase.WNDRET_BOX_LEFT] + 15, num2 + 18, 17);
+					g.DrawString("本体の向きに合わせて", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y, 17);
+					g.DrawString("画面を回転するか設定します", rect[MyFormBase.WNDRET_BOX_LEFT] + 15, y + 18, 17);
 				}
 			}
 		}
