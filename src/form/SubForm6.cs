@@ -862,7 +862,7 @@ if(type_ == TYPE_CONSULTING){
 							qlist2_[1][i] = -1;
 						}
 					}
-					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10, yx, 78, (int)listY2[i], 36);
+					apdat_.resCom_.DrawSebAnchor(g, rect[WNDRET_BOX_RIGHT] - 10, yx, 78, listY2[i], 36);
 					y += 20;
 				}
 				
