@@ -55,7 +55,7 @@ namespace form
 					{
 						g.SetColor(30, 30, 30);
 						g.DrawString(this.chipModel_.name_, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + (120 - array[MyFormBase.WNDRET_BOX_LEFT]) / 2), (float)num2, 2);
-						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, (float)num2, 17);
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", (float)array[MyFormBase.WNDRET_BOX_RIGHT], (float)num2, 4);
@@ -114,7 +114,7 @@ namespace form
 					}
 					else
 					{
-						num7 += TYPE_FACILITY_TOP10;
+						num7 += 70;
 					}
 					num2 = array[MyFormBase.WNDRET_BOX_TOP] + 10;
 					// The spec table appears only when flag 256 is set and the model has specs
@@ -126,11 +126,11 @@ namespace form
 					if (flag)
 					{
 						num2 += 8;
-						num3 = num7 + TYPE_NEW_COOKTYPE;
+						num3 = num7 + 34;
 						// num9 is the width of the spec table, running from just left of num7 to
 						// the inner right margin.
 						int num9 = array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (num7 - 2) + 5;
-						int num10 = TYPE_COOK_SETTING;
+						int num10 = 49;
 						// A seat (type 3) shows a single spec column; other facilities show up to
 						// two columns, where the second is a money value.
 						if (this.chipModel_.type_ == 3)
@@ -138,32 +138,32 @@ namespace form
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1), (float)(num9 - 1 + 2), 16f);
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
-							g.DrawRect((float)(num7 + TYPE_SHOP), (float)(num2 - 3), (float)(num9 - TYPE_SHOP - 4), (float)(num10 - 1));
+							g.DrawRect((float)(num7 + 42), (float)(num2 - 3), (float)(num9 - 42 - 4), (float)(num10 - 1));
 							// Index 0 of specTable_ picks which spec is shown. Unlike the non-seat
 							// branch, it is used here to index SPECNAMES and array2 before it is
 							// checked against -1.
 							int num11 = this.chipModel_.specTable_[0];
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num11], (float)(num7 + TYPE_SHOP + (num9 - TYPE_SHOP) / 2), (float)num2, 2);
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
+							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num11], (float)(num7 + 42 + (num9 - 42) / 2), (float)num2, 2);
 							num2 += 16;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)(num7 + 5), (float)num2, 17);
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(JString.ValueOf(array2[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							num2 += 16;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)(num7 + 5), (float)num2, 17);
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(JString.ValueOf(array3[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							num2 += 20;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString("合計", (float)(num7 + 5), (float)num2, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array4[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
 							}
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
 							// A base of 0 in slot 0 is shown as "--" instead of a number image.
 							if (array2[0] == 0)
@@ -173,7 +173,7 @@ namespace form
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, (long)num8, num7 - 13, num2, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, (long)num8, num7 - 13, num2, 0, 4);
 							}
 						}
 						else
@@ -183,13 +183,13 @@ namespace form
 							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
 							// Column offsets and widths differ between the Japanese and other
 							// layouts to fit label lengths.
-							int num12 = MyFormBase.Jp() ? TYPE_NEW_BUILD : 30;
-							int num13 = MyFormBase.Jp() ? TYPE_NEW_CUSTOMER : TYPE_CUSTOMER;
+							int num12 = MyFormBase.Jp() ? 32 : 30;
+							int num13 = MyFormBase.Jp() ? 31 : 35;
 							g.DrawRect((float)(num7 + num12), (float)(num2 - 3), (float)num13, (float)(num10 - 1));
-							g.DrawRect(num7 + num12 + num13, num2 - 3, (float)(num9 - TYPE_UPKEEP - (MyFormBase.Jp() ? 0 : 2)), (float)(num10 - 1));
+							g.DrawRect(num7 + num12 + num13, num2 - 3, (float)(num9 - 67 - (MyFormBase.Jp() ? 0 : 2)), (float)(num10 - 1));
 							int num11 = this.chipModel_.specTable_[0];
 							int num14 = this.chipModel_.specTable_[1];
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							// A specTable_ entry of -1 means that column is empty, so its header
 							// and values are skipped.
 							if (num11 != -1)
@@ -201,9 +201,9 @@ namespace form
 								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num14], (float)(num3 + 28 + (array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (num3 + 28)) / 2 + 2), (float)num2, 2);
 							}
 							num2 += 16;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)num7, (float)num2, 17);
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array2[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
@@ -213,9 +213,9 @@ namespace form
 								g.DrawString(MyFormBase.YEN("\\", (long)array2[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
 							num2 += 16;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)num7, (float)num2, 17);
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							if (num11 != -1)
 							{
 								g.DrawString(JString.ValueOf(array3[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
@@ -225,7 +225,7 @@ namespace form
 								g.DrawString(MyFormBase.YEN("\\", (long)array3[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
 							num2 += 20;
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), "合計", (float)num7, (float)num2, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (num11 != -1)
@@ -236,7 +236,7 @@ namespace form
 							{
 								g.DrawString(MyFormBase.YEN("\\", (long)array4[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
 							}
-							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
 							if (array2[0] == 0)
 							{
@@ -245,7 +245,7 @@ namespace form
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, (long)num8, num7 - 13, num2, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, (long)num8, num7 - 13, num2, 0, 4);
 							}
 						}
 						num2 += 16;
@@ -253,14 +253,14 @@ namespace form
 					int num15 = array[MyFormBase.WNDRET_BOX_LEFT] + 2;
 					int num16 = array[MyFormBase.WNDRET_BOX_TOP] + 2;
 					int num17 = num7 - 5 - 2 - num15;
-					int num18 = TYPE_JUDGMENT;
+					int num18 = 60;
 					// Without the spec table the clip covers the whole box width, and it is 16px
 					// taller when slot 0 is disabled, because the slot-0 line below is not drawn.
 					if (!flag)
 					{
 						num15 = array[MyFormBase.WNDRET_BOX_LEFT];
 						num17 = array[MyFormBase.WNDRET_BOX_WIDTH];
-						num18 = TYPE_JUDGMENT;
+						num18 = 60;
 						if (!this.chipModel_.specEnables_[0])
 						{
 							num18 += 16;
@@ -300,16 +300,16 @@ namespace form
 					}
 					this.apdat_.DrawChipModel(g, this.chipModel_, num21, num22, true, this.buildFrame_, true, character, human, this.mapchip_, this.loopCounter_);
 					g.ClearClip();
-					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - TYPE_ORG_BASESEL - 3;
+					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
 					num3 = num;
 					// The slot-0 value line is drawn near the bottom only when slot 0 is enabled
 					// and the spec table did not already show it.
 					if (this.chipModel_.specEnables_[0] && !flag)
 					{
-						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - TYPE_LEVELUP_INGREXEC;
-						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 54;
+						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)num4, 4);
-						this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, ":", (long)array4[0], string.Empty, 125, num4, 0);
+						this.apdat_.DrawNumImage(g, 71, ":", (long)array4[0], string.Empty, 125, num4, 0);
 					}
 					int num23 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
 					int num24 = 28;
@@ -324,22 +324,22 @@ namespace form
 						{
 							text2 = this.chipModel_.explain2_;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, text2, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
+						kairo.unity.ui.TextLayout.Draw(g, text2, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					else
 					{
-						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, TYPE_NEW_COOKTYPE);
+						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
 					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
 					// Models with flag 131072 offer the use-item command. It is drawn in gray
-					// unless some item is in state 1, has flag TYPE_NEW_BUILD and has stock left.
+					// unless some item is in state 1, has flag 32 and has stock left.
 					if (this.chipModel_.Check(131072))
 					{
 						bool flag2 = false;
 						for (int j = 0; j < this.apdat_.itemData_.Length; j++)
 						{
 							ItemData itemData = this.apdat_.itemData_[j];
-							if (itemData.state_ == 1 && itemData.Check(TYPE_NEW_BUILD) && itemData.stock_ > 0)
+							if (itemData.state_ == 1 && itemData.Check(32) && itemData.stock_ > 0)
 							{
 								flag2 = true;
 							}
@@ -421,7 +421,7 @@ namespace form
 							if (IngredientData.AFFINITY_NUM[num27] != 0)
 							{
 								int num29 = IngredientData.AFFINITY_NUM[num27];
-								int num30 = (num27 < 2) ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM;
+								int num30 = (num27 < 2) ? 48 : 47;
 								// Centers num29 icons spaced 10px apart. For 3 icons the first
 								// sits 10px left of the cell center, minus 2.
 								int num31 = evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 2 - (num29 - 1) * 5;
@@ -433,12 +433,12 @@ namespace form
 						}
 					}
 					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
-					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 					// specialEffect_ 0 marks an appetite facility; any other value marks a
 					// sushi-coin facility.
 					if (this.chipModel_.specialEffect_ == 0)
 					{
-						this.apdat_.resGame_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(num2 - 3), TYPE_RECIPELIST_CONTEST);
+						this.apdat_.resGame_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(num2 - 3), 68);
 						g.DrawString("食欲を増す効果がある施設です", 130f, (float)num2, 2);
 						return;
 					}
@@ -478,18 +478,18 @@ namespace form
 					int num39 = num33 + num35 - 29;
 					this.apdat_.DrawChipModel(g, this.chipModel_, num38, num39, true, this.buildFrame_, true, character2, human3, this.mapchip_, this.loopCounter_);
 					g.ClearClip();
-					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - TYPE_ORG_BASESEL - 3;
+					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
 					num3 = num;
 					// An unbuilt or still-constructing facility shows global staff and kitchen
 					// counts instead of cook details.
 					if (building == null || building.buildWait_ > 0)
 					{
 						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF(",-20"), "職人", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)num4, 17);
 						g.SetColor(30, 30, 30);
 						g.DrawString(MyFormBase.LF(",-20"), MyFormBase.LT("<0>人", (long)this.apdat_.staves_.elementCount), 110f, (float)num4, 4);
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF(",-22"), "調理場", 130f, (float)num4, 17);
 						g.SetColor(30, 30, 30);
 						g.DrawString(MyFormBase.LF(",+18"), MyFormBase.LT("<0>個", (long)this.apdat_.map_.modelTypeTable_[4].elementCount), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 30), (float)num4, 4);
@@ -507,14 +507,14 @@ namespace form
 						g.SetColor(30, 30, 30);
 						g.DrawString((character2 == null) ? "職人が未設定" : character2.name_, (float)num40, (float)num4, 2);
 						num4 += 20;
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[1], (float)num3, (float)num4, 17);
 						g.SetColor(30, 30, 30);
 						if (character2 != null)
 						{
 							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(character2.status_[1]), (float)(num40 - 3), (float)num4, 4);
 						}
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[3], (float)(num40 + 3), (float)num4, 17);
 						g.SetColor(30, 30, 30);
 						if (character2 != null)
@@ -522,7 +522,7 @@ namespace form
 							g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(character2.status_[3]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num4, 4);
 						}
 						num4 += 16;
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[0], (float)num3, (float)num4, 17);
 						g.SetColor(30, 30, 30);
 						if (character2 != null)
@@ -557,13 +557,13 @@ namespace form
 						}
 						num4 += 18;
 						num4 += 4;
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,-10,+1"), "魅力", (float)num3, (float)num4, 17);
 						if (character2 != null)
 						{
 							// This line dereferences building with only character2 checked. That
 							// holds because this branch runs only when building is non-null.
-							this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, ":", (long)building.kitchenComfortable_, string.Empty, array[MyFormBase.WNDRET_BOX_RIGHT] - 10, num4 + 1, 0, 4);
+							this.apdat_.DrawNumImage(g, 71, ":", (long)building.kitchenComfortable_, string.Empty, array[MyFormBase.WNDRET_BOX_RIGHT] - 10, num4 + 1, 0, 4);
 						}
 						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
 						// characterIndex_ 6 offers only "set cook"; any other cook offers "change
@@ -594,7 +594,7 @@ namespace form
 						}
 					}
 					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					if (this.mapchip_ == null)
 					{
 						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
@@ -608,7 +608,7 @@ namespace form
 						return;
 					}
 					this.apdat_.DrawHuman(g, array[MyFormBase.WNDRET_BOX_LEFT] + 10 - 2, num2 + 7, 0, 1, character2.id_);
-					this.apdat_.resCom_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3), (float)(num2 - 3), TYPE_COMMAND_MENU);
+					this.apdat_.resCom_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3), (float)(num2 - 3), 69);
 					g.SetColor(30, 30, 30);
 					// The footer status is chosen by state: a human in state 1 (or none) shows
 					// training or done for the day, states 3, 6 and 7 have fixed messages, and
@@ -664,7 +664,7 @@ namespace form
 				int num51 = array10[MyFormBase.WNDRET_BOX_RIGHT] - num49;
 				int num52 = 120;
 				this.apdat_.DrawBox(g, num49, num50, num49 + num51, num50 + num52);
-				int num53 = num50 + num52 - TYPE_CUSTOMER;
+				int num53 = num50 + num52 - 35;
 				g.SetColor(247, 221, 177);
 				g.DrawLine((float)array10[MyFormBase.WNDRET_BOX_LEFT], (float)num53, (float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 1), (float)num53, 1f);
 				object[] array11 = null;
@@ -679,7 +679,7 @@ namespace form
 				int num55 = num50 + 6;
 				this.apdat_.resGame_.DrawSeb(g, (float)num54, (float)num55, 17);
 				num54 += 28;
-				num55 += TYPE_INGREDIENT_LIST;
+				num55 += 65;
 				for (int num56 = 0; num56 < this.list1_.Length; num56++)
 				{
 					data.Character character3 = this.apdat_.characters_[this.list1_[num56]];
@@ -789,7 +789,7 @@ namespace form
 				{
 					int[] array13 = Customer.VERTICAL_TABLE[num72];
 					int num73 = array13[0];
-					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[num73], (float)num70, (float)num71, 17);
 					for (int num74 = 0; num74 < array13.Length; num74++)
 					{
@@ -835,14 +835,14 @@ namespace form
 				{
 					int[] evenlyDivisionArea3 = this.apdat_.GetEvenlyDivisionArea(array10[MyFormBase.WNDRET_BOX_LEFT], array10[MyFormBase.WNDRET_BOX_RIGHT], 0, num82 / 2, 2);
 					num55 = num48 + num82 % 2 * 19 + 2;
-					this.apdat_.resCom_.DrawSeb(g, (float)evenlyDivisionArea3[0], (float)(num55 - 4), TYPE_LEVELUP_INGREXEC, num82);
+					this.apdat_.resCom_.DrawSeb(g, (float)evenlyDivisionArea3[0], (float)(num55 - 4), 54, num82);
 					int num83 = num55;
 					if (this.qlist2_[2][num82] != -1)
 					{
 						num83 -= array12[AppData.ClampMax(this.qlist2_[2][num82], array12.Length - 1)];
 					}
-					this.apdat_.resCom_.DrawSebAnchor(g, (float)(evenlyDivisionArea3[0] + 16 + 20), (float)(num83 + 11), 78, recipe_.elementRank_[num82], TYPE_RECIPELIST_CONTEST);
-					int num84 = evenlyDivisionArea3[0] + TYPE_RECIPE_EDITOR_INGREDIENT;
+					this.apdat_.resCom_.DrawSebAnchor(g, (float)(evenlyDivisionArea3[0] + 16 + 20), (float)(num83 + 11), 78, recipe_.elementRank_[num82], 68);
+					int num84 = evenlyDivisionArea3[0] + 40;
 					int num85 = evenlyDivisionArea3[1] - 30;
 					int num86 = num85 - num84;
 					this.apdat_.DrawRankingGauge(g, num84, num55 + 1, num86, recipe_.elementsPoint_[num82], recipe_.GetRankUpPoint(num82), 0);
@@ -852,11 +852,11 @@ namespace form
 					{
 						if (this.qlist1_[1][num82] > 0)
 						{
-							this.apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", (long)this.qlist1_[1][num82], string.Empty, num85 + AppData.ClampMax(this.qlist2_[0][num82], 3), num55 + 1);
+							this.apdat_.DrawNumImage(g, 47, ";", (long)this.qlist1_[1][num82], string.Empty, num85 + AppData.ClampMax(this.qlist2_[0][num82], 3), num55 + 1);
 						}
 						else if (this.qlist1_[1][num82] < 0)
 						{
-							this.apdat_.DrawNumImage(g, TYPE_POWERUP_FACIEXEC, ";", (long)(-this.qlist1_[1][num82]), string.Empty, num85 + 3, num55 + 1);
+							this.apdat_.DrawNumImage(g, 48, ";", (long)(-this.qlist1_[1][num82]), string.Empty, num85 + 3, num55 + 1);
 						}
 					}
 				}
@@ -875,7 +875,7 @@ namespace form
 							this.textLay_.SetSize((float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 5 - num87), 28f);
 							this.textLay_.SetFontSize(10);
 							this.textLay_.SetLineSpace(4);
-							this.textLay_.SetAnchor(TYPE_NEW_BUILD);
+							this.textLay_.SetAnchor(32);
 						}
 						// The text is set only on frame 0, so later frames continue typing instead
 						// of restarting.
@@ -965,7 +965,7 @@ namespace form
 							{
 								if (this.select_ == 3)
 								{
-									this.apdat_.resPlate_.DrawSeb(g, (float)Graph.Easing(num93 - TYPE_CONTEST_INFO, num93, 3, this.frame_, TYPE_CONTEST_INFO), (float)num94, 0, recipe_.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, (float)Graph.Easing(num93 - 50, num93, 3, this.frame_, 50), (float)num94, 0, recipe_.plate_);
 								}
 								else
 								{
@@ -977,34 +977,34 @@ namespace form
 								this.apdat_.DrawCooks(g, num93, num94, recipe_.cookType_, recipe_.contents_, false, -1, 0, false);
 							}
 							g.PopClip();
-							int num95 = num94 + TYPE_FACILITY_TOP10 + 7;
+							int num95 = num94 + 70 + 7;
 							if (this.select_ >= 1)
 							{
-								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-								g.DrawString("美味しさ", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CUSTOMER), (float)num95, 17);
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
+								g.DrawString("美味しさ", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)num95, 17);
 								if (value1_ != 0)
 								{
-									this.apdat_.DrawNumImage(g, 76, (long)this.value1_, array14[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, num95, 0, 4);
+									this.apdat_.DrawNumImage(g, 76, (long)this.value1_, array14[MyFormBase.WNDRET_BOX_RIGHT] - 35, num95, 0, 4);
 								}
 								// An icon marks a value that beats the stored record in the save
 								// ints.
-								if (this.value1_ > this.apdat_.save_.ints[TYPE_UPKEEP])
+								if (this.value1_ > this.apdat_.save_.ints[67])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 2), (float)(num95 + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(num95 + 2), 2);
 								}
 							}
 							num95 += 18;
 							if (this.select_ >= 2)
 							{
-								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-								g.DrawString("価格", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CUSTOMER), (float)num95, 17);
+								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
+								g.DrawString("価格", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)num95, 17);
 								if (this.value2_ != 0)
 								{
-									this.apdat_.DrawMoney(g, array14[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, num95 + 1, (long)this.value2_, 4, 80);
+									this.apdat_.DrawMoney(g, array14[MyFormBase.WNDRET_BOX_RIGHT] - 35, num95 + 1, (long)this.value2_, 4, 80);
 								}
-								if (this.value2_ > this.apdat_.save_.ints[TYPE_RECIPELIST_CONTEST])
+								if (this.value2_ > this.apdat_.save_.ints[68])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 2), (float)(num95 + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(num95 + 2), 2);
 								}
 							}
 							if (this.select_ >= 3)
@@ -1053,7 +1053,7 @@ namespace form
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				g.DrawLine((float)(array15[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)num97, (float)(array15[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)num97, 1f);
 				num97 += 3;
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString(MyFormBase.LF("10,,+1"), "計", (float)(num96 + 1), (float)num97, 17);
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				if (MyFormBase.Jp())
@@ -1072,7 +1072,7 @@ namespace form
 				for (int num99 = 0; num99 < data.Character.TRIAL_STATUS.Length; num99++)
 				{
 					int num100 = data.Character.TRIAL_STATUS[num99];
-					int num101 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num99 - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+					int num101 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num99 - 1) * 40;
 					g.SetColor(30, 30, 30);
 					if (num100 == 1)
 					{
@@ -1089,12 +1089,12 @@ namespace form
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				g.DrawLine((float)(array15[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)num97, (float)(array15[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)num97, 1f);
 				num97 += 3;
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
-				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, (float)(num96 + (array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - TYPE_RECIPE_EDITOR_INGREDIENT - 30 - num96) / 2), (float)num97, 2);
+				g.SetColor(60, 100, 200);
+				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, (float)(num96 + (array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 40 - 30 - num96) / 2), (float)num97, 2);
 				IngredientData mainIngredientData = this.recipe_.GetMainIngredientData();
 				for (int num102 = 0; num102 < data.Character.TRIAL_STATUS.Length; num102++)
 				{
-					int num103 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num102 - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+					int num103 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num102 - 1) * 40;
 					g.SetColor(30, 30, 30);
 					if (num102 == 0)
 					{
@@ -1109,11 +1109,11 @@ namespace form
 					else
 					{
 						// Non-Japanese layouts move judge-difficulty icon 5 right by 2px.
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)(num103 + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(num97 + 11), TYPE_SHOP, mainIngredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)(num103 + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(num97 + 11), 42, mainIngredientData.judgeDifficulty_, 68);
 					}
 				}
 				num97 = GetBoxFooterY(array15[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("調理を行う人を選んでください", 120f, (float)num97, 2);
 				return;
 			}
