@@ -19,17 +19,17 @@ namespace form
 		{
 			if (this.type_ == 22)
 			{
-				string text = "施設情報";
+				string title = "施設情報";
 				// A chip model of type 3 is a seat, so the window title switches from facility
 				// info to seat info; mapchip_ is checked first because the title only changes for
 				// a placed chip.
 				if (this.mapchip_ != null && this.chipModel_.type_ == 3)
 				{
-					text = "座席情報";
+					title = "座席情報";
 				}
 				// DrawWindow returns the box edges indexed by the WNDRET_* constants; page_
 				// selects the current tab and tabs_.Length sets the tab count.
-				int[] array = this.DrawWindow(g, 218, 186, text, 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
+				int[] wnd = this.DrawWindow(g, 218, 186, title, 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
 				// building stays null when the panel shows a model with no placed map chip, and
 				// every later building access has to allow for that.
 				game.Building building = null;
@@ -37,61 +37,61 @@ namespace form
 				{
 					building = this.mapchip_.GetBuilding();
 				}
-				int num = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num2 = GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
+				int contentX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+				int y = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
 				// The second GetBoxHeaderY call repeats the first with the same argument and
-				// leaves num2 unchanged.
-				num2 = GetBoxHeaderY(array[MyFormBase.WNDRET_BOX_TOP]);
-				int num3 = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num4 = num2 + 10;
-				// num5 is the content id of the current tab: 0 is the overview, 1 is the assigned
+				// leaves y unchanged.
+				y = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
+				int x = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+				int rowY = y + 10;
+				// tabContent is the content id of the current tab: 0 is the overview, 1 is the assigned
 				// cook and 2 is the customer affinities.
-				int num5 = this.tabs_[this.page_];
-				if (num5 == 0 || num5 == 1)
+				int tabContent = this.tabs_[this.page_];
+				if (tabContent == 0 || tabContent == 1)
 				{
 					// A facility with no upkeep shows only its centered name; otherwise the name
 					// is centered in the left part and the upkeep cost is right-aligned.
 					if (this.chipModel_.upkeep_ != 0)
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(this.chipModel_.name_, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + (120 - array[MyFormBase.WNDRET_BOX_LEFT]) / 2), (float)num2, 2);
+						g.DrawString(this.chipModel_.name_, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + (120 - wnd[MyFormBase.WNDRET_BOX_LEFT]) / 2), (float)y, 2);
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, (float)num2, 17);
+						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, (float)y, 17);
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", (float)array[MyFormBase.WNDRET_BOX_RIGHT], (float)num2, 4);
+						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", (float)wnd[MyFormBase.WNDRET_BOX_RIGHT], (float)y, 4);
 					}
 					else
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(this.chipModel_.name_, 120f, (float)num2, 2);
+						g.DrawString(this.chipModel_.name_, 120f, (float)y, 2);
 					}
 				}
-				// array2, array3 and array4 hold the base, bonus and total values for each of the
+				// baseSpecs, bonusSpecs and totalSpecs hold the base, bonus and total values for each of the
 				// three spec slots.
-				int[] array2 = new int[3];
-				int[] array3 = new int[3];
-				int[] array4 = new int[3];
+				int[] baseSpecs = new int[3];
+				int[] bonusSpecs = new int[3];
+				int[] totalSpecs = new int[3];
 				for (int i = 0; i < 3; i++)
 				{
-					array2[i] = this.chipModel_.GetInitialSpec(i);
+					baseSpecs[i] = this.chipModel_.GetInitialSpec(i);
 					// Without a placed building the model's own bonus and total are used, so an
 					// unbuilt facility still shows numbers.
 					if (building == null)
 					{
-						array3[i] = this.chipModel_.GetBonusSpec(i);
-						array4[i] = this.chipModel_.GetSpec(i);
+						bonusSpecs[i] = this.chipModel_.GetBonusSpec(i);
+						totalSpecs[i] = this.chipModel_.GetSpec(i);
 					}
 					else
 					{
-						array3[i] = building.GetBonusSpec(i);
-						array4[i] = building.GetSpec(i);
+						bonusSpecs[i] = building.GetBonusSpec(i);
+						totalSpecs[i] = building.GetSpec(i);
 						// For a placed building, slot 0 is taken from comfortable_, and the bonus
 						// is worked out as total minus base. For example, comfortable_ 35 with a
 						// base of 20 shows a bonus of 15.
 						if (i == 0)
 						{
-							array3[i] = building.comfortable_ - array2[i];
-							array4[i] = building.comfortable_;
+							bonusSpecs[i] = building.comfortable_ - baseSpecs[i];
+							totalSpecs[i] = building.comfortable_;
 						}
 					}
 				}
@@ -102,177 +102,177 @@ namespace form
 				{
 					affinities_ = building.affinities_;
 				}
-				// num6 marks the x where the text column starts to the right of the preview image
+				// cookTextX marks the x where the text column starts to the right of the preview image
 				// on the cook tab.
-				int num6 = num + 80;
-				if (num5 == 0)
+				int cookTextX = contentX + 80;
+				if (tabContent == 0)
 				{
-					int num7 = num;
+					int specX = contentX;
 					if (this.chipModel_.type_ == 3)
 					{
-						num7 += 100;
+						specX += 100;
 					}
 					else
 					{
-						num7 += 70;
+						specX += 70;
 					}
-					num2 = array[MyFormBase.WNDRET_BOX_TOP] + 10;
+					y = wnd[MyFormBase.WNDRET_BOX_TOP] + 10;
 					// The spec table appears only when flag 256 is set and the model has specs
 					// enabled; otherwise the preview uses the full box width.
-					bool flag = this.chipModel_.Check(256) && this.chipModel_.CheckEnableSpec();
+					bool showSpecTable = this.chipModel_.Check(256) && this.chipModel_.CheckEnableSpec();
 					// Slot 0 is captured before any drawing, so the value drawn with number images
 					// matches the computed total.
-					int num8 = array4[0];
-					if (flag)
+					int slot0Total = totalSpecs[0];
+					if (showSpecTable)
 					{
-						num2 += 8;
-						num3 = num7 + 34;
-						// num9 is the width of the spec table, running from just left of num7 to
+						y += 8;
+						x = specX + 34;
+						// tableWidth is the width of the spec table, running from just left of specX to
 						// the inner right margin.
-						int num9 = array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (num7 - 2) + 5;
-						int num10 = 49;
+						int tableWidth = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (specX - 2) + 5;
+						int tableHeight = 49;
 						// A seat (type 3) shows a single spec column; other facilities show up to
 						// two columns, where the second is a money value.
 						if (this.chipModel_.type_ == 3)
 						{
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
-							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1), (float)(num9 - 1 + 2), 16f);
-							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
-							g.DrawRect((float)(num7 + 42), (float)(num2 - 3), (float)(num9 - 42 - 4), (float)(num10 - 1));
+							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1), (float)(tableWidth - 1 + 2), 16f);
+							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1 + 16), (float)(tableWidth - 1 + 2), 16f);
+							g.DrawRect((float)(specX + 42), (float)(y - 3), (float)(tableWidth - 42 - 4), (float)(tableHeight - 1));
 							// Index 0 of specTable_ picks which spec is shown. Unlike the non-seat
-							// branch, it is used here to index SPECNAMES and array2 before it is
+							// branch, it is used here to index SPECNAMES and baseSpecs before it is
 							// checked against -1.
-							int num11 = this.chipModel_.specTable_[0];
+							int firstSpec = this.chipModel_.specTable_[0];
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num11], (float)(num7 + 42 + (num9 - 42) / 2), (float)num2, 2);
-							num2 += 16;
+							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(specX + 42 + (tableWidth - 42) / 2), (float)y, 2);
+							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)(num7 + 5), (float)num2, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)(specX + 5), (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(JString.ValueOf(array2[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
-							num2 += 16;
+							g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
+							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)(num7 + 5), (float)num2, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)(specX + 5), (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(JString.ValueOf(array3[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
-							num2 += 20;
+							g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
+							y += 20;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString("合計", (float)(num7 + 5), (float)num2, 17);
+							g.DrawString("合計", (float)(specX + 5), (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-							if (num11 != -1)
+							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(array4[num11]), (float)(num7 + num9 - 15), (float)num2, 4);
+								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
 							}
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
+							g.DrawString(ChipModel.SPECNAMES[0], (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
 							// A base of 0 in slot 0 is shown as "--" instead of a number image.
-							if (array2[0] == 0)
+							if (baseSpecs[0] == 0)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-								g.DrawString("--", (float)(num7 - 13), (float)num2, 4);
+								g.DrawString("--", (float)(specX - 13), (float)y, 4);
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, 71, (long)num8, num7 - 13, num2, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, (long)slot0Total, specX - 13, y, 0, 4);
 							}
 						}
 						else
 						{
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
-							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1), (float)(num9 - 1 + 2), 16f);
-							g.DrawRect((float)(num7 - 5), (float)(num2 + 12 + 1 + 16), (float)(num9 - 1 + 2), 16f);
+							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1), (float)(tableWidth - 1 + 2), 16f);
+							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1 + 16), (float)(tableWidth - 1 + 2), 16f);
 							// Column offsets and widths differ between the Japanese and other
 							// layouts to fit label lengths.
-							int num12 = MyFormBase.Jp() ? 32 : 30;
-							int num13 = MyFormBase.Jp() ? 31 : 35;
-							g.DrawRect((float)(num7 + num12), (float)(num2 - 3), (float)num13, (float)(num10 - 1));
-							g.DrawRect(num7 + num12 + num13, num2 - 3, (float)(num9 - 67 - (MyFormBase.Jp() ? 0 : 2)), (float)(num10 - 1));
-							int num11 = this.chipModel_.specTable_[0];
-							int num14 = this.chipModel_.specTable_[1];
+							int columnOffset = MyFormBase.Jp() ? 32 : 30;
+							int columnWidth = MyFormBase.Jp() ? 31 : 35;
+							g.DrawRect((float)(specX + columnOffset), (float)(y - 3), (float)columnWidth, (float)(tableHeight - 1));
+							g.DrawRect(specX + columnOffset + columnWidth, y - 3, (float)(tableWidth - 67 - (MyFormBase.Jp() ? 0 : 2)), (float)(tableHeight - 1));
+							int firstSpec = this.chipModel_.specTable_[0];
+							int secondSpec = this.chipModel_.specTable_[1];
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							// A specTable_ entry of -1 means that column is empty, so its header
 							// and values are skipped.
-							if (num11 != -1)
+							if (firstSpec != -1)
 							{
-								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num11], (float)(num3 + 14), (float)num2, 2);
+								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(x + 14), (float)y, 2);
 							}
-							if (num14 != -1)
+							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[num14], (float)(num3 + 28 + (array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (num3 + 28)) / 2 + 2), (float)num2, 2);
+								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], (float)(x + 28 + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (x + 28)) / 2 + 2), (float)y, 2);
 							}
-							num2 += 16;
+							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)num7, (float)num2, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)specX, (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							if (num11 != -1)
+							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(array2[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
+								g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
 							}
-							if (num14 != -1)
+							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)array2[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)baseSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 							}
-							num2 += 16;
+							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)num7, (float)num2, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)specX, (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							if (num11 != -1)
+							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(array3[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
+								g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
 							}
-							if (num14 != -1)
+							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)array3[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)bonusSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 							}
-							num2 += 20;
+							y += 20;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "合計", (float)num7, (float)num2, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "合計", (float)specX, (float)y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-							if (num11 != -1)
+							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(array4[num11]), (float)(num3 + 28 - 2), (float)num2, 4);
+								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
 							}
-							if (num14 != -1)
+							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)array4[num14]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num2, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)totalSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 							}
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)num2, 17);
-							if (array2[0] == 0)
+							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
+							if (baseSpecs[0] == 0)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-								g.DrawString("--", (float)(num7 - 13), (float)num2, 4);
+								g.DrawString("--", (float)(specX - 13), (float)y, 4);
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, 71, (long)num8, num7 - 13, num2, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, (long)slot0Total, specX - 13, y, 0, 4);
 							}
 						}
-						num2 += 16;
+						y += 16;
 					}
-					int num15 = array[MyFormBase.WNDRET_BOX_LEFT] + 2;
-					int num16 = array[MyFormBase.WNDRET_BOX_TOP] + 2;
-					int num17 = num7 - 5 - 2 - num15;
-					int num18 = 60;
+					int clipX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 2;
+					int clipY = wnd[MyFormBase.WNDRET_BOX_TOP] + 2;
+					int clipWidth = specX - 5 - 2 - clipX;
+					int clipHeight = 60;
 					// Without the spec table the clip covers the whole box width, and it is 16px
 					// taller when slot 0 is disabled, because the slot-0 line below is not drawn.
-					if (!flag)
+					if (!showSpecTable)
 					{
-						num15 = array[MyFormBase.WNDRET_BOX_LEFT];
-						num17 = array[MyFormBase.WNDRET_BOX_WIDTH];
-						num18 = 60;
+						clipX = wnd[MyFormBase.WNDRET_BOX_LEFT];
+						clipWidth = wnd[MyFormBase.WNDRET_BOX_WIDTH];
+						clipHeight = 60;
 						if (!this.chipModel_.specEnables_[0])
 						{
-							num18 += 16;
+							clipHeight += 16;
 						}
 					}
-					g.SetClip((float)num15, (float)num16, (float)num17, (float)num18);
-					int num19 = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
-					int num20 = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
+					g.SetClip((float)clipX, (float)clipY, (float)clipWidth, (float)clipHeight);
+					int extraWidth = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
+					int extraHeight = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
 					// Centers the isometric preview; (width-1 - height-1) * 15 moves it to offset
 					// an uneven footprint.
-					int num21 = num15 + num17 / 2 - 30 + (num19 - num20) * 30 / 2;
-					int num22 = num16 + num18 - 29;
+					int previewX = clipX + clipWidth / 2 - 30 + (extraWidth - extraHeight) * 30 / 2;
+					int previewY = clipY + clipHeight - 29;
 					data.Character character = null;
 					Human human = null;
 					// Model id 13 is always drawn with character index 2.
@@ -287,10 +287,10 @@ namespace form
 					{
 						for (int i = 0; i < this.apdat_.humans_[0].elementCount; i++)
 						{
-							Human human2 = (Human)this.apdat_.humans_[0].elementData[i];
-							if (human2.trialRoom_ == building)
+							Human member = (Human)this.apdat_.humans_[0].elementData[i];
+							if (member.trialRoom_ == building)
 							{
-								human = human2;
+								human = member;
 							}
 						}
 						if (human != null)
@@ -298,53 +298,53 @@ namespace form
 							character = human.GetCharacter();
 						}
 					}
-					this.apdat_.DrawChipModel(g, this.chipModel_, num21, num22, true, this.buildFrame_, true, character, human, this.mapchip_, this.loopCounter_);
+					this.apdat_.DrawChipModel(g, this.chipModel_, previewX, previewY, true, this.buildFrame_, true, character, human, this.mapchip_, this.loopCounter_);
 					g.ClearClip();
-					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
-					num3 = num;
+					rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
+					x = contentX;
 					// The slot-0 value line is drawn near the bottom only when slot 0 is enabled
 					// and the spec table did not already show it.
-					if (this.chipModel_.specEnables_[0] && !flag)
+					if (this.chipModel_.specEnables_[0] && !showSpecTable)
 					{
-						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 54;
+						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 54;
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)num4, 4);
-						this.apdat_.DrawNumImage(g, 71, ":", (long)array4[0], string.Empty, 125, num4, 0);
+						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)rowY, 4);
+						this.apdat_.DrawNumImage(g, 71, ":", (long)totalSpecs[0], string.Empty, 125, rowY, 0);
 					}
-					int num23 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
-					int num24 = 28;
+					int explainY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
+					int explainHeight = 28;
 					// link_ false means the facility cannot be reached from the entrance, and a
 					// red warning replaces the description.
 					if (this.link_)
 					{
-						string text2 = this.chipModel_.explain_;
+						string explain = this.chipModel_.explain_;
 						// explain2_ replaces explain_ while app flag 2 is not set, but only if
 						// explain2_ is non-empty.
 						if (!this.apdat_.Check(2) && StringEx.Length(this.chipModel_.explain2_) > 0)
 						{
-							text2 = this.chipModel_.explain2_;
+							explain = this.chipModel_.explain2_;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, text2, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						kairo.unity.ui.TextLayout.Draw(g, explain, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)explainY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					else
 					{
-						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)num23, (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - array[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)num24, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
+						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)explainY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
-					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 					// Models with flag 131072 offer the use-item command. It is drawn in gray
 					// unless some item is in state 1, has flag 32 and has stock left.
 					if (this.chipModel_.Check(131072))
 					{
-						bool flag2 = false;
+						bool hasUsableItem = false;
 						for (int j = 0; j < this.apdat_.itemData_.Length; j++)
 						{
 							ItemData itemData = this.apdat_.itemData_[j];
 							if (itemData.state_ == 1 && itemData.Check(32) && itemData.stock_ > 0)
 							{
-								flag2 = true;
+								hasUsableItem = true;
 							}
 						}
-						if (flag2)
+						if (hasUsableItem)
 						{
 							g.SetColor(0, 0, 0);
 						}
@@ -352,8 +352,8 @@ namespace form
 						{
 							g.SetColor(128, 128, 128);
 						}
-						int[] array5 = base.DrawCommand(g, "決定ｷｰでｱｲﾃﾑを使う", 120, num2, 2, true, 1, true);
-						GameView.AddTouch(g, 2, array5[0], array5[1], array5[2], array5[3]);
+						int[] command = base.DrawCommand(g, "決定ｷｰでｱｲﾃﾑを使う", 120, y, 2, true, 1, true);
+						GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3]);
 						return;
 					}
 					// Model 27 is the development room. While a trial recipe exists the command is
@@ -364,7 +364,7 @@ namespace form
 						if (this.apdat_.trialRecipe_ != null)
 						{
 							g.SetColor(128, 128, 128);
-							g.DrawString("創作寿司の試作中", 120f, (float)num2, 2);
+							g.DrawString("創作寿司の試作中", 120f, (float)y, 2);
 							return;
 						}
 						g.SetColor(30, 30, 30);
@@ -372,29 +372,29 @@ namespace form
 						{
 							g.SetColor(128, 128, 128);
 						}
-						int[] array6 = base.DrawCommand(g, "新商品を開発する", 120, num2, 2, true, 10, true);
-						GameView.AddTouch(g, 2, array6[0], array6[1], array6[2], array6[3]);
+						int[] command = base.DrawCommand(g, "新商品を開発する", 120, y, 2, true, 10, true);
+						GameView.AddTouch(g, 2, command[0], command[1], command[2], command[3]);
 						return;
 					}
 				}
-				else if (num5 == 2)
+				else if (tabContent == 2)
 				{
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("相性によって品質と料金が更にｱｯﾌﾟ", 120f, (float)num2, 2);
-					num2 = array[MyFormBase.WNDRET_BOX_TOP] + 7 + 18;
+					g.DrawString("相性によって品質と料金が更にｱｯﾌﾟ", 120f, (float)y, 2);
+					y = wnd[MyFormBase.WNDRET_BOX_TOP] + 7 + 18;
 					for (int k = 0; k < Customer.VERTICAL_TABLE.Length; k++)
 					{
-						int[] array7 = Customer.VERTICAL_TABLE[k];
-						num4 = num2 + 6 + k * 22;
+						int[] ageRow = Customer.VERTICAL_TABLE[k];
+						rowY = y + 6 + k * 22;
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[array7[0]], (float)num, (float)num4, 17);
-						for (int l = 0; l < array7.Length; l++)
+						g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[ageRow[0]], (float)contentX, (float)rowY, 17);
+						for (int l = 0; l < ageRow.Length; l++)
 						{
-							int num25 = array7[l];
+							int customerKind = ageRow[l];
 							// Each row is divided into two equal cells, male and female, between
 							// the age label and the right margin.
-							int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(num + 29, array[MyFormBase.WNDRET_BOX_RIGHT] - 10, 2, l, 2);
-							int num26 = evenlyDivisionArea[1] - evenlyDivisionArea[0];
+							int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(contentX + 29, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, 2, l, 2);
+							int cellWidth = evenlyDivisionArea[1] - evenlyDivisionArea[0];
 							// The gender headers are drawn once, above the first row.
 							if (k == 0)
 							{
@@ -409,175 +409,175 @@ namespace form
 									g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
 									s = "女性";
 								}
-								g.DrawString(s, (float)(evenlyDivisionArea[0] + num26 / 2), (float)(num4 - 22), 2);
+								g.DrawString(s, (float)(evenlyDivisionArea[0] + cellWidth / 2), (float)(rowY - 22), 2);
 							}
 							g.SetColor(220, 240, 255);
-							g.FillRect((float)evenlyDivisionArea[0], (float)(num4 - 4), (float)num26, 20f);
-							int num27 = affinities_[num25];
+							g.FillRect((float)evenlyDivisionArea[0], (float)(rowY - 4), (float)cellWidth, 20f);
+							int affinity = affinities_[customerKind];
 							int num28 = 0;
 							// The number of affinity icons comes from AFFINITY_NUM. Levels below 2
 							// use one icon sprite and the rest use the other, and a count of 0
 							// draws nothing.
-							if (IngredientData.AFFINITY_NUM[num27] != 0)
+							if (IngredientData.AFFINITY_NUM[affinity] != 0)
 							{
-								int num29 = IngredientData.AFFINITY_NUM[num27];
-								int num30 = (num27 < 2) ? 48 : 47;
-								// Centers num29 icons spaced 10px apart. For 3 icons the first
+								int iconCount = IngredientData.AFFINITY_NUM[affinity];
+								int iconSeb = (affinity < 2) ? 48 : 47;
+								// Centers iconCount icons spaced 10px apart. For 3 icons the first
 								// sits 10px left of the cell center, minus 2.
-								int num31 = evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 2 - (num29 - 1) * 5;
-								for (int m = 0; m < num29; m++)
+								int iconX = evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 2 - (iconCount - 1) * 5;
+								for (int m = 0; m < iconCount; m++)
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(num31 + m * 10), (float)num4, num30, 11);
+									this.apdat_.resCom_.DrawSeb(g, (float)(iconX + m * 10), (float)rowY, iconSeb, 11);
 								}
 							}
 						}
 					}
-					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 					// specialEffect_ 0 marks an appetite facility; any other value marks a
 					// sushi-coin facility.
 					if (this.chipModel_.specialEffect_ == 0)
 					{
-						this.apdat_.resGame_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(num2 - 3), 68);
-						g.DrawString("食欲を増す効果がある施設です", 130f, (float)num2, 2);
+						this.apdat_.resGame_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(y - 3), 68);
+						g.DrawString("食欲を増す効果がある施設です", 130f, (float)y, 2);
 						return;
 					}
-					this.apdat_.resCom_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(num2 - 2), 79);
-					g.DrawString("すしコインがGET出来る施設です", 130f, (float)num2, 2);
+					this.apdat_.resCom_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(y - 2), 79);
+					g.DrawString("すしコインがGET出来る施設です", 130f, (float)y, 2);
 					return;
 				}
-				else if (num5 == 1)
+				else if (tabContent == 1)
 				{
-					Human human3 = null;
+					Human cook = null;
 					if (building != null && building.human_ != null)
 					{
-						human3 = building.human_;
+						cook = building.human_;
 					}
-					data.Character character2 = null;
-					if (human3 != null)
+					data.Character cookCharacter = null;
+					if (cook != null)
 					{
-						character2 = human3.GetCharacter();
+						cookCharacter = cook.GetCharacter();
 					}
-					num4 = array[MyFormBase.WNDRET_BOX_TOP] + 6;
-					int num32 = array[MyFormBase.WNDRET_BOX_LEFT] + 5;
-					int num33 = array[MyFormBase.WNDRET_BOX_TOP] + 8;
-					int num34 = num6 - 2 - num32;
-					int num35 = 75;
+					rowY = wnd[MyFormBase.WNDRET_BOX_TOP] + 6;
+					int clipX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+					int clipY = wnd[MyFormBase.WNDRET_BOX_TOP] + 8;
+					int clipWidth = cookTextX - 2 - clipX;
+					int clipHeight = 75;
 					// Without a building there is no cook column, so the preview is widened and
 					// centered at x 90.
 					if (building == null)
 					{
-						num32 = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-						num34 = array[MyFormBase.WNDRET_BOX_RIGHT] - 10 - num32;
-						num3 = 90;
+						clipX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+						clipWidth = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - clipX;
+						x = 90;
 					}
-					g.SetClip((float)num32, (float)num33, (float)num34, (float)num35);
-					int num36 = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
-					int num37 = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
-					int num38 = num3 - (-num36 + num37) * 30 / 2;
-					int num39 = num33 + num35 - 29;
-					this.apdat_.DrawChipModel(g, this.chipModel_, num38, num39, true, this.buildFrame_, true, character2, human3, this.mapchip_, this.loopCounter_);
+					g.SetClip((float)clipX, (float)clipY, (float)clipWidth, (float)clipHeight);
+					int extraWidth = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
+					int extraHeight = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
+					int previewX = x - (-extraWidth + extraHeight) * 30 / 2;
+					int previewY = clipY + clipHeight - 29;
+					this.apdat_.DrawChipModel(g, this.chipModel_, previewX, previewY, true, this.buildFrame_, true, cookCharacter, cook, this.mapchip_, this.loopCounter_);
 					g.ClearClip();
-					num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
-					num3 = num;
+					rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 38 - 3;
+					x = contentX;
 					// An unbuilt or still-constructing facility shows global staff and kitchen
 					// counts instead of cook details.
 					if (building == null || building.buildWait_ > 0)
 					{
-						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
+						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF(",-20"), "職人", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)num4, 17);
+						g.DrawString(MyFormBase.LF(",-20"), "職人", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)rowY, 17);
 						g.SetColor(30, 30, 30);
-						g.DrawString(MyFormBase.LF(",-20"), MyFormBase.LT("<0>人", (long)this.apdat_.staves_.elementCount), 110f, (float)num4, 4);
+						g.DrawString(MyFormBase.LF(",-20"), MyFormBase.LT("<0>人", (long)this.apdat_.staves_.elementCount), 110f, (float)rowY, 4);
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF(",-22"), "調理場", 130f, (float)num4, 17);
+						g.DrawString(MyFormBase.LF(",-22"), "調理場", 130f, (float)rowY, 17);
 						g.SetColor(30, 30, 30);
-						g.DrawString(MyFormBase.LF(",+18"), MyFormBase.LT("<0>個", (long)this.apdat_.map_.modelTypeTable_[4].elementCount), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 30), (float)num4, 4);
+						g.DrawString(MyFormBase.LF(",+18"), MyFormBase.LT("<0>個", (long)this.apdat_.map_.modelTypeTable_[4].elementCount), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 30), (float)rowY, 4);
 					}
 					else
 					{
-						num3 = num6 + 5;
-						num4 = array[MyFormBase.WNDRET_BOX_TOP] + 22;
-						int num40 = num6 + (array[MyFormBase.WNDRET_BOX_RIGHT] - 5 - num6) / 2;
+						x = cookTextX + 5;
+						rowY = wnd[MyFormBase.WNDRET_BOX_TOP] + 22;
+						int nameX = cookTextX + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - cookTextX) / 2;
 						// Character id 6 gets its name raised by 5px.
-						if (character2 != null && character2.id_ == 6)
+						if (cookCharacter != null && cookCharacter.id_ == 6)
 						{
-							num4 -= 5;
+							rowY -= 5;
 						}
 						g.SetColor(30, 30, 30);
-						g.DrawString((character2 == null) ? "職人が未設定" : character2.name_, (float)num40, (float)num4, 2);
-						num4 += 20;
+						g.DrawString((cookCharacter == null) ? "職人が未設定" : cookCharacter.name_, (float)nameX, (float)rowY, 2);
+						rowY += 20;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[1], (float)num3, (float)num4, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[1], (float)x, (float)rowY, 17);
 						g.SetColor(30, 30, 30);
-						if (character2 != null)
+						if (cookCharacter != null)
 						{
-							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(character2.status_[1]), (float)(num40 - 3), (float)num4, 4);
+							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(cookCharacter.status_[1]), (float)(nameX - 3), (float)rowY, 4);
 						}
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[3], (float)(num40 + 3), (float)num4, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[3], (float)(nameX + 3), (float)rowY, 17);
 						g.SetColor(30, 30, 30);
-						if (character2 != null)
+						if (cookCharacter != null)
 						{
-							g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(character2.status_[3]), (float)(array[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)num4, 4);
+							g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookCharacter.status_[3]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)rowY, 4);
 						}
-						num4 += 16;
+						rowY += 16;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[0], (float)num3, (float)num4, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[0], (float)x, (float)rowY, 17);
 						g.SetColor(30, 30, 30);
-						if (character2 != null)
+						if (cookCharacter != null)
 						{
-							int num41 = character2.status_[0];
-							if (human3 != null)
+							int power = cookCharacter.status_[0];
+							if (cook != null)
 							{
-								num41 = human3.power_;
+								power = cook.power_;
 							}
-							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(num41), (float)(num40 - 3), (float)num4, 4);
-							int num42 = num40 + 5 - (MyFormBase.Jp() ? 0 : 10);
-							int num43 = array[MyFormBase.WNDRET_BOX_RIGHT] - 10;
-							int num44 = num43 - num42;
-							int num45 = num4 + 2;
-							int num46 = 7;
+							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(power), (float)(nameX - 3), (float)rowY, 4);
+							int barX = nameX + 5 - (MyFormBase.Jp() ? 0 : 10);
+							int barRight = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
+							int barWidth = barRight - barX;
+							int barY = rowY + 2;
+							int barHeight = 7;
 							g.SetColor(173, 240, 255);
-							g.FillRect((float)num42, (float)num45, (float)num44, (float)num46);
+							g.FillRect((float)barX, (float)barY, (float)barWidth, (float)barHeight);
 							g.SetColor(4, 8, 219);
-							g.FillRect((float)(num42 + 1), (float)(num45 + 1), (float)(num44 - 2), (float)(num46 - 2));
+							g.FillRect((float)(barX + 1), (float)(barY + 1), (float)(barWidth - 2), (float)(barHeight - 2));
 							g.SetColor(255, 255, 255);
-							g.FillRect((float)(num42 + 2), (float)(num45 + 2), (float)(num44 - 4), (float)(num46 - 4));
-							num44 -= 4;
+							g.FillRect((float)(barX + 2), (float)(barY + 2), (float)(barWidth - 4), (float)(barHeight - 4));
+							barWidth -= 4;
 							// Fills the power bar in proportion to current power over max status.
 							// For example, power 30 of 60 on a 96px inner width gives 48px. A max
 							// status of 0 would divide by zero.
-							num44 = num41 * num44 / character2.status_[0];
-							if (num44 > 0)
+							barWidth = power * barWidth / cookCharacter.status_[0];
+							if (barWidth > 0)
 							{
 								g.SetColor(255, 0, 0);
-								g.FillRect((float)(num42 + 2), (float)(num45 + 2), (float)num44, (float)(num46 - 4));
+								g.FillRect((float)(barX + 2), (float)(barY + 2), (float)barWidth, (float)(barHeight - 4));
 							}
 						}
-						num4 += 18;
-						num4 += 4;
+						rowY += 18;
+						rowY += 4;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), "魅力", (float)num3, (float)num4, 17);
-						if (character2 != null)
+						g.DrawString(MyFormBase.LF("10,-10,+1"), "魅力", (float)x, (float)rowY, 17);
+						if (cookCharacter != null)
 						{
-							// This line dereferences building with only character2 checked. That
+							// This line dereferences building with only cookCharacter checked. That
 							// holds because this branch runs only when building is non-null.
-							this.apdat_.DrawNumImage(g, 71, ":", (long)building.kitchenComfortable_, string.Empty, array[MyFormBase.WNDRET_BOX_RIGHT] - 10, num4 + 1, 0, 4);
+							this.apdat_.DrawNumImage(g, 71, ":", (long)building.kitchenComfortable_, string.Empty, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 1, 0, 4);
 						}
-						num4 = array[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
+						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
 						// characterIndex_ 6 offers only "set cook"; any other cook offers "change
 						// cook" or "make part-timer", with select_ choosing the highlighted one
 						// and touch ids 131072 and 131073.
-						if (human3 != null && human3.characterIndex_ == 6)
+						if (cook != null && cook.characterIndex_ == 6)
 						{
 							g.SetColor(30, 30, 30);
 							if (this.apdat_.staves_.elementCount == 0)
 							{
 								g.SetColor(128, 128, 128);
 							}
-							int[] array8 = base.DrawCommand(g, "職人を設定", 120, num4, 2, true, 5, true);
-							GameView.AddTouch(g, 3, array8[0], array8[1], array8[2], array8[3]);
+							int[] command = base.DrawCommand(g, "職人を設定", 120, rowY, 2, true, 5, true);
+							GameView.AddTouch(g, 3, command[0], command[1], command[2], command[3]);
 						}
 						else
 						{
@@ -586,191 +586,191 @@ namespace form
 							{
 								g.SetColor(128, 128, 128);
 							}
-							int[] array9 = base.DrawCommand(g, "職人を変更", array[MyFormBase.WNDRET_BOX_LEFT] + (110 - array[MyFormBase.WNDRET_BOX_LEFT]) / 2 + 10, num4, 2, this.select_ == 0, 5, this.select_ == 0);
-							GameView.AddTouch(g, 3, array9[0], array9[1], array9[2], array9[3], 131072);
+							int[] command = base.DrawCommand(g, "職人を変更", wnd[MyFormBase.WNDRET_BOX_LEFT] + (110 - wnd[MyFormBase.WNDRET_BOX_LEFT]) / 2 + 10, rowY, 2, this.select_ == 0, 5, this.select_ == 0);
+							GameView.AddTouch(g, 3, command[0], command[1], command[2], command[3], 131072);
 							g.SetColor(30, 30, 30);
-							array9 = base.DrawCommand(g, "ｱﾙﾊﾞｲﾄにする", 130 + (array[MyFormBase.WNDRET_BOX_RIGHT] - 130) / 2 - 10, num4, 2, this.select_ == 1, 5, this.select_ == 1);
-							GameView.AddTouch(g, 3, array9[0], array9[1], array9[2], array9[3], 131073);
+							command = base.DrawCommand(g, "ｱﾙﾊﾞｲﾄにする", 130 + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 130) / 2 - 10, rowY, 2, this.select_ == 1, 5, this.select_ == 1);
+							GameView.AddTouch(g, 3, command[0], command[1], command[2], command[3], 131073);
 						}
 					}
-					num2 = GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 					g.SetColor(60, 100, 200);
 					if (this.mapchip_ == null)
 					{
-						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(wnd[MyFormBase.WNDRET_LEFT] + 5), (float)y, (float)(wnd[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
 						return;
 					}
 					// This line is reached only with a mapchip_; without an assigned human the
 					// footer shows the model description.
 					if (building.human_ == null)
 					{
-						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(array[MyFormBase.WNDRET_LEFT] + 5), (float)num2, (float)(array[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(wnd[MyFormBase.WNDRET_LEFT] + 5), (float)y, (float)(wnd[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
 						return;
 					}
-					this.apdat_.DrawHuman(g, array[MyFormBase.WNDRET_BOX_LEFT] + 10 - 2, num2 + 7, 0, 1, character2.id_);
-					this.apdat_.resCom_.DrawSeb(g, (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3), (float)(num2 - 3), 69);
+					this.apdat_.DrawHuman(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 10 - 2, y + 7, 0, 1, cookCharacter.id_);
+					this.apdat_.resCom_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3), (float)(y - 3), 69);
 					g.SetColor(30, 30, 30);
 					// The footer status is chosen by state: a human in state 1 (or none) shows
 					// training or done for the day, states 3, 6 and 7 have fixed messages, and
 					// otherwise the footer shows the recipe being cooked or an idle line.
-					if (human3 == null || human3.state_ == 1)
+					if (cook == null || cook.state_ == 1)
 					{
-						if (character2.state_ == 2)
+						if (cookCharacter.state_ == 2)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 						return;
 					}
 					else
 					{
-						if (human3.state_ == 3)
+						if (cook.state_ == 3)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						if (human3.state_ == 6)
+						if (cook.state_ == 6)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						if (human3.state_ == 7)
+						if (cook.state_ == 7)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						if (human3.makeRecipe_ != null)
+						if (cook.makeRecipe_ != null)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", human3.makeRecipe_.name_), (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", cook.makeRecipe_.name_), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)num2, (float)(array[MyFormBase.WNDRET_RIGHT] - (array[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
 						return;
 					}
 				}
 			}
 			else if (this.type_ == 23)
 			{
-				string text3 = "試食会";
-				int[] array10 = this.DrawWindow(g, 226, 186, text3, 8, 8, 18, 0);
-				int num47 = array10[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num48 = GetBoxHeaderY(array10[MyFormBase.WNDRET_BOX_TOP]);
+				string title = "試食会";
+				int[] wnd = this.DrawWindow(g, 226, 186, title, 8, 8, 18, 0);
+				int contentX = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+				int y = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
 				// The tasting panel assumes trialRecipe_ is non-null; its affinities, ranks and
 				// points are read without a check.
-				Recipe recipe_ = this.apdat_.trialRecipe_;
-				int num49 = array10[MyFormBase.WNDRET_BOX_LEFT];
-				int num50 = array10[MyFormBase.WNDRET_BOX_TOP];
-				int num51 = array10[MyFormBase.WNDRET_BOX_RIGHT] - num49;
-				int num52 = 120;
-				this.apdat_.DrawBox(g, num49, num50, num49 + num51, num50 + num52);
-				int num53 = num50 + num52 - 35;
+				Recipe recipe = this.apdat_.trialRecipe_;
+				int boxX = wnd[MyFormBase.WNDRET_BOX_LEFT];
+				int boxY = wnd[MyFormBase.WNDRET_BOX_TOP];
+				int boxWidth = wnd[MyFormBase.WNDRET_BOX_RIGHT] - boxX;
+				int boxHeight = 120;
+				this.apdat_.DrawBox(g, boxX, boxY, boxX + boxWidth, boxY + boxHeight);
+				int dividerY = boxY + boxHeight - 35;
 				g.SetColor(247, 221, 177);
-				g.DrawLine((float)array10[MyFormBase.WNDRET_BOX_LEFT], (float)num53, (float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 1), (float)num53, 1f);
-				object[] array11 = null;
+				g.DrawLine((float)wnd[MyFormBase.WNDRET_BOX_LEFT], (float)dividerY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 1), (float)dividerY, 1f);
+				object[] comment = null;
 				// The first entry of ary1_ is the current judge comment. Slot 0 is the character
 				// id, slot 1 is the text and slot 5 is the reaction kind.
 				if (this.ary1_.elementCount > 0)
 				{
-					array11 = (object[])this.ary1_.elementData[0];
+					comment = (object[])this.ary1_.elementData[0];
 				}
-				g.SetClip((float)(num49 + 3), (float)(num50 + 3), 97f, (float)(num53 - (num50 + 3) - 1));
-				int num54 = num49 + 6;
-				int num55 = num50 + 6;
-				this.apdat_.resGame_.DrawSeb(g, (float)num54, (float)num55, 17);
-				num54 += 28;
-				num55 += 65;
-				for (int num56 = 0; num56 < this.list1_.Length; num56++)
+				g.SetClip((float)(boxX + 3), (float)(boxY + 3), 97f, (float)(dividerY - (boxY + 3) - 1));
+				int judgeX = boxX + 6;
+				int rowY = boxY + 6;
+				this.apdat_.resGame_.DrawSeb(g, (float)judgeX, (float)rowY, 17);
+				judgeX += 28;
+				rowY += 65;
+				for (int judge = 0; judge < this.list1_.Length; judge++)
 				{
-					data.Character character3 = this.apdat_.characters_[this.list1_[num56]];
-					int num57 = 2;
-					int num58 = num54 + num56 * 22;
-					int num59 = num55;
-					int num60 = 24;
-					int num61 = 0;
+					data.Character character3 = this.apdat_.characters_[this.list1_[judge]];
+					int dir = 2;
+					int humanX = judgeX + judge * 22;
+					int humanY = rowY;
+					int bodyParam = 24;
+					int pose = 0;
 					// Plate position is the judge position moved along DIRECT4 direction 2.
-					int num62 = num58 + 2 * AppData.DIRECT4[num57][0] * 2 + 4 * AppData.DIRECT4[num57][0];
-					int num63 = num59 + 2 * AppData.DIRECT4[num57][1] * 1 + 2 * AppData.DIRECT4[num57][1] - 5;
+					int plateX = humanX + 2 * AppData.DIRECT4[dir][0] * 2 + 4 * AppData.DIRECT4[dir][0];
+					int plateY = humanY + 2 * AppData.DIRECT4[dir][1] * 1 + 2 * AppData.DIRECT4[dir][1] - 5;
 					// In mode 0 every judge plays the eating animation: 15 frames of a fixed pose,
 					// three 3-frame steps, then a loop alternating every 5 frames. The miniature
 					// dish is shown for the first 15 frames only.
 					if (this.mode_ == 0)
 					{
-						int num64 = 0;
-						if (this.frame_ < (num64 += 15))
+						int frameEnd = 0;
+						if (this.frame_ < (frameEnd += 15))
 						{
-							num60 = 12;
+							bodyParam = 12;
 						}
-						else if (this.frame_ < (num64 += 3))
+						else if (this.frame_ < (frameEnd += 3))
 						{
-							num61 = 0;
+							pose = 0;
 						}
-						else if (this.frame_ < (num64 += 3))
+						else if (this.frame_ < (frameEnd += 3))
 						{
-							num61 = 1;
+							pose = 1;
 						}
-						else if (this.frame_ < (num64 += 3))
+						else if (this.frame_ < (frameEnd += 3))
 						{
-							num61 = 3;
+							pose = 3;
 						}
-						else if ((this.frame_ - num64) % 10 < 5)
+						else if ((this.frame_ - frameEnd) % 10 < 5)
 						{
-							num61 = 4;
+							pose = 4;
 						}
 						else
 						{
-							num61 = 5;
+							pose = 5;
 						}
-						this.apdat_.DrawHuman(g, num58, num59, AppData.BODY_SETS[AppData.BODY_PARAMS[num60][2]][num57], num61, character3.id_, 0, -1, -1, this.apdat_.trialRecipe_);
-						this.apdat_.resGame_.DrawSeb(g, (float)num62, (float)num63, 9, 0);
+						this.apdat_.DrawHuman(g, humanX, humanY, AppData.BODY_SETS[AppData.BODY_PARAMS[bodyParam][2]][dir], pose, character3.id_, 0, -1, -1, this.apdat_.trialRecipe_);
+						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
 						if (this.frame_ < 15)
 						{
-							this.apdat_.DrawMiniCooks(g, num62, num63, this.apdat_.trialRecipe_.cookType_, this.apdat_.trialRecipe_.contents_, true);
+							this.apdat_.DrawMiniCooks(g, plateX, plateY, this.apdat_.trialRecipe_.cookType_, this.apdat_.trialRecipe_.contents_, true);
 						}
 					}
 					else if (this.mode_ == 1)
 					{
-						int num65 = -1;
-						num60 = 12;
-						bool flag3 = false;
+						int face = -1;
+						bodyParam = 12;
+						bool speaking = false;
 						// In mode 1 only the judge matching the current comment reacts, and only
 						// once frame_ is above 0. Reaction 1 maps to face 2, reaction 2 to face 4,
 						// and the rest to face 1.
-						if (array11 != null && ((JInteger)array11[0]).IntValue() == character3.id_ && this.frame_ > 0)
+						if (comment != null && ((JInteger)comment[0]).IntValue() == character3.id_ && this.frame_ > 0)
 						{
-							int num66 = ((JInteger)array11[5]).IntValue();
-							if (num66 == 1)
+							int reaction = ((JInteger)comment[5]).IntValue();
+							if (reaction == 1)
 							{
-								num65 = 2;
+								face = 2;
 							}
-							else if (num66 == 2)
+							else if (reaction == 2)
 							{
-								num65 = 4;
+								face = 4;
 							}
 							else
 							{
-								num65 = 1;
+								face = 1;
 							}
-							flag3 = true;
+							speaking = true;
 						}
-						this.apdat_.DrawHuman(g, num58, num59, AppData.BODY_SETS[AppData.BODY_PARAMS[num60][2]][num57], 0, character3.id_, 0, -1, num65);
-						if (flag3)
+						this.apdat_.DrawHuman(g, humanX, humanY, AppData.BODY_SETS[AppData.BODY_PARAMS[bodyParam][2]][dir], 0, character3.id_, 0, -1, face);
+						if (speaking)
 						{
-							this.apdat_.DrawFukidashi(g, num58, num59 - 30, 29, 0);
+							this.apdat_.DrawFukidashi(g, humanX, humanY - 30, 29, 0);
 						}
-						this.apdat_.resGame_.DrawSeb(g, (float)num62, (float)num63, 9, 0);
+						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
 					}
 					else
 					{
-						num60 = 12;
-						this.apdat_.DrawHuman(g, num58, num59, AppData.BODY_SETS[AppData.BODY_PARAMS[num60][2]][num57], 0, character3.id_, 0, -1);
-						this.apdat_.resGame_.DrawSeb(g, (float)num62, (float)num63, 9, 0);
+						bodyParam = 12;
+						this.apdat_.DrawHuman(g, humanX, humanY, AppData.BODY_SETS[AppData.BODY_PARAMS[bodyParam][2]][dir], 0, character3.id_, 0, -1);
+						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
 					}
 				}
 				g.ClearClip();
 				// Bounce offsets by animation step. A step past the end is clamped to the last
 				// entry, 0, so the icon settles back.
-				int[] array12 = new int[]
+				int[] bounce = new int[]
 				{
 					6,
 					8,
@@ -783,19 +783,19 @@ namespace form
 					3,
 					0
 				};
-				int num70 = num49 + 100 + 5;
-				int num71 = num50 + 10;
-				for (int num72 = 0; num72 < Customer.VERTICAL_TABLE.Length; num72++)
+				int tableX = boxX + 100 + 5;
+				int tableY = boxY + 10;
+				for (int row = 0; row < Customer.VERTICAL_TABLE.Length; row++)
 				{
-					int[] array13 = Customer.VERTICAL_TABLE[num72];
-					int num73 = array13[0];
+					int[] ageRow = Customer.VERTICAL_TABLE[row];
+					int customerKind = ageRow[0];
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[num73], (float)num70, (float)num71, 17);
-					for (int num74 = 0; num74 < array13.Length; num74++)
+					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[customerKind], (float)tableX, (float)tableY, 17);
+					for (int col = 0; col < ageRow.Length; col++)
 					{
-						int[] evenlyDivisionArea2 = this.apdat_.GetEvenlyDivisionArea(num70 + 29, array10[MyFormBase.WNDRET_BOX_RIGHT] - 10, 1, num74, array13.Length);
-						num73 = array13[num74];
-						if (num74 == 0)
+						int[] cell = this.apdat_.GetEvenlyDivisionArea(tableX + 29, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, 1, col, ageRow.Length);
+						customerKind = ageRow[col];
+						if (col == 0)
 						{
 							g.SetColor(AppData.COLOR_AFFINITY_MALE);
 						}
@@ -803,68 +803,68 @@ namespace form
 						{
 							g.SetColor(AppData.COLOR_AFFINITY_FEMALE);
 						}
-						g.FillRect((float)evenlyDivisionArea2[0], (float)(num71 - 3), (float)(evenlyDivisionArea2[1] - evenlyDivisionArea2[0]), 18f);
-						int num75 = recipe_.affinities_[num73];
-						int num76 = IngredientData.AFFINITY_NUM[num75];
-						int num77 = IngredientData.AFFINITY_SEB[num75];
-						int num78 = 9;
+						g.FillRect((float)cell[0], (float)(tableY - 3), (float)(cell[1] - cell[0]), 18f);
+						int affinity = recipe.affinities_[customerKind];
+						int iconCount = IngredientData.AFFINITY_NUM[affinity];
+						int iconSeb = IngredientData.AFFINITY_SEB[affinity];
+						int iconPitch = 9;
 						// Four or more icons are packed at 7px instead of 9px so they fit the
 						// cell.
-						if (num76 >= 4)
+						if (iconCount >= 4)
 						{
-							num78 = 7;
+							iconPitch = 7;
 						}
-						int num79 = num71;
+						int iconY = tableY;
 						// A qlist2_ entry of -1 means no animation is running for that cell.
-						if (this.qlist2_[1][num73] != -1)
+						if (this.qlist2_[1][customerKind] != -1)
 						{
-							num79 -= array12[AppData.ClampMax(this.qlist2_[1][num73], array12.Length - 1)];
+							iconY -= bounce[AppData.ClampMax(this.qlist2_[1][customerKind], bounce.Length - 1)];
 						}
-						int num80 = evenlyDivisionArea2[0] + (evenlyDivisionArea2[1] - evenlyDivisionArea2[0]) / 2 - (num76 - 1) * num78 / 2;
-						for (int num81 = 0; num81 < num76; num81++)
+						int iconX = cell[0] + (cell[1] - cell[0]) / 2 - (iconCount - 1) * iconPitch / 2;
+						for (int icon = 0; icon < iconCount; icon++)
 						{
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)(num80 + num81 * num78), (float)num79, num77, 11, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)(iconX + icon * iconPitch), (float)iconY, iconSeb, 11, 2);
 						}
 					}
-					num71 += 19;
+					tableY += 19;
 				}
-				num48 = num50 + num52 + 5;
+				y = boxY + boxHeight + 5;
 				// Four element rows are laid out as two columns of two, with i/2 selecting the
 				// column and i%2 the row.
-				for (int num82 = 0; num82 < 4; num82++)
+				for (int element = 0; element < 4; element++)
 				{
-					int[] evenlyDivisionArea3 = this.apdat_.GetEvenlyDivisionArea(array10[MyFormBase.WNDRET_BOX_LEFT], array10[MyFormBase.WNDRET_BOX_RIGHT], 0, num82 / 2, 2);
-					num55 = num48 + num82 % 2 * 19 + 2;
-					this.apdat_.resCom_.DrawSeb(g, (float)evenlyDivisionArea3[0], (float)(num55 - 4), 54, num82);
-					int num83 = num55;
-					if (this.qlist2_[2][num82] != -1)
+					int[] cell = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT], wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, element / 2, 2);
+					rowY = y + element % 2 * 19 + 2;
+					this.apdat_.resCom_.DrawSeb(g, (float)cell[0], (float)(rowY - 4), 54, element);
+					int rankY = rowY;
+					if (this.qlist2_[2][element] != -1)
 					{
-						num83 -= array12[AppData.ClampMax(this.qlist2_[2][num82], array12.Length - 1)];
+						rankY -= bounce[AppData.ClampMax(this.qlist2_[2][element], bounce.Length - 1)];
 					}
-					this.apdat_.resCom_.DrawSebAnchor(g, (float)(evenlyDivisionArea3[0] + 16 + 20), (float)(num83 + 11), 78, recipe_.elementRank_[num82], 68);
-					int num84 = evenlyDivisionArea3[0] + 40;
-					int num85 = evenlyDivisionArea3[1] - 30;
-					int num86 = num85 - num84;
-					this.apdat_.DrawRankingGauge(g, num84, num55 + 1, num86, recipe_.elementsPoint_[num82], recipe_.GetRankUpPoint(num82), 0);
+					this.apdat_.resCom_.DrawSebAnchor(g, (float)(cell[0] + 16 + 20), (float)(rankY + 11), 78, recipe.elementRank_[element], 68);
+					int gaugeX = cell[0] + 40;
+					int gaugeRight = cell[1] - 30;
+					int gaugeWidth = gaugeRight - gaugeX;
+					this.apdat_.DrawRankingGauge(g, gaugeX, rowY + 1, gaugeWidth, recipe.elementsPoint_[element], recipe.GetRankUpPoint(element), 0);
 					// A pending score change is shown beside the gauge as green for a gain or red
 					// for a loss. The gain slides in with a step capped at 3.
-					if (this.qlist2_[0][num82] != -1 && this.qlist1_[1][num82] != 0)
+					if (this.qlist2_[0][element] != -1 && this.qlist1_[1][element] != 0)
 					{
-						if (this.qlist1_[1][num82] > 0)
+						if (this.qlist1_[1][element] > 0)
 						{
-							this.apdat_.DrawNumImage(g, 47, ";", (long)this.qlist1_[1][num82], string.Empty, num85 + AppData.ClampMax(this.qlist2_[0][num82], 3), num55 + 1);
+							this.apdat_.DrawNumImage(g, 47, ";", (long)this.qlist1_[1][element], string.Empty, gaugeRight + AppData.ClampMax(this.qlist2_[0][element], 3), rowY + 1);
 						}
-						else if (this.qlist1_[1][num82] < 0)
+						else if (this.qlist1_[1][element] < 0)
 						{
-							this.apdat_.DrawNumImage(g, 48, ";", (long)(-this.qlist1_[1][num82]), string.Empty, num85 + 3, num55 + 1);
+							this.apdat_.DrawNumImage(g, 48, ";", (long)(-this.qlist1_[1][element]), string.Empty, gaugeRight + 3, rowY + 1);
 						}
 					}
 				}
 				// The judge's portrait appears from frame -10, and the comment text starts at
 				// frame 0.
-				if (this.mode_ == 1 && this.frame_ >= -10 && array11 != null)
+				if (this.mode_ == 1 && this.frame_ >= -10 && comment != null)
 				{
-					int num87 = num49 + 30;
+					int textX = boxX + 30;
 					if (this.frame_ >= 0)
 					{
 						if (this.textLay_ == null)
@@ -872,7 +872,7 @@ namespace form
 							this.textLay_ = new kairo.unity.ui.TextLayout();
 							this.textLay_.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(7, 7, 7));
 							this.textLay_.SetSpeed(2000);
-							this.textLay_.SetSize((float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 5 - num87), 28f);
+							this.textLay_.SetSize((float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - textX), 28f);
 							this.textLay_.SetFontSize(10);
 							this.textLay_.SetLineSpace(4);
 							this.textLay_.SetAnchor(32);
@@ -881,70 +881,70 @@ namespace form
 						// of restarting.
 						if (this.frame_ == 0)
 						{
-							this.textLay_.SetText((string)array11[1]);
+							this.textLay_.SetText((string)comment[1]);
 						}
-						this.textLay_.Draw(g, (float)num87, (float)(num53 + 3));
+						this.textLay_.Draw(g, (float)textX, (float)(dividerY + 3));
 						// The continue prompt appears only after the text has finished and every
 						// score animation and pending delta is cleared.
 						if (this.frame_ > 5 && this.textLay_.IsEnd())
 						{
-							bool flag4 = true;
-							for (int num74 = 0; num74 < this.qlist2_.Length; num74++)
+							bool settled = true;
+							for (int list = 0; list < this.qlist2_.Length; list++)
 							{
-								for (int num81 = 0; num81 < this.qlist2_[num74].Length; num81++)
+								for (int slot = 0; slot < this.qlist2_[list].Length; slot++)
 								{
-									if (this.qlist2_[num74][num81] != -1)
+									if (this.qlist2_[list][slot] != -1)
 									{
-										flag4 = false;
+										settled = false;
 									}
 								}
 							}
-							for (int num88 = 0; num88 < this.qlist1_[0].Length; num88++)
+							for (int element = 0; element < this.qlist1_[0].Length; element++)
 							{
-								if (this.qlist1_[0][num88] != 0)
+								if (this.qlist1_[0][element] != 0)
 								{
-									flag4 = false;
+									settled = false;
 								}
 							}
-							if (flag4)
+							if (settled)
 							{
-								this.apdat_.resCom_.seb[27].Draw(g, (float)(array10[MyFormBase.WNDRET_BOX_RIGHT] - 8), (float)(num53 + 30), this.apdat_.resCom_.img, -1);
+								this.apdat_.resCom_.seb[27].Draw(g, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 8), (float)(dividerY + 30), this.apdat_.resCom_.img, -1);
 								this.apdat_.resCom_.seb[27].Frame();
 							}
 						}
 					}
-					int num89 = 3;
+					int face = 3;
 					if (this.frame_ >= 0)
 					{
-						int num66 = ((JInteger)array11[5]).IntValue();
-						if (num66 == 1)
+						int reaction = ((JInteger)comment[5]).IntValue();
+						if (reaction == 1)
 						{
-							num89 = 2;
+							face = 2;
 						}
-						else if (num66 == 2)
+						else if (reaction == 2)
 						{
-							num89 = 4;
+							face = 4;
 						}
 						else
 						{
-							num89 = 1;
+							face = 1;
 						}
 					}
-					this.apdat_.DrawHuman(g, num49 + 14, num50 + num52 - 3, 7, 0, ((JInteger)array11[0]).IntValue(), 0, -1, num89);
+					this.apdat_.DrawHuman(g, boxX + 14, boxY + boxHeight - 3, 7, 0, ((JInteger)comment[0]).IntValue(), 0, -1, face);
 				}
-				num48 = GetBoxFooterY(array10[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 				// Modes 2 and 3 show the result dialog, centered on a 240px game area. The y_
 				// shift is undone in the finally block so later frames start from the original
 				// offset.
 				if (this.mode_ == 2 || this.mode_ == 3)
 				{
-					int num90 = this.y_;
+					int savedY = this.y_;
 					this.y_ += 23;
-					int num91 = this.x_ + (this.view_.GetGameWidth() - 240) / 2;
-					int num92 = this.y_ + (this.view_.GetGameHeight() - 240) / 2;
+					int originX = this.x_ + (this.view_.GetGameWidth() - 240) / 2;
+					int originY = this.y_ + (this.view_.GetGameHeight() - 240) / 2;
 					g.BeginGLRender(true);
-					g.PushOrigin(num91, num92, false);
+					g.PushOrigin(originX, originY, false);
 					try
 					{
 						if (this.mode_ == 2)
@@ -954,74 +954,74 @@ namespace form
 						}
 						else if (this.mode_ == 3)
 						{
-							int[] array14 = this.DrawWindow(g, 186, 154, recipe_.name_, 8, 8, 8, MyFormBase.WNDFLAG_BOX);
-							g.ClipRect((float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)(array14[MyFormBase.WNDRET_BOX_TOP] + 2), (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - array14[MyFormBase.WNDRET_BOX_LEFT] - 4), (float)(array14[MyFormBase.WNDRET_BOX_BOTTOM] - array14[MyFormBase.WNDRET_BOX_TOP] - 4), true);
-							int num93 = 81;
-							int num94 = array14[MyFormBase.WNDRET_BOX_TOP] + 8;
-							this.apdat_.resCook_.DrawSeb(g, (float)num93, (float)num94, 0, 0);
+							int[] result = this.DrawWindow(g, 186, 154, recipe.name_, 8, 8, 8, MyFormBase.WNDFLAG_BOX);
+							g.ClipRect((float)(result[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)(result[MyFormBase.WNDRET_BOX_TOP] + 2), (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - result[MyFormBase.WNDRET_BOX_LEFT] - 4), (float)(result[MyFormBase.WNDRET_BOX_BOTTOM] - result[MyFormBase.WNDRET_BOX_TOP] - 4), true);
+							int dishX = 81;
+							int dishY = result[MyFormBase.WNDRET_BOX_TOP] + 8;
+							this.apdat_.resCook_.DrawSeb(g, (float)dishX, (float)dishY, 0, 0);
 							// select_ reveals the result in steps: 1 shows taste, 2 shows price,
 							// and 3 slides in the plate with the effects and prompt.
 							if (this.select_ >= 3)
 							{
 								if (this.select_ == 3)
 								{
-									this.apdat_.resPlate_.DrawSeb(g, (float)Graph.Easing(num93 - 50, num93, 3, this.frame_, 50), (float)num94, 0, recipe_.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, (float)Graph.Easing(dishX - 50, dishX, 3, this.frame_, 50), (float)dishY, 0, recipe.plate_);
 								}
 								else
 								{
-									this.apdat_.resPlate_.DrawSeb(g, (float)num93, (float)num94, 0, recipe_.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, (float)dishX, (float)dishY, 0, recipe.plate_);
 								}
 							}
 							if (this.select_ >= 1 || this.frame_ > 5)
 							{
-								this.apdat_.DrawCooks(g, num93, num94, recipe_.cookType_, recipe_.contents_, false, -1, 0, false);
+								this.apdat_.DrawCooks(g, dishX, dishY, recipe.cookType_, recipe.contents_, false, -1, 0, false);
 							}
 							g.PopClip();
-							int num95 = num94 + 70 + 7;
+							int lineY = dishY + 70 + 7;
 							if (this.select_ >= 1)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-								g.DrawString("美味しさ", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)num95, 17);
+								g.DrawString("美味しさ", (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)lineY, 17);
 								if (value1_ != 0)
 								{
-									this.apdat_.DrawNumImage(g, 76, (long)this.value1_, array14[MyFormBase.WNDRET_BOX_RIGHT] - 35, num95, 0, 4);
+									this.apdat_.DrawNumImage(g, 76, (long)this.value1_, result[MyFormBase.WNDRET_BOX_RIGHT] - 35, lineY, 0, 4);
 								}
 								// An icon marks a value that beats the stored record in the save
 								// ints.
 								if (this.value1_ > this.apdat_.save_.ints[67])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(num95 + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(lineY + 2), 2);
 								}
 							}
-							num95 += 18;
+							lineY += 18;
 							if (this.select_ >= 2)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-								g.DrawString("価格", (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)num95, 17);
+								g.DrawString("価格", (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)lineY, 17);
 								if (this.value2_ != 0)
 								{
-									this.apdat_.DrawMoney(g, array14[MyFormBase.WNDRET_BOX_RIGHT] - 35, num95 + 1, (long)this.value2_, 4, 80);
+									this.apdat_.DrawMoney(g, result[MyFormBase.WNDRET_BOX_RIGHT] - 35, lineY + 1, (long)this.value2_, 4, 80);
 								}
 								if (this.value2_ > this.apdat_.save_.ints[68])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(num95 + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(lineY + 2), 2);
 								}
 							}
 							if (this.select_ >= 3)
 							{
-								this.apdat_.resGame_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)array14[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
-								this.apdat_.resGame_.DrawSeb(g, (float)(array14[MyFormBase.WNDRET_BOX_RIGHT] - 5), (float)array14[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
+								this.apdat_.resGame_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
+								this.apdat_.resGame_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 5), (float)result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
 							}
 							if (this.select_ >= 3)
 							{
-								this.apdat_.resCom_.seb[27].Draw(g, 120f, (float)(array10[MyFormBase.WNDRET_BOX_BOTTOM] + 3), this.apdat_.resCom_.img, -1);
+								this.apdat_.resCom_.seb[27].Draw(g, 120f, (float)(wnd[MyFormBase.WNDRET_BOX_BOTTOM] + 3), this.apdat_.resCom_.img, -1);
 								this.apdat_.resCom_.seb[27].Frame();
 							}
 						}
 					}
 					finally
 					{
-						this.y_ = num90;
+						this.y_ = savedY;
 						g.PopOrigin();
 						g.EndGLRender(false);
 					}
@@ -1031,72 +1031,72 @@ namespace form
 			}
 			else if (this.type_ == 28)
 			{
-				int[] array15 = this.DrawWindow(g, 218, 186, "開発者の選択", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
-				int num96 = array15[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int num97 = GetBoxHeaderY(array15[MyFormBase.WNDRET_BOX_TOP]);
-				int num98 = this.tabs_[this.page_];
-				this.DrawCharacterList(g, array15, num98, this.list1_, 5, this.list2_);
-				num96 = array15[MyFormBase.WNDRET_BOX_LEFT] + 5;
-				num97 = array15[MyFormBase.WNDRET_BOX_BOTTOM] - 21 - 16;
+				int[] wnd = this.DrawWindow(g, 218, 186, "開発者の選択", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
+				int x = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
+				int y = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
+				int tabContent = this.tabs_[this.page_];
+				this.DrawCharacterList(g, wnd, tabContent, this.list1_, 5, this.list2_);
+				x = wnd[MyFormBase.WNDRET_BOX_LEFT] + 5;
+				y = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 21 - 16;
 				// Gathers the character ids whose list2_ flag is 1; these are the selected
 				// developers whose powers are summed.
 				kairo.unity.util.FastVector fastVector = new kairo.unity.util.FastVector();
-				for (int num56 = 0; num56 < this.list2_.Length; num56++)
+				for (int i = 0; i < this.list2_.Length; i++)
 				{
-					if (this.list2_[num56] == 1)
+					if (this.list2_[i] == 1)
 					{
-						fastVector.AddElement(new JInteger(this.list1_[num56]));
+						fastVector.AddElement(new JInteger(this.list1_[i]));
 					}
 				}
 				int cookPower = this.apdat_.GetCookPower(fastVector);
 				int judgePower = this.apdat_.GetJudgePower(fastVector);
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(array15[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)num97, (float)(array15[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)num97, 1f);
-				num97 += 3;
+				g.DrawLine((float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)y, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				y += 3;
 				g.SetColor(60, 100, 200);
-				g.DrawString(MyFormBase.LF("10,,+1"), "計", (float)(num96 + 1), (float)num97, 17);
+				g.DrawString(MyFormBase.LF("10,,+1"), "計", (float)(x + 1), (float)y, 17);
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				if (MyFormBase.Jp())
 				{
-					g.DrawLine((float)(num96 + 14), (float)(num97 - 3), (float)(num96 + 14), (float)(num97 - 4 + 18), 1f);
+					g.DrawLine((float)(x + 14), (float)(y - 3), (float)(x + 14), (float)(y - 4 + 18), 1f);
 				}
 				else
 				{
-					g.DrawLine((float)(num96 + 30), (float)(num97 - 3), (float)(num96 + 30), (float)(num97 - 4 + 18), 1f);
+					g.DrawLine((float)(x + 30), (float)(y - 3), (float)(x + 30), (float)(y - 4 + 18), 1f);
 				}
 				g.SetColor(30, 30, 30);
 				// Shows selected count over the value1_ limit; the two numbers are tab-joined for
 				// LT.
-				g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> / <1> 人", AppData.Sum(this.list2_) + "\t" + this.value1_), (float)(num96 + 102 - 3), (float)num97, 4);
+				g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> / <1> 人", AppData.Sum(this.list2_) + "\t" + this.value1_), (float)(x + 102 - 3), (float)y, 4);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-				for (int num99 = 0; num99 < data.Character.TRIAL_STATUS.Length; num99++)
+				for (int column = 0; column < data.Character.TRIAL_STATUS.Length; column++)
 				{
-					int num100 = data.Character.TRIAL_STATUS[num99];
-					int num101 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num99 - 1) * 40;
+					int status = data.Character.TRIAL_STATUS[column];
+					int valueX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - column - 1) * 40;
 					g.SetColor(30, 30, 30);
-					if (num100 == 1)
+					if (status == 1)
 					{
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookPower), (float)num101, (float)num97, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookPower), (float)valueX, (float)y, 4);
 					}
-					if (num100 == 2)
+					if (status == 2)
 					{
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(judgePower), (float)num101, (float)num97, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(judgePower), (float)valueX, (float)y, 4);
 					}
 					g.SetColor(AppData.COLOR_RULED_LINE);
-					g.DrawLine((float)(num101 - 30), (float)(num97 - 3), (float)(num101 - 30), (float)(array15[MyFormBase.WNDRET_BOX_BOTTOM] - 3), 1f);
+					g.DrawLine((float)(valueX - 30), (float)(y - 3), (float)(valueX - 30), (float)(wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 3), 1f);
 				}
-				num97 += 14;
+				y += 14;
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(array15[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)num97, (float)(array15[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)num97, 1f);
-				num97 += 3;
+				g.DrawLine((float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)y, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				y += 3;
 				g.SetColor(60, 100, 200);
-				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, (float)(num96 + (array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 40 - 30 - num96) / 2), (float)num97, 2);
+				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, (float)(x + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 40 - 30 - x) / 2), (float)y, 2);
 				IngredientData mainIngredientData = this.recipe_.GetMainIngredientData();
-				for (int num102 = 0; num102 < data.Character.TRIAL_STATUS.Length; num102++)
+				for (int column = 0; column < data.Character.TRIAL_STATUS.Length; column++)
 				{
-					int num103 = array15[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - num102 - 1) * 40;
+					int valueX = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - column - 1) * 40;
 					g.SetColor(30, 30, 30);
-					if (num102 == 0)
+					if (column == 0)
 					{
 						// The cooking difficulty turns red when the combined cook power falls
 						// short of it.
@@ -1104,17 +1104,17 @@ namespace form
 						{
 							g.SetColor(255, 0, 0);
 						}
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(mainIngredientData.cookDifficulty_), (float)num103, (float)num97, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(mainIngredientData.cookDifficulty_), (float)valueX, (float)y, 4);
 					}
 					else
 					{
 						// Non-Japanese layouts move judge-difficulty icon 5 right by 2px.
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)(num103 + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(num97 + 11), 42, mainIngredientData.judgeDifficulty_, 68);
+						this.apdat_.resCom_.DrawSebAnchor(g, (float)(valueX + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(y + 11), 42, mainIngredientData.judgeDifficulty_, 68);
 					}
 				}
-				num97 = GetBoxFooterY(array15[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-				g.DrawString("調理を行う人を選んでください", 120f, (float)num97, 2);
+				g.DrawString("調理を行う人を選んでください", 120f, (float)y, 2);
 				return;
 			}
 			else
