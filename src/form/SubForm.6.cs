@@ -54,16 +54,16 @@ namespace form
 					if (this.chipModel_.upkeep_ != 0)
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(this.chipModel_.name_, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + (120 - wnd[MyFormBase.WNDRET_BOX_LEFT]) / 2), (float)y, 2);
+						g.DrawString(this.chipModel_.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + (120 - wnd[MyFormBase.WNDRET_BOX_LEFT]) / 2, y, 2);
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, (float)y, 17);
+						g.DrawString(MyFormBase.LF(",+15"), "維持費", 120f, y, 17);
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", (float)wnd[MyFormBase.WNDRET_BOX_RIGHT], (float)y, 4);
+						g.DrawString((this.chipModel_.upkeep_ != 0) ? MyFormBase.YEN((long)this.chipModel_.upkeep_) : "--", wnd[MyFormBase.WNDRET_BOX_RIGHT], y, 4);
 					}
 					else
 					{
 						g.SetColor(30, 30, 30);
-						g.DrawString(this.chipModel_.name_, 120f, (float)y, 2);
+						g.DrawString(this.chipModel_.name_, 120f, y, 2);
 					}
 				}
 				// baseSpecs, bonusSpecs and totalSpecs hold the base, bonus and total values for each of the
@@ -136,57 +136,57 @@ namespace form
 						if (this.chipModel_.type_ == 3)
 						{
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
-							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1), (float)(tableWidth - 1 + 2), 16f);
-							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1 + 16), (float)(tableWidth - 1 + 2), 16f);
-							g.DrawRect((float)(specX + 42), (float)(y - 3), (float)(tableWidth - 42 - 4), (float)(tableHeight - 1));
+							g.DrawRect(specX - 5, y + 12 + 1, tableWidth - 1 + 2, 16f);
+							g.DrawRect(specX - 5, y + 12 + 1 + 16, tableWidth - 1 + 2, 16f);
+							g.DrawRect(specX + 42, y - 3, tableWidth - 42 - 4, tableHeight - 1);
 							// Index 0 of specTable_ picks which spec is shown. Unlike the non-seat
 							// branch, it is used here to index SPECNAMES and baseSpecs before it is
 							// checked against -1.
 							int firstSpec = this.chipModel_.specTable_[0];
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(specX + 42 + (tableWidth - 42) / 2), (float)y, 2);
+							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], specX + 42 + (tableWidth - 42) / 2, y, 2);
 							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)(specX + 5), (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "基本", specX + 5, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
+							g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), specX + tableWidth - 15, y, 4);
 							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)(specX + 5), (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", specX + 5, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
+							g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), specX + tableWidth - 15, y, 4);
 							y += 20;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString("合計", (float)(specX + 5), (float)y, 17);
+							g.DrawString("合計", specX + 5, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), (float)(specX + tableWidth - 15), (float)y, 4);
+								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), specX + tableWidth - 15, y, 4);
 							}
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(ChipModel.SPECNAMES[0], (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
+							g.DrawString(ChipModel.SPECNAMES[0], wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, y, 17);
 							// A base of 0 in slot 0 is shown as "--" instead of a number image.
 							if (baseSpecs[0] == 0)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-								g.DrawString("--", (float)(specX - 13), (float)y, 4);
+								g.DrawString("--", specX - 13, y, 4);
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, 71, (long)slot0Total, specX - 13, y, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, slot0Total, specX - 13, y, 0, 4);
 							}
 						}
 						else
 						{
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(206, 187, 153));
-							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1), (float)(tableWidth - 1 + 2), 16f);
-							g.DrawRect((float)(specX - 5), (float)(y + 12 + 1 + 16), (float)(tableWidth - 1 + 2), 16f);
+							g.DrawRect(specX - 5, y + 12 + 1, tableWidth - 1 + 2, 16f);
+							g.DrawRect(specX - 5, y + 12 + 1 + 16, tableWidth - 1 + 2, 16f);
 							// Column offsets and widths differ between the Japanese and other
 							// layouts to fit label lengths.
 							int columnOffset = MyFormBase.Jp() ? 32 : 30;
 							int columnWidth = MyFormBase.Jp() ? 31 : 35;
-							g.DrawRect((float)(specX + columnOffset), (float)(y - 3), (float)columnWidth, (float)(tableHeight - 1));
-							g.DrawRect(specX + columnOffset + columnWidth, y - 3, (float)(tableWidth - 67 - (MyFormBase.Jp() ? 0 : 2)), (float)(tableHeight - 1));
+							g.DrawRect(specX + columnOffset, y - 3, columnWidth, tableHeight - 1);
+							g.DrawRect(specX + columnOffset + columnWidth, y - 3, tableWidth - 67 - (MyFormBase.Jp() ? 0 : 2), tableHeight - 1);
 							int firstSpec = this.chipModel_.specTable_[0];
 							int secondSpec = this.chipModel_.specTable_[1];
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
@@ -194,58 +194,58 @@ namespace form
 							// and values are skipped.
 							if (firstSpec != -1)
 							{
-								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], (float)(x + 14), (float)y, 2);
+								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[firstSpec], x + 14, y, 2);
 							}
 							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], (float)(x + 28 + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (x + 28)) / 2 + 2), (float)y, 2);
+								g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[secondSpec], x + 28 + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (x + 28)) / 2 + 2, y, 2);
 							}
 							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "基本", (float)specX, (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "基本", specX, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
+								g.DrawString(JString.ValueOf(baseSpecs[firstSpec]), x + 28 - 2, y, 4);
 							}
 							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)baseSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)baseSpecs[secondSpec]), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 							}
 							y += 16;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", (float)specX, (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "ﾎﾞｰﾅｽ", specX, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
 							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
+								g.DrawString(JString.ValueOf(bonusSpecs[firstSpec]), x + 28 - 2, y, 4);
 							}
 							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)bonusSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)bonusSpecs[secondSpec]), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 							}
 							y += 20;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), "合計", (float)specX, (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), "合計", specX, y, 17);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							if (firstSpec != -1)
 							{
-								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), (float)(x + 28 - 2), (float)y, 4);
+								g.DrawString(JString.ValueOf(totalSpecs[firstSpec]), x + 28 - 2, y, 4);
 							}
 							if (secondSpec != -1)
 							{
-								g.DrawString(MyFormBase.YEN("\\", (long)totalSpecs[secondSpec]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+								g.DrawString(MyFormBase.YEN("\\", (long)totalSpecs[secondSpec]), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4);
 							}
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
+							g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], wnd[MyFormBase.WNDRET_BOX_LEFT] + 10, y, 17);
 							if (baseSpecs[0] == 0)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-								g.DrawString("--", (float)(specX - 13), (float)y, 4);
+								g.DrawString("--", specX - 13, y, 4);
 							}
 							else
 							{
-								this.apdat_.DrawNumImage(g, 71, (long)slot0Total, specX - 13, y, 0, 4);
+								this.apdat_.DrawNumImage(g, 71, slot0Total, specX - 13, y, 0, 4);
 							}
 						}
 						y += 16;
@@ -266,7 +266,7 @@ namespace form
 							clipHeight += 16;
 						}
 					}
-					g.SetClip((float)clipX, (float)clipY, (float)clipWidth, (float)clipHeight);
+					g.SetClip(clipX, clipY, clipWidth, clipHeight);
 					int extraWidth = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
 					int extraHeight = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
 					// Centers the isometric preview; (width-1 - height-1) * 15 moves it to offset
@@ -308,8 +308,8 @@ namespace form
 					{
 						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 54;
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, (float)rowY, 4);
-						this.apdat_.DrawNumImage(g, 71, ":", (long)totalSpecs[0], string.Empty, 125, rowY, 0);
+						g.DrawString(MyFormBase.LF("10,,+1"), ChipModel.SPECNAMES[0], 115f, rowY, 4);
+						this.apdat_.DrawNumImage(g, 71, ":", totalSpecs[0], string.Empty, 125, rowY, 0);
 					}
 					int explainY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
 					int explainHeight = 28;
@@ -324,11 +324,11 @@ namespace form
 						{
 							explain = this.chipModel_.explain2_;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, explain, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)explainY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+						kairo.unity.ui.TextLayout.Draw(g, explain, wnd[MyFormBase.WNDRET_BOX_LEFT] + 8, explainY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16, explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 					}
 					else
 					{
-						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 8), (float)explainY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16), (float)explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
+						kairo.unity.ui.TextLayout.Draw(g, "玄関から辿りつけません", wnd[MyFormBase.WNDRET_BOX_LEFT] + 8, explainY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - wnd[MyFormBase.WNDRET_BOX_LEFT] - 16, explainHeight, kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0), 4, 34);
 					}
 					y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 					// Models with flag 131072 offer the use-item command. It is drawn in gray
@@ -364,7 +364,7 @@ namespace form
 						if (this.apdat_.trialRecipe_ != null)
 						{
 							g.SetColor(128, 128, 128);
-							g.DrawString("創作寿司の試作中", 120f, (float)y, 2);
+							g.DrawString("創作寿司の試作中", 120f, y, 2);
 							return;
 						}
 						g.SetColor(30, 30, 30);
@@ -380,14 +380,14 @@ namespace form
 				else if (tabContent == 2)
 				{
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("相性によって品質と料金が更にｱｯﾌﾟ", 120f, (float)y, 2);
+					g.DrawString("相性によって品質と料金が更にｱｯﾌﾟ", 120f, y, 2);
 					y = wnd[MyFormBase.WNDRET_BOX_TOP] + 7 + 18;
 					for (int k = 0; k < Customer.VERTICAL_TABLE.Length; k++)
 					{
 						int[] ageRow = Customer.VERTICAL_TABLE[k];
 						rowY = y + 6 + k * 22;
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[ageRow[0]], (float)contentX, (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[ageRow[0]], contentX, rowY, 17);
 						for (int l = 0; l < ageRow.Length; l++)
 						{
 							int customerKind = ageRow[l];
@@ -409,10 +409,10 @@ namespace form
 									g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
 									s = "女性";
 								}
-								g.DrawString(s, (float)(evenlyDivisionArea[0] + cellWidth / 2), (float)(rowY - 22), 2);
+								g.DrawString(s, evenlyDivisionArea[0] + cellWidth / 2, rowY - 22, 2);
 							}
 							g.SetColor(220, 240, 255);
-							g.FillRect((float)evenlyDivisionArea[0], (float)(rowY - 4), (float)cellWidth, 20f);
+							g.FillRect(evenlyDivisionArea[0], rowY - 4, cellWidth, 20f);
 							int affinity = affinities_[customerKind];
 							int num28 = 0;
 							// The number of affinity icons comes from AFFINITY_NUM. Levels below 2
@@ -427,7 +427,7 @@ namespace form
 								int iconX = evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 2 - (iconCount - 1) * 5;
 								for (int m = 0; m < iconCount; m++)
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(iconX + m * 10), (float)rowY, iconSeb, 11);
+									this.apdat_.resCom_.DrawSeb(g, iconX + m * 10, rowY, iconSeb, 11);
 								}
 							}
 						}
@@ -438,12 +438,12 @@ namespace form
 					// sushi-coin facility.
 					if (this.chipModel_.specialEffect_ == 0)
 					{
-						this.apdat_.resGame_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(y - 3), 68);
-						g.DrawString("食欲を増す効果がある施設です", 130f, (float)y, 2);
+						this.apdat_.resGame_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 5, y - 3, 68);
+						g.DrawString("食欲を増す効果がある施設です", 130f, y, 2);
 						return;
 					}
-					this.apdat_.resCom_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)(y - 2), 79);
-					g.DrawString("すしコインがGET出来る施設です", 130f, (float)y, 2);
+					this.apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 5, y - 2, 79);
+					g.DrawString("すしコインがGET出来る施設です", 130f, y, 2);
 					return;
 				}
 				else if (tabContent == 1)
@@ -471,7 +471,7 @@ namespace form
 						clipWidth = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - clipX;
 						x = 90;
 					}
-					g.SetClip((float)clipX, (float)clipY, (float)clipWidth, (float)clipHeight);
+					g.SetClip(clipX, clipY, clipWidth, clipHeight);
 					int extraWidth = this.chipModel_.GetWidthNum(this.buildFrame_) - 1;
 					int extraHeight = this.chipModel_.GetHeightNum(this.buildFrame_) - 1;
 					int previewX = x - (-extraWidth + extraHeight) * 30 / 2;
@@ -486,13 +486,13 @@ namespace form
 					{
 						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF(",-20"), "職人", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)rowY, 17);
+						g.DrawString(MyFormBase.LF(",-20"), "職人", wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, rowY, 17);
 						g.SetColor(30, 30, 30);
-						g.DrawString(MyFormBase.LF(",-20"), MyFormBase.LT("<0>人", (long)this.apdat_.staves_.elementCount), 110f, (float)rowY, 4);
+						g.DrawString(MyFormBase.LF(",-20"), MyFormBase.LT("<0>人", (long)this.apdat_.staves_.elementCount), 110f, rowY, 4);
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF(",-22"), "調理場", 130f, (float)rowY, 17);
+						g.DrawString(MyFormBase.LF(",-22"), "調理場", 130f, rowY, 17);
 						g.SetColor(30, 30, 30);
-						g.DrawString(MyFormBase.LF(",+18"), MyFormBase.LT("<0>個", (long)this.apdat_.map_.modelTypeTable_[4].elementCount), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 30), (float)rowY, 4);
+						g.DrawString(MyFormBase.LF(",+18"), MyFormBase.LT("<0>個", (long)this.apdat_.map_.modelTypeTable_[4].elementCount), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 30, rowY, 4);
 					}
 					else
 					{
@@ -505,25 +505,25 @@ namespace form
 							rowY -= 5;
 						}
 						g.SetColor(30, 30, 30);
-						g.DrawString((cookCharacter == null) ? "職人が未設定" : cookCharacter.name_, (float)nameX, (float)rowY, 2);
+						g.DrawString((cookCharacter == null) ? "職人が未設定" : cookCharacter.name_, nameX, rowY, 2);
 						rowY += 20;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[1], (float)x, (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[1], x, rowY, 17);
 						g.SetColor(30, 30, 30);
 						if (cookCharacter != null)
 						{
-							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(cookCharacter.status_[1]), (float)(nameX - 3), (float)rowY, 4);
+							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(cookCharacter.status_[1]), nameX - 3, rowY, 4);
 						}
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[3], (float)(nameX + 3), (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[3], nameX + 3, rowY, 17);
 						g.SetColor(30, 30, 30);
 						if (cookCharacter != null)
 						{
-							g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookCharacter.status_[3]), (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)rowY, 4);
+							g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookCharacter.status_[3]), wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY, 4);
 						}
 						rowY += 16;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[0], (float)x, (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), data.Character.STATUSNAME[0], x, rowY, 17);
 						g.SetColor(30, 30, 30);
 						if (cookCharacter != null)
 						{
@@ -532,18 +532,18 @@ namespace form
 							{
 								power = cook.power_;
 							}
-							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(power), (float)(nameX - 3), (float)rowY, 4);
+							g.DrawString(MyFormBase.LF("10,-10,+1"), JString.ValueOf(power), nameX - 3, rowY, 4);
 							int barX = nameX + 5 - (MyFormBase.Jp() ? 0 : 10);
 							int barRight = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 							int barWidth = barRight - barX;
 							int barY = rowY + 2;
 							int barHeight = 7;
 							g.SetColor(173, 240, 255);
-							g.FillRect((float)barX, (float)barY, (float)barWidth, (float)barHeight);
+							g.FillRect(barX, barY, barWidth, barHeight);
 							g.SetColor(4, 8, 219);
-							g.FillRect((float)(barX + 1), (float)(barY + 1), (float)(barWidth - 2), (float)(barHeight - 2));
+							g.FillRect(barX + 1, barY + 1, barWidth - 2, barHeight - 2);
 							g.SetColor(255, 255, 255);
-							g.FillRect((float)(barX + 2), (float)(barY + 2), (float)(barWidth - 4), (float)(barHeight - 4));
+							g.FillRect(barX + 2, barY + 2, barWidth - 4, barHeight - 4);
 							barWidth -= 4;
 							// Fills the power bar in proportion to current power over max status.
 							// For example, power 30 of 60 on a 96px inner width gives 48px. A max
@@ -552,18 +552,18 @@ namespace form
 							if (barWidth > 0)
 							{
 								g.SetColor(255, 0, 0);
-								g.FillRect((float)(barX + 2), (float)(barY + 2), (float)barWidth, (float)(barHeight - 4));
+								g.FillRect(barX + 2, barY + 2, barWidth, barHeight - 4);
 							}
 						}
 						rowY += 18;
 						rowY += 4;
 						g.SetColor(60, 100, 200);
-						g.DrawString(MyFormBase.LF("10,-10,+1"), "魅力", (float)x, (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("10,-10,+1"), "魅力", x, rowY, 17);
 						if (cookCharacter != null)
 						{
 							// This line dereferences building with only cookCharacter checked. That
 							// holds because this branch runs only when building is non-null.
-							this.apdat_.DrawNumImage(g, 71, ":", (long)building.kitchenComfortable_, string.Empty, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 1, 0, 4);
+							this.apdat_.DrawNumImage(g, 71, ":", building.kitchenComfortable_, string.Empty, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, rowY + 1, 0, 4);
 						}
 						rowY = wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 22;
 						// characterIndex_ 6 offers only "set cook"; any other cook offers "change
@@ -597,18 +597,18 @@ namespace form
 					g.SetColor(60, 100, 200);
 					if (this.mapchip_ == null)
 					{
-						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(wnd[MyFormBase.WNDRET_LEFT] + 5), (float)y, (float)(wnd[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, wnd[MyFormBase.WNDRET_LEFT] + 5, y, wnd[MyFormBase.WNDRET_WIDTH] - 10, 12f, g.GetColor(), 0, 2);
 						return;
 					}
 					// This line is reached only with a mapchip_; without an assigned human the
 					// footer shows the model description.
 					if (building.human_ == null)
 					{
-						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, (float)(wnd[MyFormBase.WNDRET_LEFT] + 5), (float)y, (float)(wnd[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
+						kairo.unity.ui.TextLayout.Draw(g, this.chipModel_.explain_, wnd[MyFormBase.WNDRET_LEFT] + 5, y, wnd[MyFormBase.WNDRET_WIDTH] - 10, 12f, g.GetColor(), 0, 2);
 						return;
 					}
 					this.apdat_.DrawHuman(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 10 - 2, y + 7, 0, 1, cookCharacter.id_);
-					this.apdat_.resCom_.DrawSeb(g, (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3), (float)(y - 3), 69);
+					this.apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT] + 20 - 3, y - 3, 69);
 					g.SetColor(30, 30, 30);
 					// The footer status is chosen by state: a human in state 1 (or none) shows
 					// training or done for the day, states 3, 6 and 7 have fixed messages, and
@@ -617,35 +617,35 @@ namespace form
 					{
 						if (cookCharacter.state_ == 2)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ただいま修業中です。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "本日の業務は終了しました。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 						return;
 					}
 					else
 					{
 						if (cook.state_ == 3)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "創作寿司を開発しています。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (cook.state_ == 6)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "疲れたので休憩中です。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (cook.state_ == 7)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, "ﾚｰﾝが埋まってきたので調整中。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 							return;
 						}
 						if (cook.makeRecipe_ != null)
 						{
-							kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", cook.makeRecipe_.name_), (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+							kairo.unity.ui.TextLayout.Draw(g, MyFormBase.LT("<0>を料理中。", cook.makeRecipe_.name_), wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 							return;
 						}
-						kairo.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", (float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 25), (float)y, (float)(wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6), 12f, g.GetColor(), 0, 1);
+						kairo.unity.ui.TextLayout.Draw(g, "さて、何をしようかな。", wnd[MyFormBase.WNDRET_BOX_LEFT] + 25, y, wnd[MyFormBase.WNDRET_RIGHT] - (wnd[MyFormBase.WNDRET_BOX_LEFT] + 25) - 6, 12f, g.GetColor(), 0, 1);
 						return;
 					}
 				}
@@ -666,7 +666,7 @@ namespace form
 				this.apdat_.DrawBox(g, boxX, boxY, boxX + boxWidth, boxY + boxHeight);
 				int dividerY = boxY + boxHeight - 35;
 				g.SetColor(247, 221, 177);
-				g.DrawLine((float)wnd[MyFormBase.WNDRET_BOX_LEFT], (float)dividerY, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 1), (float)dividerY, 1f);
+				g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT], dividerY, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 1, dividerY, 1f);
 				object[] comment = null;
 				// The first entry of ary1_ is the current judge comment. Slot 0 is the character
 				// id, slot 1 is the text and slot 5 is the reaction kind.
@@ -674,10 +674,10 @@ namespace form
 				{
 					comment = (object[])this.ary1_.elementData[0];
 				}
-				g.SetClip((float)(boxX + 3), (float)(boxY + 3), 97f, (float)(dividerY - (boxY + 3) - 1));
+				g.SetClip(boxX + 3, boxY + 3, 97f, dividerY - (boxY + 3) - 1);
 				int judgeX = boxX + 6;
 				int rowY = boxY + 6;
-				this.apdat_.resGame_.DrawSeb(g, (float)judgeX, (float)rowY, 17);
+				this.apdat_.resGame_.DrawSeb(g, judgeX, rowY, 17);
 				judgeX += 28;
 				rowY += 65;
 				for (int judge = 0; judge < this.list1_.Length; judge++)
@@ -722,7 +722,7 @@ namespace form
 							pose = 5;
 						}
 						this.apdat_.DrawHuman(g, humanX, humanY, AppData.BODY_SETS[AppData.BODY_PARAMS[bodyParam][2]][dir], pose, character3.id_, 0, -1, -1, this.apdat_.trialRecipe_);
-						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
+						this.apdat_.resGame_.DrawSeb(g, plateX, plateY, 9, 0);
 						if (this.frame_ < 15)
 						{
 							this.apdat_.DrawMiniCooks(g, plateX, plateY, this.apdat_.trialRecipe_.cookType_, this.apdat_.trialRecipe_.contents_, true);
@@ -758,13 +758,13 @@ namespace form
 						{
 							this.apdat_.DrawFukidashi(g, humanX, humanY - 30, 29, 0);
 						}
-						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
+						this.apdat_.resGame_.DrawSeb(g, plateX, plateY, 9, 0);
 					}
 					else
 					{
 						bodyParam = 12;
 						this.apdat_.DrawHuman(g, humanX, humanY, AppData.BODY_SETS[AppData.BODY_PARAMS[bodyParam][2]][dir], 0, character3.id_, 0, -1);
-						this.apdat_.resGame_.DrawSeb(g, (float)plateX, (float)plateY, 9, 0);
+						this.apdat_.resGame_.DrawSeb(g, plateX, plateY, 9, 0);
 					}
 				}
 				g.ClearClip();
@@ -790,7 +790,7 @@ namespace form
 					int[] ageRow = Customer.VERTICAL_TABLE[row];
 					int customerKind = ageRow[0];
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[customerKind], (float)tableX, (float)tableY, 17);
+					g.DrawString(MyFormBase.LF("9,-2,+2"), Customer.AGE_NAME[customerKind], tableX, tableY, 17);
 					for (int col = 0; col < ageRow.Length; col++)
 					{
 						int[] cell = this.apdat_.GetEvenlyDivisionArea(tableX + 29, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10, 1, col, ageRow.Length);
@@ -803,7 +803,7 @@ namespace form
 						{
 							g.SetColor(AppData.COLOR_AFFINITY_FEMALE);
 						}
-						g.FillRect((float)cell[0], (float)(tableY - 3), (float)(cell[1] - cell[0]), 18f);
+						g.FillRect(cell[0], tableY - 3, cell[1] - cell[0], 18f);
 						int affinity = recipe.affinities_[customerKind];
 						int iconCount = IngredientData.AFFINITY_NUM[affinity];
 						int iconSeb = IngredientData.AFFINITY_SEB[affinity];
@@ -823,7 +823,7 @@ namespace form
 						int iconX = cell[0] + (cell[1] - cell[0]) / 2 - (iconCount - 1) * iconPitch / 2;
 						for (int icon = 0; icon < iconCount; icon++)
 						{
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)(iconX + icon * iconPitch), (float)iconY, iconSeb, 11, 2);
+							this.apdat_.resCom_.DrawSebAnchor(g, iconX + icon * iconPitch, iconY, iconSeb, 11, 2);
 						}
 					}
 					tableY += 19;
@@ -835,13 +835,13 @@ namespace form
 				{
 					int[] cell = this.apdat_.GetEvenlyDivisionArea(wnd[MyFormBase.WNDRET_BOX_LEFT], wnd[MyFormBase.WNDRET_BOX_RIGHT], 0, element / 2, 2);
 					rowY = y + element % 2 * 19 + 2;
-					this.apdat_.resCom_.DrawSeb(g, (float)cell[0], (float)(rowY - 4), 54, element);
+					this.apdat_.resCom_.DrawSeb(g, cell[0], rowY - 4, 54, element);
 					int rankY = rowY;
 					if (this.qlist2_[2][element] != -1)
 					{
 						rankY -= bounce[AppData.ClampMax(this.qlist2_[2][element], bounce.Length - 1)];
 					}
-					this.apdat_.resCom_.DrawSebAnchor(g, (float)(cell[0] + 16 + 20), (float)(rankY + 11), 78, recipe.elementRank_[element], 68);
+					this.apdat_.resCom_.DrawSebAnchor(g, cell[0] + 16 + 20, rankY + 11, 78, recipe.elementRank_[element], 68);
 					int gaugeX = cell[0] + 40;
 					int gaugeRight = cell[1] - 30;
 					int gaugeWidth = gaugeRight - gaugeX;
@@ -852,11 +852,11 @@ namespace form
 					{
 						if (this.qlist1_[1][element] > 0)
 						{
-							this.apdat_.DrawNumImage(g, 47, ";", (long)this.qlist1_[1][element], string.Empty, gaugeRight + AppData.ClampMax(this.qlist2_[0][element], 3), rowY + 1);
+							this.apdat_.DrawNumImage(g, 47, ";", this.qlist1_[1][element], string.Empty, gaugeRight + AppData.ClampMax(this.qlist2_[0][element], 3), rowY + 1);
 						}
 						else if (this.qlist1_[1][element] < 0)
 						{
-							this.apdat_.DrawNumImage(g, 48, ";", (long)(-this.qlist1_[1][element]), string.Empty, gaugeRight + 3, rowY + 1);
+							this.apdat_.DrawNumImage(g, 48, ";", -this.qlist1_[1][element], string.Empty, gaugeRight + 3, rowY + 1);
 						}
 					}
 				}
@@ -872,7 +872,7 @@ namespace form
 							this.textLay_ = new kairo.unity.ui.TextLayout();
 							this.textLay_.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(7, 7, 7));
 							this.textLay_.SetSpeed(2000);
-							this.textLay_.SetSize((float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - textX), 28f);
+							this.textLay_.SetSize(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 5 - textX, 28f);
 							this.textLay_.SetFontSize(10);
 							this.textLay_.SetLineSpace(4);
 							this.textLay_.SetAnchor(32);
@@ -883,7 +883,7 @@ namespace form
 						{
 							this.textLay_.SetText((string)comment[1]);
 						}
-						this.textLay_.Draw(g, (float)textX, (float)(dividerY + 3));
+						this.textLay_.Draw(g, textX, dividerY + 3);
 						// The continue prompt appears only after the text has finished and every
 						// score animation and pending delta is cleared.
 						if (this.frame_ > 5 && this.textLay_.IsEnd())
@@ -908,7 +908,7 @@ namespace form
 							}
 							if (settled)
 							{
-								this.apdat_.resCom_.seb[27].Draw(g, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 8), (float)(dividerY + 30), this.apdat_.resCom_.img, -1);
+								this.apdat_.resCom_.seb[27].Draw(g, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 8, dividerY + 30, this.apdat_.resCom_.img, -1);
 								this.apdat_.resCom_.seb[27].Frame();
 							}
 						}
@@ -955,21 +955,21 @@ namespace form
 						else if (this.mode_ == 3)
 						{
 							int[] result = this.DrawWindow(g, 186, 154, recipe.name_, 8, 8, 8, MyFormBase.WNDFLAG_BOX);
-							g.ClipRect((float)(result[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)(result[MyFormBase.WNDRET_BOX_TOP] + 2), (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - result[MyFormBase.WNDRET_BOX_LEFT] - 4), (float)(result[MyFormBase.WNDRET_BOX_BOTTOM] - result[MyFormBase.WNDRET_BOX_TOP] - 4), true);
+							g.ClipRect(result[MyFormBase.WNDRET_BOX_LEFT] + 2, result[MyFormBase.WNDRET_BOX_TOP] + 2, result[MyFormBase.WNDRET_BOX_RIGHT] - result[MyFormBase.WNDRET_BOX_LEFT] - 4, result[MyFormBase.WNDRET_BOX_BOTTOM] - result[MyFormBase.WNDRET_BOX_TOP] - 4, true);
 							int dishX = 81;
 							int dishY = result[MyFormBase.WNDRET_BOX_TOP] + 8;
-							this.apdat_.resCook_.DrawSeb(g, (float)dishX, (float)dishY, 0, 0);
+							this.apdat_.resCook_.DrawSeb(g, dishX, dishY, 0, 0);
 							// select_ reveals the result in steps: 1 shows taste, 2 shows price,
 							// and 3 slides in the plate with the effects and prompt.
 							if (this.select_ >= 3)
 							{
 								if (this.select_ == 3)
 								{
-									this.apdat_.resPlate_.DrawSeb(g, (float)Graph.Easing(dishX - 50, dishX, 3, this.frame_, 50), (float)dishY, 0, recipe.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, Graph.Easing(dishX - 50, dishX, 3, this.frame_, 50), dishY, 0, recipe.plate_);
 								}
 								else
 								{
-									this.apdat_.resPlate_.DrawSeb(g, (float)dishX, (float)dishY, 0, recipe.plate_);
+									this.apdat_.resPlate_.DrawSeb(g, dishX, dishY, 0, recipe.plate_);
 								}
 							}
 							if (this.select_ >= 1 || this.frame_ > 5)
@@ -981,40 +981,40 @@ namespace form
 							if (this.select_ >= 1)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-								g.DrawString("美味しさ", (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)lineY, 17);
+								g.DrawString("美味しさ", result[MyFormBase.WNDRET_BOX_LEFT] + 35, lineY, 17);
 								if (value1_ != 0)
 								{
-									this.apdat_.DrawNumImage(g, 76, (long)this.value1_, result[MyFormBase.WNDRET_BOX_RIGHT] - 35, lineY, 0, 4);
+									this.apdat_.DrawNumImage(g, 76, this.value1_, result[MyFormBase.WNDRET_BOX_RIGHT] - 35, lineY, 0, 4);
 								}
 								// An icon marks a value that beats the stored record in the save
 								// ints.
 								if (this.value1_ > this.apdat_.save_.ints[67])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(lineY + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2, lineY + 2, 2);
 								}
 							}
 							lineY += 18;
 							if (this.select_ >= 2)
 							{
 								g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-								g.DrawString("価格", (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 35), (float)lineY, 17);
+								g.DrawString("価格", result[MyFormBase.WNDRET_BOX_LEFT] + 35, lineY, 17);
 								if (this.value2_ != 0)
 								{
 									this.apdat_.DrawMoney(g, result[MyFormBase.WNDRET_BOX_RIGHT] - 35, lineY + 1, (long)this.value2_, 4, 80);
 								}
 								if (this.value2_ > this.apdat_.save_.ints[68])
 								{
-									this.apdat_.resCom_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2), (float)(lineY + 2), 2);
+									this.apdat_.resCom_.DrawSeb(g, result[MyFormBase.WNDRET_BOX_RIGHT] - 35 + 2, lineY + 2, 2);
 								}
 							}
 							if (this.select_ >= 3)
 							{
-								this.apdat_.resGame_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
-								this.apdat_.resGame_.DrawSeb(g, (float)(result[MyFormBase.WNDRET_BOX_RIGHT] - 5), (float)result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
+								this.apdat_.resGame_.DrawSeb(g, result[MyFormBase.WNDRET_BOX_LEFT] + 5, result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
+								this.apdat_.resGame_.DrawSeb(g, result[MyFormBase.WNDRET_BOX_RIGHT] - 5, result[MyFormBase.WNDRET_BOX_BOTTOM], 28, (this.frame_ + 5) % this.apdat_.resGame_.seb[28].GetMaxFrame());
 							}
 							if (this.select_ >= 3)
 							{
-								this.apdat_.resCom_.seb[27].Draw(g, 120f, (float)(wnd[MyFormBase.WNDRET_BOX_BOTTOM] + 3), this.apdat_.resCom_.img, -1);
+								this.apdat_.resCom_.seb[27].Draw(g, 120f, wnd[MyFormBase.WNDRET_BOX_BOTTOM] + 3, this.apdat_.resCom_.img, -1);
 								this.apdat_.resCom_.seb[27].Frame();
 							}
 						}
@@ -1051,23 +1051,23 @@ namespace form
 				int cookPower = this.apdat_.GetCookPower(fastVector);
 				int judgePower = this.apdat_.GetJudgePower(fastVector);
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)y, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, y, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 3;
 				g.SetColor(60, 100, 200);
-				g.DrawString(MyFormBase.LF("10,,+1"), "計", (float)(x + 1), (float)y, 17);
+				g.DrawString(MyFormBase.LF("10,,+1"), "計", x + 1, y, 17);
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				if (MyFormBase.Jp())
 				{
-					g.DrawLine((float)(x + 14), (float)(y - 3), (float)(x + 14), (float)(y - 4 + 18), 1f);
+					g.DrawLine(x + 14, y - 3, x + 14, y - 4 + 18, 1f);
 				}
 				else
 				{
-					g.DrawLine((float)(x + 30), (float)(y - 3), (float)(x + 30), (float)(y - 4 + 18), 1f);
+					g.DrawLine(x + 30, y - 3, x + 30, y - 4 + 18, 1f);
 				}
 				g.SetColor(30, 30, 30);
 				// Shows selected count over the value1_ limit; the two numbers are tab-joined for
 				// LT.
-				g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> / <1> 人", AppData.Sum(this.list2_) + "\t" + this.value1_), (float)(x + 102 - 3), (float)y, 4);
+				g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> / <1> 人", AppData.Sum(this.list2_) + "\t" + this.value1_), x + 102 - 3, y, 4);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 				for (int column = 0; column < data.Character.TRIAL_STATUS.Length; column++)
 				{
@@ -1076,21 +1076,21 @@ namespace form
 					g.SetColor(30, 30, 30);
 					if (status == 1)
 					{
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookPower), (float)valueX, (float)y, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(cookPower), valueX, y, 4);
 					}
 					if (status == 2)
 					{
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(judgePower), (float)valueX, (float)y, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(judgePower), valueX, y, 4);
 					}
 					g.SetColor(AppData.COLOR_RULED_LINE);
-					g.DrawLine((float)(valueX - 30), (float)(y - 3), (float)(valueX - 30), (float)(wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 3), 1f);
+					g.DrawLine(valueX - 30, y - 3, valueX - 30, wnd[MyFormBase.WNDRET_BOX_BOTTOM] - 3, 1f);
 				}
 				y += 14;
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2), (float)y, (float)(wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT] + 2, y, wnd[MyFormBase.WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 3;
 				g.SetColor(60, 100, 200);
-				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, (float)(x + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 40 - 30 - x) / 2), (float)y, 2);
+				g.DrawString(MyFormBase.LF("10,,+1"), this.recipe_.name_, x + (wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 40 - 30 - x) / 2, y, 2);
 				IngredientData mainIngredientData = this.recipe_.GetMainIngredientData();
 				for (int column = 0; column < data.Character.TRIAL_STATUS.Length; column++)
 				{
@@ -1104,17 +1104,17 @@ namespace form
 						{
 							g.SetColor(255, 0, 0);
 						}
-						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(mainIngredientData.cookDifficulty_), (float)valueX, (float)y, 4);
+						g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(mainIngredientData.cookDifficulty_), valueX, y, 4);
 					}
 					else
 					{
 						// Non-Japanese layouts move judge-difficulty icon 5 right by 2px.
-						this.apdat_.resCom_.DrawSebAnchor(g, (float)(valueX + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0)), (float)(y + 11), 42, mainIngredientData.judgeDifficulty_, 68);
+						this.apdat_.resCom_.DrawSebAnchor(g, valueX + ((!MyFormBase.Jp() && mainIngredientData.judgeDifficulty_ == 5) ? 2 : 0), y + 11, 42, mainIngredientData.judgeDifficulty_, 68);
 					}
 				}
 				y = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(60, 100, 200));
-				g.DrawString("調理を行う人を選んでください", 120f, (float)y, 2);
+				g.DrawString("調理を行う人を選んでください", 120f, y, 2);
 				return;
 			}
 			else
