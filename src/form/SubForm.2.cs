@@ -27,7 +27,7 @@ namespace form
 				if (apdat_.Check (1)) {
 					AddMenu (20, 1);
 				}
-				if (apdat_.Check (TYPE_RECIPE_UPDATE)) {
+				if (apdat_.Check (64)) {
 					AddMenu (18, 1);
 				}
 				AddMenu (26, 1);
@@ -206,7 +206,7 @@ namespace form
 				edPoints_ = new long[11];
 				edEffectPoints_ = new long[11];
 				values [0] = apdat_.save_.lngs [0];
-				values [1] = apdat_.save_.ints [TYPE_POWERUP_INGRITEM];
+				values [1] = apdat_.save_.ints [45];
 				for (int contestIndex = 0; contestIndex < apdat_.contestData_.Length; contestIndex++) {
 					if (apdat_.contestData_ [contestIndex].state_ == 2) {
 						values [2] += 1L;
@@ -784,12 +784,12 @@ namespace form
 						text_ = MyFormBase.LT ("<0> を注文", human_.order_.name_);
 					} else if (human_.customerType_ == 1) {
 						int eatFullRatio = human_.GetEatFullRatio ();
-						if (human_.Check (TYPE_NEW_BUILD) && human_.visit_ != null && human_.visit_.model_.Check (512)) {
+						if (human_.Check (game.Human.FLAG_TEMPLEFT) && human_.visit_ != null && human_.visit_.model_.Check (512)) {
 							text_ = MyFormBase.LT ("<0> に行こう。", human_.visit_.model_.name_);
 						} else if (human_.Check (82)) {
 							if (eatFullRatio <= 30) {
 								text_ = "まだ物足りないなー。";
-							} else if (eatFullRatio <= TYPE_JUDGMENT) {
+							} else if (eatFullRatio <= 60) {
 								text_ = "もう少し食べれば良かったかも。";
 							} else if (eatFullRatio <= 90) {
 								text_ = "腹八分目だし、そろそろ帰ろう。";
@@ -800,7 +800,7 @@ namespace form
 							}
 						} else if (eatFullRatio <= 30) {
 							text_ = "はらぺこです。";
-						} else if (eatFullRatio <= TYPE_JUDGMENT) {
+						} else if (eatFullRatio <= 60) {
 							text_ = "まだまだ食べられそう。";
 						} else if (eatFullRatio <= 90) {
 							text_ = "そろそろお腹いっぱい。";
@@ -1154,8 +1154,8 @@ namespace form
 							target.UpdateComfortable (false);
 						}
 					}
-					// Save int TYPE_TRIAL_ADDITION is set to 10 on every facility upgrade.
-					apdat_.save_.ints [TYPE_TRIAL_ADDITION] = 10;
+					// Save int 61 is set to 10 on every facility upgrade.
+					apdat_.save_.ints [61] = 10;
 				} else if (type_ == TYPE_COOK_SETTING) {
 					list1_ = new int[apdat_.staves_.elementCount];
 					for (int index = 0; index < apdat_.staves_.elementCount; index++) {
