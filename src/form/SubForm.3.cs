@@ -50,7 +50,7 @@ namespace form
             }
             // A saved contest index found in the list overrides the page chosen above, and is
             // ignored when Search returns -1.
-            int index = main.AppData.Search(list1_, apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]);
+            int index = main.AppData.Search(list1_, apdat_.save_.ints[40]);
             if (index != -1){
                 page_ = index;
             }
@@ -432,7 +432,7 @@ namespace form
             inputFig_ = 0;
             inputMode_ = true;
             // value3_ is the first saved value capped at the second saved value.
-            value3_ = main.AppData.ClampMax(apdat_.save_.ints[TYPE_CUSTOMER_LIST], apdat_.save_.ints[TYPE_POWERUP_INGRITEM]);
+            value3_ = main.AppData.ClampMax(apdat_.save_.ints[66], apdat_.save_.ints[45]);
 
             if (!apdat_.CheckAlreadyEvent(EventData.EVENT_227)){
                 // On the first visit, the top judge's index is stored in save slot 9 before event
