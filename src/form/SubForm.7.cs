@@ -90,7 +90,7 @@ namespace form
 				int tb = tabs_[scrollValue_];
 				if (tb == 1)
 				{	// 相性
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,-5,+1"), "相性 ", 125, yh, 17);
 					
 					// 相性情報
@@ -103,11 +103,11 @@ namespace form
 				}
 				else if (tb == 0 && type_ != TYPE_ORG_BASESEL)
 				{	// ステータス
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("調理の手間", lnx1+10+22, yh, 17);
 					// Outside Japanese, a rank of 5 is nudged 2 px right, presumably because its
 					// glyph is wider.
-					apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT]-1+(!Jp() && r.cookSpeedRank_ == 5 ? 2: 0), yh+11, TYPE_SHOP, r.cookSpeedRank_, TYPE_RECIPELIST_CONTEST);
+					apdat_.resCom_.DrawSebAnchor(g, wnd[MyFormBase.WNDRET_BOX_RIGHT]-1+(!Jp() && r.cookSpeedRank_ == 5 ? 2: 0), yh+11, 42, r.cookSpeedRank_, 68);
 				}
 				DrawScroll(g, wnd, tabs_.Length, 1, 0, 131072);
 				// The base-selection and type 24 screens shorten the content area to leave room
@@ -116,7 +116,7 @@ namespace form
 				{
 					// A TYPE_ constant is used here as a pixel offset. Changing that constant also
 					// moves this footer.
-					yf -= TYPE_ORG_BASESEL;
+					yf -= 38;
 				}
 				if (type_ == 24)
 				{
@@ -124,10 +124,10 @@ namespace form
 				}
 				if (tb == 0)
 				{	// 料理の画像
-					x = wnd[MyFormBase.WNDRET_BOX_LEFT] + (lnx1-wnd[MyFormBase.WNDRET_BOX_LEFT])/2 - TYPE_RECIPE_EDITOR + 1;
+					x = wnd[MyFormBase.WNDRET_BOX_LEFT] + (lnx1-wnd[MyFormBase.WNDRET_BOX_LEFT])/2 - 39 + 1;
 					// The dish image is centred in the left column, both horizontally and
 					// vertically between the box top and yf.
-					yh = wnd[MyFormBase.WNDRET_BOX_TOP] + (yf-wnd[MyFormBase.WNDRET_BOX_TOP])/2 - TYPE_CUSTOMER + 1;
+					yh = wnd[MyFormBase.WNDRET_BOX_TOP] + (yf-wnd[MyFormBase.WNDRET_BOX_TOP])/2 - 35 + 1;
 					apdat_.resCook_.DrawSeb(g, x, yh, 0, 0);
 					apdat_.DrawCooks(g, x, yh, r.cookType_, r.contents_, false, r.plate_, 0, false);
 					// When the dish is in its best season, a marker is overlaid on the image.
@@ -136,27 +136,27 @@ namespace form
 					{
 						if (Jp())
 						{
-							apdat_.resCom_.DrawSeb(g, x+1, yh+1, TYPE_CONSULTING);
+							apdat_.resCom_.DrawSeb(g, x+1, yh+1, 62);
 						}
 						else
 						{
-							apdat_.resCom_.DrawSeb(g, x+1, yh+1, TYPE_CONSULTING, loopCounter_/10%2);
+							apdat_.resCom_.DrawSeb(g, x+1, yh+1, 62, loopCounter_/10%2);
 						}
 					}
 					yh = wnd[MyFormBase.WNDRET_BOX_TOP]+9+yy;
 					x = lnx1+10;
 					yh += 3;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("美味しさ", x, yh, 17);
 					g.SetColor(30, 30, 30);
 					apdat_.DrawNumImage(g, 76, r.qualityRank_, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10-12, yh, 0, 4);
 					yh += 14;
 					apdat_.DrawRankingGauge(g, x-1, yh, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10-x+2, r.qualityRank_, 20, 1);
 					yh += 24;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("価格", x, yh, 17);
 					// The price is drawn in a different colour when the dish is in season.
-					apdat_.DrawMoney(g, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, yh+1, r.GetPrice(), 4, r.CheckBestSeason() ? TYPE_RECIPE_EDITOR: 80, true);
+					apdat_.DrawMoney(g, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, yh+1, r.GetPrice(), 4, r.CheckBestSeason() ? 39: 80, true);
 					yh += 14;
 					// The price gauge is scaled against a fixed 4000, so higher prices go past the
 					// end of the gauge range.
@@ -176,13 +176,13 @@ namespace form
 					// the point needed for the next rank.
 					for(int i=0; i<4; i++)
 					{
-						apdat_.resCom_.DrawSeb(g, x0, y0-2, TYPE_LEVELUP_INGREXEC, i);
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						apdat_.resCom_.DrawSeb(g, x0, y0-2, 54, i);
+						g.SetColor(60, 100, 200);
 						g.DrawString(LF("10,,+1"), Recipe.ELEMENTNAME_OMIT[i], x0+15+3+4, y0, 17);
-						int rx = x0+TYPE_RECIPE_EDITOR_INGREDIENT;
+						int rx = x0+40;
 						int rw = x2-5-20-rx;
 						apdat_.DrawRankingGauge(g, rx, y0+1, rw, r.elementsPoint_[i], r.GetRankUpPoint(i), 0);
-						apdat_.resCom_.DrawSebAnchor(g, x2-5, y0+11, 78, r.elementRank_[i], TYPE_RECIPELIST_CONTEST);
+						apdat_.resCom_.DrawSebAnchor(g, x2-5, y0+11, 78, r.elementRank_[i], 68);
 						y0 += INFO_TITLE_PITCH_COOK;
 					}
 					
@@ -194,7 +194,7 @@ namespace form
 					{
 						int[] ity = data.Customer.VERTICAL_TABLE[i];
 						int age = ity[0];
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(LF("9,-2,+2"), data.Customer.AGE_NAME[age], x0, y0, 17);
 						for(int j=0; j<ity.Length; j++)
 						{
@@ -237,9 +237,9 @@ namespace form
 					yh = wnd[MyFormBase.WNDRET_BOX_TOP]+9+yy;
 					x = wnd[MyFormBase.WNDRET_BOX_LEFT]+10;
 					int y0 = yh;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "使った食材", x, y0, 17);
-					g.DrawString(LF("10,,+1"), "目利き", wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_RECIPE_EDITOR_INGREDIENT, y0, 4);
+					g.DrawString(LF("10,,+1"), "目利き", wnd[MyFormBase.WNDRET_BOX_RIGHT]-40, y0, 4);
 					g.SetColor(AppData.COLOR_RULED_LINE);
 					g.DrawLine(x, y0+13, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, y0+13);
 					y0 += 16;
@@ -269,7 +269,7 @@ namespace form
 							
 							if (i == 0 && j == 0 && r.CheckOriginal())
 							{
-								g.DrawString(LF("10,+10,+1"), LT("<0>点", r.judgeScore_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_RECIPE_EDITOR_INGREDIENT-3, y0, 4);
+								g.DrawString(LF("10,+10,+1"), LT("<0>点", r.judgeScore_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-40-3, y0, 4);
 							}
 							y0 += 16;
 						}
@@ -283,10 +283,10 @@ namespace form
 					g.DrawLine(120, yf, 120, yf+18);
 					yh = yf+4;
 					IngredientData ind = r.GetMainIngredientData();
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,-7,+1"), "食材ランク", wnd[MyFormBase.WNDRET_BOX_LEFT]+15, yh, 17);
-					apdat_.resCom_.DrawSebAnchor(g, 110+(Jp()?0:3)+(!Jp() && ind.judgeDifficulty_ == 5 ? 2: 0), yh+11, TYPE_SHOP, ind.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					apdat_.resCom_.DrawSebAnchor(g, 110+(Jp()?0:3)+(!Jp() && ind.judgeDifficulty_ == 5 ? 2: 0), yh+11, 42, ind.judgeDifficulty_, 68);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "調理の手間", 130, yh, 17);
 					// The cook difficulty turns red when value2_ is below the main ingredient's
 					// difficulty.
@@ -300,7 +300,7 @@ namespace form
 					}
 					g.DrawString(LF("10,,+1"), JString.ValueOf(ind.cookDifficulty_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-15, yh, 4);
 					yh += 18;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("開発費", 105, yh, 4);
 					int dcost = ind.GetDevelopCost();
 					// The develop cost turns red when the player cannot afford it.
@@ -343,7 +343,7 @@ namespace form
 					}
 					else if (type_ == 25)
 					{
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						if (sushi_.order_ != null)
 						{
 							g.DrawString(LT("<0>さんの注文品です", sushi_.order_.GetCharacter().name_), 120, y, 2);
@@ -392,9 +392,9 @@ namespace form
 				if (flag)
 				{
 					y += 2;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,-7,+1"), "旬", wnd[MyFormBase.WNDRET_BOX_LEFT]+6, y, 17);
-					x = TYPE_ENDORSE_LIST;
+					x = 56;
 					for (int i=0; i<4; i++)
 					{
 						// Season sprite frames 0 to 3 are the active seasons and 4 to 7 are the
@@ -404,7 +404,7 @@ namespace form
 						{
 							h += 4;
 						}
-						apdat_.resCom_.DrawSeb(g, x, y-4, TYPE_TRIAL_ADDITION, h);
+						apdat_.resCom_.DrawSeb(g, x, y-4, 61, h);
 
 						if (r.season_[i])
 						{
@@ -415,7 +415,7 @@ namespace form
 							g.SetColor(128, 128, 128);
 						}
 						g.DrawString(LF("10,+2,+1"), AppData.SEASONNAME[i], x+17, y, 17);
-						x += TYPE_POWERUP_INGRSELECT;
+						x += 44;
 					}
 				}
 			}
@@ -452,11 +452,11 @@ namespace form
 					title = "新しい料理";
 				}
 				apdat_.DrawWindow(g, 200, 170, 0, title);
-				apdat_.DrawBox(g, 26, TYPE_LEVELUP_INGREXEC, 212, 199);
+				apdat_.DrawBox(g, 26, 54, 212, 199);
 				// page_ indexes eventIds_, which chooses the resource set used for this
 				// announcement.
 				int gid = eventIds_[page_];
-				int y = TYPE_ENDORSE_LIST;
+				int y = 56;
 				resEvents_[gid].seb[0].DrawFrame(g, 29, y+2, resEvents_[gid].img, loopCounter_/4%3, -1);
 				int noId = 5;
 				if (type_ == TYPE_NEW_INGREDIENT)
@@ -476,9 +476,9 @@ namespace form
 				frame_ += 1;
 				// frame_ drives a reveal that opens the text clip by 3 px per frame, up to a cap.
 				int width = frame_*3;
-				if (width >= TYPE_COOK_SETTING)
+				if (width >= 49)
 				{
-					width = TYPE_COOK_SETTING;
+					width = 49;
 				}
 				if (type_ == TYPE_NEW_BUILD)
 				{
@@ -488,10 +488,10 @@ namespace form
 					{
 						rm = apdat_.resChip_[1]; 
 					}
-					resEvents_[gid].DrawSeb(g, 120, y+TYPE_SHOP, 1);
-					g.SetClip(84, y+TYPE_SHOP-TYPE_NEW_BUILD, 72, 64);
+					resEvents_[gid].DrawSeb(g, 120, y+42, 1);
+					g.SetClip(84, y+42-32, 72, 64);
 					int set = 90;
-					int setY = y+TYPE_FACILITY_TOP10-29;
+					int setY = y+70-29;
 					// Larger footprints are drawn lower: area 9 moves down 29 px and area 6 to 8
 					// moves down 15 px. Non-square footprints shift 15 px left or right.
 					if (chipModel_.sizeWidth_*chipModel_.sizeHeight_ == 9)
@@ -518,11 +518,11 @@ namespace form
 				}
 				else if (type_ == TYPE_NEW_INGREDIENT)
 				{
-					apdat_.resCook_.DrawSeb(g, 120, y+TYPE_SHOP, 0, 1);
+					apdat_.resCook_.DrawSeb(g, 120, y+42, 0, 1);
 					int x = 84;
-					int top = y+TYPE_SHOP-TYPE_NEW_BUILD;
-					int ww = TYPE_NOTES;
-					int hh = TYPE_RECIPE_UPDATE;
+					int top = y+42-32;
+					int ww = 72;
+					int hh = 64;
 					g.SetClip(x, top, ww, hh);
 					// The first pass counts the usable, unlocked cook types so the second pass can
 					// spread them evenly.
@@ -562,14 +562,14 @@ namespace form
 				}
 				else if (type_ == TYPE_NEW_COOKTYPE)
 				{
-					apdat_.resCook_.DrawSeb(g, 120, y+TYPE_SHOP, 0, 1);
-					apdat_.DrawCooks(g, 120, y+TYPE_SHOP, cookType_.id_, null, true, 0, 0, false);
+					apdat_.resCook_.DrawSeb(g, 120, y+42, 0, 1);
+					apdat_.DrawCooks(g, 120, y+42, cookType_.id_, null, true, 0, 0, false);
 				}
 				else if (type_ == TYPE_NEW_CUSTOMER)
 				{
-					resEvents_[gid].DrawSeb(g, 120, y+TYPE_SHOP, 1);
-					apdat_.DrawHuman(g, 120, y+TYPE_CONTEST_INFO+23, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
-					apdat_.DrawFukidashi(g, 120, y+TYPE_CONTEST_INFO+20-30, 11, 0);
+					resEvents_[gid].DrawSeb(g, 120, y+42, 1);
+					apdat_.DrawHuman(g, 120, y+50+23, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
+					apdat_.DrawFukidashi(g, 120, y+50+20-30, 11, 0);
 				}
 				g.SetClip(28, y+90, 182, width);
 				string atext = null;
@@ -581,7 +581,7 @@ namespace form
 					}
 					else
 					{
-						if (chipModel_.Check(TYPE_NEW_BUILD))
+						if (chipModel_.Check(32))
 						{
 							atext = LT("<co=3c64c8><0></co>が\n建築可能になりました!!", chipModel_.name_);
 						}
@@ -603,7 +603,7 @@ namespace form
 				{
 					atext = LT("新たに<co=3c64c8><0></co>さんが\nお客様になりました!!", chara_.name_);
 				}
-				TextLayout.Draw(g, atext, 28, y+90, 182, 44, Graphics.GetColorOfRGB(TYPE_ORG_BASELIST, TYPE_CUSTOMER, TYPE_LEVELUP_INGREXEC), 4, TYPE_NEW_COOKTYPE);
+				TextLayout.Draw(g, atext, 28, y+90, 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 				g.ClearClip();
 				// The close prompt and touch appear only after 17 frames, so the announcement
 				// cannot be dismissed while the text is still opening.
@@ -647,19 +647,19 @@ namespace form
 					icont[j] = apdat_.IntegerFastVectorToIntAry(fary);
 				}
 				
-				int xx = TYPE_BALANCESHEET;
+				int xx = 51;
 				int yy = 2;
 				apdat_.resCook_.DrawSeb(g, xx, yy, 0, 0);
 				apdat_.DrawCooks(g, xx, yy, page_, icont, false, plateno, 0, false);
 				// 調理情報
 				int xx2 = xx-14-15;
 				int yy2 = yy+28;
-				apdat_.resCom_.DrawSeb(g, xx2, yy2, TYPE_CONTEST_INFO, 0);
+				apdat_.resCom_.DrawSeb(g, xx2, yy2, 50, 0);
 				apdat_.resGame_.DrawSeb(g, xx2+8, yy2+10, 9, plateno);
 				
 				apdat_.DrawMiniCooks(g, xx2, yy2, page_, icont, false);
 				
-				yy = yy+TYPE_FACILITY_TOP10+4;
+				yy = yy+70+4;
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				g.DrawLine(0, yy, 240, yy);
 				g.SetColor(200, 200, 200);
@@ -718,7 +718,7 @@ namespace form
 					// Columns that are not selected are dimmed with a translucent black overlay.
 					// The render mode is then restored.
 					if (sc != i) {
-						g.SetRenderMode(1, TYPE_ENDORSE, 200);
+						g.SetRenderMode(1, 55, 200);
 						g.SetColor(0, 0, 0);
 						g.FillRect(io2[0], yy+1, io2[1]-io2[0]-1, 240);
 						g.SetRenderMode(0, 255, 0);
@@ -784,7 +784,7 @@ namespace form
 				{	// ステータス
 					g.SetColor(30, 30, 30);
 					g.DrawString(LF(",-15"), chara_.name_, 96, yh, 2);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,-12,+1"), data.Customer.AGE_GENDER_NAME[ageSection], wnd[MyFormBase.WNDRET_BOX_RIGHT]-5-24, yh, 2);
 					yh = wnd[MyFormBase.WNDRET_BOX_TOP]+15;
 					int ofx = 110;
@@ -796,7 +796,7 @@ namespace form
 						}
 						yh2 = yh;
 						apdat_.DrawFillArcRect(g, wnd[MyFormBase.WNDRET_BOX_LEFT]+15-2+(Jp() ? 0: -4), yh2-2, ofx-wnd[MyFormBase.WNDRET_BOX_LEFT]-30+4, 16, 1, 255, 255, 255, 247, 221, 177);
-						g.SetColor(200, 100, TYPE_JUDGMENT);
+						g.SetColor(200, 100, 60);
 						if (human_.customerType_ == 1)
 						{
 							g.DrawString("食事客", x, yh2, 2);
@@ -806,7 +806,7 @@ namespace form
 							g.DrawString("利用客", x, yh2, 2);
 						}
 					}
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("9,-10,+2"), "期待 ", ofx, yh, 17);
 					g.SetColor(30, 30, 30);
 					int crank = chara_.GetExpectRank();
@@ -820,14 +820,14 @@ namespace form
 						if (i < crank) {
 							t = 1;
 						}
-						apdat_.resCom_.DrawSeb(g, x, yh-1, TYPE_NEW_CUSTOMER, t);
+						apdat_.resCom_.DrawSeb(g, x, yh-1, 31, t);
 					}
 					yh = yh+18;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "食欲", ofx, yh, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF("10,,+1"), JString.ValueOf(chara_.appetite_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_SHOP, yh, 4);
-					x = wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_SHOP+5;
+					g.DrawString(LF("10,,+1"), JString.ValueOf(chara_.appetite_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-42, yh, 4);
+					x = wnd[MyFormBase.WNDRET_BOX_RIGHT]-42+5;
 					// Once appetite reaches 100, the gauge is drawn full instead of showing
 					// progress toward the next point.
 					if (chara_.appetite_ >= 100)
@@ -839,26 +839,26 @@ namespace form
 						apdat_.DrawRankingGauge(g, x, yh, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10-x, chara_.appetitePoints_, chara_.GetAppetitePointMax(), 0);
 					}
 					yh = yh+18;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "予算", ofx, yh, 17);
 					g.SetColor(30, 30, 30);
 					g.DrawString(LF("10,,+1"), YEN(human_.money_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, yh, 4);
 					
 					yh = wnd[MyFormBase.WNDRET_BOX_BOTTOM]-20;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "ファン", wnd[MyFormBase.WNDRET_BOX_LEFT]+10, yh, 17);
-					x = wnd[MyFormBase.WNDRET_BOX_LEFT]+10+TYPE_RANKING;
+					x = wnd[MyFormBase.WNDRET_BOX_LEFT]+10+58;
 					yh2 = yh+1;
-					apdat_.DrawFillArcRect(g, x-18, yh2-2, TYPE_SHOPINFO, 13, 1, 255, 255, 255, 0, 0, 0);
-					apdat_.DrawNumImage(g, TYPE_COOKTEST, chara_.fan_, x, yh2, 0, 2);
+					apdat_.DrawFillArcRect(g, x-18, yh2-2, 36, 13, 1, 255, 255, 255, 0, 0, 0);
+					apdat_.DrawNumImage(g, 41, chara_.fan_, x, yh2, 0, 2);
 					apdat_.DrawRankingGauge(g, ofx, yh2, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10-ofx, chara_.estimation_, chara_.GetEstimationMax(), 1);
 					
 					x = wnd[MyFormBase.WNDRET_BOX_LEFT]+(ofx-wnd[MyFormBase.WNDRET_BOX_LEFT])/2;
-					yh2 = wnd[MyFormBase.WNDRET_BOX_BOTTOM]-TYPE_RECIPE_EDITOR_INGREDIENT;
+					yh2 = wnd[MyFormBase.WNDRET_BOX_BOTTOM]-40;
 					apdat_.DrawHuman(g, x, yh2, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
 					yh = GetBoxFooterY(wnd[MyFormBase.WNDRET_BOX_BOTTOM]);
 					apdat_.DrawHuman(g, wnd[MyFormBase.WNDRET_BOX_LEFT]+10-2, yh+7, 0, 1, chara_.id_);
-					apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT]+20-3, yh-3, TYPE_COMMAND_MENU);
+					apdat_.resCom_.DrawSeb(g, wnd[MyFormBase.WNDRET_BOX_LEFT]+20-3, yh-3, 69);
 					g.SetColor(30, 30, 30);
 					TextLayout.Draw(g, text_,
 						wnd[MyFormBase.WNDRET_BOX_LEFT]+25, yh,
@@ -868,9 +868,9 @@ namespace form
 				else if (tb == 1)
 				{	// 食事履歴
 					FastVector list = human_.history_;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("食事履歴", wnd[MyFormBase.WNDRET_BOX_LEFT]+10, yh, 17);
-					g.DrawString("評価", wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_ENDORSE, yh, 4);
+					g.DrawString("評価", wnd[MyFormBase.WNDRET_BOX_RIGHT]-55, yh, 4);
 					g.DrawString("値段", wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, yh, 4);
 					yh = wnd[MyFormBase.WNDRET_BOX_TOP]+12;
 					DrawScroll(g, wnd, list.elementCount, 7, 0, -1);
@@ -883,7 +883,7 @@ namespace form
 							break;
 						}
 						Human.EatRecord de = (Human.EatRecord)list.elementData[i];
-						apdat_.resCom_.DrawSeb(g, x, yh, TYPE_CONTEST_INFO, 0);
+						apdat_.resCom_.DrawSeb(g, x, yh, 50, 0);
 						g.SetClip(x, yh-2, 14, 15);
 						apdat_.DrawMiniRecipePlate(g, x, yh, de.recipe_, de.plate_);
 						g.ClearClip();
@@ -893,7 +893,7 @@ namespace form
 						// entries are left blank and left out of the totals.
 						if (de.satisfaction_ != -1)
 						{
-							g.DrawString(LF("10,,+1"), JString.ValueOf(de.satisfaction_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_ENDORSE-6, yh, 4);
+							g.DrawString(LF("10,,+1"), JString.ValueOf(de.satisfaction_), wnd[MyFormBase.WNDRET_BOX_RIGHT]-55-6, yh, 4);
 						}
 						if (de.price_ != -1)
 						{
@@ -914,17 +914,17 @@ namespace form
 							satin += de.satisfaction_;
 						}
 					}
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("合計", wnd[MyFormBase.WNDRET_BOX_LEFT]+5, yh, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF(",+25"), LT("<0>品", list.elementCount), wnd[MyFormBase.WNDRET_BOX_LEFT]+5+TYPE_ENDORSE, yh, 4);
-					g.DrawString(JString.ValueOf(satin), wnd[MyFormBase.WNDRET_BOX_RIGHT]-TYPE_ENDORSE-6, yh, 4);
+					g.DrawString(LF(",+25"), LT("<0>品", list.elementCount), wnd[MyFormBase.WNDRET_BOX_LEFT]+5+55, yh, 4);
+					g.DrawString(JString.ValueOf(satin), wnd[MyFormBase.WNDRET_BOX_RIGHT]-55-6, yh, 4);
 					g.DrawString(YEN(pria), wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, yh, 4);
 				}
 				else if (tb == 2)
 				{	// 食材の好き嫌い
 					apdat_.DrawHuman(g, wnd[MyFormBase.WNDRET_BOX_LEFT]+10, wnd[MyFormBase.WNDRET_BOX_TOP]-1, 1, 2, chara_.id_);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("好き", wnd[MyFormBase.WNDRET_BOX_LEFT]+(120-wnd[MyFormBase.WNDRET_BOX_LEFT])/2, yh, 2);
 					g.DrawString("嫌い", 120+(wnd[MyFormBase.WNDRET_BOX_RIGHT]-120)/2, yh, 2);
 					g.SetColor(AppData.COLOR_RULED_LINE);
@@ -958,7 +958,7 @@ namespace form
 							// sprite changes: levels below 2 use one sprite and 2 or more use the
 							// other.
 							num = 4;
-							int sebno = cut < 2 ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM;
+							int sebno = cut < 2 ? 48 : 47;
 							int xx = ix2[1]-10-20-2-(num-1)*5;
 							for(int k=0; k<num; k++)
 							{
