@@ -40,7 +40,7 @@ using java.lang;
 						
 						int x2 = 105 + (n * 20) + 2;
 						int y2 = y - dy;
-						apdat_.resGame_.DrawSeb(g, x2 + 8, y2 + 12, TYPE_RECIPE_LIST);
+						apdat_.resGame_.DrawSeb(g, x2 + 8, y2 + 12, 57);
 						apdat_.resCom_.DrawSeb(g, x2, y2, 74, 0);
 					}
 			
@@ -83,7 +83,7 @@ using java.lang;
 							if (df >= 3)
 							{
 								int[] sprite = apdat_.resCom_.seb[74].GetSprite(type, 0);
-								int sx = -15 + ((frame_ % TYPE_RECIPE_EDITOR_INGREDIENT) * 2);
+								int sx = -15 + ((frame_ % 40) * 2);
 								int sw = AppData.Clamp(sx + 2, 0, sprite[4] - 1);
 								if (sx < 0)
 								{
@@ -100,7 +100,7 @@ using java.lang;
 						}
 					}
 					// 最高段位の表示
-					y += TYPE_SHOPINFO;
+					y += 36;
 					g.SetColor(30, 100, 200);
 					g.DrawString(LF("10,,+1"), "最高品質", (float)(ws[WNDRET_BOX_LEFT] + 10), y, 17);
 					if (select_ == 0)
@@ -168,7 +168,7 @@ using java.lang;
 					g.SetColor(30, 100, 200);
 					g.DrawString(MyFormBase.LF("10,,+1"), "来客", (float)(ws[WNDRET_BOX_LEFT] + 10), (float)y, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(MyFormBase.LF("10,,+1"), LT("<0>人", Comma(apdat_.save_.ints[TYPE_FACILITY_TOP10])), (float)115, y, 4);
+					g.DrawString(MyFormBase.LF("10,,+1"), LT("<0>人", Comma(apdat_.save_.ints[70])), (float)115, y, 4);
 					// 優勝コンクール
 					g.SetColor(30, 100, 200);
 					g.DrawString(MyFormBase.LF("10,,+1"), "優勝ｺﾝｸｰﾙ", (float)(125), y, 17);
@@ -220,7 +220,7 @@ using java.lang;
 						total_in += inc;
 						total_out += outc;
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
-						g.DrawString(MyFormBase.LF("10,+8,+1"), str, x + TYPE_LEVELUP_COOKEXEC, uy, 4);
+						g.DrawString(MyFormBase.LF("10,+8,+1"), str, x + 53, uy, 4);
 	
 						if (BitUtil.Check(AppData.REPORTFLAGS[n], 1))
 						{
@@ -238,7 +238,7 @@ using java.lang;
 					}
 					y = GetBoxFooterY(ws[WNDRET_BOX_BOTTOM]);
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString(MyFormBase.LF("10,+8,+1"), "合計", x + TYPE_LEVELUP_COOKEXEC, y, 4);
+					g.DrawString(MyFormBase.LF("10,+8,+1"), "合計", x + 53, y, 4);
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 230));
 					g.DrawString(MyFormBase.LF("10,+6,+1"), YEN(total_in), x + 119, y, 4);
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(230, 30, 30));
@@ -285,7 +285,7 @@ using java.lang;
 					{
 						adjustx = -6;
 					}
-					g.DrawString("価格", (float)(ws[WNDRET_BOX_RIGHT] - TYPE_POWERUP_FACIEXEC - 4), y, 4);
+					g.DrawString("価格", (float)(ws[WNDRET_BOX_RIGHT] - 48 - 4), y, 4);
 					g.DrawString("美味しさ", (float)(ws[WNDRET_BOX_RIGHT] + adjustx), y, 4);
 				}
 				else if (tab == 1)
@@ -302,7 +302,7 @@ using java.lang;
 				else if (tab == 3)
 				{
 					g.DrawString("調理", (float)(ws[WNDRET_BOX_RIGHT] - 90 - 10), y, 2);
-					g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - TYPE_POWERUP_INGRLIST - 20), y, 2);
+					g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - 43 - 20), y, 2);
 					g.DrawString("費用", (float)(ws[WNDRET_BOX_RIGHT] - 10 - 10), y, 2);
 				}
 				else if (tab == 4)
@@ -392,7 +392,7 @@ using java.lang;
 							else
 							{
 								// ★ランク
-								apdat_.resCom_.DrawSeb(g, x - 1, y - 1, TYPE_CONTEST_INFO, 0);
+								apdat_.resCom_.DrawSeb(g, x - 1, y - 1, 50, 0);
 								g.SetClip(x - 1, y - 1, 14, 14);
 								apdat_.resGame_.DrawSeb(g, x - 1 + 8, y - 1 + 10, 9, recipe.plate_);
 								apdat_.DrawMiniCooks(g, x - 1 + 8, y - 1 + 10, recipe.cookType_, recipe.contents_, true);
@@ -404,7 +404,7 @@ using java.lang;
 									// 名前
 									g.DrawString(MyFormBase.LF("10,,+1"), recipe.name_, x + 20, y, 17);
 
-									apdat_.DrawMoney(g, ws[WNDRET_BOX_RIGHT] - TYPE_RECIPE_EDITOR_INGREDIENT - 13, y + 1, recipe.GetPrice(), 4, recipe.CheckBestSeason() ? TYPE_RECIPE_EDITOR : 80, true);
+									apdat_.DrawMoney(g, ws[WNDRET_BOX_RIGHT] - 40 - 13, y + 1, recipe.GetPrice(), 4, recipe.CheckBestSeason() ? 39 : 80, true);
 									apdat_.DrawNumImage(g, 76, recipe.qualityRank_, ws[WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 								}
 								else if (tab == 1)
@@ -431,7 +431,7 @@ using java.lang;
 									// 得意不得意
 									for (int m = 0; m < 4; m++)
 									{
-										apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 10 - (28 * (4 - m - 1)), y + 11, 78, recipe.elementRank_[m], TYPE_RECIPELIST_CONTEST);
+										apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 10 - (28 * (4 - m - 1)), y + 11, 78, recipe.elementRank_[m], 68);
 									}
 								}
 								else if (tab == 3)
@@ -450,9 +450,9 @@ using java.lang;
 									}
 									g.DrawString(MyFormBase.LF("10,,+1"), ""+im.cookDifficulty_, (float)(ws[WNDRET_BOX_RIGHT] - 90), y, 4);
 									// 食材ランク
-									apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - TYPE_RECIPE_UPDATE
+									apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 64
 										 + (!Jp() && im.judgeDifficulty_ == 5 ? 2 : 0),
-										y + 11, 79, im.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+										y + 11, 79, im.judgeDifficulty_, 68);
 									// 開発費
 									int cost = im.GetDevelopCost();
 									if (apdat_.CheckMoney(cost))
@@ -534,7 +534,7 @@ using java.lang;
 				g.SetColor(30, 100, 200);
 				g.DrawString(LF("10,,+1"), "食材ランク", x, y, 17);
 				g.SetColor(30, 30, 30);
-				apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 10 + (!Jp() && mainIng.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 79, mainIng.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+				apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 10 + (!Jp() && mainIng.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 79, mainIng.judgeDifficulty_, 68);
 				y += 19;
 	
 				g.SetColor(30, 100, 200);
@@ -558,7 +558,7 @@ using java.lang;
 	
 				g.DrawString(YEN(cost), ws[WNDRET_BOX_RIGHT] - 10, y, 4);
 
-				y = y2 + TYPE_FACILITY_TOP10 + 5;
+				y = y2 + 70 + 5;
 				g.SetColor(AppData.COLOR_RULED_LINE);
 				g.DrawLine(ws[WNDRET_BOX_LEFT], y, ws[WNDRET_BOX_RIGHT] - 1, y, 1);
 				int y3 = y + 1;
@@ -572,22 +572,22 @@ using java.lang;
 				{
 					col = AppData.COLOR_SELECT_TEXT;
 					g.SetColor(AppData.COLOR_SELECT_BG);
-					g.FillRect(x + TYPE_FACILITY_TOP10 - 1, y - 1, ws[WNDRET_BOX_RIGHT] - 10 - (x + TYPE_FACILITY_TOP10) + 2, 14);
+					g.FillRect(x + 70 - 1, y - 1, ws[WNDRET_BOX_RIGHT] - 10 - (x + 70) + 2, 14);
 				}
-				GameView.AddTouch(g, 2, x + TYPE_FACILITY_TOP10 - 1, y - 1, ws[WNDRET_BOX_RIGHT] - 10 - (x + TYPE_FACILITY_TOP10) + 2, 14, 131072, TouchOption.Create(256));
+				GameView.AddTouch(g, 2, x + 70 - 1, y - 1, ws[WNDRET_BOX_RIGHT] - 10 - (x + 70) + 2, 14, 131072, TouchOption.Create(256));
 				apdat_.resChip_[0].DrawSeb(g, x + 0, y3 + 18 + 3, model.seb_, 1, 1);
 				g.ClearClip();
 				for (int n = 0; n < ary1_.elementCount; n++)
 				{
 					int[] area = apdat_.GetEvenlyDivisionArea(x, x + 30, 0, n, ary1_.elementCount);
 					int comno = ((JInteger)ary1_.elementData[n]).IntValue();
-					apdat_.DrawHuman(g, area[0] + (area[1] - area[0]) / 2, y + 30 - 7, TYPE_BALANCESHEET, 2 + (loopCounter_ / 8) % 2, comno);
+					apdat_.DrawHuman(g, area[0] + (area[1] - area[0]) / 2, y + 30 - 7, 51, 2 + (loopCounter_ / 8) % 2, comno);
 				}
 	
 				g.SetColor(30, 100, 200);
-				g.DrawString(LF("10,+8,+1"), "参加", x + TYPE_FACILITY_TOP10, y, 17);
+				g.DrawString(LF("10,+8,+1"), "参加", x + 70, y, 17);
 				g.SetColor(30, 30, 30);
-				g.DrawString(LF("10,+8,+1"), LT("<0>名", ary1_.elementCount), (float)(x + TYPE_FACILITY_TOP10 + 24-12), y + 16, 2);
+				g.DrawString(LF("10,+8,+1"), LT("<0>名", ary1_.elementCount), (float)(x + 70 + 24-12), y + 16, 2);
 	
 				g.SetColor(30, 100, 200);
 				g.DrawString(LF("10,+10,+1"), "調理力", 130, y, 17);
@@ -658,7 +658,7 @@ using java.lang;
 					if (qselect == 0)
 					{
 						// 食材ランク
-						g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO), y, 4);
+						g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - 50), y, 4);
 					}
 					// 開発費
 					g.DrawString("開発費", (float)(ws[WNDRET_BOX_RIGHT] - 10), y, 4);
@@ -676,9 +676,9 @@ using java.lang;
 				else if (tab == 1)
 				{
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
-					int ofx = x + TYPE_POWERUP_INGRITEM;
+					int ofx = x + 45;
 					g.DrawString("Lv", (float)(ofx + 23), y, 4);
-					g.DrawString("調理", (float)(ofx + TYPE_ENDORSE), y, 4);
+					g.DrawString("調理", (float)(ofx + 55), y, 4);
 					g.DrawString(MyFormBase.LF(",-10"), "食材ﾗﾝｸ", (float)(ofx + 100), y, 4);
 					g.DrawString(MyFormBase.LF(",+5"), "旬季", (float)(ws[WNDRET_BOX_RIGHT] - 15), y, 4);
 				}
@@ -735,9 +735,9 @@ using java.lang;
 								// 食材ランク
 								if (qselect == 0)
 								{
-									apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - TYPE_RECIPE_UPDATE
+									apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 64
 										 + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
-										y + 11, 79, ing.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+										y + 11, 79, ing.judgeDifficulty_, 68);
 								}
 								// 開発費
 								int cost = ing.GetDevelopCost();
@@ -769,20 +769,20 @@ using java.lang;
 								g.ClipRect(x + 20 - (Jp() ? 0 : 4), y - 1, 24 + (Jp() ? 0 : 4), 14, true);
 								g.DrawString(MyFormBase.LF("10,-4,+1"), ing.name_, (float)(x + 20), (float)y, 17);
 								g.ClearClip();
-								int uy = x + TYPE_POWERUP_INGRITEM;
+								int uy = x + 45;
 								if (ing.level_ < 30)
 								{
-									apdat_.DrawNumImage(g, TYPE_RECIPE_UPDATE, ing.level_, uy + 30 - 6, y, 0, 4);
+									apdat_.DrawNumImage(g, 64, ing.level_, uy + 30 - 6, y, 0, 4);
 								}
 								else
 								{
 									apdat_.resCom_.DrawSebAnchor(g, uy + 30, y + 1, 17, 4);
 								}
-								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, uy + TYPE_CONTEST_INFO, y, 4);
+								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, uy + 50, y, 4);
 								if (ing.type_ == 0)
 								{
-									apdat_.resCom_.DrawSebAnchor(g, uy + TYPE_CUSTOMER_LIST + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
-										y + 11, 79, ing.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+									apdat_.resCom_.DrawSebAnchor(g, uy + 66 + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
+										y + 11, 79, ing.judgeDifficulty_, 68);
 								}
 								for (int m = 0; m < ing.season_.Length; m++)
 								{
@@ -830,7 +830,7 @@ using java.lang;
 					{
 						for (int n = 0; n < ingd.elements_.Length; n++)
 						{
-							int[] area = apdat_.GetEvenlyDivisionArea(ws[WNDRET_BOX_LEFT], ws[WNDRET_BOX_RIGHT] - TYPE_INGREDIENT_LIST, 2, n, ingd.elements_.Length);
+							int[] area = apdat_.GetEvenlyDivisionArea(ws[WNDRET_BOX_LEFT], ws[WNDRET_BOX_RIGHT] - 65, 2, n, ingd.elements_.Length);
 							apdat_.resCom_.DrawSeb(g, area[0], y - 2, 18, n);
 							int rank = ingd.GetAdditionalElementRank(n);
 							if (rank == 1)
@@ -861,7 +861,7 @@ using java.lang;
 							{
 								if (qlist1_[0][n] == -1) continue;
 								IngredientData nameing = apdat_.ingredientData_[qlist1_[0][n]];
-								int[] area = apdat_.GetEvenlyDivisionArea(ws[WNDRET_BOX_LEFT] + TYPE_CUSTOMER, ws[WNDRET_BOX_RIGHT], 15, n, 2);
+								int[] area = apdat_.GetEvenlyDivisionArea(ws[WNDRET_BOX_LEFT] + 35, ws[WNDRET_BOX_RIGHT], 15, n, 2);
 								g.SetColor(230, 255, 255);
 								g.FillRect(area[0] - 1, y - 1, area[1] - area[0] + 2, 14);
 								g.SetColor(30, 30, 30);
@@ -929,7 +929,7 @@ using java.lang;
 				g.DrawString("在庫", (float)(ws[WNDRET_BOX_RIGHT] - 80 + 9), y, 4);
 				g.DrawString("合計", x, (float)y, 17);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("<0>種類", ary1_.elementCount), x + TYPE_INGREDIENT_LIST, (float)(y), 4);
+				g.DrawString(LT("<0>種類", ary1_.elementCount), x + 65, (float)(y), 4);
 				y = ws[WNDRET_BOX_TOP] + 7;
 				
 					for (int n = scrollValue_; n < scrollValue_ + 5; n++)
@@ -963,7 +963,7 @@ using java.lang;
 						}
 						if (item.saleNum_ != -1 && item.Check(4) == false && type_ == TYPE_SHOP)
 						{
-							apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, item.saleNum_, ws[WNDRET_BOX_RIGHT] - 80, y + 2, 0, 4);
+							apdat_.DrawNumImage(g, 47, item.saleNum_, ws[WNDRET_BOX_RIGHT] - 80, y + 2, 0, 4);
 						}
 	
 						if (select_ == n)
@@ -1000,15 +1000,15 @@ using java.lang;
 						{
 							hy += 16;
 						}
-						if (item2.Check(TYPE_NEW_BUILD) == true)
+						if (item2.Check(32) == true)
 						{
 							TextLayout.Draw(g, item2.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy,
-								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
+								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 						}
 						else
 						{
 							TextLayout.Draw(g, item2.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy, 
-								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
+								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 						}
 						if (ok == false)
 						{
@@ -1059,7 +1059,7 @@ using java.lang;
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
 					g.DrawString(MyFormBase.LF("10,,+1"), "食材ランク", (float)(x1 + 3 + 22), (float)y, 17);
 					apdat_.resCom_.DrawSebAnchor(g, ws[WNDRET_BOX_RIGHT] - 10 + (Jp() ? 0 : 7) + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
-						y + 11, 79, ing.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+						y + 11, 79, ing.judgeDifficulty_, 68);
 				}
 				if (tabb == 1)
 				{
@@ -1077,13 +1077,13 @@ using java.lang;
 				DrawScroll(g, ws, tabs_.Length, 1, 0, 131072);
 	
 				// ネタの描画
-				dx = ws[WNDRET_BOX_LEFT] + ((x1 - ws[WNDRET_BOX_LEFT]) / 2) - TYPE_RECIPE_EDITOR + 1;
-				dy = ws[WNDRET_BOX_TOP] + ((y1 - ws[WNDRET_BOX_TOP]) / 2) - TYPE_CUSTOMER + 1;
+				dx = ws[WNDRET_BOX_LEFT] + ((x1 - ws[WNDRET_BOX_LEFT]) / 2) - 39 + 1;
+				dy = ws[WNDRET_BOX_TOP] + ((y1 - ws[WNDRET_BOX_TOP]) / 2) - 35 + 1;
 				apdat_.resCook_.DrawSeb(g, dx, dy, 0, 0);
 				int cx = dx + 3;
 				int cy = dy + 3;
-				int cw = TYPE_NOTES;
-				int ch = TYPE_RECIPE_UPDATE;
+				int cw = 72;
+				int ch = 64;
 				g.SetClip(cx, cy, cw, ch);
 				int count = 0;
 				for (int n = 0; n < apdat_.cookTypeData_.Length; n++)
@@ -1128,7 +1128,7 @@ using java.lang;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString("" + ing.elements_[n], ws[WNDRET_BOX_RIGHT] - 10, y, 4);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString("+", (float)(ws[WNDRET_BOX_RIGHT] - TYPE_RECIPE_EDITOR_INGREDIENT), y, 17);
+							g.DrawString("+", (float)(ws[WNDRET_BOX_RIGHT] - 40), y, 17);
 						}
 						y += 19;
 					}
@@ -1256,7 +1256,7 @@ using java.lang;
 					y += 2;
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
 					g.DrawString(MyFormBase.LF("10,-7,+1"), "旬", (float)(ws[WNDRET_BOX_LEFT] + 6), (float)(y), 17);
-					int fx = TYPE_ENDORSE_LIST;
+					int fx = 56;
 					for (int n = 0; n < 4; n++)
 					{
 						int idx = n;
@@ -1274,7 +1274,7 @@ using java.lang;
 							g.SetColor(128, 128, 128);
 						}
 						g.DrawString(MyFormBase.LF("10,+2,+1"), main.AppData.SEASONNAME[n], fx + 17, y, 17);
-						fx += TYPE_POWERUP_INGRSELECT;
+						fx += 44;
 					}
 					GameView.AddTouch(2, TouchOption.Create(2));
 				}
