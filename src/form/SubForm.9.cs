@@ -28,15 +28,15 @@ public partial class SubForm : MyFormBase{
 				for(int i = 0; i < 4; i++){
 					int[] area = apdat_.GetEvenlyDivisionArea(
 						wnd[WNDRET_BOX_LEFT] + 5, wnd[WNDRET_BOX_RIGHT] - 5, 0, i % 2, 2);
-					ex = area[0] + (area[1] - area[0]) / 2 - TYPE_POWERUP_FACIITEM;
+					ex = area[0] + (area[1] - area[0]) / 2 - 47;
 					if (i / 2 == 0){
 						ey = wnd[WNDRET_BOX_TOP] + 10;
 					}
 					else{
 						ey = wnd[WNDRET_BOX_TOP] + 10 + (wnd[WNDRET_BOX_HEIGHT] - 20) / 2 + 5;
 					}
-					apdat_.DrawCookBg(g, ex, ey, 95, TYPE_RECIPE_UPDATE);
-					apdat_.resGame_.DrawSeb(g, ex, ey, TYPE_CUSTOMER, i);
+					apdat_.DrawCookBg(g, ex, ey, 95, 64);
+					apdat_.resGame_.DrawSeb(g, ex, ey, 35, i);
 
 					// list1_[i] is the reveal step of panel i; zero or less keeps the panel
 					// unrevealed, and the black bars drawn after this block cover it.
@@ -47,11 +47,11 @@ public partial class SubForm : MyFormBase{
 						FastVector<object> list = (FastVector<object>)data[0];
 						int[] pnts = (int[])data[1];
 						int cy0 = ey + 4 + 14;
-						int oy = TYPE_SHOP;
+						int oy = 42;
 						g.SetClip(ex + 4, ey + 4, 87, 56);
 						if (list.elementCount == 0){
 							g.SetColor(255, 255, 255);
-							g.DrawStringBold("該当無し", ex + TYPE_POWERUP_FACIITEM, ey + TYPE_NEW_BUILD, Graphics.GetColorOfRGB(30, 30, 30), TYPE_NEW_COOKTYPE);
+							g.DrawStringBold("該当無し", ex + 47, ey + 32, Graphics.GetColorOfRGB(30, 30, 30), 34);
 						}
 						else{
 							for(int j = 0; j < list.elementCount; j++){
@@ -67,7 +67,7 @@ public partial class SubForm : MyFormBase{
 								// means changing these casts too.
 								if (i == 0){
 									game.Recipe r = (game.Recipe)list.elementData[j];
-									apdat_.DrawCooks(g, area[0] + (area[1] - area[0])/2, ey + TYPE_NEW_BUILD + 5, r.cookType_, r.contents_, true, r.plate_, 0, false);
+									apdat_.DrawCooks(g, area[0] + (area[1] - area[0])/2, ey + 32 + 5, r.cookType_, r.contents_, true, r.plate_, 0, false);
 								}
 								else if (i == 3){
 									game.Building bld = (game.Building)list.elementData[j];
@@ -95,7 +95,7 @@ public partial class SubForm : MyFormBase{
 									// the top to 3 px below it; after that they ease slowly from
 									// +3 to +5.
 									if (tgt < 4){
-										vy = Graph.Easing(ey + 30, ey + 3, 4, tgt, TYPE_CONTEST_INFO);
+										vy = Graph.Easing(ey + 30, ey + 3, 4, tgt, 50);
 									}
 									else{
 										vy = Graph.Easing(ey + 3, ey + 5, 1, tgt - 4, -50);
@@ -109,13 +109,13 @@ public partial class SubForm : MyFormBase{
 									if (j == 0){
 										dx -= 3;
 									}
-									apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, pnts[j], dx,
+									apdat_.DrawNumImage(g, 47, pnts[j], dx,
 										vy + 1, 0);
-									apdat_.resGame_.DrawSeb(g, dx + 8*(pnts[j].ToString().Length) + nx, vy, TYPE_CONSULTING, 0);
+									apdat_.resGame_.DrawSeb(g, dx + 8*(pnts[j].ToString().Length) + nx, vy, 62, 0);
 								}
 
 								if (j == 1){	// Hit
-									apdat_.resGame_.DrawSeb(g, ex, ey, TYPE_CUSTOMER, 4);
+									apdat_.resGame_.DrawSeb(g, ex, ey, 35, 4);
 								}
 							}
 						}
@@ -137,27 +137,27 @@ public partial class SubForm : MyFormBase{
 						}
 					}
 
-					apdat_.resGame_.DrawSeb(g, ex + 95 - 27, ey + TYPE_RECIPE_UPDATE - 16, TYPE_SHOPINFO, i);
+					apdat_.resGame_.DrawSeb(g, ex + 95 - 27, ey + 64 - 16, 36, i);
 
-					int gaugew = TYPE_COOK_INFO;
-					ey += TYPE_CUSTOMER_LIST;
+					int gaugew = 63;
+					ey += 66;
 					// The gauge is scaled to 500. qlist1_[i] holds the panel score at [0] and two
 					// values at [1] and [2] whose difference is shown from step 3 on.
 					apdat_.DrawRankingGauge(g, ex, ey + 1, gaugew, qlist1_[i][0], 500, i);
-					apdat_.DrawNumImage(g, TYPE_POWERUP_INGRSELECT, qlist1_[i][0], ex + gaugew/2, ey + 2, -1, 2);
+					apdat_.DrawNumImage(g, 44, qlist1_[i][0], ex + gaugew/2, ey + 2, -1, 2);
 					if (list1_[i] >= 3){
 						int diff = qlist1_[i][1] - qlist1_[i][2];
 						int index = list1_[i] - 3;
 						// A non-negative difference uses one number style and a negative one uses
 						// another, drawn with its absolute value, so no minus sign is ever drawn.
 						if (diff >= 0){
-							apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", diff,
-								"", ex + gaugew + Graph.Easing(-2, 0, 2, index, TYPE_CONTEST_INFO),
+							apdat_.DrawNumImage(g, 47, ";", diff,
+								"", ex + gaugew + Graph.Easing(-2, 0, 2, index, 50),
 								ey + 1);
 						}
 						else if (diff < 0){
-							apdat_.DrawNumImage(g, TYPE_POWERUP_FACIEXEC, ";", -diff,
-								"", ex + gaugew + Graph.Easing(-2, 0, 2, index, TYPE_CONTEST_INFO),
+							apdat_.DrawNumImage(g, 48, ";", -diff,
+								"", ex + gaugew + Graph.Easing(-2, 0, 2, index, 50),
 								ey + 1);
 						}
 					}
@@ -191,23 +191,23 @@ public partial class SubForm : MyFormBase{
 					g.SetClip(wnd[WNDRET_BOX_LEFT]+4, wnd[WNDRET_BOX_TOP]+4,
 						wnd[WNDRET_BOX_WIDTH]-9, wnd[WNDRET_BOX_HEIGHT]-9);
 					for(int i = 0; i < 6; i++){
-						apdat_.resGame_.DrawSeb(g, wnd[WNDRET_BOX_LEFT]+4+i*TYPE_NEW_COOKTYPE, wnd[WNDRET_BOX_BOTTOM]-4, TYPE_ENDORSE_LIST);
+						apdat_.resGame_.DrawSeb(g, wnd[WNDRET_BOX_LEFT]+4+i*34, wnd[WNDRET_BOX_BOTTOM]-4, 56);
 					}
 					g.ClearClip();
 
-					apdat_.resGame_.DrawSeb(g, 120, wnd[WNDRET_BOX_TOP] + 27, TYPE_RANKING);
+					apdat_.resGame_.DrawSeb(g, 120, wnd[WNDRET_BOX_TOP] + 27, 58);
 					g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-					g.DrawStringBold(apdat_.save_.strs[0], 120, wnd[WNDRET_BOX_TOP] + TYPE_POWERUP_INGRITEM, Graphics.GetColorOfRGB(TYPE_JUDGMENT, 200, 100), 2);
+					g.DrawStringBold(apdat_.save_.strs[0], 120, wnd[WNDRET_BOX_TOP] + 45, Graphics.GetColorOfRGB(60, 200, 100), 2);
 					if (apdat_.greatestScore_ > 0){
-						g.SetColor(TYPE_JUDGMENT, TYPE_JUDGMENT, 100);
+						g.SetColor(60, 60, 100);
 						g.DrawString("最高", 95, wnd[WNDRET_BOX_TOP]+85, 4);
-						g.SetColor(TYPE_JUDGMENT, TYPE_JUDGMENT, TYPE_JUDGMENT);
+						g.SetColor(60, 60, 60);
 						g.DrawString(LT("<0>点", apdat_.greatestScore_), 95+63, wnd[WNDRET_BOX_TOP]+85, 4);
 					}
-					apdat_.resGame_.DrawSeb(g, 120, wnd[WNDRET_BOX_TOP] + 102, TYPE_COOKTYPE_SELECT);
+					apdat_.resGame_.DrawSeb(g, 120, wnd[WNDRET_BOX_TOP] + 102, 59);
 
 					ey = wnd[WNDRET_BOX_TOP] + 102 + 6;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawStringBold("合計", 95, ey, Graphics.GetColorOfRGB(255, 255, 255), 4);
 					if (list1_[0] >= 0){
 						apdat_.DrawNumImage(g, 75, list1_[0],
@@ -221,14 +221,14 @@ public partial class SubForm : MyFormBase{
 						apdat_.resCom_.DrawSeb(g, 159, ey + 2, 2);
 					}
 					if (value1_ == 1
-						&& frame_ + 1 < apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame()){
-						apdat_.resCom_.DrawSeb(g, 124, ey + 3, TYPE_RECIPELIST_CONTEST, frame_ + 1);
+						&& frame_ + 1 < apdat_.resCom_.seb[68].GetMaxFrame()){
+						apdat_.resCom_.DrawSeb(g, 124, ey + 3, 68, frame_ + 1);
 					}
 
 					ey += 30;
 					for(int i = 0; i < 5; i++){
-						int cx = TYPE_FACILITY_TOP10 + i*20 + 2;
-						apdat_.resGame_.DrawSeb(g, cx + 8, ey + 12, TYPE_RECIPE_LIST);
+						int cx = 70 + i*20 + 2;
+						apdat_.resGame_.DrawSeb(g, cx + 8, ey + 12, 57);
 						apdat_.resCom_.DrawSeb(g, cx, ey, 74, 0);
 					}
 					if (value1_ >= 1){
@@ -244,7 +244,7 @@ public partial class SubForm : MyFormBase{
 							if (i > frame_)
 								continue;
 
-							int cx = TYPE_FACILITY_TOP10 + i*20 + 2;
+							int cx = 70 + i*20 + 2;
 							int cy = ey;
 							int elapse = frame_ - i;
 
@@ -279,7 +279,7 @@ public partial class SubForm : MyFormBase{
 									// gy is its left edge clamped to 0, by is its right edge
 									// clamped to the sprite width, and nothing is drawn when the
 									// band is empty.
-									int gy = -15 + frame_%TYPE_RECIPE_EDITOR_INGREDIENT*2;
+									int gy = -15 + frame_%40*2;
 									int by = main.AppData.Clamp(gy + 2, 0, framedata[4] - 1);
 									if (gy < 0){
 										gy = 0;
@@ -303,7 +303,7 @@ public partial class SubForm : MyFormBase{
 									// ranking has been published.
 									if (gparam[0] <= i*2 && frame_%20 < 10 && apdat_.rankingPublishCount_ > 0){
 										// Crown.
-										apdat_.resCom_.DrawSeb(g, cx - 1, ey - 8 + TYPE_NEW_CUSTOMER, 20);
+										apdat_.resCom_.DrawSeb(g, cx - 1, ey - 8 + 31, 20);
 									}
 								}
 							}
@@ -318,8 +318,8 @@ public partial class SubForm : MyFormBase{
 						// done; before that they stay on frame 0.
 						flagframe = ((frame_ + 12)/12) % 2;
 					}
-					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 27, wnd[WNDRET_BOX_TOP] + TYPE_FACILITY_TOP10 + flagframe, 84, 0 + flagframe);
-					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 179, wnd[WNDRET_BOX_TOP] + TYPE_FACILITY_TOP10 + flagframe, 84, 2 + flagframe);
+					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 27, wnd[WNDRET_BOX_TOP] + 70 + flagframe, 84, 0 + flagframe);
+					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 179, wnd[WNDRET_BOX_TOP] + 70 + flagframe, 84, 2 + flagframe);
 					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 24, wnd[WNDRET_BOX_TOP] + 120 + flagframe, 84, 4 + flagframe);
 					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 182, wnd[WNDRET_BOX_TOP] + 120 + flagframe, 84, 6 + flagframe);
 					int starframe = 0;
@@ -349,7 +349,7 @@ public partial class SubForm : MyFormBase{
 
 				int ex = wnd[WNDRET_BOX_LEFT] + 10, ey = wnd[WNDRET_BOX_TOP];
 
-				apdat_.resGame_.DrawSeb(g, wnd[WNDRET_BOX_LEFT], wnd[WNDRET_BOX_TOP], TYPE_JUDGMENT);
+				apdat_.resGame_.DrawSeb(g, wnd[WNDRET_BOX_LEFT], wnd[WNDRET_BOX_TOP], 60);
 
 				// One row per category in ary1_. Category 0 is the recipe, which also lists a
 				// point value for each element rank, category 1 is characters, and the rest are
@@ -364,7 +364,7 @@ public partial class SubForm : MyFormBase{
 
 					if (list.elementCount == 0){
 						g.SetColor(255, 255, 255);
-						g.DrawStringBold("該当無し", tmpx+(wnd[WNDRET_BOX_RIGHT] - 10 - tmpx)/2 - 25, y + 14, Graphics.GetColorOfRGB(30, 30, 30), TYPE_NEW_COOKTYPE);
+						g.DrawStringBold("該当無し", tmpx+(wnd[WNDRET_BOX_RIGHT] - 10 - tmpx)/2 - 25, y + 14, Graphics.GetColorOfRGB(30, 30, 30), 34);
 					}
 					else if (i == 0){
 						game.Recipe r = (game.Recipe)list.elementData[0];
@@ -372,13 +372,13 @@ public partial class SubForm : MyFormBase{
 							apdat_.resGame_.DrawSeb(g, tmpx + 8, y + 8, 9, r.plate_);
 							apdat_.DrawMiniCooks(g, tmpx + 8, y + 8, r.cookType_, r.contents_, true);
 							g.SetColor(color);
-							TextLayout.Draw(g, r.name_, tmpx + 20, y, wnd[WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO - (tmpx + 20), 12, g.GetColor(), 0, TYPE_NEW_INGREDIENT);
+							TextLayout.Draw(g, r.name_, tmpx + 20, y, wnd[WNDRET_BOX_RIGHT] - 50 - (tmpx + 20), 12, g.GetColor(), 0, 33);
 						}
 						else{
 							apdat_.resGame_.DrawSeb(g, tmpx - 23, y + 8 + 16, 9, r.plate_);
 							apdat_.DrawMiniCooks(g, tmpx - 23, y + 8 + 16, r.cookType_, r.contents_, true);
 							g.SetColor(color);
-							TextLayout.Draw(g, r.name_, tmpx, y, wnd[WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO - (tmpx), 12, g.GetColor(), 0, TYPE_NEW_INGREDIENT);
+							TextLayout.Draw(g, r.name_, tmpx, y, wnd[WNDRET_BOX_RIGHT] - 50 - (tmpx), 12, g.GetColor(), 0, 33);
 						}
 						g.SetColor(color);
 						g.DrawString(LF(",+3"), LT("<0>点", pnts[0]), wnd[WNDRET_BOX_RIGHT] - 8, y, 4);
@@ -386,7 +386,7 @@ public partial class SubForm : MyFormBase{
 						y += 16;
 						for(int j = 0; j < r.elementRank_.Length; j++){
 							int[] area = apdat_.GetEvenlyDivisionArea(tmpx, wnd[WNDRET_BOX_RIGHT] - 8, 5, j, r.elementRank_.Length);
-							apdat_.resCom_.DrawSeb(g, area[0], y - 3, TYPE_LEVELUP_INGREXEC, j);
+							apdat_.resCom_.DrawSeb(g, area[0], y - 3, 54, j);
 							g.SetColor(color);
 							// pnts[0] is the recipe total and pnts[j + 1] the points for element
 							// j, so pnts must hold one more entry than elementRank_.
@@ -417,13 +417,13 @@ public partial class SubForm : MyFormBase{
 					// The row touch id carries the row index in the low bits under flag 131072.
 					// The confirm button below uses index 4, which assumes there are at most four
 					// rows.
-					surface.GameView.AddTouch(g, 3, 0 - g.GetOriginX(), ey, view_.GetGameWidth() - g.GetOriginX(), TYPE_COOKTEST, 131072|i);
+					surface.GameView.AddTouch(g, 3, 0 - g.GetOriginX(), ey, view_.GetGameWidth() - g.GetOriginX(), 41, 131072|i);
 
 					if (select_ == i){
 						apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_RIGHT], ey + 16, 6);
 					}
 
-					ey += TYPE_COOKTEST;
+					ey += 41;
 				}
 
 				ey = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]) + 4;
@@ -457,7 +457,7 @@ public partial class SubForm : MyFormBase{
 			apdat_.resCook_.DrawSeb(g, ex, ey, 0, 0);
 			apdat_.DrawCooks(g, ex, ey, ctd.id_, (int[][])null);
 			int tx = ex + 78 + 5;
-			TextLayout.Draw(LF("10,,+1"), g, ctd.explain_, tx, ey + 6, wnd[WNDRET_BOX_RIGHT] - 5 - tx, 61, Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200), 4, TYPE_NEW_COOKTYPE);
+			TextLayout.Draw(LF("10,,+1"), g, ctd.explain_, tx, ey + 6, wnd[WNDRET_BOX_RIGHT] - 5 - tx, 61, Graphics.GetColorOfRGB(60, 100, 200), 4, 34);
 			apdat_.resCook_.DrawSeb(g, ex, ey, 0, 0);
 			apdat_.DrawCooks(g, ex, ey, ctd.id_, (int[][])null);
 			ey = wnd[WNDRET_BOX_BOTTOM] - 18;
@@ -503,37 +503,37 @@ public partial class SubForm : MyFormBase{
 
 			g.SetColor(30, 30, 30);
 			{
-			ex = TYPE_NEW_CUSTOMER;
+			ex = 31;
 			ey = wnd[WNDRET_BOX_TOP] + 1 + 4;
 			resEvents_[idx].DrawSeb(g, ex, ey, 0);
 			}
 
 			// Examine.
-			int dx = TYPE_NEW_CUSTOMER, dy = wnd[WNDRET_BOX_TOP] + 1 + 4, dw = 180 - 2, dh = 81 - 2;
+			int dx = 31, dy = wnd[WNDRET_BOX_TOP] + 1 + 4, dw = 180 - 2, dh = 81 - 2;
 			g.SetClip(dx + 1, dy + 1, dw - 1, dh - 1);
 
 			int fig = list1_[0];
 			int fy = dy + dh;
-			int gy = fy - TYPE_NEW_COOKTYPE;
+			int gy = fy - 34;
 			// In input mode the crowd is drawn standing still, and the left and right touches step
 			// the coin amount value3_ that is passed to the estimate and to GetJudgment.
 			if (inputMode_){
 				for(int i = 1; i < list1_.Length; i++){
 					int off = (-35 - (i-1) * 15);
-					apdat_.DrawHuman(g, 120 + off, dy + dh-2 + (i-1), TYPE_BALANCESHEET, 2, list1_[i]);
+					apdat_.DrawHuman(g, 120 + off, dy + dh-2 + (i-1), 51, 2, list1_[i]);
 				}
 
 				apdat_.DrawHuman(g, 120, dy + dh, 7, 0, fig);
 
 				string str = GetJudgmentEstimate(apdat_.trialRecipe_, value3_);
 				int tx = dx + 2 + 5;
-				int ty = dy + dh - TYPE_CONTEST_INFO;
+				int ty = dy + dh - 50;
 				int tw = dw - 3 - 10;
 				int th = 18;
-				apdat_.resGame_.DrawSeb(g, 120, ty + th + 3, TYPE_INGREDIENT_LIST);
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				apdat_.resGame_.DrawSeb(g, 120, ty + th + 3, 65);
+				g.SetColor(60, 100, 200);
 				TextLayout.Draw(LF("10"), g, str, tx, ty,
-					tw, th, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+					tw, th, g.GetColor(), 0, 34);
 
 				g.ClearClip();
 
@@ -553,7 +553,7 @@ public partial class SubForm : MyFormBase{
 
 				dy += 18+2;
 
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString("贈答すしコイン", 120, dy, 2);
 
 				ey = GetBoxFooterY(wnd[WNDRET_BOX_BOTTOM]);
@@ -582,17 +582,17 @@ public partial class SubForm : MyFormBase{
 					dialog_ = null;
 				}
 
-				int oy = TYPE_BALANCESHEET;
+				int oy = 51;
 				int mod = 0;
 				if (mode_ == 0){
 					if (frame_ < 16){
 						apdat_.DrawHuman(g, 120, dy + dh, 82, (frame_/4)%2, fig, 0);
 					}
 					else if (frame_ < 20){
-						apdat_.DrawHuman(g, 120, dy + dh, TYPE_BALANCESHEET, 2, fig, 0);
+						apdat_.DrawHuman(g, 120, dy + dh, 51, 2, fig, 0);
 					}
 					else{
-						apdat_.DrawHuman(g, 120, dy + dh, TYPE_CONTEST_INFO, 2, fig, 0);
+						apdat_.DrawHuman(g, 120, dy + dh, 50, 2, fig, 0);
 					}
 					// Intro phase lasts 24 frames, then moves to the reveal phase with the frame
 					// counter reset.
@@ -602,25 +602,25 @@ public partial class SubForm : MyFormBase{
 					}
 				}
 				else if (mode_ == 1){
-					oy = TYPE_CONTEST_INFO;
-					if (TYPE_CONSULTING <= frame_){
-						oy = TYPE_BALANCESHEET;
+					oy = 50;
+					if (62 <= frame_){
+						oy = 51;
 					}
 
 					// mod builds up the phase thresholds one after another; the assignment inside
 					// each condition is what moves the next threshold forward.
-					if (frame_ < (mod = mod + TYPE_CONTEST_INFO)){
+					if (frame_ < (mod = mod + 50)){
 						int cnt = 0;
-						if (frame_ < TYPE_RECIPE_EDITOR_INGREDIENT && (frame_/8)%2 == 1){
+						if (frame_ < 40 && (frame_/8)%2 == 1){
 							cnt = 3;
 						}
-						apdat_.DrawHuman(g, 120, dy + dh, TYPE_CONTEST_INFO, 2, fig, 0, cnt);
+						apdat_.DrawHuman(g, 120, dy + dh, 50, 2, fig, 0, cnt);
 					}
 					else if (frame_ < (mod = mod + 10)){
-						apdat_.DrawHuman(g, 120, fy, TYPE_CONTEST_INFO, 0, fig);
+						apdat_.DrawHuman(g, 120, fy, 50, 0, fig);
 					}
 					else if (frame_ < (mod = mod + 2)){
-						apdat_.DrawHuman(g, 120, fy, TYPE_BALANCESHEET, 1, fig);
+						apdat_.DrawHuman(g, 120, fy, 51, 1, fig);
 					}
 					else{
 						apdat_.DrawHuman(g, 120, fy, 83, 1, fig, 0, -1, 0);
@@ -629,21 +629,21 @@ public partial class SubForm : MyFormBase{
 					if (5 <= frame_ && frame_ <= 25){
 						apdat_.DrawFukidashi(g, 120, gy, 25, 0);
 					}
-					if (TYPE_RECIPE_EDITOR_INGREDIENT <= frame_ && frame_ <= TYPE_JUDGMENT){
+					if (40 <= frame_ && frame_ <= 60){
 						apdat_.DrawFukidashi(g, 120, gy, 26, 0);
 					}
-					int mood = fy - TYPE_ENDORSE;
-					if (TYPE_CONSULTING <= frame_ && frame_ < TYPE_NOTES){
-						int beginy = Graph.Easing(fy - 30, mood, 8, frame_ - TYPE_CONSULTING, 25);
-						apdat_.resGame_.DrawSeb(g, 120, beginy, TYPE_TRIAL_ADDITION, 0);
-						apdat_.resGame_.DrawSeb(g, 120 - Graph.Easing(0, TYPE_CONTEST_INFO, 8, frame_ - TYPE_CONSULTING, 25), beginy, TYPE_TRIAL_ADDITION, 0);
-						apdat_.resCom_.DrawSeb(g, 120 + Graph.Easing(0, TYPE_CONTEST_INFO, 8, frame_ - TYPE_CONSULTING, 25) - 7, beginy - 7, 79, 0);
+					int mood = fy - 55;
+					if (62 <= frame_ && frame_ < 72){
+						int beginy = Graph.Easing(fy - 30, mood, 8, frame_ - 62, 25);
+						apdat_.resGame_.DrawSeb(g, 120, beginy, 61, 0);
+						apdat_.resGame_.DrawSeb(g, 120 - Graph.Easing(0, 50, 8, frame_ - 62, 25), beginy, 61, 0);
+						apdat_.resCom_.DrawSeb(g, 120 + Graph.Easing(0, 50, 8, frame_ - 62, 25) - 7, beginy - 7, 79, 0);
 					}
 
 					// When the reveal ends, the judgment results are worked out once, and the
 					// per-result counters (select_ and frame2_) plus the badge bounce state are
 					// reset for mode 2.
-					if (TYPE_NOTES <= frame_){
+					if (72 <= frame_){
 						frame_ = 0;
 						mode_ = 2;
 						value2_ = 0;
@@ -659,12 +659,12 @@ public partial class SubForm : MyFormBase{
 					}
 				}
 				else if (mode_ == 2){
-					oy = TYPE_BALANCESHEET;
+					oy = 51;
 					apdat_.DrawHuman(g, 120, fy, 83, 1, fig, 0, -1, 0);
 
-					int basey = fy - TYPE_ENDORSE;
+					int basey = fy - 55;
 					for(int i = 0; i < 3; i++){
-						int fx = 120 + TYPE_CONTEST_INFO * (i - 1);
+						int fx = 120 + 50 * (i - 1);
 
 						int kind = (i == 2 ? 1 : 0);
 						// Results before select_ are shown in full. The current one rises after
@@ -679,14 +679,14 @@ public partial class SubForm : MyFormBase{
 							// otherwise the slot shows an experience value.
 							if (i == 0 || (i == 2 && qlist1_[JUDGEFF_RATIO][JUDGEFFP_COIN] > 0)){
 								if (i == 0){
-									apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, qlist1_[JUDGEFF_SCORE][JUDGEFFP_COOK],
+									apdat_.DrawNumImage(g, 47, qlist1_[JUDGEFF_SCORE][JUDGEFFP_COOK],
 										fx + 3 - 1, beginy - 5, 0, 4);
 								}
 								else{
-									apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", qlist1_[JUDGEFF_SCORE][JUDGEFFP_COIN],
+									apdat_.DrawNumImage(g, 47, ";", qlist1_[JUDGEFF_SCORE][JUDGEFFP_COIN],
 										"", fx + 3 - 1, beginy - 5, 0, 4);
 								}
-								apdat_.resGame_.DrawSeb(g, fx + 3+1, beginy - 6, TYPE_CONSULTING, 0);
+								apdat_.resGame_.DrawSeb(g, fx + 3+1, beginy - 6, 62, 0);
 							}
 							else{
 								if (i == 1){
@@ -695,7 +695,7 @@ public partial class SubForm : MyFormBase{
 								else{
 									apdat_.DrawNumImage(g, 82, qlist1_[JUDGEFF_EXP][JUDGEFFP_COIN], fx - 1, beginy - 5, 0, 4);
 								}
-								apdat_.resGame_.DrawSeb(g, fx + 1, beginy - 1, TYPE_COOK_INFO, 0);
+								apdat_.resGame_.DrawSeb(g, fx + 1, beginy - 1, 63, 0);
 							}
 						}
 						else if (frame2_ < 0 || select_ < i){
@@ -703,11 +703,11 @@ public partial class SubForm : MyFormBase{
 								apdat_.resCom_.DrawSeb(g, fx - 7, basey - 7, 79, 0);
 							}
 							else{
-								apdat_.resGame_.DrawSeb(g, fx, basey, TYPE_TRIAL_ADDITION, kind);
+								apdat_.resGame_.DrawSeb(g, fx, basey, 61, kind);
 							}
 						}
-						if (select_ == i && frame2_ < apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame()){
-							apdat_.resCom_.DrawSeb(g, fx, basey, TYPE_RECIPELIST_CONTEST, frame2_);
+						if (select_ == i && frame2_ < apdat_.resCom_.seb[68].GetMaxFrame()){
+							apdat_.resCom_.DrawSeb(g, fx, basey, 68, frame2_);
 						}
 					}
 
@@ -738,7 +738,7 @@ public partial class SubForm : MyFormBase{
 							// A capped ingredient (level 30 or more) gets no experience, so the
 							// count-up is skipped by jumping frame2_ ahead.
 							if (subs != 0 && ingredient_.level_ >= 30){
-								frame2_ = TYPE_CUSTOMER;
+								frame2_ = 35;
 							}
 						}
 						else if (select_ == 2){
@@ -843,13 +843,13 @@ public partial class SubForm : MyFormBase{
 							frame2_ --;
 						}
 					}
-					else if (frame2_ == TYPE_CONTEST_INFO){
+					else if (frame2_ == 50){
 						// After the count-up ends, the floating numbers are cleared, and the next
-						// result starts after frame TYPE_ENDORSE. After the last one, mode 3 shows
+						// result starts after frame 55. After the last one, mode 3 shows
 						// the verdict.
 						main.AppData.ArrayInit(qlist2_, 0);
 					}
-					else if (frame2_ > TYPE_ENDORSE){
+					else if (frame2_ > 55){
 						frame2_ = 0;
 						select_ ++;
 						if (select_ >= qlist1_.Length){
@@ -860,13 +860,13 @@ public partial class SubForm : MyFormBase{
 				}
 				else if (mode_ == 3){
 					int score = qlist1_[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
-					if (score >= TYPE_FACILITY_TOP10){
+					if (score >= 70){
 						oy = 82;
 						apdat_.DrawHuman(g, 120, fy, 83, apdat_.GetBodyFrame(83, frame_), fig);
 
 						apdat_.DrawFukidashi(g, 120, gy, 19, 0);
 					}
-					else if (score < TYPE_RECIPE_EDITOR_INGREDIENT){
+					else if (score < 40){
 						oy = 84;
 						apdat_.DrawHuman(g, 120, fy, 84, apdat_.GetBodyFrame(84, frame_), fig);
 
@@ -876,14 +876,14 @@ public partial class SubForm : MyFormBase{
 						oy = 82;
 						apdat_.DrawHuman(g, 120, fy, 7, 0,
 							fig);
-						apdat_.DrawFukidashi(g, 120, gy, TYPE_ORG_BASELIST, 0);
+						apdat_.DrawFukidashi(g, 120, gy, 37, 0);
 					}
 				}
 
 				// The crowd reuses the main figure's pose id. The two still poses are forced to
 				// frame 2 rather than animated.
 				int fr = apdat_.GetBodyFrame(oy, frame_);
-				if (oy == TYPE_BALANCESHEET || oy == TYPE_CONTEST_INFO){
+				if (oy == 51 || oy == 50){
 					fr = 2;
 				}
 				for(int i = 1; i < list1_.Length; i++){
@@ -897,11 +897,11 @@ public partial class SubForm : MyFormBase{
 					ey = fy + (wnd[WNDRET_BOX_BOTTOM] - fy)/2 - 12;
 					g.DrawString("目利き中…", 120, ey, 2);
 				}
-				else if (mode_ > 1 || (mode_ == 1 && frame_ > TYPE_RECIPE_EDITOR_INGREDIENT)){
+				else if (mode_ > 1 || (mode_ == 1 && frame_ > 40)){
 					ey = fy + 22;
 					for(int i = 0; i < 4; i++){
 						int[] area = apdat_.GetEvenlyDivisionArea(wnd[WNDRET_BOX_LEFT] + 10, wnd[WNDRET_BOX_RIGHT] - 10, 5, i, 4);
-						apdat_.resCom_.DrawSebAnchor(g, area[0], ey - 2, TYPE_LEVELUP_INGREXEC, i, TYPE_RECIPE_UPDATE);
+						apdat_.resCom_.DrawSebAnchor(g, area[0], ey - 2, 54, i, 64);
 						int x = area[0];
 						int w = area[1] - area[0];
 						apdat_.DrawRankingGauge(g, x, ey,
@@ -916,11 +916,11 @@ public partial class SubForm : MyFormBase{
 								list5_[i] = -1;
 							}
 						}
-						apdat_.resCom_.DrawSebAnchor(g, area[1] - 1, y, 78, r.elementRank_[i], TYPE_RECIPELIST_CONTEST);
+						apdat_.resCom_.DrawSebAnchor(g, area[1] - 1, y, 78, r.elementRank_[i], 68);
 
 						if (qlist2_ != null && qlist2_[i][1] != 0){
-							apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", qlist2_[i][1],
-							"", area[1] + Graph.Easing(-10, 0, 5, qlist2_[i][2], TYPE_CONTEST_INFO),
+							apdat_.DrawNumImage(g, 47, ";", qlist2_[i][1],
+							"", area[1] + Graph.Easing(-10, 0, 5, qlist2_[i][2], 50),
 							ey + 13, 0, 4);
 							qlist2_[i][2] ++;
 						}
@@ -941,7 +941,7 @@ public partial class SubForm : MyFormBase{
 					// past the text.
 					float width = oldfont.StringWidthF(rkgaugestr);
 					oldfont.SetSize(oldsize, true);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), rkgaugestr,
 						wnd[WNDRET_BOX_LEFT] + 10, ey, 17);
 
@@ -956,8 +956,8 @@ public partial class SubForm : MyFormBase{
 
 					if (qlist2_ != null && qlist2_[qlist2_.Length - 1][1] != 0){
 						int index = qlist2_.Length - 1;
-						apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", qlist2_[index][1],
-							"", wnd[WNDRET_BOX_RIGHT] - 5 + Graph.Easing(-10, 0, 5, qlist2_[index][2], TYPE_CONTEST_INFO),
+						apdat_.DrawNumImage(g, 47, ";", qlist2_[index][1],
+							"", wnd[WNDRET_BOX_RIGHT] - 5 + Graph.Easing(-10, 0, 5, qlist2_[index][2], 50),
 							ey + 13, 0, 4);
 						qlist2_[index][2] ++;
 					}
@@ -965,22 +965,22 @@ public partial class SubForm : MyFormBase{
 
 				if (mode_ == 3 && !preview){
 					ey = wnd[WNDRET_BOX_BOTTOM] - 18;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("目利き評価",
 						120, ey,
 						4);
 					int score = qlist1_[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
-					apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, score,
+					apdat_.DrawNumImage(g, 47, score,
 						160, ey + 1, 0, 4);
-					apdat_.resGame_.DrawSeb(g, 161, ey, TYPE_CONSULTING, 0);
+					apdat_.resGame_.DrawSeb(g, 161, ey, 62, 0);
 				}
 
 				if (ingredient_.CheckBestSeason()){
 					if (Jp()){
-					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] - 6, wnd[WNDRET_BOX_BOTTOM] - 18 - 2, TYPE_CONSULTING);
+					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] - 6, wnd[WNDRET_BOX_BOTTOM] - 18 - 2, 62);
 					}
 					else{
-					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] - 6, wnd[WNDRET_BOX_BOTTOM] - 18 - 2, TYPE_CONSULTING, (loopCounter_/10)%2);
+					apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] - 6, wnd[WNDRET_BOX_BOTTOM] - 18 - 2, 62, (loopCounter_/10)%2);
 					}
 				}
 
@@ -1004,16 +1004,16 @@ public partial class SubForm : MyFormBase{
 					else if (score >= 80){
 						str = "上等な品を入手出来ました";
 					}
-					else if (score >= TYPE_FACILITY_TOP10){
+					else if (score >= 70){
 						str = "良い品を入手出来ました";
 					}
-					else if (score >= TYPE_JUDGMENT){
+					else if (score >= 60){
 						str = "少し良い品を入手出来ました";
 					}
-					else if (score >= TYPE_CONTEST_INFO){
+					else if (score >= 50){
 						str = "並の食材を手に入れました!!";
 					}
-					else if (score >= TYPE_RECIPE_EDITOR_INGREDIENT){
+					else if (score >= 40){
 						str = "珍品を入手しました";
 					}
 					else if (score >= 30){
@@ -1064,21 +1064,21 @@ public partial class SubForm : MyFormBase{
 			{
 				int x, y;
 				int right = ex + 80;
-				int bottom = wnd[WNDRET_BOX_BOTTOM] - TYPE_RECIPE_LIST;
+				int bottom = wnd[WNDRET_BOX_BOTTOM] - 57;
 				g.SetColor(main.AppData.COLOR_RULED_LINE);
 				g.DrawLine(right, wnd[WNDRET_BOX_TOP], right, bottom - 1, 1);
 				g.DrawLine(wnd[WNDRET_BOX_LEFT], bottom, wnd[WNDRET_BOX_RIGHT] - 1, bottom, 1);
 
-				x = wnd[WNDRET_BOX_LEFT] + (right - wnd[WNDRET_BOX_LEFT])/2 - TYPE_RECIPE_EDITOR + 1;
-				y = wnd[WNDRET_BOX_TOP] + (bottom - wnd[WNDRET_BOX_TOP])/2 - TYPE_CUSTOMER + 1;
+				x = wnd[WNDRET_BOX_LEFT] + (right - wnd[WNDRET_BOX_LEFT])/2 - 39 + 1;
+				y = wnd[WNDRET_BOX_TOP] + (bottom - wnd[WNDRET_BOX_TOP])/2 - 35 + 1;
 				apdat_.resCook_.DrawSeb(g, x, y, 0, 0);
 				apdat_.DrawCooks(g, x, y, rcp.cookType_, qlist1_, false, rcp.plate_, 0, false);
 				if (rcp.CheckBestSeason()){
 					if (Jp()){
-					apdat_.resCom_.DrawSeb(g, x + 1, y + 1, TYPE_CONSULTING);
+					apdat_.resCom_.DrawSeb(g, x + 1, y + 1, 62);
 					}
 					else{
-					apdat_.resCom_.DrawSeb(g, x + 1, y + 1, TYPE_CONSULTING, (loopCounter_/10)%2);
+					apdat_.resCom_.DrawSeb(g, x + 1, y + 1, 62, (loopCounter_/10)%2);
 					}
 				}
 
@@ -1089,7 +1089,7 @@ public partial class SubForm : MyFormBase{
 				y += 19;
 				y += 19;
 
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString("調理", x, y, 17);
 				// Red flags a need above the staff's cook power or a cost above the money on hand.
 				// The continue command turns grey for either, though it still registers a touch.
@@ -1104,7 +1104,7 @@ public partial class SubForm : MyFormBase{
 				g.DrawString("/" + Format(rts, 3), wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
 
 				y += 19;
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString("開発費", x, y, 17);
 				if (apdat_.CheckMoney(dc)){
 				g.SetColor(30, 30, 30);
@@ -1135,8 +1135,8 @@ public partial class SubForm : MyFormBase{
 						wnd[WNDRET_BOX_LEFT] + 30 - 1, y - 1, wnd[WNDRET_BOX_RIGHT] - 10 - (wnd[WNDRET_BOX_LEFT] + 30) + 2,
 						12+1+1, 131072|i, TouchOption.Create(4).Margin(30, 30, 10, 10));
 					if (qlist1_[b][a] == -1){
-						apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 10, y, TYPE_CONTEST_INFO, 0);
-						g.SetColor(select_ == i ? main.AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_LEFT] + 10, y, 50, 0);
+						g.SetColor(select_ == i ? main.AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(b == 0
 							? "寿司ネタを追加する"
 							: "トッピングを追加する", wnd[WNDRET_BOX_LEFT] + 30, y, 17);
@@ -1148,9 +1148,9 @@ public partial class SubForm : MyFormBase{
 						g.SetColor(select_ == i ? main.AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(idat.name_, wnd[WNDRET_BOX_LEFT] + 30, y, 17);
 						if (idat.type_ == 0){
-							apdat_.resCom_.DrawSebAnchor(g, wnd[WNDRET_BOX_RIGHT] - TYPE_RECIPE_EDITOR - 2
-								+ (!Jp() && idat.judgeDifficulty_ == 5 ? 2 : 0), y + 11, TYPE_SHOP,
-								idat.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+							apdat_.resCom_.DrawSebAnchor(g, wnd[WNDRET_BOX_RIGHT] - 39 - 2
+								+ (!Jp() && idat.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 42,
+								idat.judgeDifficulty_, 68);
 						}
 						g.DrawString(idat.cookDifficulty_.ToString(), wnd[WNDRET_BOX_RIGHT] - 15, y, 4);
 					}
