@@ -38,8 +38,8 @@ namespace form
 				if (scrollValue_ == 0) {
 					int right = ary[WNDRET_BOX_LEFT] + 10;
 					int top = y;
-					int width = TYPE_FACILITY_TOP10;
-					int heifht = TYPE_CUSTOMER_LIST;
+					int width = 70;
+					int heifht = 66;
 					int rightend = right + width + 10;
 					int yoffset = y + 5;
 					apdat_.resCom_.DrawSeb(g, ary[WNDRET_BOX_LEFT] + 10, yoffset - 1, 15);
@@ -59,8 +59,8 @@ namespace form
 							}
 							// Frame 0 is drawn first as the empty background, and the fill frame
 							// is drawn on top of it, so a half or full icon keeps its outline.
-							apdat_.resCom_.DrawSeb(g, 115 - (num - i - 1) * 13 - 13, yoffset + 11 - 13, TYPE_NEW_CUSTOMER, 0);
-							apdat_.resCom_.DrawSeb(g, 115 - (num - i - 1) * 13 - 13, yoffset + 11 - 13, TYPE_NEW_CUSTOMER, frame);
+							apdat_.resCom_.DrawSeb(g, 115 - (num - i - 1) * 13 - 13, yoffset + 11 - 13, 31, 0);
+							apdat_.resCom_.DrawSeb(g, 115 - (num - i - 1) * 13 - 13, yoffset + 11 - 13, 31, frame);
 						}
 					}
 					else {
@@ -75,38 +75,38 @@ namespace form
 							else if (i * 2 + 1 == data.level_) {
 								frame = 2;
 							}
-							apdat_.resCom_.DrawSeb(g, TYPE_COOK_INFO + i * 12 - 13, yoffset + 11 - 13, TYPE_NEW_CUSTOMER, 0);
-							apdat_.resCom_.DrawSeb(g, TYPE_COOK_INFO + i * 12 - 13, yoffset + 11 - 13, TYPE_NEW_CUSTOMER, frame);
+							apdat_.resCom_.DrawSeb(g, 63 + i * 12 - 13, yoffset + 11 - 13, 31, 0);
+							apdat_.resCom_.DrawSeb(g, 63 + i * 12 - 13, yoffset + 11 - 13, 31, frame);
 						}
 					}
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-3"), "賞金", 125, yoffset, 17);
 					g.SetColor(30, 30, 30);
 					g.DrawString(YEN(data.prize_), ary[WNDRET_BOX_RIGHT] - 10, yoffset, 4);
 					yoffset += 28;
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("審査の基準", ary[WNDRET_BOX_LEFT] + 15, yoffset, 17);
 					yoffset += 14;
 					g.SetColor(AppData.COLOR_RULED_LINE);
-					g.DrawRectPoint(ary[WNDRET_BOX_LEFT] + 10, yoffset, ary[WNDRET_BOX_RIGHT] - 10 - 1, yoffset + TYPE_ORG_BASELIST - 1);
+					g.DrawRectPoint(ary[WNDRET_BOX_LEFT] + 10, yoffset, ary[WNDRET_BOX_RIGHT] - 10 - 1, yoffset + 37 - 1);
 					for (int i = 0; i < data.judge_.Length; i++) {
-						apdat_.DrawHuman(g, ary[WNDRET_BOX_RIGHT] - 15 - TYPE_RECIPE_EDITOR_INGREDIENT - 5 + i * 20, yoffset + 4, 12, 0, data.judge_[i]);
+						apdat_.DrawHuman(g, ary[WNDRET_BOX_RIGHT] - 15 - 40 - 5 + i * 20, yoffset + 4, 12, 0, data.judge_[i]);
 					}
 					if (data.state_ == 2) {
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString("このコンクールは制覇しました", 120, yoffset + 21, 2);
 						apdat_.resCom_.DrawSeb(g, 120, yoffset + 17, 85);
 					}
 					else {
 						g.DrawLine(ary[WNDRET_BOX_LEFT] + 10, yoffset + 18, ary[WNDRET_BOX_RIGHT] - 12, yoffset + 18);
-						g.DrawLine(120, yoffset, 120, yoffset + TYPE_CUSTOMER);
+						g.DrawLine(120, yoffset, 120, yoffset + 35);
 						// The four criteria sit in a 2x2 grid. i % 2 picks the column and i / 2
 						// picks the row. The two lines drawn above are the dividers between those
 						// cells.
 						for (int i = 0; i < 4; i++) {
 							int[] xx = apdat_.GetEvenlyDivisionArea(ary[WNDRET_BOX_LEFT] + 15, ary[WNDRET_BOX_RIGHT] - 15, 5, i % 2, 2);
 							int yy = yoffset + 4 + i / 2 * 18;
-							g.SetColor(TYPE_JUDGMENT, 100, 200);
+							g.SetColor(60, 100, 200);
 							g.DrawString(LF("10,,+1"), game.Recipe.ELEMENTNAME[i], xx[0], yy, 17);
 							int xx2 = xx[0] + 24 + 5;
 							xx2 = xx2 + (xx[1] - xx2) / 2 - 22;
@@ -121,7 +121,7 @@ namespace form
 								if (j < data.judgeCriterion_[i]) {
 									frame = 1;
 								}
-								apdat_.resCom_.DrawSeb(g, xx2 + j * 15, yy + 1, TYPE_POWERUP_INGRITEM, frame);
+								apdat_.resCom_.DrawSeb(g, xx2 + j * 15, yy + 1, 45, frame);
 							}
 						}
 						yoffset = ary[WNDRET_BOX_BOTTOM] - 18;
@@ -134,24 +134,24 @@ namespace form
 						// A value of -1 in this save slot means no contest entry is scheduled.
 						// Otherwise the slot holds the id of the scheduled contest, and the months
 						// remaining are held in a second slot, where 0 means today.
-						if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] != -1) {
-							if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] == data.id_) {
-								if (apdat_.save_.ints[TYPE_ORG_BASESEL] == 0) {
-									g.SetColor(TYPE_JUDGMENT, 100, 200);
-									TextLayout.Draw(LF("10"), g, "本日開催されます", ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+						if (apdat_.save_.ints[40] != -1) {
+							if (apdat_.save_.ints[40] == data.id_) {
+								if (apdat_.save_.ints[38] == 0) {
+									g.SetColor(60, 100, 200);
+									TextLayout.Draw(LF("10"), g, "本日開催されます", ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 								}
 								else {
-									g.SetColor(TYPE_JUDGMENT, 100, 200);
-									TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に開催されます", apdat_.save_.ints[TYPE_ORG_BASESEL]), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+									g.SetColor(60, 100, 200);
+									TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に開催されます", apdat_.save_.ints[38]), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 								}
 							}
 							else {
-								ContestData data2 = apdat_.contestData_[apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]];
-								g.SetColor(TYPE_JUDGMENT, 100, 200);
-								TextLayout.Draw(LF("10"), g, LT("<0>へ出場予定", data2.name_), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+								ContestData data2 = apdat_.contestData_[apdat_.save_.ints[40]];
+								g.SetColor(60, 100, 200);
+								TextLayout.Draw(LF("10"), g, LT("<0>へ出場予定", data2.name_), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 							}
 						}
-						else if (apdat_.save_.ints[TYPE_RECIPE_EDITOR] == 0) {
+						else if (apdat_.save_.ints[39] == 0) {
 							// Counts the staff in state 1. When there are none, the apply command
 							// is drawn in grey, but its touch area is still registered.
 							int cnt = 0;
@@ -171,8 +171,8 @@ namespace form
 							GameView.AddTouch(g, 2, xy[0], xy[1], xy[2], xy[3]);
 						}
 						else {
-							g.SetColor(TYPE_JUDGMENT, 100, 200);
-							TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に応募可能になります", apdat_.save_.ints[TYPE_RECIPE_EDITOR]), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+							g.SetColor(60, 100, 200);
+							TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に応募可能になります", apdat_.save_.ints[39]), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 						}
 					}
 				}
@@ -185,7 +185,7 @@ namespace form
 						ox += 25;
 						g.SetColor(30, 30, 30);
 						g.DrawString(LF("10,-10,+1"), chara.name_, ox, y + 8, 17);
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(LF("10,,+1"), Character.AGE[chara.age_], ary[WNDRET_BOX_RIGHT] - 10, y + 8, 4);
 						if (chara.gender_ == 0) {
 							g.SetColor(0, 0, 255);
@@ -193,7 +193,7 @@ namespace form
 						else {
 							g.SetColor(255, 0, 0);
 						}
-						g.DrawString(LF("10,,+1"), Character.GENDER[chara.gender_], ary[WNDRET_BOX_RIGHT] - 10 - TYPE_SHOPINFO, y + 8, 4);
+						g.DrawString(LF("10,,+1"), Character.GENDER[chara.gender_], ary[WNDRET_BOX_RIGHT] - 10 - 36, y + 8, 4);
 						// Stops after the last judge so that no divider line is drawn below it.
 						if (i == data.judge_.Length - 1) {
 							break;
@@ -205,7 +205,7 @@ namespace form
 						y += 7;
 					}
 					y = GetBoxFooterY(ary[WNDRET_BOX_BOTTOM]);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "審査員と料理の相性により高評価", 120, y, 2);
 				}
 			}
@@ -218,13 +218,13 @@ namespace form
 				left = ary[WNDRET_BOX_LEFT] + 10;
 				top = ary[WNDRET_BOX_TOP] + 17;
 				int right = 120;
-				int x0 = ary[WNDRET_BOX_LEFT] + (right - ary[WNDRET_BOX_LEFT]) / 2 - TYPE_RECIPE_EDITOR;
+				int x0 = ary[WNDRET_BOX_LEFT] + (right - ary[WNDRET_BOX_LEFT]) / 2 - 39;
 				int y0 = ary[WNDRET_BOX_TOP] + 10;
 				apdat_.resCook_.DrawSeb(g, x0, y0, 0, 0);
 				int x00 = x0 + 2;
 				int y00 = y0 + 2;
-				int w = TYPE_NOTES;
-				int h = TYPE_RECIPE_UPDATE;
+				int w = 72;
+				int h = 64;
 				int cnt1 = 0;
 				for (int i = 0; i < apdat_.cookTypeData_.Length; i++) {
 					if (ingredient_.CheckUse(i) && apdat_.cookTypeData_[i].state_ == 1) {
@@ -279,12 +279,12 @@ namespace form
 					// at 0. The clip keeps the incoming part hidden below the line.
 					int dy = AppData.ClampMin(20 - frame_ * 2, 0);
 					g.SetClip(0, ey - 1, 240, 14);
-					apdat_.resCom_.DrawSebAnchor(g, ex, ey + 11 + dy, 15, TYPE_RECIPELIST_CONTEST);
+					apdat_.resCom_.DrawSebAnchor(g, ex, ey + 11 + dy, 15, 68);
 					if (lvBfr >= 30) {
-						apdat_.resCom_.DrawSebAnchor(g, ex + 15, ey + 11 + dy, 17, TYPE_CUSTOMER_LIST);
+						apdat_.resCom_.DrawSebAnchor(g, ex + 15, ey + 11 + dy, 17, 66);
 					}
 					else {
-						apdat_.DrawNumImage(g, 24, lvBfr, ex + 15, ey + 11 + dy, 0, TYPE_CUSTOMER_LIST);
+						apdat_.DrawNumImage(g, 24, lvBfr, ex + 15, ey + 11 + dy, 0, 66);
 					}
 					g.ClearClip();
 				}
@@ -307,12 +307,12 @@ namespace form
 						dxx = -40;
 					}
 					else if (mode_ == 1) {
-						dxx = AppData.ClampMax(10 - TYPE_NEW_BUILD * (i + 1) + frame_ * 2, 0);
+						dxx = AppData.ClampMax(10 - 32 * (i + 1) + frame_ * 2, 0);
 					}
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-5"), game.Recipe.ELEMENTNAME[i], x0, y0, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF(",+2"), JString.ValueOf(ingredient_.elements_[i]), ary[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, y0, 4);
+					g.DrawString(LF(",+2"), JString.ValueOf(ingredient_.elements_[i]), ary[WNDRET_BOX_RIGHT] - 35, y0, 4);
 					int val = list1_[i];
 					string valueString = JString.ValueOf(val);
 					// Zero is shown as "+0" here, while the cook panel below skips zero deltas
@@ -330,7 +330,7 @@ namespace form
 						g.SetColor(30, 30, 30);
 					}
 					g.SetClip(0, y0 - 1, 240, 14);
-					g.DrawString(valueString, ary[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 6, y0 + dxx, 17);
+					g.DrawString(valueString, ary[WNDRET_BOX_RIGHT] - 35 + 6, y0 + dxx, 17);
 					g.ClearClip();
 					y0 += 18;
 				}
@@ -352,7 +352,7 @@ namespace form
 				int x0 = ary[WNDRET_BOX_LEFT] + (right - ary[WNDRET_BOX_LEFT]) / 2 - 30;
 				int y0 = ary[WNDRET_BOX_TOP] + 10;
 				int x1 = x0 + 30;
-				int y1 = y0 + TYPE_LEVELUP_COOKEXEC;
+				int y1 = y0 + 53;
 				apdat_.resGame_.DrawSeb(g, x1, y1, 30, 0);
 				int frame = 1;
 				if (mode_ == 2) {
@@ -363,7 +363,7 @@ namespace form
 				if (mode_ == 0) {
 					apdat_.DrawHuman(g, x1, y1, 7, 0, chara_.id_);
 					if (frame_ > 5) {
-						apdat_.DrawFukidashi(g, x1, y1 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, TYPE_CONTEST_INFO), 18, 0);
+						apdat_.DrawFukidashi(g, x1, y1 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, 50), 18, 0);
 					}
 				}
 				else if (mode_ == 1) {
@@ -385,7 +385,7 @@ namespace form
 				}
 				else if (mode_ == 4) {
 					apdat_.DrawHuman(g, x1, y1, 83, apdat_.GetBodyFrame(83, frame_), chara_.id_);
-					apdat_.DrawFukidashi(g, x1, y1 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, TYPE_CONTEST_INFO), 19, 0);
+					apdat_.DrawFukidashi(g, x1, y1 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, 50), 19, 0);
 				}
 				if (mode_ == 2) {
 					apdat_.resGame_.DrawSeb(g, x1, y1, 30, 2 + frame);
@@ -400,8 +400,8 @@ namespace form
 						apdat_.resBody_.DrawSeb(g, x1, y1, 81, frame, 2);
 					}
 					// The overlay plays once, until frame_ passes that sprite's frame count.
-					if (frame_ < apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame()) {
-						apdat_.resCom_.DrawSeb(g, x1 + 5, y1 - 4, TYPE_RECIPELIST_CONTEST, frame_);
+					if (frame_ < apdat_.resCom_.seb[68].GetMaxFrame()) {
+						apdat_.resCom_.DrawSeb(g, x1 + 5, y1 - 4, 68, frame_);
 					}
 				}
 				else if (mode_ == 4) {
@@ -415,7 +415,7 @@ namespace form
 						int[] tmp = (int[])ary1_.elementData[i];
 						int xx = x1 + 6 + (int)(FastMath.Sin(tmp[0]) * (tmp[1] + 1) * 8);
 						int yy = y1 - 3 + (int)(FastMath.Cos(tmp[0]) * (tmp[1] + 1) * -8);
-						apdat_.resCom_.DrawSeb(g, xx, yy, TYPE_BALANCESHEET, 0);
+						apdat_.resCom_.DrawSeb(g, xx, yy, 51, 0);
 						tmp[1]++;
 						if (tmp[1] > 4) {
 							ary1_.RemoveElementAt(i);
@@ -425,10 +425,10 @@ namespace form
 				x0 = right + 5;
 				y0 = y0 + 3;
 				for (int i = 0; i < chara_.status_.Length; i++) {
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-6"), Character.STATUSNAME[i], x0, y0, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(JString.ValueOf(chara_.status_[i]), ary[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, y0, 4);
+					g.DrawString(JString.ValueOf(chara_.status_[i]), ary[WNDRET_BOX_RIGHT] - 35, y0, 4);
 					int val = list2_[i];
 					if (val != 0) {
 						string valueString = JString.ValueOf(val);
@@ -444,11 +444,11 @@ namespace form
 						else {
 							g.SetColor(30, 30, 30);
 						}
-						int xx = ary[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 6;
+						int xx = ary[WNDRET_BOX_RIGHT] - 35 + 6;
 						// A nonzero list3_ entry makes the delta nudge in from 4 px to the left.
 						// The value minus 1 is used as the easing step.
 						if (list3_[i] != 0) {
-							xx += Graph.Easing(-4, 0, 2, list3_[i] - 1, TYPE_CONTEST_INFO);
+							xx += Graph.Easing(-4, 0, 2, list3_[i] - 1, 50);
 						}
 						g.DrawString(valueString, xx, y0, 17);
 					}
@@ -469,7 +469,7 @@ namespace form
 					g.ClearClip();
 				}
 				else {
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LT("修行を積んで Lv.<0> になります", chara_.level_ + 1), 120, y0, 2);
 				}
 				if (mode_ == 4) {
@@ -482,7 +482,7 @@ namespace form
 				int[] ary = DrawWindow(g, 218, 154, "おすすめ料理", 8, 24, 21, WNDFLAG_BOX);
 				int left = ary[WNDRET_BOX_LEFT] + 10;
 				int top = GetBoxHeaderY(ary[WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("おすすめ料理を優先して流します", 120, top, 2);
 				left = ary[WNDRET_BOX_LEFT];
 				top = ary[WNDRET_BOX_TOP] + 10;
@@ -494,9 +494,9 @@ namespace form
 				// and capped at 78. The height is then taken from that capped width with its own
 				// cap. The row is centred on x = 120.
 				int w = (ary[WNDRET_BOX_WIDTH] - 12) / list1_.Length - ggap * (list1_.Length - 1);
-				int h = TYPE_CONSULTING;
+				int h = 62;
 				w = AppData.ClampMax(w, 78);
-				h = AppData.ClampMax(w, TYPE_FACILITY_TOP10);
+				h = AppData.ClampMax(w, 70);
 				left = 120 - (w * list1_.Length + ggap * (list1_.Length - 1)) / 2;
 				int xoffset = -1;
 				for (int i = 0; i < list1_.Length; i++) {
@@ -513,7 +513,7 @@ namespace form
 					Recipe recipe = list1_[i] == -1 ? null : apdat_.endorse_[list1_[i]];
 					g.SetClip(left + 3, top + 3, w - 6, h - 6);
 					int ex = (w - 78) / 2;
-					int ey = (h - TYPE_FACILITY_TOP10) / 2;
+					int ey = (h - 70) / 2;
 					if (recipe != null) {
 						apdat_.DrawCooks(g, left + ex, top + ey, recipe.cookType_, recipe.contents_, false, recipe.plate_, 0, false);
 					}
@@ -523,10 +523,10 @@ namespace form
 					g.ClearClip();
 					if (recipe != null && recipe.CheckBestSeason()) {
 						if (Jp()) {
-							apdat_.resCom_.DrawSeb(g, left + 1, top + 1, TYPE_CONSULTING);
+							apdat_.resCom_.DrawSeb(g, left + 1, top + 1, 62);
 						}
 						else {
-							apdat_.resCom_.DrawSeb(g, left + 1, top + 1, TYPE_CONSULTING, loopCounter_ / 10 % 2);
+							apdat_.resCom_.DrawSeb(g, left + 1, top + 1, 62, loopCounter_ / 10 % 2);
 						}
 					}
 					left += w + ggap;
@@ -545,13 +545,13 @@ namespace form
 				}
 				else {
 					g.DrawString(LF("10,,+1"), recipe1.name_, ary[WNDRET_BOX_LEFT] + (ary[WNDRET_BOX_RIGHT] - 118 - ary[WNDRET_BOX_LEFT]) / 2, top, 2);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
-					g.DrawString(LF("10,,+1"), "美味しさ", ary[WNDRET_BOX_RIGHT] - TYPE_RECIPELIST_CONTEST, top, 4);
-					apdat_.DrawNumImage(g, 76, recipe1.qualityRank_, ary[WNDRET_BOX_RIGHT] - TYPE_POWERUP_INGREXEC, top, 0, 4);
+					g.SetColor(60, 100, 200);
+					g.DrawString(LF("10,,+1"), "美味しさ", ary[WNDRET_BOX_RIGHT] - 68, top, 4);
+					apdat_.DrawNumImage(g, 76, recipe1.qualityRank_, ary[WNDRET_BOX_RIGHT] - 46, top, 0, 4);
 					int price = recipe1.GetPrice();
 					// The price uses a different colour argument while the recipe is in its best
 					// season.
-					apdat_.DrawMoney(g, ary[WNDRET_BOX_RIGHT], top + 1, price, 4, recipe1.CheckBestSeason() ? TYPE_RECIPE_EDITOR : 80, price < 10000);
+					apdat_.DrawMoney(g, ary[WNDRET_BOX_RIGHT], top + 1, price, 4, recipe1.CheckBestSeason() ? 39 : 80, price < 10000);
 				}
 			}
 			else if (type_ == TYPE_FACILITY_TOP10) {
@@ -562,7 +562,7 @@ namespace form
 				// Seven rows are visible at a time. scrollValue_ is the index of the first row,
 				// and rows beyond the list are skipped.
 				DrawScroll(g, ary, ary1_.elementCount, 7, 0, 131072);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("品質の高い施設TOP10", 120, top, 2);
 				top = ary[WNDRET_BOX_TOP] + 7;
 				for (int i = 0; i < 7; i++) {
@@ -579,11 +579,11 @@ namespace form
 					// As in the dish list, the row index is carried in the low bits of the touch
 					// id.
 					GameView.AddTouch(g, 11, left - 1, top - 1, ary[WNDRET_BOX_RIGHT] - 10 - left + 1, 14, 131072 | j);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(LF("10,,+1"), LT("<0>位", j + 1), left, top, 17);
 					g.SetColor((select_ == j) ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 					g.DrawString(LF("10,,+1"), dataName, left + 24, top, 17);
-					g.DrawString(LF("10,,+1"), LT("(<0>,<1>)", Format(data.mapchip_.xi_, 2) + "\t" + Format(data.mapchip_.yi_, 2)), ary[WNDRET_BOX_RIGHT] - 10 - TYPE_RECIPE_EDITOR_INGREDIENT, top, 4);
+					g.DrawString(LF("10,,+1"), LT("(<0>,<1>)", Format(data.mapchip_.xi_, 2) + "\t" + Format(data.mapchip_.yi_, 2)), ary[WNDRET_BOX_RIGHT] - 10 - 40, top, 4);
 					int spec = data.GetSpec(1);
 					// A spec of 0 is shown as "--" rather than as a number.
 					if (spec == 0) {
@@ -598,7 +598,7 @@ namespace form
 					top += 16;
 				}
 				top = GetBoxFooterY(ary[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("決定キーでその施設へ移動します", 120, top, 2);
 			}
 			else if (type_ == TYPE_NOTES) {
@@ -642,7 +642,7 @@ namespace form
 					apdat_.DrawIcon(g, ary[WNDRET_BOX_LEFT], y0 - 1, ingredient_, ingredient_.mainViewCook_, true, false);
 				}
 				if (recipe_ != null) {
-					apdat_.resCom_.DrawSeb(g, ary[WNDRET_BOX_LEFT], y0 - 1, TYPE_CONTEST_INFO, 0);
+					apdat_.resCom_.DrawSeb(g, ary[WNDRET_BOX_LEFT], y0 - 1, 50, 0);
 					apdat_.resGame_.DrawSeb(g, ary[WNDRET_BOX_LEFT] + 8, y0 - 1 + 10, 9, Recipe.GetPlate(recipe_.valueRank_));
 					apdat_.DrawMiniCooks(g, ary[WNDRET_BOX_LEFT], y0 - 1, recipe_.cookType_, recipe_.contents_, false);
 				}
