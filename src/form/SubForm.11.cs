@@ -20,7 +20,7 @@ public partial class SubForm : MyFormBase {
 
 		// スクロールバー
 		DrawScroll(g, wnd, list.Length, showMax, 0, 0x00020000);
-		g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+		g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 		if (pageId == 0) {
 			g.DrawString("名前", wnd[WNDRET_BOX_LEFT] + 30, y, 17);
 		} else if (pageId == 1) {
@@ -35,7 +35,7 @@ public partial class SubForm : MyFormBase {
 			g.DrawString("名前", wnd[WNDRET_BOX_LEFT] + 30, y, 17);
 			for (int i = 0; i < data.Character.TRIAL_STATUS.Length; i++) {
 				int index = data.Character.TRIAL_STATUS[i];
-				int rightA = wnd[WNDRET_BOX_RIGHT] - 6 - (data.Character.TRIAL_STATUS.Length - i - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+				int rightA = wnd[WNDRET_BOX_RIGHT] - 6 - (data.Character.TRIAL_STATUS.Length - i - 1) * 40;
 				g.DrawString(data.Character.STATUSNAME[index], rightA - 12, y, 2);
 			}
 		}
@@ -62,7 +62,7 @@ public partial class SubForm : MyFormBase {
 			// check is indexed by the absolute list index, so it must be at least as long as list.
 			// A row with a 1 shows the mark icon instead of the portrait.
 			if (check != null && check[i] == 1) {
-				apdat_.resCom_.DrawSeb(g, x - 3, y, TYPE_LEVELUP_COOKEXEC, 0);
+				apdat_.resCom_.DrawSeb(g, x - 3, y, 53, 0);
 			} else {
 				apdat_.DrawHuman(g, x + 9, y + 13, 1, 1, p.id_);
 			}
@@ -71,7 +71,7 @@ public partial class SubForm : MyFormBase {
 			g.SetColor(col);
 			if (pageId == 0) {
 				g.DrawString(LF("10,,+1"), p.name_, wnd[WNDRET_BOX_LEFT] + 30, y, 17);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(LF("10,,+1"), "月給", wnd[WNDRET_BOX_RIGHT] - 58, y, 4);
 				g.SetColor(col);
 				g.DrawString(LF("10,,+1"), YEN(p.money_), wnd[WNDRET_BOX_RIGHT] - 10, y, 4);
@@ -89,7 +89,7 @@ public partial class SubForm : MyFormBase {
 				for (int j = 0; j < data.Character.TRIAL_STATUS.Length; j++) {
 					int index = data.Character.TRIAL_STATUS[j];
 					int rightA = wnd[WNDRET_BOX_RIGHT] - 10
-						- (data.Character.TRIAL_STATUS.Length - j - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+						- (data.Character.TRIAL_STATUS.Length - j - 1) * 40;
 					int value_ = p.status_[index];
 					g.DrawString(LF("10,,+1"), JString.ValueOf(value_), rightA, y, 4);
 				}
