@@ -23,7 +23,7 @@ public partial class SubForm : MyFormBase {
 			int[] pair = (int[])ary1_.elementData[0];
 			if (pair[0] == 0) { //食材レンダリング中
 				var active = pair[1] == 0;
-				if (frame_ == TYPE_RECIPE_EDITOR_INGREDIENT) { //特訓終了アップ
+				if (frame_ == 40) { //特訓終了アップ
 					if (active) {
 						apdat_.PlaySe(13);
 					} else {
@@ -31,7 +31,7 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				if (active) { //食材レンダリングがアクティブ
-					if (recipe_ == null && frame_ >= TYPE_ENDORSE || recipe_ != null && value1_ == 1) {//食材レンダリング終了
+					if (recipe_ == null && frame_ >= 55 || recipe_ != null && value1_ == 1) {//食材レンダリング終了
 						if (ary1_.elementCount >= 3) { //次もある
 							frame_ = 0;
 							value1_ = 0;
@@ -56,7 +56,7 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 			} else { //キャラ
-				if (frame_ >= TYPE_JUDGMENT && canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
+				if (frame_ >= 60 && canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 					ary1_.RemoveElementAt(0);
 					ary1_.RemoveElementAt(0);
 					if (ary1_.elementCount == 0) {
@@ -105,7 +105,7 @@ public partial class SubForm : MyFormBase {
 					return Push(LT("<0>さんは\n創作寿司の開発中です", chara.name_));
 				} else if (!chara.CheckLevelMax()) {
 					int lv = chara.GetLevelupData();
-					if (apdat_.save_.ints[TYPE_POWERUP_INGRITEM] < lv) {
+					if (apdat_.save_.ints[45] < lv) {
 						return Push("すしコインが不足しています");
 					} else {
 						return Push(LT("",lv), BUTTONSTR_HAI_IIE);
@@ -120,17 +120,17 @@ public partial class SubForm : MyFormBase {
 					Recipe recipe = dialog_.recipe_;
 					ContestData ctest = apdat_.contestData_[list1_[page_]];
 
-					apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] = ctest.id_;
-					apdat_.save_.ints[TYPE_ORG_BASESEL] = 1; //現在設定は来月審査用
-					apdat_.save_.ints[TYPE_RECIPE_EDITOR] = 3;
+					apdat_.save_.ints[40] = ctest.id_;
+					apdat_.save_.ints[38] = 1; //現在設定は来月審査用
+					apdat_.save_.ints[39] = 3;
 					apdat_.contestRecipe_ = new Recipe(recipe);
 					string time = string.Empty;
-					if (apdat_.save_.ints[TYPE_ORG_BASESEL] == 0) {
+					if (apdat_.save_.ints[38] == 0) {
 						time = LT("今月");
-					} else if (apdat_.save_.ints[TYPE_ORG_BASESEL] == 1) {
+					} else if (apdat_.save_.ints[38] == 1) {
 						time = LT("来月");
 					} else {
-						time = LT("<0>ヶ月後", apdat_.save_.ints[TYPE_ORG_BASESEL]);
+						time = LT("<0>ヶ月後", apdat_.save_.ints[38]);
 					}
 					apdat_.ExecEvent(157, ctest.name_ + "\t" + time);
 					for (int i = 0; i < list2_.Length; ++i) {
@@ -151,7 +151,7 @@ public partial class SubForm : MyFormBase {
 			}
 			ScrollControl(2, 1);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
-				if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] == -1 && apdat_.save_.ints[TYPE_RECIPE_EDITOR] == 0) {
+				if (apdat_.save_.ints[40] == -1 && apdat_.save_.ints[39] == 0) {
 					ContestData ctest = apdat_.contestData_[list1_[page_]];
 					if (ctest.state_ == 1) {
 
@@ -222,7 +222,7 @@ public partial class SubForm : MyFormBase {
 			frame_++;
 			if (mode_ == 1) {
 				for (int i = 0; i < ingredient_.elements_.Length; ++i) {
-					if (10 + TYPE_NEW_BUILD * i + 6 == frame_ * 2) {
+					if (10 + 32 * i + 6 == frame_ * 2) {
 						if (list1_[i] > 0) {
 							apdat_.PlaySe(12);
 						}
@@ -233,7 +233,7 @@ public partial class SubForm : MyFormBase {
 				mode_ = 1;
 				frame_ = 0;
 			}
-			if (mode_ == 1 && frame_ > TYPE_RECIPE_UPDATE) {
+			if (mode_ == 1 && frame_ > 64) {
 				mode_ = 2;
 				frame_ = 0;
 			}
@@ -283,7 +283,7 @@ public partial class SubForm : MyFormBase {
 							}
 							list2_[r]++;
 							list3_[r] = 1;
-							int s = AppData.Random(TYPE_JUDGMENT) - 30;
+							int s = AppData.Random(60) - 30;
 							ary1_.AddElement(new int[] { s, 0 });
 							break;
 						}
@@ -573,15 +573,15 @@ public partial class SubForm : MyFormBase {
 						frame2_ = 0;
 					}
 				} else if (value1_ == 0) {
-					int total = TYPE_JUDGMENT;
+					int total = 60;
 					if (list1_[1] < 100) {
 						total = 5;
 					} else if (list1_[1] < 500) {
 						total = 20;
 					} else if (list1_[1] < 1000) {
-						total = TYPE_RECIPE_EDITOR_INGREDIENT;
+						total = 40;
 					}
-					list1_[0] = Graph.Easing(0, list1_[1], total, frame_, TYPE_JUDGMENT);
+					list1_[0] = Graph.Easing(0, list1_[1], total, frame_, 60);
 					if (frame_ >= total || list1_[0] == list1_[1]) {
 						frame2_++;
 						if (frame2_ > 3) {
@@ -674,7 +674,7 @@ public partial class SubForm : MyFormBase {
 								if (flag) {
 									apdat_.ExecEvent(175, count, null);
 								}
-								apdat_.save_.ints[TYPE_POWERUP_INGRLIST]++;
+								apdat_.save_.ints[43]++;
 							}
 							for (int i = ranking1; i <= ranking2; ++i) {
 								for (int j = 0; j < rdata.bonus_[i].Length; ++j) {
@@ -739,28 +739,28 @@ public partial class SubForm : MyFormBase {
 					pressFrame_ = 0;
 				} else {
 					pressFrame_++;
-					if (pressFrame_ > TYPE_JUDGMENT) {
+					if (pressFrame_ > 60) {
 						mul *= 5;
 					} else if (pressFrame_ > 10) {
 						mul *= 2;
 					}
 				}
 				if (mul != 0) {
-					value3_ = AppData.Clamp(value3_ + mul, 0, apdat_.save_.ints[TYPE_POWERUP_INGRITEM]);
+					value3_ = AppData.Clamp(value3_ + mul, 0, apdat_.save_.ints[45]);
 				}
 				if (canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 					inputMode_ = false;
 					frame_ = 0;
 					int[][] judge = GetJudgment(apdat_.trialRecipe_, value3_);
 					apdat_.trialRecipe_.judgeScore_ = judge[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
-					apdat_.save_.ints[TYPE_POWERUP_INGRITEM] -= value3_;
+					apdat_.save_.ints[45] -= value3_;
 				}
 			} else {
 				if (mode_ == 3 && canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 					if (!apdat_.CheckAlreadyEvent(229) && !apdat_.CheckAlreadyEvent(228)) {
 						int point = qlist1_[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
 						apdat_.save_.ints[9] = list1_[0];
-						if (point >= TYPE_RECIPE_EDITOR_INGREDIENT) {
+						if (point >= 40) {
 							apdat_.ExecEvent(228, ingredient_.name_, null);
 						} else {
 							apdat_.ExecEvent(229, ingredient_.name_, null);
@@ -804,7 +804,7 @@ public partial class SubForm : MyFormBase {
 							if (recipe.GetMainIngredient() == idata.id_) {
 								recipe.contentsRatio_[i][j] = 30;
 							} else {
-								recipe.contentsRatio_[i][j] = TYPE_CONTEST_INFO;
+								recipe.contentsRatio_[i][j] = 50;
 							}
 							apdat_.trialIngredients_.AddElement(new int[] { i, j });
 						}
