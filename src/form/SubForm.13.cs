@@ -359,13 +359,13 @@ namespace form
                             {
                                 apdat_.save_.ints[67] = r.qualityRank_;
                             }
-                            if (r.GetPrice(false) > apdat_.save_.ints[TYPE_RECIPELIST_CONTEST])
+                            if (r.GetPrice(false) > apdat_.save_.ints[68])
                             {
-                                apdat_.save_.ints[TYPE_RECIPELIST_CONTEST] = r.GetPrice(false);
+                                apdat_.save_.ints[68] = r.GetPrice(false);
                             }
-                            if (r.plate_ > apdat_.save_.ints[TYPE_COMMAND_MENU])
+                            if (r.plate_ > apdat_.save_.ints[69])
                             {
-                                apdat_.save_.ints[TYPE_COMMAND_MENU] = r.plate_;
+                                apdat_.save_.ints[69] = r.plate_;
                             }
                             // The result form takes the recipe reference before TrialCookFinish
                             // runs. It is pushed and this form is popped in the same frame.
@@ -425,10 +425,10 @@ namespace form
                         }
                         apdat_.eventNum_[188] = 1;
 
-                        // The number of plans that can run at once, ints[TYPE_NOTES], is reduced
+                        // The number of plans that can run at once, ints[72], is reduced
                         // by each plan in state 2 or 5. This is counted after the new plan starts,
                         // so if the new plan used the last slot the form closes.
-                        int notesCount = apdat_.save_.ints[TYPE_NOTES];
+                        int notesCount = apdat_.save_.ints[72];
                         for (int i = 0; i < apdat_.planData_.Length; i++)
                         {
                             if (apdat_.planData_[i] != null)
@@ -474,7 +474,7 @@ namespace form
                         return Push("その提案は既に実行中です");
                     }
 
-                    int notesCount = apdat_.save_.ints[TYPE_NOTES];
+                    int notesCount = apdat_.save_.ints[72];
                     for (int i = 0; i < apdat_.planData_.Length; i++)
                     {
                         if (apdat_.planData_[i] != null)
@@ -519,7 +519,7 @@ namespace form
                         }
                         else
                         {
-                            if (pd.cost_ > apdat_.save_.ints[TYPE_POWERUP_INGRITEM])
+                            if (pd.cost_ > apdat_.save_.ints[45])
                             {
                                 return Push("すしｺｲﾝが足りません");
                             }
