@@ -377,9 +377,9 @@ namespace form
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM))
 			{
 				Character chara = apdat_.characters_[list1_[page_]];
-				if (apdat_.staves_.elementCount >= apdat_.save_.ints[TYPE_LEVELUP_COOKSELECT])
+				if (apdat_.staves_.elementCount >= apdat_.save_.ints[52])
 				{
-					return Push(LT("職人は最大 <0>人まで雇えます", apdat_.save_.ints[TYPE_LEVELUP_COOKSELECT]));
+					return Push(LT("職人は最大 <0>人まで雇えます", apdat_.save_.ints[52]));
 				}
 				if (!apdat_.CheckMoney(chara.money_))
 				{
