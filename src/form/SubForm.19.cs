@@ -78,8 +78,8 @@ namespace form
 		{
 			int date = apdat_.sysSave_.ints[(auto ? 8 : 6) + slot];
 			string money = apdat_.sysSave_.strs[(auto ? 8 : 4) + slot];
-			int year = date / (main.AppData.EVENT_NEWGAME * 10000);
-			int month = date / 10000 % main.AppData.EVENT_NEWGAME;
+			int year = date / (100 * 10000);
+			int month = date / 10000 % 100;
 			string text = (slot + 1) + ":";
 			if (auto)
 			{
