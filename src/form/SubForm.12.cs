@@ -179,20 +179,20 @@ public partial class SubForm : MyFormBase {
 									continue;
 								}
 								if (ctest.termIngredient_ != -1) {
-									bool flag2 = false;
+									bool hasIngredient = false;
 									for (int k=0; k<recipe.contents_.Length; ++k) {
 										var ary = recipe.contents_[k];
 										for (int j=0; j<ary.Length; ++j) {
 											if (ary[j] == ctest.termIngredient_) {
-												flag2 = true;
+												hasIngredient = true;
 												break;
 											}
 										}
-										if (flag2) {
+										if (hasIngredient) {
 											break;
 										}
 									}
-									if (!flag2) {
+									if (!hasIngredient) {
 										continue;
 									}
 								}
@@ -407,12 +407,12 @@ public partial class SubForm : MyFormBase {
 			ScrollControlTable(ary1_.elementCount, 7);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 				if (select_ < ary1_.elementCount) {
-					object[] ary2 = (object[])ary1_.elementData[select_];
-					if (ary2 == null) {
+					object[] row = (object[])ary1_.elementData[select_];
+					if (row == null) {
 						recipe_ = null;
 						return Pop(1);
-					} else if (ary2.Length == 2) {
-						recipe_ = (Recipe)ary2[1];
+					} else if (row.Length == 2) {
+						recipe_ = (Recipe)row[1];
 						return Pop(1);
 					}
 				}
@@ -440,10 +440,10 @@ public partial class SubForm : MyFormBase {
 							pair[1] = recipe;
 						}
 					}
-					Recipe recipe2 = (Recipe)dialog_.ary1_.elementData[dialog_.page_];
+					Recipe shownRecipe = (Recipe)dialog_.ary1_.elementData[dialog_.page_];
 					for (int i = 0; i < ary1_.elementCount; ++i) {
 						object[] pair = (object[])ary1_.elementData[i];
-						if (pair != null && pair.Length == 2 && recipe2 == pair[1]) {
+						if (pair != null && pair.Length == 2 && shownRecipe == pair[1]) {
 							select_ = i;
 							ScrollUpdateTable(ary1_.elementCount, 7);
 							break;
@@ -456,18 +456,18 @@ public partial class SubForm : MyFormBase {
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 				if (select_ < ary1_.elementCount) {
 					int num = select_;
-					object[] ary2 = (object[])ary1_.elementData[num];
-					if (ary2 == null) {
+					object[] row = (object[])ary1_.elementData[num];
+					if (row == null) {
 						dialog_ = OpenTrialStart();
 						return true;
 					}
 					for (int i = 0; i < 2; ++i) {
-						if (ary2.Length == 1 && num + 1 < ary1_.elementCount) {
+						if (row.Length == 1 && num + 1 < ary1_.elementCount) {
 							num++;
-							ary2 = (object[])ary1_.elementData[num];
+							row = (object[])ary1_.elementData[num];
 						}
 					}
-					if (ary2.Length == 2) {
+					if (row.Length == 2) {
 						dialog_ = new SubForm(24);
 						dialog_.ary1_ = new FastVector();
 						for (int i = 0; i < ary1_.elementCount; ++i) {
@@ -478,7 +478,7 @@ public partial class SubForm : MyFormBase {
 							if (pair.Length == 2) {
 								dialog_.ary1_.AddElement((Recipe)pair[1]);
 							}
-							if (pair == ary2) {
+							if (pair == row) {
 								dialog_.page_ = dialog_.ary1_.elementCount - 1;
 							}
 						}
@@ -777,12 +777,12 @@ public partial class SubForm : MyFormBase {
 					int cost = recipe.cookDifficulty_;
 					int value = 0;
 					for (int i = 0; i < list1_.Length; ++i) {
-						int index2 = list1_[i] / 100;
-						int index3 = list1_[i] % 100;
-						if (qlist1_[index2][index3] == -1) {
+						int row = list1_[i] / 100;
+						int col = list1_[i] % 100;
+						if (qlist1_[row][col] == -1) {
 							continue;
 						}
-						IngredientData idata = apdat_.ingredientData_[qlist1_[index2][index3]];
+						IngredientData idata = apdat_.ingredientData_[qlist1_[row][col]];
 						cost += idata.cookDifficulty_;
 						value += idata.GetDevelopCost();
 					}
@@ -856,33 +856,33 @@ public partial class SubForm : MyFormBase {
 				dialog_.value1_ = value;
 				int point = apdat_.GetCookPower(apdat_.trialStaves_);
 				int cost = recipe.cookDifficulty_;
-				int value2 = 0;
+				int developCost = 0;
 				for (int i = 0; i < list1_.Length; ++i) {
 					if (select_ == i) {
 						continue;
 					}
-					int index2 = list1_[i] / 100;
-					int index3 = list1_[i] % 100;
-					if (qlist1_[index2][index3] == -1) {
+					int otherRow = list1_[i] / 100;
+					int otherCol = list1_[i] % 100;
+					if (qlist1_[otherRow][otherCol] == -1) {
 						continue;
 					}
-					IngredientData idata = apdat_.ingredientData_[qlist1_[index2][index3]];
+					IngredientData idata = apdat_.ingredientData_[qlist1_[otherRow][otherCol]];
 					cost += idata.cookDifficulty_;
-					value2 += idata.GetDevelopCost();
+					developCost += idata.GetDevelopCost();
 				}
-				dialog_.list2_ = new int[] { cost, point, value2 };
+				dialog_.list2_ = new int[] { cost, point, developCost };
 				return Push(dialog_);
 			} else if ((select_ == list1_.Length && canvas_.CheckKeyPulse(CP.MN_CONFIRM)) || apdat_.IsPushSoftLabel(10)) {
 				int point = apdat_.GetCookPower(apdat_.trialStaves_);
 				int cost = recipe.cookDifficulty_;
 				int value = 0;
 				for (int i = 0; i < list1_.Length; ++i) {
-					int index2 = list1_[i] / 100;
-					int index3 = list1_[i] % 100;
-					if (qlist1_[index2][index3] == -1) {
+					int row = list1_[i] / 100;
+					int col = list1_[i] % 100;
+					if (qlist1_[row][col] == -1) {
 						continue;
 					}
-					IngredientData idata = apdat_.ingredientData_[qlist1_[index2][index3]];
+					IngredientData idata = apdat_.ingredientData_[qlist1_[row][col]];
 					cost += idata.cookDifficulty_;
 					value += idata.GetDevelopCost();
 				}
