@@ -987,37 +987,37 @@ using java.lang;
 					g.DrawLine(ws[WNDRET_BOX_LEFT] + 2, y, ws[WNDRET_BOX_RIGHT] - 3, y, 1);
 					y += 4;
 				
-					ItemData item2 = null;
+					ItemData selectedItem = null;
 					if (select_ < ary1_.elementCount)
 					{
-						item2 = apdat_.itemData_[((java.lang.JInteger)ary1_.elementData[select_]).IntValue()];
+						selectedItem = apdat_.itemData_[((java.lang.JInteger)ary1_.elementData[select_]).IntValue()];
 					}
-					if (item2 != null)
+					if (selectedItem != null)
 					{
-						bool ok = item2.Check(4) || item2.category_ == 1 || item2.category_ == 3;
+						bool ok = selectedItem.Check(4) || selectedItem.category_ == 1 || selectedItem.category_ == 3;
 						hy = 12;
 						if (ok)
 						{
 							hy += 16;
 						}
-						if (item2.Check(32) == true)
+						if (selectedItem.Check(32) == true)
 						{
-							TextLayout.Draw(g, item2.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy,
+							TextLayout.Draw(g, selectedItem.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy,
 								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 						}
 						else
 						{
-							TextLayout.Draw(g, item2.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy, 
+							TextLayout.Draw(g, selectedItem.explain_, ws[WNDRET_BOX_LEFT] + 10, y, ws[WNDRET_BOX_RIGHT] - ws[WNDRET_BOX_LEFT] - 20, hy, 
 								kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
 						}
 						if (ok == false)
 						{
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
 							g.DrawString("所有数", 130, y + 16, 17);
-							int stock_ = item2.stock_;
-							if (item2.category_ == 2)
+							int stock_ = selectedItem.stock_;
+							if (selectedItem.category_ == 2)
 							{
-								stock_ = apdat_.chipModels_[item2.purchaseScript_[0][1]].haveNum_;
+								stock_ = apdat_.chipModels_[selectedItem.purchaseScript_[0][1]].haveNum_;
 							}
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString(LT("", stock_), (float)(ws[WNDRET_BOX_RIGHT] - 10), (float)(y + 16), 4);
