@@ -543,10 +543,10 @@ namespace form
 						{
 							continue;
 						}
-						int[] i2 = apdat_.GetEvenlyDivisionArea(x+10, x+ww-10, 0, dcnt-no-1, dcnt);
-						int cx = i2[0]+(i2[1]-i2[0])/2;
-						i2 = apdat_.GetEvenlyDivisionArea(top+15, top+hh-20, 0, no, dcnt);
-						int cy = i2[0]+(i2[1]-i2[0])/2;
+						int[] area = apdat_.GetEvenlyDivisionArea(x+10, x+ww-10, 0, dcnt-no-1, dcnt);
+						int cx = area[0]+(area[1]-area[0])/2;
+						area = apdat_.GetEvenlyDivisionArea(top+15, top+hh-20, 0, no, dcnt);
+						int cy = area[0]+(area[1]-area[0])/2;
 						if (i == 2)
 						{
 							cx += 4/2;
@@ -674,10 +674,10 @@ namespace form
 					g.DrawLine(io2[1]-1, yy, io2[1]-1, 240);
 					g.SetClip(io2[0], 0, io2[1]-io2[0]-1, 240);
 					// リスト
-					int[] list1 = cclist1[i];
+					int[] ingredientIds = cclist1[i];
 					int cyy = yy+6;
 					for(int j=cq2[i]; j<cq2[i]+10; j++) {
-						if (j >= list1.Length) {
+						if (j >= ingredientIds.Length) {
 							break;
 						}
 						if (j == cq1[i]) {
@@ -688,12 +688,12 @@ namespace form
 						else {
 							g.SetColor(30, 30, 30);
 						}
-						g.DrawString(list1[j] == -1 ? "なし": apdat_.ingredientData_[list1[j]].omit_, io2[0]+2, cyy, 17);
+						g.DrawString(ingredientIds[j] == -1 ? "なし": apdat_.ingredientData_[ingredientIds[j]].omit_, io2[0]+2, cyy, 17);
 						cyy += 16;
 					}
 					// スクロールゲージ
 					int ogx = yy+1;
-					int a = list1.Length-1;
+					int a = ingredientIds.Length-1;
 					int b = 10;
 					// The scroll range is at least one page of 10 rows, so short lists show a
 					// full-height bar and nothing is divided by zero.
