@@ -146,9 +146,9 @@ namespace form
 								}
 							}
 							else {
-								ContestData data2 = apdat_.contestData_[apdat_.save_.ints[40]];
+								ContestData enteredContest = apdat_.contestData_[apdat_.save_.ints[40]];
 								g.SetColor(60, 100, 200);
-								TextLayout.Draw(LF("10"), g, LT("<0>へ出場予定", data2.name_), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
+								TextLayout.Draw(LF("10"), g, LT("<0>へ出場予定", enteredContest.name_), ary[WNDRET_LEFT] + 5, y, ary[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 							}
 						}
 						else if (apdat_.save_.ints[39] == 0) {
@@ -248,11 +248,11 @@ namespace form
 					if (j == 2) {
 						cx += 2;
 					}
-					// ary5 is a two-slot array that holds only this ingredient's id, in the slot
+					// contents is a two-slot array that holds only this ingredient's id, in the slot
 					// for its type, so each dish is drawn containing just this ingredient.
-					int[][] ary5 = JTool.MakeArray<int[][]>(new int[] { 2, 0 });
-					ary5[ingredient_.type_] = new int[] { ingredient_.id_ };
-					apdat_.DrawCooks(g, cx, cy, j, ary5, true, -1, 0, true);
+					int[][] contents = JTool.MakeArray<int[][]>(new int[] { 2, 0 });
+					contents[ingredient_.type_] = new int[] { ingredient_.id_ };
+					apdat_.DrawCooks(g, cx, cy, j, contents, true, -1, 0, true);
 					con++;
 				}
 				if (mode_ == 0 || mode_ == 1) {
@@ -539,19 +539,19 @@ namespace form
 				if (list1_[select_] == -1) {
 					return;
 				}
-				Recipe recipe1 = apdat_.endorse_[list1_[select_]];
-				if (recipe1 == null) {
+				Recipe selectedRecipe = apdat_.endorse_[list1_[select_]];
+				if (selectedRecipe == null) {
 					g.DrawString("決定キーで設定します", 120, top, 2);
 				}
 				else {
-					g.DrawString(LF("10,,+1"), recipe1.name_, ary[WNDRET_BOX_LEFT] + (ary[WNDRET_BOX_RIGHT] - 118 - ary[WNDRET_BOX_LEFT]) / 2, top, 2);
+					g.DrawString(LF("10,,+1"), selectedRecipe.name_, ary[WNDRET_BOX_LEFT] + (ary[WNDRET_BOX_RIGHT] - 118 - ary[WNDRET_BOX_LEFT]) / 2, top, 2);
 					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "美味しさ", ary[WNDRET_BOX_RIGHT] - 68, top, 4);
-					apdat_.DrawNumImage(g, 76, recipe1.qualityRank_, ary[WNDRET_BOX_RIGHT] - 46, top, 0, 4);
-					int price = recipe1.GetPrice();
+					apdat_.DrawNumImage(g, 76, selectedRecipe.qualityRank_, ary[WNDRET_BOX_RIGHT] - 46, top, 0, 4);
+					int price = selectedRecipe.GetPrice();
 					// The price uses a different colour argument while the recipe is in its best
 					// season.
-					apdat_.DrawMoney(g, ary[WNDRET_BOX_RIGHT], top + 1, price, 4, recipe1.CheckBestSeason() ? 39 : 80, price < 10000);
+					apdat_.DrawMoney(g, ary[WNDRET_BOX_RIGHT], top + 1, price, 4, selectedRecipe.CheckBestSeason() ? 39 : 80, price < 10000);
 				}
 			}
 			else if (type_ == TYPE_FACILITY_TOP10) {
