@@ -907,8 +907,8 @@ namespace form
                 }
 
                 int dx = 0;
-                // sx2 is the text's y position, and the selected row is raised by one pixel.
-                int sx2 = sy + 3;
+                // textY is the text's y position, and the selected row is raised by one pixel.
+                int textY = sy + 3;
                 string str = LT(MENU_STR[m[0]]).Trim();
                 // type_ is the form type, while type is the menu style passed in. A form of type 2
                 // maps each menu id to the mark drawn beside it.
@@ -996,7 +996,7 @@ namespace form
 
                 if (i == select_)
                 {
-                    sx2--;
+                    textY--;
                 }
                 if (m[1] == 0)
                 {
@@ -1013,11 +1013,11 @@ namespace form
                 }
                 if (type_ == 2)
                 {
-                    g.DrawString(str, dx, sx2, 2);
+                    g.DrawString(str, dx, textY, 2);
                 }
                 else
                 {
-                    g.DrawString(str, dx, sx2);
+                    g.DrawString(str, dx, textY);
                 }
                 // アイコン
                 int opType = m[0];
