@@ -265,13 +265,13 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				if (frame_ / 2 % 2 == 0) {
-					bool flag = false;
+					bool statusLeft = false;
 					for (int i = 0; i < chara_.status_.Length; ++i) {
 						if (list1_[i] != list2_[i]) {
-							flag = true;
+							statusLeft = true;
 						}
 					}
-					if (!flag) {
+					if (!statusLeft) {
 						mode_ = 3;
 						frame_ = 0;
 						apdat_.PlaySe(12);
@@ -334,12 +334,11 @@ public partial class SubForm : MyFormBase {
 				if (curRecipe != null) {
 					flist.AddElement(null);
 				}
-				bool flag = apdat_.recipes_[0].elementCount > 0 && apdat_.recipes_[1].elementCount > 0;
-				flag = false;
+				bool withHeaders = false;
 				int t = -1;
 				for (int i = 0; i < apdat_.recipes_.Length; ++i) {
 					JInteger a = new JInteger(i);
-					if (flag) {
+					if (withHeaders) {
 						flist.AddElement(new object[] { a });
 					}
 					for (int j = 0; j < apdat_.recipes_[i].elementCount; ++j) {
@@ -647,10 +646,10 @@ public partial class SubForm : MyFormBase {
 						if (ranking1 < ranking2) {
 							int star1 = AppData.RANKING_RANK_PARAM[ranking1][0] / 2;
 							int star2 = AppData.RANKING_RANK_PARAM[ranking2][0] / 2;
-							bool flag = false;
+							bool hasBonus = false;
 							for (int i = ranking1; i <= ranking2; ++i) {
 								if (rdata.bonus_[i].Length>0) {
-									flag = true;
+									hasBonus = true;
 									break;
 								}
 							}
@@ -671,7 +670,7 @@ public partial class SubForm : MyFormBase {
 									count = LT("五つ星");
 								}
 								apdat_.ExecEvent(174, count, null);
-								if (flag) {
+								if (hasBonus) {
 									apdat_.ExecEvent(175, count, null);
 								}
 								apdat_.save_.ints[43]++;
