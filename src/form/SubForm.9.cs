@@ -764,7 +764,7 @@ public partial class SubForm : MyFormBase{
 						apdat_.PlaySe(12);
 					}
 					else if (frame2_ == 30){
-						bool flag = true;
+						bool settled = true;
 						int[] ct = r.contentsElems_[0][0];
 						for(int i = 0; i < 4; i++){
 							if (qlist2_[i][0] == 0){
@@ -813,7 +813,7 @@ public partial class SubForm : MyFormBase{
 									}
 								}
 							}
-							flag = false;
+							settled = false;
 						}
 
 						int lastIndex = qlist2_.Length - 1;
@@ -836,10 +836,10 @@ public partial class SubForm : MyFormBase{
 									Push(dialog_);
 								}
 							}
-							flag = false;
+							settled = false;
 						}
 
-						if (!flag){
+						if (!settled){
 							frame2_ --;
 						}
 					}
