@@ -326,7 +326,7 @@ namespace form
 				// The season row replaces the footer on every non-first tab. On the first tab it
 				// shows only where no command is drawn (type 25 with no order, or the best-recipe
 				// screen).
-				bool flag = scrollValue_ != 0 ? true: false;
+				bool showSeason = scrollValue_ != 0;
 				if (scrollValue_ == 0)
 				{
 					int[] a = null;
@@ -350,13 +350,13 @@ namespace form
 						}
 						else
 						{
-							flag = true;
+							showSeason = true;
 						}
 						surface.GameView.AddTouch(2, TouchOption.Create(2));
 					}
 					else if (type_ == TYPE_BEST_RECIPE)
 					{
-						flag = true;
+						showSeason = true;
 						surface.GameView.AddTouch(2, TouchOption.Create(2));
 					}
 					else if (type_ == 26)
@@ -389,7 +389,7 @@ namespace form
 						surface.GameView.AddTouch(g, 2, a[0], a[1], a[2], a[3]);
 					}
 				}
-				if (flag)
+				if (showSeason)
 				{
 					y += 2;
 					g.SetColor(60, 100, 200);
