@@ -168,7 +168,7 @@ using java.lang;
 					g.SetColor(30, 100, 200);
 					g.DrawString(MyFormBase.LF("10,,+1"), "来客", (float)(ws[WNDRET_BOX_LEFT] + 10), (float)y, 17);
 					g.SetColor(30, 30, 30);
-					g.DrawString(MyFormBase.LF("10,,+1"), LT("<0>人", Comma(apdat_.save_.ints[70])), (float)115, y, 4);
+					g.DrawString(MyFormBase.LF("10,,+1"), LT("<0>人", Comma(apdat_.save_.ints[70])), 115, y, 4);
 					// 優勝コンクール
 					g.SetColor(30, 100, 200);
 					g.DrawString(MyFormBase.LF("10,,+1"), "優勝ｺﾝｸｰﾙ", (float)(125), y, 17);
@@ -285,7 +285,7 @@ using java.lang;
 					{
 						adjustx = -6;
 					}
-					g.DrawString("価格", (float)(ws[WNDRET_BOX_RIGHT] - 48 - 4), y, 4);
+					g.DrawString("価格", ws[WNDRET_BOX_RIGHT] - 48 - 4, y, 4);
 					g.DrawString("美味しさ", (float)(ws[WNDRET_BOX_RIGHT] + adjustx), y, 4);
 				}
 				else if (tab == 1)
@@ -302,7 +302,7 @@ using java.lang;
 				else if (tab == 3)
 				{
 					g.DrawString("調理", (float)(ws[WNDRET_BOX_RIGHT] - 90 - 10), y, 2);
-					g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - 43 - 20), y, 2);
+					g.DrawString("食材ﾗﾝｸ", ws[WNDRET_BOX_RIGHT] - 43 - 20, y, 2);
 					g.DrawString("費用", (float)(ws[WNDRET_BOX_RIGHT] - 10 - 10), y, 2);
 				}
 				else if (tab == 4)
@@ -587,7 +587,7 @@ using java.lang;
 				g.SetColor(30, 100, 200);
 				g.DrawString(LF("10,+8,+1"), "参加", x + 70, y, 17);
 				g.SetColor(30, 30, 30);
-				g.DrawString(LF("10,+8,+1"), LT("<0>名", ary1_.elementCount), (float)(x + 70 + 24-12), y + 16, 2);
+				g.DrawString(LF("10,+8,+1"), LT("<0>名", ary1_.elementCount), x + 70 + 24-12, y + 16, 2);
 	
 				g.SetColor(30, 100, 200);
 				g.DrawString(LF("10,+10,+1"), "調理力", 130, y, 17);
@@ -658,7 +658,7 @@ using java.lang;
 					if (qselect == 0)
 					{
 						// 食材ランク
-						g.DrawString("食材ﾗﾝｸ", (float)(ws[WNDRET_BOX_RIGHT] - 50), y, 4);
+						g.DrawString("食材ﾗﾝｸ", ws[WNDRET_BOX_RIGHT] - 50, y, 4);
 					}
 					// 開発費
 					g.DrawString("開発費", (float)(ws[WNDRET_BOX_RIGHT] - 10), y, 4);
@@ -678,7 +678,7 @@ using java.lang;
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
 					int ofx = x + 45;
 					g.DrawString("Lv", (float)(ofx + 23), y, 4);
-					g.DrawString("調理", (float)(ofx + 55), y, 4);
+					g.DrawString("調理", ofx + 55, y, 4);
 					g.DrawString(MyFormBase.LF(",-10"), "食材ﾗﾝｸ", (float)(ofx + 100), y, 4);
 					g.DrawString(MyFormBase.LF(",+5"), "旬季", (float)(ws[WNDRET_BOX_RIGHT] - 15), y, 4);
 				}
@@ -929,7 +929,7 @@ using java.lang;
 				g.DrawString("在庫", (float)(ws[WNDRET_BOX_RIGHT] - 80 + 9), y, 4);
 				g.DrawString("合計", x, (float)y, 17);
 				g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("<0>種類", ary1_.elementCount), x + 65, (float)(y), 4);
+				g.DrawString(LT("<0>種類", ary1_.elementCount), x + 65, y, 4);
 				y = ws[WNDRET_BOX_TOP] + 7;
 				
 					for (int n = scrollValue_; n < scrollValue_ + 5; n++)
@@ -1128,7 +1128,7 @@ using java.lang;
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString("" + ing.elements_[n], ws[WNDRET_BOX_RIGHT] - 10, y, 4);
 							g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString("+", (float)(ws[WNDRET_BOX_RIGHT] - 40), y, 17);
+							g.DrawString("+", ws[WNDRET_BOX_RIGHT] - 40, y, 17);
 						}
 						y += 19;
 					}
