@@ -269,11 +269,11 @@ namespace form
             // Takes the two highest buildings of distinct models. Their summed score is capped at
             // 500 later, in the final loop.
             for (int i = 0; i < bldgIntAry1.Length && bldgVec1.elementCount < 2; i++){
-                bool b = true;
+                bool isNewModel = true;
                 for (int n = 0; n < bldgVec1.elementCount; n++){
-                    if (((Building)bldgVec1.elementData[n]).model_ == bldgAry1[i].model_){b = false;}
+                    if (((Building)bldgVec1.elementData[n]).model_ == bldgAry1[i].model_){isNewModel = false;}
                 }
-                if (!b){continue;}
+                if (!isNewModel){continue;}
                 hosei += bldgIntAry1[i];
                 bldgVec1.AddElement(bldgAry1[i]);
                 bldgVec2.AddElement(new JInteger(bldgIntAry1[i]));
@@ -314,11 +314,11 @@ namespace form
             FastVector bldgVec4 = new FastVector();
             hosei = 0;
             for (int i = 0; i < bldgIntAry2.Length && bldgVec3.elementCount < 2; i++){
-                bool b = true;
+                bool isNewModel = true;
                 for (int n = 0; n < bldgVec3.elementCount; n++){
-                    if (((Building)bldgVec3.elementData[n]).model_ == bldgAry2[i].model_){b = false;}
+                    if (((Building)bldgVec3.elementData[n]).model_ == bldgAry2[i].model_){isNewModel = false;}
                 }
-                if (!b){continue;}
+                if (!isNewModel){continue;}
                 hosei += bldgIntAry2[i];
                 bldgVec3.AddElement(bldgAry2[i]);
                 bldgVec4.AddElement(new JInteger(bldgIntAry2[i]));
@@ -561,13 +561,13 @@ errLine_ = 9;
             int mainTopping = -1;
             total = 0;
             for (int i = 0; i < vec.elementCount; i++){
-                int[] array = (int[])vec.elementData[i];
-                total += array[1];
-                // Weighted pick: each ingredient owns a band of width equal to its ratio. For
+                int[] candidate = (int[])vec.elementData[i];
+                total += candidate[1];
+                // Weighted pick: each ingredient owns a band of width equal to its candidate. For
                 // example, ratios 30 and 70 give rnd 0–29 to the first ingredient and 30–99 to the
                 // second.
                 if (rnd < total){
-                    mainTopping = array[0];
+                    mainTopping = candidate[0];
                     break;
                 }
             }
@@ -796,11 +796,11 @@ errLine_ = 30;
         }
         //======= レシピ更新
         else if (type_ == TYPE_RECIPE_UPDATE){
-            FastVector vec2 = apdat_.GetUpdateRecipies();
-            if (vec2.elementCount == 0){return Pop();}
-            Recipe[] rcps = new Recipe[vec2.elementCount];
-            for (int i = 0; i < vec2.elementCount; i++){
-                rcps[i] = (Recipe)vec2.elementData[i];
+            FastVector updatable = apdat_.GetUpdateRecipies();
+            if (updatable.elementCount == 0){return Pop();}
+            Recipe[] rcps = new Recipe[updatable.elementCount];
+            for (int i = 0; i < updatable.elementCount; i++){
+                rcps[i] = (Recipe)updatable.elementData[i];
             }
             for (int j = 0; j < rcps.Length; j++){
                 Recipe rcp = rcps[j];
@@ -812,13 +812,13 @@ errLine_ = 30;
                 if (name == null && tora == null){
                     continue;
                 }
-                object[] objs = new object[4];
-                objs[0] = rcp;
+                object[] update = new object[4];
+                update[0] = rcp;
                 if (name != null){
-                    objs[1] = new int[]{name[0], name[1]};
+                    update[1] = new int[]{name[0], name[1]};
                 }
                 if (tora != null){
-                    objs[2] = main.AppData.ArrayCopy(tora);
+                    update[2] = main.AppData.ArrayCopy(tora);
                 }
                 int pt = 0;
                 if (name != null){
@@ -831,8 +831,8 @@ errLine_ = 30;
                         pt += JMath.Abs(tora[i]) * 10;
                     }
                 }
-                objs[3] = new JInteger(pt);
-                vec.AddElement(objs);
+                update[3] = new JInteger(pt);
+                vec.AddElement(update);
             }
             for (int i = 0; i < vec.elementCount - 1; i++){
                 for (int n = vec.elementCount - 1; n > i; n--){
@@ -849,9 +849,9 @@ errLine_ = 30;
             value1_ = 0;
             vec = new FastVector();
             for (int i = 0; i < ary1_.elementCount; i++){
-                object[] arys = (object[])ary1_.elementData[i];
+                object[] update = (object[])ary1_.elementData[i];
                 int num = 2;
-                if (arys[2] != null){
+                if (update[2] != null){
                     num = 3;
                 }
                 // Costs 38 per entry, or 57 when the entry has changes.
