@@ -412,12 +412,12 @@ namespace form
 					// entry stores an angle and a step. The sprite moves 8 px outward per step and
 					// is removed once the step passes 4, after five draws.
 					for (int i = ary1_.elementCount - 1; i >= 0; i--) {
-						int[] tmp = (int[])ary1_.elementData[i];
-						int xx = x1 + 6 + (int)(FastMath.Sin(tmp[0]) * (tmp[1] + 1) * 8);
-						int yy = y1 - 3 + (int)(FastMath.Cos(tmp[0]) * (tmp[1] + 1) * -8);
+						int[] spark = (int[])ary1_.elementData[i];
+						int xx = x1 + 6 + (int)(FastMath.Sin(spark[0]) * (spark[1] + 1) * 8);
+						int yy = y1 - 3 + (int)(FastMath.Cos(spark[0]) * (spark[1] + 1) * -8);
 						apdat_.resCom_.DrawSeb(g, xx, yy, 51, 0);
-						tmp[1]++;
-						if (tmp[1] > 4) {
+						spark[1]++;
+						if (spark[1] > 4) {
 							ary1_.RemoveElementAt(i);
 						}
 					}
