@@ -432,10 +432,10 @@ public partial class SubForm : MyFormBase{
 				apdat_.resCom_.DrawSeb(g, wnd[WNDRET_BOX_RIGHT] - 12, wnd[WNDRET_BOX_BOTTOM] + 7 + (loopCounter_/8)%2, 1, 2);
 
 				g.SetColor(30, 30, 30);
-				int[] tmp = DrawCommand(g, "了解",
+				int[] okRect = DrawCommand(g, "了解",
 					120, ey, 2, select_ == 4, 5, select_ == 4);
 
-				surface.GameView.AddTouch(g, 2, tmp[0], tmp[1], tmp[2], tmp[3],
+				surface.GameView.AddTouch(g, 2, okRect[0], okRect[1], okRect[2], okRect[3],
 					131072|4, TouchOption.Create(256));
 			}
 		}
@@ -1165,8 +1165,8 @@ public partial class SubForm : MyFormBase{
 				if (cd > rts || !apdat_.CheckMoney(dc)){
 					g.SetColor(128, 128, 128);
 				}
-				int[] tmp = DrawCommand(g, "開発続行", 120, ey, 2, select_ == list1_.Length, 10, select_ == list1_.Length);
-				surface.GameView.AddTouch(g, 2, tmp[0], tmp[1], tmp[2], tmp[3], 131072|list1_.Length);
+				int[] continueRect = DrawCommand(g, "開発続行", 120, ey, 2, select_ == list1_.Length, 10, select_ == list1_.Length);
+				surface.GameView.AddTouch(g, 2, continueRect[0], continueRect[1], continueRect[2], continueRect[3], 131072|list1_.Length);
 			}
 		}
 		else{
