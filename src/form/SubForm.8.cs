@@ -641,7 +641,7 @@ using java.lang;
 				int y = GetBoxHeaderY(ws[WNDRET_BOX_TOP]);
 				int tab = tabs_[tab_];
 
-				int damey = 0;
+				int shiftX = 0;
 	
 				y = GetBoxHeaderY(ws[WNDRET_BOX_TOP]);
 				
@@ -650,11 +650,11 @@ using java.lang;
 	
 					if (qselect == 1)
 					{
-						damey += 24;
+						shiftX += 24;
 					}
 					// 調理の難しさ
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
-					g.DrawString("調理", (float)(ws[WNDRET_BOX_RIGHT] - 95 + damey), y, 4);
+					g.DrawString("調理", ws[WNDRET_BOX_RIGHT] - 95 + shiftX, y, 4);
 					if (qselect == 0)
 					{
 						// 食材ランク
@@ -731,7 +731,7 @@ using java.lang;
 	
 								// 調理の難しさ
 								g.SetColor(list2_[0] + ing.cookDifficulty_ > list2_[1] ? kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0) : col);
-								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, (float)(ws[WNDRET_BOX_RIGHT] - 90 + damey), y, 4);
+								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, ws[WNDRET_BOX_RIGHT] - 90 + shiftX, y, 4);
 								// 食材ランク
 								if (qselect == 0)
 								{
@@ -769,19 +769,19 @@ using java.lang;
 								g.ClipRect(x + 20 - (Jp() ? 0 : 4), y - 1, 24 + (Jp() ? 0 : 4), 14, true);
 								g.DrawString(MyFormBase.LF("10,-4,+1"), ing.name_, (float)(x + 20), (float)y, 17);
 								g.ClearClip();
-								int uy = x + 45;
+								int levelX = x + 45;
 								if (ing.level_ < 30)
 								{
-									apdat_.DrawNumImage(g, 64, ing.level_, uy + 30 - 6, y, 0, 4);
+									apdat_.DrawNumImage(g, 64, ing.level_, levelX + 30 - 6, y, 0, 4);
 								}
 								else
 								{
-									apdat_.resCom_.DrawSebAnchor(g, uy + 30, y + 1, 17, 4);
+									apdat_.resCom_.DrawSebAnchor(g, levelX + 30, y + 1, 17, 4);
 								}
-								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, uy + 50, y, 4);
+								g.DrawString(MyFormBase.LF("10,,+1"), "" + ing.cookDifficulty_, levelX + 50, y, 4);
 								if (ing.type_ == 0)
 								{
-									apdat_.resCom_.DrawSebAnchor(g, uy + 66 + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
+									apdat_.resCom_.DrawSebAnchor(g, levelX + 66 + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0),
 										y + 11, 79, ing.judgeDifficulty_, 68);
 								}
 								for (int m = 0; m < ing.season_.Length; m++)
@@ -1157,15 +1157,15 @@ using java.lang;
 				{
 					for (int n = 0; n < data.Customer.VERTICAL_TABLE.Length; n++)
 					{
-						int[] agens = data.Customer.VERTICAL_TABLE[n];
-						int sex = agens[0];
+						int[] ageRow = data.Customer.VERTICAL_TABLE[n];
+						int group = ageRow[0];
 						g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
-						g.DrawString(MyFormBase.LF("9,-2,+2"), data.Customer.AGE_NAME[sex], (float)x, (float)y, 17);
+						g.DrawString(MyFormBase.LF("9,-2,+2"), data.Customer.AGE_NAME[group], x, y, 17);
 						
-						for (int m = 0; m < agens.Length; m++)
+						for (int m = 0; m < ageRow.Length; m++)
 						{
-							int[] area = apdat_.GetEvenlyDivisionArea(x + 29, ws[WNDRET_BOX_RIGHT] - 10, 1, m, agens.Length);
-							sex = agens[m];
+							int[] area = apdat_.GetEvenlyDivisionArea(x + 29, ws[WNDRET_BOX_RIGHT] - 10, 1, m, ageRow.Length);
+							group = ageRow[m];
 							if (m == 0)
 							{
 								g.SetColor(AppData.COLOR_AFFINITY_MALE);
@@ -1175,7 +1175,7 @@ using java.lang;
 								g.SetColor(AppData.COLOR_AFFINITY_FEMALE);
 							}
 							g.FillRect(area[0], (float)(y - 3), area[1] - area[0], 18f);
-							int aff = ing.affinities_[sex];
+							int aff = ing.affinities_[group];
 							int affnum = data.IngredientData.AFFINITY_NUM[aff];
 							int affSebNo = data.IngredientData.AFFINITY_SEB[aff];
 							int wd = 9;
