@@ -192,14 +192,14 @@ namespace form
 					// female customer-type indices, and its first entry also picks the age label.
 					for(int i=0; i<data.Customer.VERTICAL_TABLE.Length; i++)
 					{
-						int[] ity = data.Customer.VERTICAL_TABLE[i];
-						int age = ity[0];
+						int[] ageRow = data.Customer.VERTICAL_TABLE[i];
+						int group = ageRow[0];
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("9,-2,+2"), data.Customer.AGE_NAME[age], x0, y0, 17);
-						for(int j=0; j<ity.Length; j++)
+						g.DrawString(LF("9,-2,+2"), data.Customer.AGE_NAME[group], x0, y0, 17);
+						for(int j=0; j<ageRow.Length; j++)
 						{
-							int[] ix2 = apdat_.GetEvenlyDivisionArea(x0+29, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, 1, j, ity.Length);
-							age = ity[j];
+							int[] cell = apdat_.GetEvenlyDivisionArea(x0+29, wnd[MyFormBase.WNDRET_BOX_RIGHT]-10, 1, j, ageRow.Length);
+							group = ageRow[j];
 							if (j == 0)
 							{	// male
 								g.SetColor(AppData.COLOR_AFFINITY_MALE);
@@ -208,11 +208,11 @@ namespace form
 							{	// female
 								g.SetColor(AppData.COLOR_AFFINITY_FEMALE);
 							}
-							g.FillRect(ix2[0], y0-3, ix2[1]-ix2[0], 18);
+							g.FillRect(cell[0], y0-3, cell[1]-cell[0], 18);
 							
 							// The affinity level indexes the AFFINITY_NUM and AFFINITY_SEB tables
 							// for the icon count and sprite. It must be a valid index into both.
-							int cut = r.affinities_[age];
+							int cut = r.affinities_[group];
 							int count = IngredientData.AFFINITY_NUM[cut];
 							int sebno = IngredientData.AFFINITY_SEB[cut];
 							int xpitch = 9;
@@ -223,7 +223,7 @@ namespace form
 							}
 							// The run of icons is centred on the cell. Example: 3 icons at 9 px
 							// start (2*9)/2 = 9 px left of the centre.
-							int xx = ix2[0]+(ix2[1]-ix2[0])/2-(count-1)*xpitch/2;
+							int xx = cell[0]+(cell[1]-cell[0])/2-(count-1)*xpitch/2;
 							for(int k=0; k<count; k++)
 							{
 								apdat_.resCom_.DrawSebAnchor(g, xx+k*xpitch, y0, sebno, 11, 2);
