@@ -669,10 +669,10 @@ namespace form
 				for(int i=0; i<lineMax; i++) {
 					// Columns divide the width by cq1.Length but only lineMax of them are drawn,
 					// so cq1 is expected to have lineMax entries.
-					int[] io2 = apdat_.GetEvenlyDivisionArea(0, 240, 1, i, cq1.Length);
+					int[] column = apdat_.GetEvenlyDivisionArea(0, 240, 1, i, cq1.Length);
 					g.SetColor(0, 0, 0);
-					g.DrawLine(io2[1]-1, yy, io2[1]-1, 240);
-					g.SetClip(io2[0], 0, io2[1]-io2[0]-1, 240);
+					g.DrawLine(column[1]-1, yy, column[1]-1, 240);
+					g.SetClip(column[0], 0, column[1]-column[0]-1, 240);
 					// リスト
 					int[] ingredientIds = cclist1[i];
 					int cyy = yy+6;
@@ -682,13 +682,13 @@ namespace form
 						}
 						if (j == cq1[i]) {
 							g.SetColor(AppData.COLOR_COMMAND_BG);
-							g.FillRect(io2[0], cyy-1, io2[1]-io2[0], 14);
+							g.FillRect(column[0], cyy-1, column[1]-column[0], 14);
 							g.SetColor(AppData.COLOR_COMMAND_TEXT);
 						}
 						else {
 							g.SetColor(30, 30, 30);
 						}
-						g.DrawString(ingredientIds[j] == -1 ? "なし": apdat_.ingredientData_[ingredientIds[j]].omit_, io2[0]+2, cyy, 17);
+						g.DrawString(ingredientIds[j] == -1 ? "なし": apdat_.ingredientData_[ingredientIds[j]].omit_, column[0]+2, cyy, 17);
 						cyy += 16;
 					}
 					// スクロールゲージ
@@ -712,7 +712,7 @@ namespace form
 					}
 					if (chh > 0) {
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 255));
-						g.FillRect(io2[1]-3, cyy, 2, chh);
+						g.FillRect(column[1]-3, cyy, 2, chh);
 					}
 					
 					// Columns that are not selected are dimmed with a translucent black overlay.
@@ -720,7 +720,7 @@ namespace form
 					if (sc != i) {
 						g.SetRenderMode(1, 55, 200);
 						g.SetColor(0, 0, 0);
-						g.FillRect(io2[0], yy+1, io2[1]-io2[0]-1, 240);
+						g.FillRect(column[0], yy+1, column[1]-column[0]-1, 240);
 						g.SetRenderMode(0, 255, 0);
 					}
 					g.ClearClip();
