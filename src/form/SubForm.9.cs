@@ -356,7 +356,7 @@ public partial class SubForm : MyFormBase{
 				// buildings.
 				for(int i = 0; i < ((FastVector<object>)ary1_).elementCount; i++){
 					int y = ey + 6;
-					int tmpx = ex + 22 + 10;
+					int textX = ex + 22 + 10;
 					object[] data = (object[])((FastVector<object>)ary1_).elementData[i];
 					FastVector<object> list = (FastVector<object>)data[0];
 					int[] pnts = (int[])data[1];
@@ -364,28 +364,28 @@ public partial class SubForm : MyFormBase{
 
 					if (list.elementCount == 0){
 						g.SetColor(255, 255, 255);
-						g.DrawStringBold("該当無し", tmpx+(wnd[WNDRET_BOX_RIGHT] - 10 - tmpx)/2 - 25, y + 14, Graphics.GetColorOfRGB(30, 30, 30), 34);
+						g.DrawStringBold("該当無し", textX+(wnd[WNDRET_BOX_RIGHT] - 10 - textX)/2 - 25, y + 14, Graphics.GetColorOfRGB(30, 30, 30), 34);
 					}
 					else if (i == 0){
 						game.Recipe r = (game.Recipe)list.elementData[0];
 						if (Jp()){
-							apdat_.resGame_.DrawSeb(g, tmpx + 8, y + 8, 9, r.plate_);
-							apdat_.DrawMiniCooks(g, tmpx + 8, y + 8, r.cookType_, r.contents_, true);
+							apdat_.resGame_.DrawSeb(g, textX + 8, y + 8, 9, r.plate_);
+							apdat_.DrawMiniCooks(g, textX + 8, y + 8, r.cookType_, r.contents_, true);
 							g.SetColor(color);
-							TextLayout.Draw(g, r.name_, tmpx + 20, y, wnd[WNDRET_BOX_RIGHT] - 50 - (tmpx + 20), 12, g.GetColor(), 0, 33);
+							TextLayout.Draw(g, r.name_, textX + 20, y, wnd[WNDRET_BOX_RIGHT] - 50 - (textX + 20), 12, g.GetColor(), 0, 33);
 						}
 						else{
-							apdat_.resGame_.DrawSeb(g, tmpx - 23, y + 8 + 16, 9, r.plate_);
-							apdat_.DrawMiniCooks(g, tmpx - 23, y + 8 + 16, r.cookType_, r.contents_, true);
+							apdat_.resGame_.DrawSeb(g, textX - 23, y + 8 + 16, 9, r.plate_);
+							apdat_.DrawMiniCooks(g, textX - 23, y + 8 + 16, r.cookType_, r.contents_, true);
 							g.SetColor(color);
-							TextLayout.Draw(g, r.name_, tmpx, y, wnd[WNDRET_BOX_RIGHT] - 50 - (tmpx), 12, g.GetColor(), 0, 33);
+							TextLayout.Draw(g, r.name_, textX, y, wnd[WNDRET_BOX_RIGHT] - 50 - (textX), 12, g.GetColor(), 0, 33);
 						}
 						g.SetColor(color);
 						g.DrawString(LF(",+3"), LT("<0>点", pnts[0]), wnd[WNDRET_BOX_RIGHT] - 8, y, 4);
 
 						y += 16;
 						for(int j = 0; j < r.elementRank_.Length; j++){
-							int[] area = apdat_.GetEvenlyDivisionArea(tmpx, wnd[WNDRET_BOX_RIGHT] - 8, 5, j, r.elementRank_.Length);
+							int[] area = apdat_.GetEvenlyDivisionArea(textX, wnd[WNDRET_BOX_RIGHT] - 8, 5, j, r.elementRank_.Length);
 							apdat_.resCom_.DrawSeb(g, area[0], y - 3, 54, j);
 							g.SetColor(color);
 							// pnts[0] is the recipe total and pnts[j + 1] the points for element
@@ -397,7 +397,7 @@ public partial class SubForm : MyFormBase{
 						for(int j = 0; j < list.elementCount; j++){
 							global::data.Character ch = (global::data.Character)list.elementData[j];
 							g.SetColor(color);
-							g.DrawString(ch.name_, tmpx, y, 17);
+							g.DrawString(ch.name_, textX, y, 17);
 							g.SetColor(color);
 							g.DrawString(LF(",+3"), LT("<0>点", pnts[j]), wnd[WNDRET_BOX_RIGHT] - 8, y, 4);
 							y += 16;
@@ -407,7 +407,7 @@ public partial class SubForm : MyFormBase{
 						for(int j = 0; j < list.elementCount; j++){
 							game.Building bld = (game.Building)list.elementData[j];
 							g.SetColor(color);
-							g.DrawString(bld.model_.name_, tmpx, y, 17);
+							g.DrawString(bld.model_.name_, textX, y, 17);
 							g.SetColor(color);
 							g.DrawString(LF(",+3"), LT("<0>点", pnts[j]), wnd[WNDRET_BOX_RIGHT] - 8, y, 4);
 							y += 16;
