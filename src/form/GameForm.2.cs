@@ -252,7 +252,7 @@ namespace form
                             {
                                 return base.Push(SubForm.MakeDialog("資金が足りません"));
                             }
-                            this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                            this.apdat_.RemovePopupMessages(100);
                             this.apdat_.SubMoney(model.price_, 1);
                             this.apdat_.PlaySe(6);
                             this.BuildBefore();
@@ -302,7 +302,7 @@ namespace form
                             this.apdat_.map_.Build(this.buildNo_, cursorChip.xi_, cursorChip.yi_, false, this.buildFrame_);
                             if (this.apdat_.chipModels_[this.buildNo_].Check(32) && this.apdat_.chipModels_[this.buildNo_].haveNum_ <= 0)
                             {
-                                this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                                this.apdat_.RemovePopupMessages(100);
                                 this.ChangeState(0);
                             }
                             else
@@ -325,7 +325,7 @@ namespace form
                     {
                         if (this.apdat_.IsPushSoftLabel(2))
                         {
-                            this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                            this.apdat_.RemovePopupMessages(100);
                             this.ChangeState(0);
                         }
                         else
@@ -447,7 +447,7 @@ namespace form
                             if (this.apdat_.IsPushSoftLabel(2))
                             {
                                 this.ResetOffscreen();
-                                this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                                this.apdat_.RemovePopupMessages(100);
                                 this.ChangeState(0);
                             }
                         }
@@ -515,8 +515,8 @@ namespace form
                                     int seatsAfter = this.apdat_.GetSeatTotal();
                                     if (seatsAfter > seatsBefore)
                                     {
-                                        this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
-                                        this.apdat_.AddPopupMessage(0, MyFormBase.LT("座席が <0>つ増えました!!", (long)(seatsAfter - seatsBefore)), DLGID_TESTLIMIT, 0, 44, 0);
+                                        this.apdat_.RemovePopupMessages(100);
+                                        this.apdat_.AddPopupMessage(0, MyFormBase.LT("座席が <0>つ増えました!!", (long)(seatsAfter - seatsBefore)), 100, 0, 44, 0);
                                     }
                                 }
                             }
@@ -525,7 +525,7 @@ namespace form
                                 if (this.apdat_.IsPushSoftLabel(2))
                                 {
                                     this.ResetOffscreen();
-                                    this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                                    this.apdat_.RemovePopupMessages(100);
                                     this.ChangeState(0);
                                 }
                                 else
@@ -542,7 +542,7 @@ namespace form
                                         if (this.apdat_.IsPushSoftLabel(16))
                                         {
                                             this.ResetOffscreen();
-                                            this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                                            this.apdat_.RemovePopupMessages(100);
                                             this.buildRoadStartX_ = -1;
                                             this.buildRoadStartY_ = -1;
                                             this.SetStateSoftLabel();
@@ -735,7 +735,7 @@ namespace form
                                 {
                                     if (this.apdat_.IsPushSoftLabel(2))
                                     {
-                                        this.apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                                        this.apdat_.RemovePopupMessages(100);
                                         this.ChangeState(0);
                                     }
                                     else
@@ -806,7 +806,7 @@ namespace form
             }
             else
             {
-                if (this.apdat_.save_.ints[1] + 1 < DLGID_TESTLIMIT)
+                if (this.apdat_.save_.ints[1] + 1 < 100)
                 {
                     this.apdat_.resGame_.DrawSeb(g, 26f, 6f, 0, 0);
                     this.apdat_.DrawNumImage(g, 37, this.apdat_.save_.ints[1] + 1, offsetX + 60, 6, 0, 4);
@@ -879,11 +879,11 @@ namespace form
                     seasons[1] = 4;
                 }
                 // The clip keeps both sliding icons inside the 24×21 icon box. The icons are drawn
-                // VIEW_Y apart, so only the overlap inside the box shows.
+                // 24 pixels apart, so only the overlap inside the box shows.
                 g.SetClip(1f, 1f, 24f, 21f);
                 this.seasonFrame_++;
-                int slide = Graph.Easing(0, VIEW_Y, 15, this.seasonFrame_, 50);
-                this.apdat_.resGame_.DrawSeb(g, 0f, slide - VIEW_Y, 11, seasons[0]);
+                int slide = Graph.Easing(0, 24, 15, this.seasonFrame_, 50);
+                this.apdat_.resGame_.DrawSeb(g, 0f, slide - 24, 11, seasons[0]);
                 this.apdat_.resGame_.DrawSeb(g, 0f, slide, 11, seasons[1]);
                 // The animation lasts 15 frames, after which the sentinel is set back and the
                 // single-icon path above takes over.

@@ -141,17 +141,17 @@ namespace form
                             apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[70], 0, region_w, -1);
                             apdat_.resGame_.DrawSeb(g, 0 + region_w / 2, 24, 71, 0);
                         }
-                        if (dtx > 0 + region_w - VIEW_Y)
+                        if (dtx > 0 + region_w - 24)
                         {
                             apdat_.DrawSebScale(g, 0 + region_w, VIEW_Y, apdat_.resGame_.seb[70], 1, -1, region_h);
                             apdat_.resGame_.DrawSeb(g, 0 + region_w, VIEW_Y + region_h / 2, 71, 1);
                         }
-                        if (dty > VIEW_Y + region_h - VIEW_Y)
+                        if (dty > VIEW_Y + region_h - 24)
                         {
                             apdat_.DrawSebScale(g, 0, VIEW_Y + region_h, apdat_.resGame_.seb[70], 2, region_w, -1);
                             apdat_.resGame_.DrawSeb(g, 0 + region_w / 2, VIEW_Y + region_h, 71, 2);
                         }
-                        if (dtx < VIEW_Y)
+                        if (dtx < 24)
                         {
                             apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[70], 3, -1, region_h);
                             apdat_.resGame_.DrawSeb(g, 0, VIEW_Y + region_h / 2, 71, 3);

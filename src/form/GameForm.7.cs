@@ -99,24 +99,24 @@ namespace form
                 int num5 = VIEW_W;
                 int num6 = VIEW_H - 22;
                 // The edge bands are the top 48 pixels, below VIEW_H - 22 at the bottom, and
-                // VIEW_Y wide at the left and right. A corner sets two flags and scrolls
+                // 24 wide at the left and right. A corner sets two flags and scrolls
                 // diagonally.
                 if (lastTouchY < 48)
                 {
                     flag = true;
                 }
 
-                if (lastTouchX > 0 + num5 - VIEW_Y)
+                if (lastTouchX > 0 + num5 - 24)
                 {
                     flag4 = true;
                 }
 
-                if (lastTouchY > VIEW_Y + num6 - VIEW_Y)
+                if (lastTouchY > VIEW_Y + num6 - 24)
                 {
                     flag2 = true;
                 }
 
-                if (lastTouchX < VIEW_Y)
+                if (lastTouchX < 24)
                 {
                     flag3 = true;
                 }

@@ -65,10 +65,10 @@ namespace form
                     if (buildMapLane_[yi][xi] != -1)
                     {
                         // Each lane entry packs a model id and a frame as modelId *
-                        // DLGID_TESTLIMIT + frame, so division recovers the model and the
+                        // 100 + frame, so division recovers the model and the
                         // remainder recovers the frame.
-                        int modelId = buildMapLane_[yi][xi] / DLGID_TESTLIMIT;
-                        int frame = buildMapLane_[yi][xi] % DLGID_TESTLIMIT;
+                        int modelId = buildMapLane_[yi][xi] / 100;
+                        int frame = buildMapLane_[yi][xi] % 100;
 
                         if (mapchip.Check(32))
                         {
@@ -893,12 +893,12 @@ namespace form
                 }
             }
 
-            // Draws are num * 5 / DLGID_TESTLIMIT plus 1, with the remainder giving a fractional
+            // Draws are num * 5 / 100 plus 1, with the remainder giving a fractional
             // chance of one more draw. The remainder is halved before the roll.
-            int lotCount = 1 + num * 5 / DLGID_TESTLIMIT;
-            int lotRemain = num * 5 % DLGID_TESTLIMIT;
+            int lotCount = 1 + num * 5 / 100;
+            int lotRemain = num * 5 % 100;
             //剰余の抽選
-            if (main.AppData.Random(DLGID_TESTLIMIT) < lotRemain / 2)
+            if (main.AppData.Random(100) < lotRemain / 2)
             {
                 lotCount++;
             }

@@ -11,8 +11,7 @@ namespace form
 	{
 		/// <summary>Height of the top bar; the map is shown below it.</summary>
 		public const int VIEW_Y = 24;
-		/// <summary>dialog_.dialogId_ of the talk that ends the trial version; also the factor a
-		/// lane entry of buildMapLane_ packs its model id with (model * 100 + frame).</summary>
+		/// <summary>dialog_.dialogId_ of the talk that ends the trial version.</summary>
 		public const int DLGID_TESTLIMIT = 100;
 		// The zoom in percent: the map is never drawn larger than its pixels.
 		private const int SCALE_MIN = 50;
@@ -682,7 +681,7 @@ namespace form
 			}
 			for (int i = 0; i < cells.Length; i++)
 			{
-				buildMapLane_[cells[i][1]][cells[i][0]] = no * DLGID_TESTLIMIT + frames[i];
+				buildMapLane_[cells[i][1]][cells[i][0]] = no * 100 + frames[i];
 			}
 		}
 

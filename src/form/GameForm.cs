@@ -216,7 +216,7 @@ namespace form
 							int wait = judgeTask[1];
 							if( type == 1 ) {
 								judgeTask[1]++;
-								int lim = DLGID_TESTLIMIT;
+								int lim = 100;
 								if( contestJudgNo_ != contestChara_.Length - 1 ) {
 									lim = 50;
 								}
@@ -568,7 +568,7 @@ namespace form
         		}
         		if( tx >= 18 ) {
         			if( --apdat_.save_.ints[ 34 ] <= 0 ) {
-        				apdat_.RemovePopupMessages( DLGID_TESTLIMIT );
+        				apdat_.RemovePopupMessages( 100 );
         				ChangeState( 0 );
         			}
         			else {
@@ -595,7 +595,7 @@ namespace form
 					setprice = true;
 				}
 				if( setprice ) {
-					int avgcount = AppData.ClampMin( ( apdat_.recipes_[ 0 ].elementCount + apdat_.recipes_[ 1 ].elementCount ) * 70 / DLGID_TESTLIMIT, 1 );
+					int avgcount = AppData.ClampMin( ( apdat_.recipes_[ 0 ].elementCount + apdat_.recipes_[ 1 ].elementCount ) * 70 / 100, 1 );
 					int count = 0;
 					for( int type = 0; type < apdat_.recipes_.Length; type++ ) {
 						kairo.unity.util.FastVector vector = apdat_.recipes_[ type ];
@@ -660,10 +660,10 @@ namespace form
 						r = 15;
 					}
 					if( nowHour > 21 || 6 > nowHour ) {
-						r = r * 150 / DLGID_TESTLIMIT;
+						r = r * 150 / 100;
 					}
 					if( 12 <= nowHour && nowHour <= 15 ) {
-						r = r * 75 / DLGID_TESTLIMIT;
+						r = r * 75 / 100;
 					}
 					r = AppData.ClampMin( r, 1 );
 					if( AppData.Random( r ) == 0 ) {
@@ -682,7 +682,7 @@ namespace form
 						if( java.lang.StringEx.Length( check ) > 0 ) {
 							int id = ((java.lang.JInteger)ss[1]).IntValue();
 							if( id == 6 ) {
-								apdat_.AddPopupMessage( id, (String)ss[2], 0, DLGID_TESTLIMIT );
+								apdat_.AddPopupMessage( id, (String)ss[2], 0, 100 );
 							}
 							else {
 								apdat_.AddPopupMessage( id, (String)ss[2] );
@@ -894,8 +894,8 @@ namespace form
 						}
 						apdat_.trialTime_ = AppData.ClampMax( apdat_.trialTime_ + 1, apdat_.trialMaxTime_ );
 						if( apdat_.trialMode_ == 0 ) {
-							if( apdat_.trialTime_ >= apdat_.trialMaxTime_ * 75 / DLGID_TESTLIMIT && AppData.Sum( apdat_.trialStatusEffect_ ) == 0
-								|| apdat_.trialTime_ >= apdat_.trialMaxTime_ * 90 / DLGID_TESTLIMIT
+							if( apdat_.trialTime_ >= apdat_.trialMaxTime_ * 75 / 100 && AppData.Sum( apdat_.trialStatusEffect_ ) == 0
+								|| apdat_.trialTime_ >= apdat_.trialMaxTime_ * 90 / 100
 								) {
 								SubForm form = new SubForm( 60 );
 								form.recipe_ = apdat_.trialRecipe_;
