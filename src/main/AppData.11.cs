@@ -312,7 +312,7 @@ namespace main
 		public void AttainEstimation(Human human)
 		{
 			Character chara = human.GetCharacter();
-			chara.fan_ = ClampMax(chara.fan_ + 1, EVENT_NEWGAME);
+			chara.fan_ = ClampMax(chara.fan_ + 1, 100);
 			human.estimation_ = 0;
 			human.estimationMax_ = chara.GetEstimationMax();
 		}
@@ -321,7 +321,7 @@ namespace main
 		public void AttainAppetite(Human human)
 		{
 			Character chara = human.GetCharacter();
-			chara.appetite_ = ClampMax(chara.appetite_ + 1, EVENT_NEWGAME);
+			chara.appetite_ = ClampMax(chara.appetite_ + 1, 100);
 			human.appetitePoints_ = 0;
 			human.appetiteMax_ = chara.GetAppetitePointMax();
 		}

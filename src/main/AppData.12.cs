@@ -262,7 +262,7 @@ namespace main
 			}
 		}
 
-		/// <summary>An item or plan icon: the gadget id packs seb * EVENT_NEWGAME + frame.</summary>
+		/// <summary>An item or plan icon: the gadget id packs seb * 100 + frame.</summary>
 		public void DrawIcon(Graphics g, int x, int y, int icon)
 		{
 			DrawGadget(g, x, y, icon);

@@ -82,7 +82,7 @@ namespace main
 			{
 				return 100;
 			}
-			return Clamp(trialTime_ * EVENT_NEWGAME / trialMaxTime_, 0, EVENT_NEWGAME);
+			return Clamp(trialTime_ * 100 / trialMaxTime_, 0, 100);
 		}
 
 		/// <summary>The character who speaks for the trial: the best cook in it, or -1.</summary>
@@ -123,7 +123,7 @@ namespace main
 			trialTask_.RemoveAllElements();
 			for (int status = 0; status < trialStatusEffect_.Length; status++)
 			{
-				int up = ingredient.elements_[status] * Clamp(power * EVENT_NEWGAME / difficulty, 0, 200) / EVENT_NEWGAME;
+				int up = ingredient.elements_[status] * Clamp(power * 100 / difficulty, 0, 200) / 100;
 				if (power < difficulty && Random(difficulty) >= power)
 				{
 					up = -1;

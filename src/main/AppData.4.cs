@@ -126,10 +126,10 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 				break;
 			// map chips
 			case 2:
-				kairo.unity.ui.ResourceManager resChip = resChip_[obj[3] / ZSCALE];
+				kairo.unity.ui.ResourceManager resChip = resChip_[obj[3] / 1000];
 				if (obj[1] == - 1)
 				{
-					kairo.unity.ui.Seb seb = resChip.seb[obj[3] % ZSCALE];
+					kairo.unity.ui.Seb seb = resChip.seb[obj[3] % 1000];
 					if (obj[8] == - 1)
 					{
 						seb.DrawFrame(g, obj[5], obj[6], resChip.img, obj[4], - 1);
@@ -152,12 +152,12 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 					// mapchip
 					int chipModelType = obj[1] / 10000;
 					// obj[1] packs the model type as value / 10000. The remainder is a cell index
-					// with EVENT_NEWGAME cells per row.
-					int mx = obj[1] % 10000 % EVENT_NEWGAME;
-					int my = obj[1] % 10000 / EVENT_NEWGAME;
+					// with 100 cells per row.
+					int mx = obj[1] % 10000 % 100;
+					int my = obj[1] % 10000 / 100;
 					game.MapChip mc = map_.mapchips_ [my] [mx];
 					data.ChipModel chipModel = (chipModels_ [chipModelType]);
-					kairo.unity.ui.Seb seb = resChip.seb[obj[3] % ZSCALE];
+					kairo.unity.ui.Seb seb = resChip.seb[obj[3] % 1000];
 					if (obj[8] == - 1)
 					{
 						// draw solid layers
@@ -220,7 +220,7 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 			// lane
 			case 6:
 			{
-				game.MapChip mc = map_.mapchips_ [obj[1] / EVENT_NEWGAME %EVENT_NEWGAME] [obj[1] % EVENT_NEWGAME];
+				game.MapChip mc = map_.mapchips_ [obj[1] / 100 %100] [obj[1] % 100];
 				int chipModelType = obj[1] / 10000;
 				data.ChipModel chipModel = null;
 				if (chipModelType == 0)
@@ -253,8 +253,8 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 			case 7:
 			{
 				// sushi
-				game.MapChip mc = map_.mapchips_ [obj[1] / 10000] [obj[1] % 10000 / EVENT_NEWGAME];
-				game.Sushi sushi = (game.Sushi)mc.building_.lane_.sushi_.elementData[obj[1] % EVENT_NEWGAME];
+				game.MapChip mc = map_.mapchips_ [obj[1] / 10000] [obj[1] % 10000 / 100];
+				game.Sushi sushi = (game.Sushi)mc.building_.lane_.sushi_.elementData[obj[1] % 100];
 				game.Recipe recipe = sushi.recipe_;
 				if ((sushi.flag_ & 4) != 0)
 				{
@@ -274,7 +274,7 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 			case 8:
 			{
 				// cooker material
-				game.MapChip mc = map_.mapchips_ [obj[1] / EVENT_NEWGAME] [obj[1] % EVENT_NEWGAME];
+				game.MapChip mc = map_.mapchips_ [obj[1] / 100] [obj[1] % 100];
 				game.Building building = mc.GetBuilding();
 				int direct = building.GetRotateDirect();
 				// Folds the four rotations into two stacking directions, 1 and 2, for the row of
@@ -451,18 +451,18 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 				}
 				// draw bar
 				int height = 0;
-				if (chara.fan_ == EVENT_NEWGAME)
+				if (chara.fan_ == 100)
 				{
-					height = ZSCALE;
+					height = 1000;
 				}
 				else
 				{
-					// Scales the estimation to 0..ZSCALE over 0..estimationMax_-1 and caps it at
+					// Scales the estimation to 0..1000 over 0..estimationMax_-1 and caps it at
 					// full. estimationMax_ must not be 1.
-					height = ClampMax(human.estimation_ * ZSCALE / (human.estimationMax_ - 1), ZSCALE);
+					height = ClampMax(human.estimation_ * 1000 / (human.estimationMax_ - 1), 1000);
 				}
-				DrawSeb(g, x2, y2, resGame_.seb[32], resGame_.img, 1, height, ZSCALE);
-				if (chara.fan_ == EVENT_NEWGAME)
+				DrawSeb(g, x2, y2, resGame_.seb[32], resGame_.img, 1, height, 1000);
+				if (chara.fan_ == 100)
 				{
 					resCom_.DrawSeb(g, x2 + 13, y2 - 1 - 3, 17);
 				}
@@ -514,18 +514,18 @@ public void DrawZSortObjects(kairo.unity.ui.Graphics g, int zlist, int typeBits)
 
 				// draw bar
 				int height = 0;
-				if (chara.appetite_ == EVENT_NEWGAME)
+				if (chara.appetite_ == 100)
 				{
-					height = ZSCALE;
+					height = 1000;
 				}
 				else
 				{
 					// Same scaling as the satisfaction bar: appetiteMax_ - 1 maps to a full bar,
 					// and appetiteMax_ must not be 1.
-					height = ClampMax(human.appetitePoints_ * ZSCALE / (human.appetiteMax_ - 1), ZSCALE);
+					height = ClampMax(human.appetitePoints_ * 1000 / (human.appetiteMax_ - 1), 1000);
 				}
-				DrawSeb(g, x2, y2, resGame_.seb[49], resGame_.img, 1, height, ZSCALE);
-				if (chara.appetite_ == EVENT_NEWGAME) {
+				DrawSeb(g, x2, y2, resGame_.seb[49], resGame_.img, 1, height, 1000);
+				if (chara.appetite_ == 100) {
 					resCom_.DrawSeb(g, x2 + width - 26, y2 - 1 - 3, 17);
 				}
 				

@@ -349,7 +349,7 @@ public partial class AppData {
 							bool nightEnable, int frame, bool centering, Character chara, Human human, MapChip mc, int loop) {
 		ResourceManager res = model.GetResource();
 
-		short[] rect = res.seb[model.seb_ % ZSCALE].GetBoundingRect(frame);
+		short[] rect = res.seb[model.seb_ % 1000].GetBoundingRect(frame);
 		int height = rect[1] + rect[3];
 
 		if (centering) {
@@ -518,7 +518,7 @@ public partial class AppData {
 				break;
 			case 2 :
 
-				Seb seb = res.seb[obj[3] % ZSCALE];
+				Seb seb = res.seb[obj[3] % 1000];
 				int fi = 0;
 				int fm = seb.GetLayersNum();
 				if (obj[8] != -1) {
@@ -558,9 +558,9 @@ public partial class AppData {
 	}
 
 	public void DrawGadget(Graphics g, int x, int y, int id) {
-		// The id holds the seb as id / EVENT_NEWGAME and the frame as the remainder.
-		int seb = id / EVENT_NEWGAME;
-		resGadget_.DrawSeb(g, x, y, seb, id % EVENT_NEWGAME);
+		// The id holds the seb as id / 100 and the frame as the remainder.
+		int seb = id / 100;
+		resGadget_.DrawSeb(g, x, y, seb, id % 100);
 	}
 	public void DrawGadget(Graphics g, int x, int y, int seb, int frame) {
 		resGadget_.DrawSeb(g, x, y, seb, frame);
@@ -691,7 +691,7 @@ public partial class AppData {
 			}}
 		}
 		if (resShadow != -1) {
-			g.SetRenderMode(1, EVENT_FIRST_RECIPE_GET, EVENT_FIRST_RECIPE_GET);
+			g.SetRenderMode(1, 128, 128);
 			DrawCook(g, x, y, resShadow, false);
 			g.SetRenderMode(0, 255, 0);
 		}

@@ -154,8 +154,8 @@ namespace main{
 						// The old total comes from the stored per-content cache; the next line
 						// refreshes that cache on the recipe passed in, before the clone.
 						oldElements[k] += recipe.contentsElems_[i][j][k];
-						nowElements[k] += ingredient.elements_[k] * ratio / EVENT_NEWGAME;
-						recipe.contentsElems_[i][j][k] = ingredient.elements_[k] * ratio / EVENT_NEWGAME;
+						nowElements[k] += ingredient.elements_[k] * ratio / 100;
+						recipe.contentsElems_[i][j][k] = ingredient.elements_[k] * ratio / 100;
 					}
 				}
 			}

@@ -496,7 +496,7 @@ namespace main
 				store = null;
 				//システムデータにデータを保存する
 				sysSave_.ints[(auto ? 8 : 6) + currentSaveSlot_] = save_.ints[1] 
-					* EVENT_NEWGAME * 10000 
+					* 100 * 10000 
 					+ save_.ints[2] * 10000 
 					+ GetTime(save_.ints[3], save_.ints[4]) / 60;
 				// The summary indices for strs differ between manual and autosave. With slots 0–1,
