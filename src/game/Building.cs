@@ -173,7 +173,7 @@ namespace game {
 					// Turns the anchor cell into isometric screen coordinates, 30 px per step
 					// horizontally and 15 px vertically. For example, cell (2,1) gives cx =
 					// 60-30+60 = 90 and cy = 15+30+15 = 60.
-					int cx = mapchip_.xi_ * FUKIDASHI_HEIGHT - mapchip_.yi_ * FUKIDASHI_HEIGHT + 30 * 2;
+					int cx = mapchip_.xi_ * 30 - mapchip_.yi_ * 30 + 30 * 2;
 					int cy = mapchip_.yi_ * 15 + mapchip_.xi_ * 15 + 15;
 
 					for (int i = 0; i < humanMax && !on; i++) {
@@ -382,7 +382,7 @@ namespace game {
 					int[] point = GetNode(1, 0);
 					human.workshop_ = this;
 					human.visit_ = this;
-					human.SetVisitNode(point[Building.BAR_ARG_FOOD]);
+					human.SetVisitNode(point[0]);
 					human.h_ = model.height_;
 
 					human.workType_ = list[index][2];
@@ -992,8 +992,8 @@ namespace game {
 
 			for (int y = 0; y < rect[3]; y++) {
 				for (int x = 0; x < rect[2]; x++) {
-					if (range / AROUND_RANGE < y && y < rect[3] - range &&
-							range / AROUND_RANGE < x && x < rect[2] - range) {
+					if (range / 2 < y && y < rect[3] - range &&
+							range / 2 < x && x < rect[2] - range) {
 						continue;
 					}
 
