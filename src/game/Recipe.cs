@@ -421,7 +421,7 @@ namespace game
 			{
 				// Best season doubles the price, then rounds down to a multiple of 50: 1100
 				// becomes 2200, 950 becomes 1900.
-				num = num * 2 / ADDITINALRATIO_OTHER * ADDITINALRATIO_OTHER;
+				num = num * 2 / 50 * 50;
 			}
 			return num;
 		}
@@ -441,7 +441,7 @@ namespace game
 			valueRank = AppData.ClampMin(valueRank - 5, 0);
 			num += AppData.ClampMax(valueRank, 5) * 100;
 			valueRank = AppData.ClampMin(valueRank - 5, 0);
-			return num + valueRank * ADDITINALRATIO_OTHER;
+			return num + valueRank * 50;
 		}
 
 		public string GetAutoNaming()
