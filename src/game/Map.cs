@@ -394,7 +394,7 @@ namespace game
 				// clamped to at least 1, so all three become 1 here.
 				int val = AppData.Avg(ep.toRatio_) / 2;
 				for(int j=0;j<ep.toRatio_.Length;j++)
-					ep.toRatio_[j] = AppData.ClampMin((val - ep.toRatio_[j]) * ONE_STEP_COST, 1);
+					ep.toRatio_[j] = AppData.ClampMin((val - ep.toRatio_[j]) * 10, 1);
 			}
 			FastVector stations = modelTable_[18];
 			for(int i=0;i<entryPoint_.Length;i++)
