@@ -35,18 +35,18 @@ namespace form
                 nHierarchyZIndicesIndex = 5;
             }
 
-            int num = mc.GetDepth() + depthOffset;
+            int spriteDepth = mc.GetDepth() + depthOffset;
             for (int i = 0; i < sprites.Length; i++)
             {
                 // A sprite whose field 1 is -9 is a depth marker and is not drawn. It sets the
                 // depth from field 7 for every sprite after it, until the next marker.
                 if (sprites[i][1] == -9)
                 {
-                    num = mc.GetDepth(res.seb[seb].GetSprite(frame, i)[7]) + depthOffset;
+                    spriteDepth = mc.GetDepth(res.seb[seb].GetSprite(frame, i)[7]) + depthOffset;
                 }
                 else
                 {
-                    InsertGameObjectLayer(zlistBits, nHierarchyZIndicesIndex, id, num, seb, frame, x, y, flag, i, alpha);
+                    InsertGameObjectLayer(zlistBits, nHierarchyZIndicesIndex, id, spriteDepth, seb, frame, x, y, flag, i, alpha);
                 }
             }
         }
@@ -61,113 +61,113 @@ namespace form
             // Key hold time scales speed. diffKeyTime_ 75 gives 75 / 50 = 1.5, and the result is
             // clamped to 1..2.
             cursorAccel_ = main.AppData.Clamp((float)diffKeyTime_ / 50f, 1f, 2f);
-            int num = 0;
-            int num2 = 0;
-            int num3;
-            int num4;
+            int dx = 0;
+            int dy = 0;
+            int straightStep;
+            int diagStep;
             // A larger cursorAccel_ shortens the slow bands and enlarges the steps. At 1.5 the
             // first band ends after 2 presses with straight step 4 and diagonal 6, and the second
             // ends after 13 presses with 9 and 12.
             if (cursorPressCnt_ <= (int)(3f / cursorAccel_))
             {
-                num3 = (int)(3f * cursorAccel_);
-                num4 = (int)(4f * cursorAccel_);
+                straightStep = (int)(3f * cursorAccel_);
+                diagStep = (int)(4f * cursorAccel_);
             }
             else if (cursorPressCnt_ <= (int)(20f / cursorAccel_))
             {
-                num3 = (int)(6f * cursorAccel_);
-                num4 = (int)(8f * cursorAccel_);
+                straightStep = (int)(6f * cursorAccel_);
+                diagStep = (int)(8f * cursorAccel_);
             }
             else
             {
-                num3 = (int)(12f * cursorAccel_);
-                num4 = (int)(10f * cursorAccel_);
+                straightStep = (int)(12f * cursorAccel_);
+                diagStep = (int)(10f * cursorAccel_);
             }
 
             // With key false the keyboard is ignored, so only edge scrolling and fling can move.
-            bool flag = key && canvas_.CheckKeyState(131072);
-            bool flag2 = key && canvas_.CheckKeyState(524288);
-            bool flag3 = key && canvas_.CheckKeyState(65536);
-            bool flag4 = key && canvas_.CheckKeyState(262144);
-            bool flag5 = false;
+            bool moveUp = key && canvas_.CheckKeyState(131072);
+            bool moveDown = key && canvas_.CheckKeyState(524288);
+            bool moveLeft = key && canvas_.CheckKeyState(65536);
+            bool moveRight = key && canvas_.CheckKeyState(262144);
+            bool edgeScroll = false;
             // Edge scrolling runs only when no direction key is held, in states 1 to 4, with
             // touchBuildDrag_ set and isBuildTrack_ clear.
-            if (!flag && !flag2 && !flag3 && !flag4 && (state_ == 1 || state_ == 2 || state_ == 3 || state_ == 4) && view_.CheckFirstTouch(17) && !isBuildTrack_ && touchBuildDrag_)
+            if (!moveUp && !moveDown && !moveLeft && !moveRight && (state_ == 1 || state_ == 2 || state_ == 3 || state_ == 4) && view_.CheckFirstTouch(17) && !isBuildTrack_ && touchBuildDrag_)
             {
                 int lastTouchX = view_.lastTouchX;
                 int lastTouchY = view_.lastTouchY;
-                int num5 = VIEW_W;
-                int num6 = VIEW_H - 22;
+                int viewW = VIEW_W;
+                int viewH = VIEW_H - 22;
                 // The edge bands are the top 48 pixels, below VIEW_H - 22 at the bottom, and
                 // 24 wide at the left and right. A corner sets two flags and scrolls
                 // diagonally.
                 if (lastTouchY < 48)
                 {
-                    flag = true;
+                    moveUp = true;
                 }
 
-                if (lastTouchX > 0 + num5 - 24)
+                if (lastTouchX > 0 + viewW - 24)
                 {
-                    flag4 = true;
+                    moveRight = true;
                 }
 
-                if (lastTouchY > VIEW_Y + num6 - 24)
+                if (lastTouchY > VIEW_Y + viewH - 24)
                 {
-                    flag2 = true;
+                    moveDown = true;
                 }
 
                 if (lastTouchX < 24)
                 {
-                    flag3 = true;
+                    moveLeft = true;
                 }
 
-                flag5 = (flag || flag4 || flag2 || flag3);
+                edgeScroll = (moveUp || moveRight || moveDown || moveLeft);
             }
 
-            // Diagonals move num4 across and half of it vertically, a 2:1 slope. Division
-            // truncates toward zero, so num4 5 gives -2, not -3. When opposite flags are both set,
+            // Diagonals move diagStep across and half of it vertically, a 2:1 slope. Division
+            // truncates toward zero, so diagStep 5 gives -2, not -3. When opposite flags are both set,
             // up beats down and right beats left, by the order of these tests.
-            if (flag4 && flag)
+            if (moveRight && moveUp)
             {
-                num = num4 / 1;
-                num2 = -num4 / 2;
+                dx = diagStep / 1;
+                dy = -diagStep / 2;
             }
-            else if (flag4 && flag2)
+            else if (moveRight && moveDown)
             {
-                num = num4 / 1;
-                num2 = num4 / 2;
+                dx = diagStep / 1;
+                dy = diagStep / 2;
             }
-            else if (flag3 && flag)
+            else if (moveLeft && moveUp)
             {
-                num = -num4 / 1;
-                num2 = -num4 / 2;
+                dx = -diagStep / 1;
+                dy = -diagStep / 2;
             }
-            else if (flag3 && flag2)
+            else if (moveLeft && moveDown)
             {
-                num = -num4 / 1;
-                num2 = num4 / 2;
+                dx = -diagStep / 1;
+                dy = diagStep / 2;
             }
-            else if (flag)
+            else if (moveUp)
             {
-                num2 = -num3;
+                dy = -straightStep;
             }
-            else if (flag2)
+            else if (moveDown)
             {
-                num2 = num3;
+                dy = straightStep;
             }
-            else if (flag4)
+            else if (moveRight)
             {
-                num = num3;
+                dx = straightStep;
             }
-            else if (flag3)
+            else if (moveLeft)
             {
-                num = -num3;
+                dx = -straightStep;
             }
 
             // Cursor position before this call, compared at the end to detect movement.
-            int num7 = apdat_.save_.ints[5];
-            int num8 = apdat_.save_.ints[6];
-            if (num == 0 && num2 == 0)
+            int oldCursorX = apdat_.save_.ints[5];
+            int oldCursorY = apdat_.save_.ints[6];
+            if (dx == 0 && dy == 0)
             {
                 cursorPressCnt_ = 0;
                 // Fling inertia adds the speed into a fractional accumulator, then divides it by
@@ -189,18 +189,18 @@ namespace form
 
                     // Only whole units move and the fraction stays. The cast truncates toward
                     // zero, so 2.7 moves 2 and keeps 0.7, and -2.7 moves -2 and keeps -0.7.
-                    num = (int)touchCameraDecimal_.GetX();
-                    num2 = (int)touchCameraDecimal_.GetZ();
-                    touchCameraDecimal_.Add((float)(-num), 0f, (float)(-num2));
+                    dx = (int)touchCameraDecimal_.GetX();
+                    dy = (int)touchCameraDecimal_.GetZ();
+                    touchCameraDecimal_.Add(-dx, 0f, -dy);
                     // In states 1 to 4 the fling drags the cursor; in other states it drags the
                     // camera.
                     if (state_ == 1 || state_ == 2 || state_ == 3 || state_ == 4)
                     {
-                        SetCursor(apdat_.save_.ints[5] + num, apdat_.save_.ints[6] + num2);
+                        SetCursor(apdat_.save_.ints[5] + dx, apdat_.save_.ints[6] + dy);
                     }
                     else
                     {
-                        SetCameraPosition(camX_ + num, camY_ + num2);
+                        SetCameraPosition(camX_ + dx, camY_ + dy);
                     }
 
                     if (touchCameraSpeed_.GetX() == 0f && touchCameraSpeed_.GetZ() == 0f)
@@ -220,21 +220,21 @@ namespace form
             else
             {
                 cursorPressCnt_++;
-                if (flag5)
+                if (edgeScroll)
                 {
                     game.Map map = apdat_.map_;
-                    int num9 = map.viewX_ + map.viewW_;
-                    int num10 = map.viewY_ + map.viewH_;
+                    int viewRight = map.viewX_ + map.viewW_;
+                    int viewBottom = map.viewY_ + map.viewH_;
                     // Edge scrolling moves the cursor and camera together. The cursor stays at
                     // least 6 units inside the right and bottom edges, and the camera keeps a full
                     // game view inside the map view.
-                    apdat_.save_.ints[5] = main.AppData.Clamp(apdat_.save_.ints[5] + num, map.viewX_, num9 - 6);
-                    apdat_.save_.ints[6] = main.AppData.Clamp(apdat_.save_.ints[6] + num2, map.viewY_, num10 - 6);
-                    camX_ = main.AppData.Clamp(camX_ + num, map.viewX_, num9 - GetGameWidth());
+                    apdat_.save_.ints[5] = main.AppData.Clamp(apdat_.save_.ints[5] + dx, map.viewX_, viewRight - 6);
+                    apdat_.save_.ints[6] = main.AppData.Clamp(apdat_.save_.ints[6] + dy, map.viewY_, viewBottom - 6);
+                    camX_ = main.AppData.Clamp(camX_ + dx, map.viewX_, viewRight - GetGameWidth());
                     // ClampMax runs last, so when the view is shorter than the game height the
                     // upper limit wins.
-                    camY_ = main.AppData.ClampMin(camY_ + num2, map.viewY_);
-                    camY_ = main.AppData.ClampMax(camY_, num10 - GetGameHeight());
+                    camY_ = main.AppData.ClampMin(camY_ + dy, map.viewY_);
+                    camY_ = main.AppData.ClampMax(camY_, viewBottom - GetGameHeight());
                 }
                 else
                 {
@@ -247,7 +247,7 @@ namespace form
                         touchCursorRevision_ = false;
                     }
 
-                    SetCursor(apdat_.save_.ints[5] + num, apdat_.save_.ints[6] + num2);
+                    SetCursor(apdat_.save_.ints[5] + dx, apdat_.save_.ints[6] + dy);
                 }
 
                 // Any direct movement cancels the leftover fling speed.
@@ -256,7 +256,7 @@ namespace form
 
             // Only cursor changes count here. A moved cursor resets cursorHideWait_ to 40;
             // otherwise the wait counts down to 0.
-            bool result = num7 != apdat_.save_.ints[5] || (num8 != apdat_.save_.ints[6]);
+            bool result = oldCursorX != apdat_.save_.ints[5] || (oldCursorY != apdat_.save_.ints[6]);
             if (result)
             {
                 cursorHideWait_ = 40;
@@ -316,14 +316,14 @@ namespace form
                 arg = new int[0];
             }
 
-            int[] array = new int[arg.Length + 1];
-            array[0] = 3;
+            int[] command = new int[arg.Length + 1];
+            command[0] = 3;
             if (arg.Length > 0)
             {
-                java.lang.JSystem.Arraycopy(arg, 0, array, 1, arg.Length);
+                java.lang.JSystem.Arraycopy(arg, 0, command, 1, arg.Length);
             }
 
-            script_.AddElement(array);
+            script_.AddElement(command);
         }
 
         /// <summary>
@@ -335,15 +335,15 @@ namespace form
             while (script_.elementCount > 0)
             {
                 int[] firstScript = GetFirstScript();
-                int num = firstScript[0];
-                if (num == 1)
+                int command = firstScript[0];
+                if (command == 1)
                 {
                     Push(SubForm.MakeWait(firstScript[1]));
                     script_.RemoveElementAt(0);
                     break;
                 }
 
-                if (num == 0)
+                if (command == 0)
                 {
                     // The event runs before its entry is removed, so the entry is still the head
                     // while the event runs.
@@ -352,7 +352,7 @@ namespace form
                     break;
                 }
 
-                if (num == 2)
+                if (command == 2)
                 {
                     // Only 1 turns scene mode on; any other value turns it off.
                     sceneMode_ = (firstScript[1] == 1);
@@ -361,7 +361,7 @@ namespace form
                 }
 
                 // An entry of unknown kind stays at the head and ends the call.
-                if (num != 3)
+                if (command != 3)
                 {
                     break;
                 }
@@ -390,34 +390,34 @@ namespace form
         /// </summary>
         private int[] GetCurCellLocation()
         {
-            int num = apdat_.save_.ints[5];
-            int num2 = apdat_.save_.ints[6];
-            int[] cellLocation = apdat_.map_.GetCellLocation(num, num2);
-            int num3 = cellLocation[0];
-            int num4 = cellLocation[1];
+            int cursorX = apdat_.save_.ints[5];
+            int cursorY = apdat_.save_.ints[6];
+            int[] cellLocation = apdat_.map_.GetCellLocation(cursorX, cursorY);
+            int cellX = cellLocation[0];
+            int cellY = cellLocation[1];
             // The first neighbour in getCurCellLocation_check that lies in the lot, and whose
             // height added to the cursor y lands in a different cell, decides the result. If none
             // does, the flat cell stands.
             for (int i = 0; i < getCurCellLocation_check.Length; i++)
             {
-                int num5 = num3 + getCurCellLocation_check[i][0];
-                int num6 = num4 + getCurCellLocation_check[i][1];
-                if (!apdat_.map_.CheckLot(num5, num6))
+                int nx = cellX + getCurCellLocation_check[i][0];
+                int ny = cellY + getCurCellLocation_check[i][1];
+                if (!apdat_.map_.CheckLot(nx, ny))
                 {
                     continue;
                 }
 
-                cellLocation = apdat_.map_.GetCellLocation(num, num2 + apdat_.map_.mapchips_[num6][num5].GetHeight());
-                if (cellLocation[0] != num3 || cellLocation[1] != num4)
+                cellLocation = apdat_.map_.GetCellLocation(cursorX, cursorY + apdat_.map_.mapchips_[ny][nx].GetHeight());
+                if (cellLocation[0] != cellX || cellLocation[1] != cellY)
                 {
-                    num3 = cellLocation[0];
-                    num4 = cellLocation[1];
+                    cellX = cellLocation[0];
+                    cellY = cellLocation[1];
                     break;
                 }
             }
 
-            getCurCellLocation_tmp[0] = num3;
-            getCurCellLocation_tmp[1] = num4;
+            getCurCellLocation_tmp[0] = cellX;
+            getCurCellLocation_tmp[1] = cellY;
             return getCurCellLocation_tmp;
         }
 
@@ -692,25 +692,25 @@ namespace form
         public int GetBuildPossible(int id, int xi, int yi, game.MapChip replace, bool once)
         {
             game.Map map = apdat_.map_;
-            game.MapChip[][] array = map.mapchips_;
+            game.MapChip[][] mapchips = map.mapchips_;
             data.ChipModel chipModel = apdat_.chipModels_[id];
-            int num = chipModel.GetWidthNum(buildFrame_);
-            int num2 = chipModel.GetHeightNum(buildFrame_);
+            int footprintW = chipModel.GetWidthNum(buildFrame_);
+            int footprintH = chipModel.GetHeightNum(buildFrame_);
             if (once)
             {
                 // once checks only the anchor cell, as the single-cell area grid needs.
-                num = (num2 = 1);
+                footprintW = (footprintH = 1);
             }
 
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < footprintH; i++)
             {
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < footprintW; j++)
                 {
                     // The footprint extends toward lower indices. A 2x2 model at (5, 5) covers (5,
                     // 5), (4, 5), (5, 4) and (4, 4).
-                    int num3 = xi - j;
-                    int num4 = yi - i;
-                    if (!map.CheckLot(num3, num4))
+                    int cellX = xi - j;
+                    int cellY = yi - i;
+                    if (!map.CheckLot(cellX, cellY))
                     {
                         return 1;
                     }
@@ -722,13 +722,13 @@ namespace form
                         int heightNum = model.GetHeightNum(replace.GetFrame());
                         // Cells under the facility being moved count as free. Its own footprint
                         // follows the same anchor rule, using its own frame.
-                        if (replace.xi_ - (widthNum - 1) <= num3 && num3 <= replace.xi_ && replace.yi_ - (heightNum - 1) <= num4 && num4 <= replace.yi_)
+                        if (replace.xi_ - (widthNum - 1) <= cellX && cellX <= replace.xi_ && replace.yi_ - (heightNum - 1) <= cellY && cellY <= replace.yi_)
                         {
                             continue;
                         }
                     }
 
-                    game.MapChip mapChip = array[num4][num3];
+                    game.MapChip mapChip = mapchips[cellY][cellX];
                     if (mapChip == null)
                     {
                         // A missing chip blocks the build, just like a cell outside the lot.
@@ -866,23 +866,23 @@ namespace form
             }
 
             game.MapChip[][] mapchips_ = apdat_.map_.mapchips_;
-            int num = buildRoadStartX_;
-            int num2 = buildRoadStartY_;
-            int num3 = apdat_.save_.ints[5];
-            int num4 = apdat_.save_.ints[6];
-            int[] cellLocation = apdat_.map_.GetCellLocation(num3, num4);
+            int startX = buildRoadStartX_;
+            int startY = buildRoadStartY_;
+            int cursorX = apdat_.save_.ints[5];
+            int cursorY = apdat_.save_.ints[6];
+            int[] cellLocation = apdat_.map_.GetCellLocation(cursorX, cursorY);
             // The cursor cell is clamped into the map, so the cursor end of the rectangle stays on
             // it.
-            int num5 = main.AppData.Clamp(cellLocation[0], 0, mapchips_[0].Length - 1);
-            int num6 = main.AppData.Clamp(cellLocation[1], 0, mapchips_.Length - 1);
-            int num7 = (num < num5) ? num : num5;
-            int num8 = (num2 < num6) ? num2 : num6;
-            int num9 = (num < num5) ? num5 : num;
-            int num10 = (num2 < num6) ? num6 : num2;
-            getBuildRoadRect_tmp[0] = num7;
-            getBuildRoadRect_tmp[1] = num8;
-            getBuildRoadRect_tmp[2] = num9 - num7 + 1;
-            getBuildRoadRect_tmp[3] = num10 - num8 + 1;
+            int endX = main.AppData.Clamp(cellLocation[0], 0, mapchips_[0].Length - 1);
+            int endY = main.AppData.Clamp(cellLocation[1], 0, mapchips_.Length - 1);
+            int left = (startX < endX) ? startX : endX;
+            int top = (startY < endY) ? startY : endY;
+            int right = (startX < endX) ? endX : startX;
+            int bottom = (startY < endY) ? endY : startY;
+            getBuildRoadRect_tmp[0] = left;
+            getBuildRoadRect_tmp[1] = top;
+            getBuildRoadRect_tmp[2] = right - left + 1;
+            getBuildRoadRect_tmp[3] = bottom - top + 1;
             return getBuildRoadRect_tmp;
         }
 
@@ -893,19 +893,19 @@ namespace form
         /// </summary>
         public int GetBuildRoadPrice()
         {
-            int num = 0;
+            int price = 0;
             for (int i = 0; i < buildMapLane_.Length; i++)
             {
                 for (int j = 0; j < buildMapLane_[i].Length; j++)
                 {
                     if (buildMapLane_[i][j] >= 0 && apdat_.map_.mapchips_[i][j].GetModelId() != buildNo_)
                     {
-                        num += apdat_.chipModels_[buildNo_].price_;
+                        price += apdat_.chipModels_[buildNo_].price_;
                     }
                 }
             }
 
-            return num;
+            return price;
         }
 
         /// <summary>
@@ -915,7 +915,7 @@ namespace form
         public int GetDestructRoadPrice(int[][] buildList, int modelNo)
         {
             game.MapChip[][] array = apdat_.map_.mapchips_;
-            int num = 0;
+            int price = 0;
             if (buildList == null)
             {
                 return 0;
@@ -923,15 +923,15 @@ namespace form
 
             for (int i = 0; i < buildList.Length; i++)
             {
-                int num2 = buildList[i][0];
-                int num3 = buildList[i][1];
-                if (IsBuildPossible(apdat_.chipModels_[modelNo].id_, num2, num3))
+                int x = buildList[i][0];
+                int y = buildList[i][1];
+                if (IsBuildPossible(apdat_.chipModels_[modelNo].id_, x, y))
                 {
-                    num += apdat_.chipModels_[modelNo].price_;
+                    price += apdat_.chipModels_[modelNo].price_;
                 }
             }
 
-            return num;
+            return price;
         }
 
         public void BuildBefore()
@@ -995,16 +995,16 @@ namespace form
                 return;
             }
 
-            bool flag = false;
+            bool anyLoop = false;
             for (int i = 0; i < apdat_.map_.laneLoops_.Length; i++)
             {
                 if (apdat_.map_.laneLoops_[i])
                 {
-                    flag = true;
+                    anyLoop = true;
                 }
             }
 
-            if (!flag)
+            if (!anyLoop)
             {
                 return;
             }
@@ -1015,30 +1015,30 @@ namespace form
                 return;
             }
 
-            bool flag2 = true;
-            bool flag3 = true;
-            bool flag4 = true;
+            bool rollSlow = true;
+            bool rollFast = true;
+            bool rollMid = true;
             // Three frame counters gate three lane speeds. Save ints 24, 58 and 78 have limits of
             // 3, 1 and 2, so their chains move every third call, every call and every second call.
             apdat_.save_.ints[24]++;
             if (apdat_.save_.ints[24] < 3)
             {
-                flag2 = false;
+                rollSlow = false;
             }
 
             apdat_.save_.ints[58]++;
             if (apdat_.save_.ints[58] < 1)
             {
-                flag3 = false;
+                rollFast = false;
             }
 
             apdat_.save_.ints[78]++;
             if (apdat_.save_.ints[78] < 2)
             {
-                flag4 = false;
+                rollMid = false;
             }
 
-            if (flag2)
+            if (rollSlow)
             {
                 apdat_.save_.ints[24] = 0;
                 // (n + 1) % int.MaxValue keeps the step count in 0..int.MaxValue-1. At
@@ -1046,13 +1046,13 @@ namespace form
                 apdat_.save_.ints[23] = (apdat_.save_.ints[23] + 1) % int.MaxValue;
             }
 
-            if (flag3)
+            if (rollFast)
             {
                 apdat_.save_.ints[58] = 0;
                 apdat_.save_.ints[57] = (apdat_.save_.ints[57] + 1) % int.MaxValue;
             }
 
-            if (flag4)
+            if (rollMid)
             {
                 apdat_.save_.ints[78] = 0;
                 apdat_.save_.ints[77] = (apdat_.save_.ints[77] + 1) % int.MaxValue;
@@ -1065,8 +1065,8 @@ namespace form
                     continue;
                 }
 
-                game.Lane[] array = apdat_.map_.laneChains_[j];
-                if (array.Length == 0)
+                game.Lane[] chain = apdat_.map_.laneChains_[j];
+                if (chain.Length == 0)
                 {
                     continue;
                 }
@@ -1074,35 +1074,35 @@ namespace form
                 // The building model of the first lane picks the speed. Id 34 uses the every-call
                 // counter, id 35 the every-second-call counter, and any other id the
                 // every-third-call counter.
-                if (array[0].building_.model_.id_ == 34)
+                if (chain[0].building_.model_.id_ == 34)
                 {
-                    if (!flag3)
+                    if (!rollFast)
                     {
                         continue;
                     }
                 }
-                else if (array[0].building_.model_.id_ == 35)
+                else if (chain[0].building_.model_.id_ == 35)
                 {
-                    if (!flag4)
+                    if (!rollMid)
                     {
                         continue;
                     }
                 }
-                else if (!flag2)
+                else if (!rollSlow)
                 {
                     continue;
                 }
 
-                int num = 0;
+                int count = 0;
                 // Snapshot of every sushi on the chain, from the last lane backward and from each
                 // lane's last element backward. It is taken before anything moves, so the later
                 // steps can change pos_ and the lane lists without disturbing the walk.
-                for (int num2 = array.Length - 1; num2 >= 0; num2--)
+                for (int laneIdx = chain.Length - 1; laneIdx >= 0; laneIdx--)
                 {
-                    game.Lane lane = array[num2];
-                    for (int num3 = lane.sushi_.elementCount - 1; num3 >= 0; num3--)
+                    game.Lane lane = chain[laneIdx];
+                    for (int sushiIdx = lane.sushi_.elementCount - 1; sushiIdx >= 0; sushiIdx--)
                     {
-                        if (num >= updateRollLane_moveSushiIndices.Length)
+                        if (count >= updateRollLane_moveSushiIndices.Length)
                         {
                             // Both index arrays grow together by 10 and keep the same length,
                             // which the paired writes below rely on.
@@ -1110,129 +1110,129 @@ namespace form
                             updateRollLane_moveSushiIndices = main.AppData.ExpandArray(updateRollLane_moveSushiIndices, updateRollLane_moveLaneIndices.Length);
                         }
 
-                        updateRollLane_moveLaneIndices[num] = num2;
-                        updateRollLane_moveSushiIndices[num] = num3;
-                        num++;
+                        updateRollLane_moveLaneIndices[count] = laneIdx;
+                        updateRollLane_moveSushiIndices[count] = sushiIdx;
+                        count++;
                     }
                 }
 
                 // The sushi buffer follows the capacity of the index arrays, not the count; this
-                // call fills only the first num entries.
+                // call fills only the first count entries.
                 if (updateRollLane_moveSushi.Length != updateRollLane_moveSushiIndices.Length)
                 {
                     updateRollLane_moveSushi = new game.Sushi[updateRollLane_moveSushiIndices.Length];
                 }
 
-                for (int k = 0; k < num; k++)
+                for (int k = 0; k < count; k++)
                 {
-                    game.Lane lane2 = array[updateRollLane_moveLaneIndices[k]];
-                    updateRollLane_moveSushi[k] = (game.Sushi)lane2.sushi_.elementData[updateRollLane_moveSushiIndices[k]];
+                    game.Lane snapLane = chain[updateRollLane_moveLaneIndices[k]];
+                    updateRollLane_moveSushi[k] = (game.Sushi)snapLane.sushi_.elementData[updateRollLane_moveSushiIndices[k]];
                 }
 
-                int num4 = 0;
+                int lockedCount = 0;
                 // lock_ entries are {chain index, lane index, position}. Every sushi of this chain
                 // that sits at that position on that lane gets bit 1.
                 for (int l = 0; l < lock_.elementCount; l++)
                 {
-                    int[] array2 = (int[])lock_.elementData[l];
-                    if (array2[0] != j)
+                    int[] lockEntry = (int[])lock_.elementData[l];
+                    if (lockEntry[0] != j)
                     {
                         continue;
                     }
 
-                    game.Lane lane3 = array[array2[1]];
-                    for (int m = 0; m < lane3.sushi_.elementCount; m++)
+                    game.Lane lockedLane = chain[lockEntry[1]];
+                    for (int m = 0; m < lockedLane.sushi_.elementCount; m++)
                     {
-                        game.Sushi sushi = (game.Sushi)lane3.sushi_.elementData[m];
-                        if (sushi.pos_ != array2[2])
+                        game.Sushi sushi = (game.Sushi)lockedLane.sushi_.elementData[m];
+                        if (sushi.pos_ != lockEntry[2])
                         {
                             continue;
                         }
 
                         sushi.On(1);
-                        num4++;
+                        lockedCount++;
                     }
                 }
 
-                int num5 = 0;
+                int start = 0;
                 // With a lock, the walk starts at the first marked sushi in snapshot order.
                 // Otherwise it starts at index 0.
-                if (num4 > 0)
+                if (lockedCount > 0)
                 {
                     for (int n = 0; n < updateRollLane_moveSushi.Length; n++)
                     {
                         if (updateRollLane_moveSushi[n].Check(1))
                         {
-                            num5 = n;
+                            start = n;
                             break;
                         }
                     }
                 }
 
-                int num6 = 0;
-                bool flag5 = false;
-                for (int num7 = 0; num7 < num; num7++)
+                int changeCount = 0;
+                bool heldBack = false;
+                for (int walk = 0; walk < count; walk++)
                 {
                     // Walks the snapshot as a ring that starts at the first locked sushi, so the
-                    // sushi queued behind it come right after it. The body runs only when num is
+                    // sushi queued behind it come right after it. The body runs only when count is
                     // above 0, so the modulo never divides by zero.
-                    int num8 = (num5 + num7) % num;
-                    int num9 = updateRollLane_moveLaneIndices[num8];
-                    int num10 = updateRollLane_moveSushiIndices[num8];
-                    game.Sushi sushi2 = updateRollLane_moveSushi[num8];
-                    game.Lane lane4 = array[num9];
+                    int slot = (start + walk) % count;
+                    int laneIndex = updateRollLane_moveLaneIndices[slot];
+                    int sushiIndex = updateRollLane_moveSushiIndices[slot];
+                    game.Sushi dish = updateRollLane_moveSushi[slot];
+                    game.Lane dishLane = chain[laneIndex];
                     // A locked sushi does not move this step. Its mark is cleared here, so a lock
                     // lasts one step unless lock_ marks it again on the next call. The sushi after
                     // it must then pass CheckSushiMove.
-                    if (sushi2.Check(1))
+                    if (dish.Check(1))
                     {
-                        sushi2.Off(1);
-                        flag5 = true;
+                        dish.Off(1);
+                        heldBack = true;
                     }
                     else
                     {
-                        // flag5 stays set while sushi are held back, so every sushi in a blocked
+                        // heldBack stays set while sushi are held back, so every sushi in a blocked
                         // run behind a lock is checked in turn. The first one that moves ends the
                         // run.
-                        if (flag5 && !apdat_.map_.CheckSushiMove(j, num9, num10))
+                        if (heldBack && !apdat_.map_.CheckSushiMove(j, laneIndex, sushiIndex))
                         {
                             continue;
                         }
 
-                        flag5 = false;
-                        sushi2.pos_++;
+                        heldBack = false;
+                        dish.pos_++;
                         // pos_ runs from 0 to one less than the position count of the lane type.
                         // Reaching the count means the sushi leaves this lane.
-                        if (sushi2.pos_ < main.AppData.LANE_POSITION[lane4.type_].Length)
+                        if (dish.pos_ < main.AppData.LANE_POSITION[dishLane.type_].Length)
                         {
                             continue;
                         }
 
-                        if (num6 >= updateRollLane_changeSushi.Length)
+                        if (changeCount >= updateRollLane_changeSushi.Length)
                         {
-                            game.Sushi[] array3 = new game.Sushi[updateRollLane_changeSushi.Length + 10];
-                            java.lang.JSystem.Arraycopy(updateRollLane_changeSushi, 0, array3, 0, num6);
-                            updateRollLane_changeSushi = array3;
+                            game.Sushi[] grown = new game.Sushi[updateRollLane_changeSushi.Length + 10];
+                            java.lang.JSystem.Arraycopy(updateRollLane_changeSushi, 0, grown, 0, changeCount);
+                            updateRollLane_changeSushi = grown;
                             updateRollLane_changeLane = main.AppData.ExpandArray(updateRollLane_changeLane, updateRollLane_changeSushi.Length);
                         }
 
-                        updateRollLane_changeSushi[num6] = sushi2;
-                        updateRollLane_changeLane[num6] = num9;
-                        num6++;
+                        updateRollLane_changeSushi[changeCount] = dish;
+                        updateRollLane_changeLane[changeCount] = laneIndex;
+                        changeCount++;
                     }
                 }
 
                 // Transfers wait until every sushi has advanced. Removing from a lane during the
                 // walk would shift the indices recorded in the snapshot.
-                for (int num11 = 0; num11 < num6; num11++)
+                for (int c = 0; c < changeCount; c++)
                 {
-                    int num12 = updateRollLane_changeLane[num11];
-                    game.Sushi obj = updateRollLane_changeSushi[num11];
-                    array[num12].sushi_.RemoveElement(obj);
-                    obj.pos_ = 0;
+                    int fromLane = updateRollLane_changeLane[c];
+                    game.Sushi leaving = updateRollLane_changeSushi[c];
+                    chain[fromLane].sushi_.RemoveElement(leaving);
+                    leaving.pos_ = 0;
                     // The chain is a loop, so the last lane feeds lane 0. With 4 lanes, a sushi
                     // leaving lane 3 is inserted at the front of lane 0 with pos_ reset to 0.
-                    array[(num12 + 1) % array.Length].InsertSushi(0, obj);
+                    chain[(fromLane + 1) % chain.Length].InsertSushi(0, leaving);
                 }
             }
         }
