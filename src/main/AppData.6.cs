@@ -19,46 +19,46 @@ namespace main
         {
             // The scratch array is shared and must hold at least elementCount entries. Entries
             // past elementCount keep stale characters.
-            data.Character[] array = getTalkPower_tmp;
+            data.Character[] staves = getTalkPower_tmp;
             for (int i = 0; i < list.elementCount; i++)
             {
-                array[i] = characters_[((JInteger)list.elementData[i]).IntValue()];
+                staves[i] = characters_[((JInteger)list.elementData[i]).IntValue()];
             }
-            int num = list.elementCount;
+            int count = list.elementCount;
             // This bubble sort runs in descending order, so index 0 holds the highest status_[3]
             // when the weights are applied.
-            for (int j = 0; j < num - 1; j++)
+            for (int j = 0; j < count - 1; j++)
             {
-                for (int num2 = num - 1; num2 > j; num2--)
+                for (int m = count - 1; m > j; m--)
                 {
-                    if (array[num2 - 1].status_[3] < array[num2].status_[3])
+                    if (staves[m - 1].status_[3] < staves[m].status_[3])
                     {
-                        data.Character character = array[num2];
-                        array[num2] = array[num2 - 1];
-                        array[num2 - 1] = character;
+                        data.Character character = staves[m];
+                        staves[m] = staves[m - 1];
+                        staves[m - 1] = character;
                     }
                 }
             }
-            int num3 = 0;
-            for (int k = 0; k < num; k++)
+            int power = 0;
+            for (int k = 0; k < count; k++)
             {
-                int num4;
+                int weight;
                 switch (k)
                 {
                     case 0:
-                        num4 = 100;
+                        weight = 100;
                         break;
                     case 1:
-                        num4 = 50;
+                        weight = 50;
                         break;
                     default:
-                        num4 = 25;
+                        weight = 25;
                         break;
                 }
                 // Each term is truncated on its own, so 25% of 3 adds 0.
-                num3 += array[k].status_[3] * num4 / 100;
+                power += staves[k].status_[3] * weight / 100;
             }
-            return num3;
+            return power;
         }
 
         public int[] GetDevelopRatio(int developRank, int tech)
@@ -67,47 +67,47 @@ namespace main
             // that tech has passed. Inside the band that holds tech it gains a percentage for the
             // position within that band. With thresholds 10 and 30, rank 0 and tech 20, the score
             // is -100 + 100 + (20-10)*100/20 = 50.
-            int num = -100 * (developRank + 1);
+            int score = -100 * (developRank + 1);
             for (int i = -1; i < DEVBASE.Length - 1; i++)
             {
-                int num2 = 0;
-                int num3 = DEVBASE[i + 1];
+                int low = 0;
+                int high = DEVBASE[i + 1];
                 // For the first band the lower bound is 0, so a tech below DEVBASE[0] earns only
                 // its fraction of that first band.
                 if (i != -1)
                 {
-                    num2 = DEVBASE[i];
+                    low = DEVBASE[i];
                 }
-                if (tech < num3)
+                if (tech < high)
                 {
-                    num += (tech - num2) * 100 / (num3 - num2);
+                    score += (tech - low) * 100 / (high - low);
                     break;
                 }
-                num += 100;
+                score += 100;
             }
             // This returns a shared buffer, so the next call overwrites it. Copy the result before
             // calling again.
-            int[] array = getDevelopRatio_tmp;
+            int[] ratio = getDevelopRatio_tmp;
             // DEVELOP_PARAM rows are read as [start, end, from0, from1, to0, to1]. The first row
             // whose end exceeds the score wins, and the score is rebased to that row's start
             // before easing.
             for (int j = 0; j < DEVELOP_PARAM.Length; j++)
             {
-                int[] array2 = DEVELOP_PARAM[j];
-                if (num < array2[1])
+                int[] row = DEVELOP_PARAM[j];
+                if (score < row[1])
                 {
-                    num -= array2[0];
-                    array[0] = Graph.Easing(array2[2], array2[4], array2[1] - array2[0], num, 0);
-                    array[1] = Graph.Easing(array2[3], array2[5], array2[1] - array2[0], num, 0);
-                    array[2] = j;
-                    return array;
+                    score -= row[0];
+                    ratio[0] = Graph.Easing(row[2], row[4], row[1] - row[0], score, 0);
+                    ratio[1] = Graph.Easing(row[3], row[5], row[1] - row[0], score, 0);
+                    ratio[2] = j;
+                    return ratio;
                 }
             }
             // A score past every row's end gets the last row's end values and index.
-            int num4 = DEVELOP_PARAM.Length - 1;
-            array[0] = DEVELOP_PARAM[num4][4];
-            array[1] = DEVELOP_PARAM[num4][5];
-            array[2] = num4;
+            int last = DEVELOP_PARAM.Length - 1;
+            ratio[0] = DEVELOP_PARAM[last][4];
+            ratio[1] = DEVELOP_PARAM[last][5];
+            ratio[2] = last;
             return getDevelopRatio_tmp;
         }
 
@@ -344,55 +344,55 @@ namespace main
             title = Language.TranslateSoftLabel(title);
             // Only the text before the last space is translated. The trailing word is reattached
             // unchanged.
-            int num = title.LastIndexOf(' ');
-            if (num != -1)
+            int lastSpace = title.LastIndexOf(' ');
+            if (lastSpace != -1)
             {
-                string text = title.Substring(0, num);
-                string text2 = Language.TranslateText(text, true);
-                if (text != text2)
+                string front = title.Substring(0, lastSpace);
+                string translated = Language.TranslateText(front, true);
+                if (front != translated)
                 {
-                    title = text2 + title.Substring(num);
+                    title = translated + title.Substring(lastSpace);
                 }
             }
-            int num2 = 240;
-            int num3 = 240;
-            int num4 = (num2 - width) / 2;
-            int num5 = (num3 - height) / 2 + top;
+            int screenW = 240;
+            int screenH = 240;
+            int winX = (screenW - width) / 2;
+            int winY = (screenH - height) / 2 + top;
             // The extra 4 px are taken from the top so the header sits 4 px higher while the
             // bottom edge stays where it was.
             height += 4;
-            num5 -= 4;
+            winY -= 4;
             if (width <= 0 || height <= 0)
             {
                 return;
             }
             g.SetColor(Graphics.GetColorOfRGB(23, 19, 15));
-            g.FillRect(num4 - 1, num5 - 2, width + 2, 22f);
-            DrawSeb(g, num4, num5 - 2, resCom_.seb[33], resCom_.img, 0, 1000, 1000, width, -1);
+            g.FillRect(winX - 1, winY - 2, width + 2, 22f);
+            DrawSeb(g, winX, winY - 2, resCom_.seb[33], resCom_.img, 0, 1000, 1000, width, -1);
             g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-            g.DrawString(title, center, num5 + 5, 2);
+            g.DrawString(title, center, winY + 5, 2);
             // The body starts below the 20 px header and loses that height. If nothing remains,
             // only the header is drawn.
-            num5 += 20;
+            winY += 20;
             height -= 20;
             if (height <= 0)
             {
                 return;
             }
             g.SetColor(Graphics.GetColorOfRGB(51, 51, 51));
-            g.DrawRect(num4 - 1, num5, width + 1, height);
+            g.DrawRect(winX - 1, winY, width + 1, height);
             g.SetColor(Graphics.GetColorOfRGB(249, 249, 249));
-            g.FillRect(num4, num5, width, height);
+            g.FillRect(winX, winY, width, height);
             g.SetColor(Graphics.GetColorOfRGB(190, 202, 225));
             // The two inner highlight frames are drawn only while they still have a positive size.
             if (width - 1 > 0 && height - 1 > 0)
             {
-                g.DrawRect(num4, num5, width - 1, height - 1);
+                g.DrawRect(winX, winY, width - 1, height - 1);
             }
             g.SetColor(Graphics.GetColorOfRGB(227, 236, 255));
             if (width - 2 - 1 > 0 && height - 2 - 1 > 0)
             {
-                g.DrawRect(num4 + 1, num5 + 1, width - 2 - 1, height - 2 - 1);
+                g.DrawRect(winX + 1, winY + 1, width - 2 - 1, height - 2 - 1);
             }
         }
 
@@ -408,20 +408,20 @@ namespace main
         /// </summary>
         public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2, int head)
         {
-            int num = BoxX2 - BoxX1;
-            int num2 = BoxY2 - BoxY1;
-            if (num - 6 <= 0 || num2 - 6 <= 0)
+            int w = BoxX2 - BoxX1;
+            int h = BoxY2 - BoxY1;
+            if (w - 6 <= 0 || h - 6 <= 0)
             {
                 return;
             }
             g.SetColor(Graphics.GetColorOfRGB(252, 249, 236));
-            g.FillRect(BoxX1, BoxY1, num, num2);
+            g.FillRect(BoxX1, BoxY1, w, h);
             g.SetColor(Graphics.GetColorOfRGB(247, 221, 177));
-            g.DrawRect2(BoxX1, BoxY1, num, num2);
-            g.DrawRect2(BoxX1 + 1, BoxY1 + 1, num - 2, num2 - 2);
+            g.DrawRect2(BoxX1, BoxY1, w, h);
+            g.DrawRect2(BoxX1 + 1, BoxY1 + 1, w - 2, h - 2);
             g.SetColor(Graphics.GetColorOfRGB(249, 242, 215));
-            g.DrawRect2(BoxX1 + 2, BoxY1 + 2, num - 4, num2 - 4);
-            g.DrawRect2(BoxX1 + 3, BoxY1 + 3, num - 6, num2 - 6);
+            g.DrawRect2(BoxX1 + 2, BoxY1 + 2, w - 4, h - 4);
+            g.DrawRect2(BoxX1 + 3, BoxY1 + 3, w - 6, h - 6);
             resCom_.seb[36].DrawFrame(g, BoxX1, BoxY1, resCom_.img, head);
             resCom_.seb[36].DrawFrame(g, BoxX2, BoxY1, resCom_.img, head + 1);
             resCom_.seb[36].DrawFrame(g, BoxX2, BoxY2, resCom_.img, head + 2);
@@ -446,28 +446,28 @@ namespace main
         /// </summary>
         public void Draw3DBox(Graphics g, int offset_x, int offset_y, int width, int height, int[][] colors)
         {
-            int num = offset_x;
-            int num2 = offset_y;
-            int num3 = width;
-            int num4 = height;
+            int outerX = offset_x;
+            int outerY = offset_y;
+            int outerW = width;
+            int outerH = height;
             g.SetColor(Graphics.GetColorOfRGB(colors[0][0], colors[0][1], colors[0][2]));
-            g.DrawRect(num, num2, num3 - 1, num4 - 1);
-            int num5 = offset_x + 1;
-            int y = offset_y + 1;
-            int num6 = width - 2;
-            int num7 = height - 2;
+            g.DrawRect(outerX, outerY, outerW - 1, outerH - 1);
+            int edgeX = offset_x + 1;
+            int edgeY = offset_y + 1;
+            int edgeW = width - 2;
+            int edgeH = height - 2;
             g.SetColor(Graphics.GetColorOfRGB(colors[2][0], colors[2][1], colors[2][2]));
-            g.DrawLine(num5, y, num5 + num6 - 1, y, 1f);
-            g.DrawLine(num5, y + 1, num5, y + num7 - 2, 1f);
+            g.DrawLine(edgeX, edgeY, edgeX + edgeW - 1, edgeY, 1f);
+            g.DrawLine(edgeX, edgeY + 1, edgeX, edgeY + edgeH - 2, 1f);
             g.SetColor(Graphics.GetColorOfRGB(colors[3][0], colors[3][1], colors[3][2]));
-            g.DrawLine(num5, y + num7 - 1, num5 + num6 - 1, y + num7 - 1, 1f);
-            g.DrawLine(num5 + num6 - 1, y + 1, num5 + num6 - 1, y + num7 - 2, 1f);
-            int x = offset_x + 2;
-            int y2 = offset_y + 2;
-            int num8 = width - 4;
-            int num9 = height - 4;
+            g.DrawLine(edgeX, edgeY + edgeH - 1, edgeX + edgeW - 1, edgeY + edgeH - 1, 1f);
+            g.DrawLine(edgeX + edgeW - 1, edgeY + 1, edgeX + edgeW - 1, edgeY + edgeH - 2, 1f);
+            int fillX = offset_x + 2;
+            int fillY = offset_y + 2;
+            int fillW = width - 4;
+            int fillH = height - 4;
             g.SetColor(Graphics.GetColorOfRGB(colors[1][0], colors[1][1], colors[1][2]));
-            g.FillRect(x, y2, num8, num9);
+            g.FillRect(fillX, fillY, fillW, fillH);
         }
 
         /// <summary>
@@ -502,7 +502,7 @@ namespace main
             {
                 return drawSeb_tmp;
             }
-            int num = 0;
+            int drawn = 0;
             foreach (int[] sprite in seb.GetSprites(frame))
             {
                 // A negative image index marks an empty layer. It is skipped and does not count
@@ -511,28 +511,28 @@ namespace main
                 {
                     continue;
                 }
-                int num2 = maxWidth;
-                int num3 = maxHeight;
-                if (num2 == -1)
+                int srcW = maxWidth;
+                int srcH = maxHeight;
+                if (srcW == -1)
                 {
-                    num2 = sprite[4];
+                    srcW = sprite[4];
                 }
-                if (num3 == -1)
+                if (srcH == -1)
                 {
-                    num3 = sprite[5];
+                    srcH = sprite[5];
                 }
                 Image image = imgs[sprite[1]];
                 // (size-1)*scale/1000+1 keeps any positive scale at least 1 px and makes 1000
                 // exactly full size. For width 21 at 500 it gives 20*500/1000+1 = 11.
-                int num4 = (num2 - 1) * w1000 / 1000;
-                int num5 = (num3 - 1) * h1000 / 1000;
+                int drawW = (srcW - 1) * w1000 / 1000;
+                int drawH = (srcH - 1) * h1000 / 1000;
                 if (w1000 > 0)
                 {
-                    num4++;
+                    drawW++;
                 }
                 if (h1000 > 0)
                 {
-                    num5++;
+                    drawH++;
                 }
                 // When g is null only the bounds are computed, so this overload can measure
                 // without drawing.
@@ -540,56 +540,56 @@ namespace main
                 {
                     // A target larger than the sprite is stretched from the whole sprite.
                     // Otherwise the sprite is cropped to the target size.
-                    if (sprite[4] < num4 || sprite[5] < num5)
+                    if (sprite[4] < drawW || sprite[5] < drawH)
                     {
-                        g.DrawScaledImage(image, x + sprite[6], y + sprite[7], num4, num5, sprite[2], sprite[3], ClampMax(num4, sprite[4]), ClampMax(num5, sprite[5]));
+                        g.DrawScaledImage(image, x + sprite[6], y + sprite[7], drawW, drawH, sprite[2], sprite[3], ClampMax(drawW, sprite[4]), ClampMax(drawH, sprite[5]));
                     }
                     else
                     {
-                        g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2], sprite[3], num4, num5);
+                        g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2], sprite[3], drawW, drawH);
                     }
                 }
-                int num6 = x + sprite[6] + num4;
-                if (num == 0 && drawSeb_tmp[0] < num6)
+                int right = x + sprite[6] + drawW;
+                if (drawn == 0 && drawSeb_tmp[0] < right)
                 {
-                    drawSeb_tmp[0] = num6;
+                    drawSeb_tmp[0] = right;
                 }
-                int num7 = y + sprite[7] + num5;
-                if (num == 0 && drawSeb_tmp[1] < num7)
+                int bottom = y + sprite[7] + drawH;
+                if (drawn == 0 && drawSeb_tmp[1] < bottom)
                 {
-                    drawSeb_tmp[1] = num7;
+                    drawSeb_tmp[1] = bottom;
                 }
-                int num8 = x + sprite[6];
-                int num9 = y + sprite[7];
-                if (num == 0)
+                int left = x + sprite[6];
+                int top = y + sprite[7];
+                if (drawn == 0)
                 {
-                    drawSeb_tmp[0] = num8;
-                    drawSeb_tmp[1] = num9;
-                    drawSeb_tmp[2] = num4;
-                    drawSeb_tmp[3] = num5;
+                    drawSeb_tmp[0] = left;
+                    drawSeb_tmp[1] = top;
+                    drawSeb_tmp[2] = drawW;
+                    drawSeb_tmp[3] = drawH;
                 }
                 else
                 {
-                    if (num8 < drawSeb_tmp[0])
+                    if (left < drawSeb_tmp[0])
                     {
-                        drawSeb_tmp[0] = num8;
+                        drawSeb_tmp[0] = left;
                     }
-                    if (num9 < drawSeb_tmp[1])
+                    if (top < drawSeb_tmp[1])
                     {
-                        drawSeb_tmp[1] = num9;
+                        drawSeb_tmp[1] = top;
                     }
                     // [2] and [3] hold the largest single scaled sprite width and height, not the
                     // width and height of the union.
-                    if (num4 > drawSeb_tmp[2])
+                    if (drawW > drawSeb_tmp[2])
                     {
-                        drawSeb_tmp[2] = num4;
+                        drawSeb_tmp[2] = drawW;
                     }
-                    if (num5 > drawSeb_tmp[3])
+                    if (drawH > drawSeb_tmp[3])
                     {
-                        drawSeb_tmp[3] = num5;
+                        drawSeb_tmp[3] = drawH;
                     }
                 }
-                num++;
+                drawn++;
             }
             return drawSeb_tmp;
         }
@@ -816,28 +816,28 @@ namespace main
         /// </summary>
         public static string CommaSeparate(long value)
         {
-            bool flag = value < 0;
-            if (flag)
+            bool negative = value < 0;
+            if (negative)
             {
                 value = -value;
             }
-            string text = string.Empty + value;
-            string text2 = string.Empty;
-            int num = 0;
-            for (int num2 = text.Length - 1; num2 >= 0; num2--)
+            string digits = string.Empty + value;
+            string result = string.Empty;
+            int count = 0;
+            for (int i = digits.Length - 1; i >= 0; i--)
             {
-                if (num > 0 && num % 3 == 0)
+                if (count > 0 && count % 3 == 0)
                 {
-                    text2 = ',' + text2;
+                    result = ',' + result;
                 }
-                text2 = text[num2] + text2;
-                num++;
+                result = digits[i] + result;
+                count++;
             }
-            if (flag)
+            if (negative)
             {
-                text2 = "-" + text2;
+                result = "-" + result;
             }
-            return text2;
+            return result;
         }
 
         /// <summary>
@@ -867,16 +867,16 @@ namespace main
             resCom_.DrawSeb(g, x, y, 60);
             resCom_.DrawSeb(g, x, y + h - 2, 60, 1);
             int[] sprite = resCom_.seb[60].GetSprite(2);
-            int num = y + 2;
-            int num2 = h - 4;
+            int tileY = y + 2;
+            int remain = h - 4;
             // The track sprite is tiled down the track, and the last tile is trimmed to the
             // remaining height.
-            while (num2 > 0)
+            while (remain > 0)
             {
-                int num3 = ClampMax(sprite[5], num2);
-                g.DrawImage(resCom_.img[sprite[1]], x + sprite[6], num + sprite[7], sprite[2], sprite[3], sprite[4], num3);
-                num2 -= num3;
-                num += num3;
+                int tileH = ClampMax(sprite[5], remain);
+                g.DrawImage(resCom_.img[sprite[1]], x + sprite[6], tileY + sprite[7], sprite[2], sprite[3], sprite[4], tileH);
+                remain -= tileH;
+                tileY += tileH;
             }
             x--;
             y += 2;
@@ -884,32 +884,32 @@ namespace main
             // The thumb length is proportional to largeChange. With h 104 the track is 100. With
             // largeChange 10 and maximum 49 the thumb is 20 px; with value 20 it sits 20*80/40 =
             // 40 px down.
-            int num4 = Clamp(largeChange * h / (maximum + 1), 0, h);
-            h -= num4;
-            int num5 = maximum + 1 - largeChange;
-            if (num5 > 0)
+            int thumbH = Clamp(largeChange * h / (maximum + 1), 0, h);
+            h -= thumbH;
+            int range = maximum + 1 - largeChange;
+            if (range > 0)
             {
                 // value is capped so the thumb stops at the end of the track. When everything fits
-                // (num5 <= 0) the thumb stays at the top.
-                value = ClampMax(value, num5);
+                // (range <= 0) the thumb stays at the top.
+                value = ClampMax(value, range);
                 if (maximum > 0)
                 {
-                    y += value * h / num5;
+                    y += value * h / range;
                 }
             }
             // Frames 3 and 4 are the thumb caps just above and below it, and frame 5 is its tiled
             // body.
             resCom_.DrawSeb(g, x, y - 2, 60, 3);
-            resCom_.DrawSeb(g, x, y + num4, 60, 4);
+            resCom_.DrawSeb(g, x, y + thumbH, 60, 4);
             sprite = resCom_.seb[60].GetSprite(5);
-            num = y;
-            num2 = num4;
-            while (num2 > 0)
+            tileY = y;
+            remain = thumbH;
+            while (remain > 0)
             {
-                int num6 = ClampMax(sprite[5], num2);
-                g.DrawImage(resCom_.img[sprite[1]], x + sprite[6], num + sprite[7], sprite[2], sprite[3], sprite[4], num6);
-                num2 -= num6;
-                num += num6;
+                int tileH = ClampMax(sprite[5], remain);
+                g.DrawImage(resCom_.img[sprite[1]], x + sprite[6], tileY + sprite[7], sprite[2], sprite[3], sprite[4], tileH);
+                remain -= tileH;
+                tileY += tileH;
             }
         }
 
@@ -930,24 +930,24 @@ namespace main
             // The thumb start and width both scale by w/(maximum+1). The width is then cut at the
             // track end. With w 100, maximum 9, largeChange 3 and value 8, it starts at x+80 and
             // its width of 30 is cut to 20.
-            int num = x + value * w / (maximum + 1);
-            int num2 = largeChange * w / (maximum + 1);
-            if (num + num2 > x + w)
+            int thumbX = x + value * w / (maximum + 1);
+            int thumbW = largeChange * w / (maximum + 1);
+            if (thumbX + thumbW > x + w)
             {
-                num2 = x + w - num;
+                thumbW = x + w - thumbX;
             }
             // A zero-width thumb is not drawn. The track outline above has already been drawn.
-            if (num2 <= 0)
+            if (thumbW <= 0)
             {
                 return;
             }
             g.SetColor(Graphics.GetColorOfRGB(13, 161, 225));
-            g.FillRect(num, y, num2, h);
+            g.FillRect(thumbX, y, thumbW, h);
             g.SetColor(Graphics.GetColorOfRGB(59, 194, 228));
-            g.FillRect(num, y, 1f, 1f);
-            g.FillRect(num, y + h - 1, 1f, 1f);
-            g.FillRect(num + num2 - 1, y, 1f, 1f);
-            g.FillRect(num + num2 - 1, y + h - 1, 1f, 1f);
+            g.FillRect(thumbX, y, 1f, 1f);
+            g.FillRect(thumbX, y + h - 1, 1f, 1f);
+            g.FillRect(thumbX + thumbW - 1, y, 1f, 1f);
+            g.FillRect(thumbX + thumbW - 1, y + h - 1, 1f, 1f);
         }
 
         public static void Randomize(long seed)
