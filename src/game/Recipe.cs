@@ -511,19 +511,19 @@ namespace game
 					{
 						num = 1;
 					}
-					FastVector fastVector2 = new FastVector();
+					FastVector partners = new FastVector();
 					for (int l = 0; l < fastVector.elementCount; l++)
 					{
 						IngredientData ingredientData2 = (IngredientData)fastVector.elementData[l];
 						if (java.lang.StringEx.Length(ingredientData2.namingWord_[num]) > 0)
 						{
-							fastVector2.AddElement(new java.lang.JInteger(ingredientData2.id_));
+							partners.AddElement(new java.lang.JInteger(ingredientData2.id_));
 						}
 					}
-					if (fastVector2.elementCount > 0)
+					if (partners.elementCount > 0)
 					{
-						int num3 = AppData.Random(fastVector2.elementCount);
-						array[num] = ((java.lang.JInteger)fastVector2.elementData[num3]).IntValue();
+						int pick = AppData.Random(partners.elementCount);
+						array[num] = ((java.lang.JInteger)partners.elementData[pick]).IntValue();
 					}
 					if (array[0] == -1 && array[1] != -1)
 					{
@@ -543,30 +543,30 @@ namespace game
 					}
 				}
 			}
-			int num4 = java.lang.StringEx.GetBytes(text).Length;
+			int nameBytes = java.lang.StringEx.GetBytes(text).Length;
 			// Name width is budgeted at 14 bytes; the suffix is full ("軍艦"/"巻き") with 4 bytes
 			// left, short with 2, or dropped. From the second try a byte is kept for the number.
-			int num5 = 14 - num4;
+			int spare = 14 - nameBytes;
 			// Ends only when the name is unique; the number grows from 1 until no match is found.
 			for (int m = 0; ; m++)
 			{
-				int num6 = num5;
+				int room = spare;
 				if (m > 0)
 				{
-					num6--;
+					room--;
 				}
-				string text2 = string.Empty;
+				string suffix = string.Empty;
 				if (cookType_ == 1)
 				{
-					if (num6 >= 4)
+					if (room >= 4)
 					{
-						text2 = "軍艦";
+						suffix = "軍艦";
 					}
 					else
 					{
-						if (num6 >= 2)
+						if (room >= 2)
 						{
-							text2 = "艦";
+							suffix = "艦";
 						}
 					}
 				}
@@ -574,44 +574,44 @@ namespace game
 				{
 					if (cookType_ == 2)
 					{
-						if (num6 >= 4)
+						if (room >= 4)
 						{
-							text2 = "巻き";
+							suffix = "巻き";
 						}
 						else
 						{
-							if (num6 >= 2)
+							if (room >= 2)
 							{
-								text2 = "巻";
+								suffix = "巻";
 							}
 						}
 					}
 				}
-				if (java.lang.StringEx.Length(text2) > 0)
+				if (java.lang.StringEx.Length(suffix) > 0)
 				{
-					text2 = " " + form.MyFormBase.LT(text2);
+					suffix = " " + form.MyFormBase.LT(suffix);
 				}
-				string text3 = form.MyFormBase.LT(text) + text2;
+				string name = form.MyFormBase.LT(text) + suffix;
 				if (m > 0)
 				{
-					text3 += java.lang.JString.ValueOf(m);
+					name += java.lang.JString.ValueOf(m);
 				}
-				bool flag = true;
-				for (int n = 0; n < Recipe.apdat_.recipes_.Length && flag; n++)
+				bool unique = true;
+				for (int n = 0; n < Recipe.apdat_.recipes_.Length && unique; n++)
 				{
-					for (int num7 = 0; num7 < Recipe.apdat_.recipes_[n].elementCount; num7++)
+					for (int k = 0; k < Recipe.apdat_.recipes_[n].elementCount; k++)
 					{
-						Recipe recipe = (Recipe)Recipe.apdat_.recipes_[n].elementData[num7];
-						if (recipe.name_.Equals(text3))
+						Recipe recipe = (Recipe)Recipe.apdat_.recipes_[n].elementData[k];
+						if (recipe.name_.Equals(name))
 						{
-							flag = false;
+							unique = false;
 							break;
 						}
 					}
 				}
-				if (flag)
+				if (unique)
 				{
-					return text3;
+					return name;
 				}
 			}
 		}
@@ -759,25 +759,25 @@ namespace game
 		/// </summary>
 		public int GetResembleRatio(Recipe recipe)
 		{
-			int[][] array = getResemble_check;
-			int[] array2 = getResemble_num;
-			array2[0] = (array2[1] = 0);
-			int num = 0;
+			int[][] check = getResemble_check;
+			int[] counts = getResemble_num;
+			counts[0] = (counts[1] = 0);
+			int longest = 0;
 			for (int i = 0; i < 2; i++)
 			{
-				Recipe recipe2 = (i != 0) ? recipe : this;
-				array[i][array2[i]++] = recipe2.cookType_;
-				int[] array3 = recipe2.contents_[0];
-				for (int j = 0; j < array3.Length; j++)
+				Recipe r = (i != 0) ? recipe : this;
+				check[i][counts[i]++] = r.cookType_;
+				int[] group0 = r.contents_[0];
+				for (int j = 0; j < group0.Length; j++)
 				{
-					if (array3[j] != -1)
+					if (group0[j] != -1)
 					{
-						array[i][array2[i]++] = array3[j];
+						check[i][counts[i]++] = group0[j];
 					}
 				}
-				if (num < array2[i])
+				if (longest < counts[i])
 				{
-					num = array2[i];
+					longest = counts[i];
 				}
 			}
 			return 0;
@@ -882,26 +882,26 @@ namespace game
 			{
 				recipe.season_[num] = ingredientData3.season_[num];
 			}
-			for (int num2 = 0; num2 < recipe.elementsPoint_.Length; num2++)
+			for (int element = 0; element < recipe.elementsPoint_.Length; element++)
 			{
 				// Spends points on rank-ups until the next one costs more than is left. Each
 				// rank-up also raises qualityRank_ for taste/texture or valueRank_ for aroma/look.
 				// At rank 30 the rest is discarded.
 				while (true)
 				{
-					if (recipe.elementRank_[num2] >= ELEMENTRANK_MAX)
+					if (recipe.elementRank_[element] >= ELEMENTRANK_MAX)
 					{
-						recipe.elementsPoint_[num2] = 0;
+						recipe.elementsPoint_[element] = 0;
 						break;
 					}
-					int rankUpPoint = recipe.GetRankUpPoint(num2, recipe.elementRank_[num2]);
-					if (recipe.elementsPoint_[num2] < rankUpPoint)
+					int rankUpPoint = recipe.GetRankUpPoint(element, recipe.elementRank_[element]);
+					if (recipe.elementsPoint_[element] < rankUpPoint)
 					{
 						break;
 					}
-					recipe.elementsPoint_[num2] -= rankUpPoint;
-					recipe.elementRank_[num2]++;
-					if (IsQualityElement(num2))
+					recipe.elementsPoint_[element] -= rankUpPoint;
+					recipe.elementRank_[element]++;
+					if (IsQualityElement(element))
 					{
 						recipe.qualityRank_++;
 					}
@@ -914,13 +914,13 @@ namespace game
 			// The plate follows the final valueRank_, so it must be set after the rank loop.
 			recipe.plate_ = GetPlate(recipe.valueRank_);
 			recipe.cookDifficulty_ = 0;
-			for (int num7 = 0; num7 < recipe.contents_.Length; num7++)
+			for (int g = 0; g < recipe.contents_.Length; g++)
 			{
-				for (int num8 = 0; num8 < recipe.contents_[num7].Length; num8++)
+				for (int k = 0; k < recipe.contents_[g].Length; k++)
 				{
-					if (recipe.contents_[num7][num8] != -1)
+					if (recipe.contents_[g][k] != -1)
 					{
-						IngredientData ingredientData5 = apdat_.ingredientData_[recipe.contents_[num7][num8]];
+						IngredientData ingredientData5 = apdat_.ingredientData_[recipe.contents_[g][k]];
 						recipe.cookDifficulty_ += ingredientData5.cookDifficulty_;
 					}
 				}
