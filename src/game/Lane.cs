@@ -123,13 +123,13 @@ namespace game
             {
                 return null;
             }
-            Building b2 = ap.map_.mapchips_[y][x].GetBuilding();
+            Building nextBuilding = ap.map_.mapchips_[y][x].GetBuilding();
             // Only buildings of model type 3 carry lanes.
-            if (b2 == null || b2.model_.type_ != 3)
+            if (nextBuilding == null || nextBuilding.model_.type_ != 3)
             {
                 return null;
             }
-            Lane nextLane = b2.lane_;
+            Lane nextLane = nextBuilding.lane_;
             x += AppData.LANE_PARAM[nextLane.type_][p2];
             y += AppData.LANE_PARAM[nextLane.type_][p2 + 1];
             if (mp.xi_ == x && mp.yi_ == y)
@@ -154,8 +154,8 @@ namespace game
             int s1 = 0;
             for (s1 = 0; s1 < sushi_.elementCount; s1++)
             {
-                Sushi sushi2 = (Sushi)sushi_.elementData[s1];
-                if (pos < sushi2.pos_)
+                Sushi queued = (Sushi)sushi_.elementData[s1];
+                if (pos < queued.pos_)
                 {
                     break;
                 }
