@@ -88,7 +88,7 @@ namespace form
 				}
 
 				var location = apdat_.map_.GetCellLocation((int)person.x_, (int)person.y_);
-				var mapChip2 = apdat_.map_.mapchips_[location[1]][location[0]];
+				var standChip = apdat_.map_.mapchips_[location[1]][location[0]];
 				int layer = 0;
 				int addClip = 0;
 
@@ -97,7 +97,7 @@ namespace form
 				{
 					// With the time effect on, a person takes the alpha of the cell they stand on,
 					// so they darken with the tile under them.
-					alpha = mapChip2.alpha_;
+					alpha = standChip.alpha_;
 				}
 				for ( int j = 0 ; j < person.paintNum_ ; j++ )
 				{
