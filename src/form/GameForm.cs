@@ -868,20 +868,20 @@ namespace form
 						for( int i = 0; i < apdat_.trialTask_.elementCount; i++ ) {
 							int[] task = (int[])apdat_.trialTask_.elementData[ i ];
 							if( ( task[ 2 ] -= 1 ) <= 0 ) {
-								FastVector vector = new FastVector();
-								FastVector vector2 = new FastVector();
+								FastVector idle = new FastVector();
+								FastVector onScreen = new FastVector();
 								for( int j = 0; j < apdat_.humans_[ 0 ].elementCount; j++ ) {
 									Human human2 = (Human) apdat_.humans_[ 0 ].elementData[ j ];
 									if( human2.state_ != 3 || human2.GetFirstScript() != null ) continue;
-									vector.AddElement( human2 );
+									idle.AddElement( human2 );
 									float sx = human2.x_ + ( 0 - camX_ );
 									float sy = human2.y_ + ( VIEW_Y - camY_ );
 									if( KairoMath.CheckHitPointRect( sx, sy, 10, 34, VIEW_W - 20, VIEW_H - 20 ) ) {
-										vector2.AddElement( human2 );
+										onScreen.AddElement( human2 );
 									}
 								}
-								FastVector target = vector2;
-								if( target.elementCount == 0 ) target = vector;
+								FastVector target = onScreen;
+								if( target.elementCount == 0 ) target = idle;
 								if( target.elementCount == 0 ) continue;
 								int setStave = AppData.Random( target.elementCount );
 								Human stave = (Human) target.elementData[ setStave ];
