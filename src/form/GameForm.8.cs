@@ -673,20 +673,20 @@ namespace form
                         }
                         if (index == -1)
                         {
-                            game.Building building1 = null;
-                            for (int j = 0; j < apdat_.map_.modelTypeTable_[4].elementCount && building1 == null; j++)
+                            game.Building holder = null;
+                            for (int j = 0; j < apdat_.map_.modelTypeTable_[4].elementCount && holder == null; j++)
                             {
-                                game.Building building2 = (game.Building)apdat_.map_.modelTypeTable_[4].elementData[j];
-                                for (int k = 0; k < building2.sushi_.Length; k++)
+                                game.Building candidate = (game.Building)apdat_.map_.modelTypeTable_[4].elementData[j];
+                                for (int k = 0; k < candidate.sushi_.Length; k++)
                                 {
-                                    if (building2.sushi_[k] == sushi)
+                                    if (candidate.sushi_[k] == sushi)
                                     {
-                                        building1 = building2;
+                                        holder = candidate;
                                         break;
                                     }
                                 }
                             }
-                            if (building1 == null)
+                            if (holder == null)
                             {
                                 sushi.order_ = null;
                                 order[2] = null;
