@@ -904,7 +904,7 @@ namespace form
                 if (next == 8 || next == 2)
                 {
                     apdat_.ExecEvent(172);
-                    Push(new SubForm(58));
+                    Push(new SubForm(SubForm.TYPE_RANKING));
                 }
             }
 

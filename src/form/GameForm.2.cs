@@ -191,7 +191,7 @@ namespace form
                         // already tracking opens form 35 for that human and its character instead.
                         if (this.trackingFocus_)
                         {
-                            SubForm humanForm = new SubForm(35);
+                            SubForm humanForm = new SubForm(SubForm.TYPE_CUSTOMER);
                             humanForm.human_ = this.focus_;
                             humanForm.chara_ = this.focus_.GetCharacter();
                             base.Push(humanForm);
@@ -208,7 +208,7 @@ namespace form
                     {
                         if (this.focusSushi_ != null)
                         {
-                            SubForm sushiForm = new SubForm(25);
+                            SubForm sushiForm = new SubForm(SubForm.TYPE_RECIPE_INFO);
                             sushiForm.ary1_ = new FastVector();
                             sushiForm.ary1_.AddElement(this.focusSushi_.recipe_);
                             sushiForm.sushi_ = this.focusSushi_;
@@ -220,7 +220,7 @@ namespace form
                             MapChip selectChip = this.GetCursorChip();
                             if (selectChip != null && selectChip.CheckSelect())
                             {
-                                SubForm chipForm = new SubForm(22);
+                                SubForm chipForm = new SubForm(SubForm.TYPE_BUILD_INFO);
                                 chipForm.mapchip_ = selectChip;
                                 return base.Push(chipForm);
                             }

@@ -322,7 +322,7 @@ namespace form
 			}
 			if (apdat_.IsPushSoftLabel(4))
 			{
-				return Push(new SubForm(2));
+				return Push(new SubForm(SubForm.TYPE_MAIN_MENU));
 			}
 			if (autoSave_)
 			{

@@ -426,7 +426,7 @@ public partial class SubForm : MyFormBase {
 					if (dialog_.result_ != -1) {
 						return Pop();
 					}
-				} else if (dialog_.type_ == 24) {
+				} else if (dialog_.type_ == TYPE_RECIPE_STOCK) {
 					for (int i = ary1_.elementCount - 1; i >= 0; --i) {
 						object[] pair = (object[])ary1_.elementData[i];
 						if (pair == null || pair.Length != 2) {
@@ -467,7 +467,7 @@ public partial class SubForm : MyFormBase {
 						}
 					}
 					if (row.Length == 2) {
-						dialog_ = new SubForm(24);
+						dialog_ = new SubForm(TYPE_RECIPE_STOCK);
 						dialog_.ary1_ = new FastVector();
 						for (int i = 0; i < ary1_.elementCount; ++i) {
 							object[] pair = (object[])ary1_.elementData[i];
@@ -502,7 +502,7 @@ public partial class SubForm : MyFormBase {
 			ScrollControlTable(ary1_.elementCount, 7);
 			if (canvas_.CheckKeyPulse(CP.MN_CONFIRM)) {
 				if (select_ < ary1_.elementCount) {
-					dialog_ = new SubForm(26);
+					dialog_ = new SubForm(TYPE_RECIPE_CONTEST);
 					dialog_.contest_ = contest_;
 					dialog_.ary1_ = ary1_;
 					dialog_.page_ = select_;
@@ -771,7 +771,7 @@ public partial class SubForm : MyFormBase {
 		} else if (type_ == TYPE_TRIAL_ADDITION) {
 			Recipe recipe = apdat_.trialRecipe_;
 			if (dialog_ != null) {
-				if (dialog_.type_ == 1 && dialog_.result_ == 0) {
+				if (dialog_.type_ == TYPE_DIALOG && dialog_.result_ == 0) {
 					int point = apdat_.GetCookPower(apdat_.trialStaves_);
 					int cost = recipe.cookDifficulty_;
 					int value = 0;

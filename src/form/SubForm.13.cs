@@ -33,7 +33,7 @@ namespace form
             // Trial recipe result. mode_ 0 is the opening animation (54 frames), 1 plays one
             // queued message at a time, 2 is a short pause, and 3 counts up the gauges until B
             // closes the form.
-            if (type_ == 23)
+            if (type_ == TYPE_TASTING)
             {
                 // レシピ作成
                 game.Recipe recipe = apdat_.trialRecipe_;
@@ -369,7 +369,7 @@ namespace form
                             }
                             // The result form takes the recipe reference before TrialCookFinish
                             // runs. It is pushed and this form is popped in the same frame.
-                            SubForm frmRes = new SubForm(29);
+                            SubForm frmRes = new SubForm(TYPE_TRIAL_RESULT);
                             frmRes.recipe_ = apdat_.trialRecipe_;
                             apdat_.TrialCookFinish();
                             Push(frmRes);
@@ -912,7 +912,7 @@ namespace form
                 string str = LT(MENU_STR[m[0]]).Trim();
                 // type_ is the form type, while type is the menu style passed in. A form of type 2
                 // maps each menu id to the mark drawn beside it.
-                if (type_ == 2)
+                if (type_ == TYPE_MAIN_MENU)
                 {
                     int kind = 0;
                     switch (m[0])
@@ -956,7 +956,7 @@ namespace form
                 }
                 else
                 {
-                    if (type_ == 16)
+                    if (type_ == TYPE_SAVE_MENU)
                     {
                         dx = sx - 4;
                     }
@@ -977,19 +977,19 @@ namespace form
                 }
 
                 // カテゴリメニューの場合はクラフトプラン数の表示
-                if (type_ == 6 && m[0] == 27)
+                if (type_ == TYPE_CONSUL_MENU && m[0] == 27)
                 {
                     str = str + LT(" <0>件", Format(qlist1_[0].Length, 2));
                 }
-                if (type_ == 6 && m[0] == 28)
+                if (type_ == TYPE_CONSUL_MENU && m[0] == 28)
                 {
                     str = str + LT(" <0>件", Format(qlist1_[1].Length, 2));
                 }
-                if (type_ == 6 && m[0] == 29)
+                if (type_ == TYPE_CONSUL_MENU && m[0] == 29)
                 {
                     str = str + LT(" <0>件", Format(qlist1_[2].Length, 2));
                 }
-                if (type_ == 6 && m[0] == 30)
+                if (type_ == TYPE_CONSUL_MENU && m[0] == 30)
                 {
                     str = str + LT(" <0>件", Format(qlist1_[3].Length, 2));
                 }
@@ -1011,7 +1011,7 @@ namespace form
                 {
                     g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
                 }
-                if (type_ == 2)
+                if (type_ == TYPE_MAIN_MENU)
                 {
                     g.DrawString(str, dx, textY, 2);
                 }
@@ -1054,7 +1054,7 @@ namespace form
                         }
                         break;
                     case 27:
-                        if (type_ == 6)
+                        if (type_ == TYPE_CONSUL_MENU)
                         {
                             // On type 6, menus 27 to 30 look at plan categories 0, 2, 3 and 4, and
                             // list counts from qlist1_[0] to qlist1_[3].
@@ -1069,7 +1069,7 @@ namespace form
                         }
                         break;
                     case 28:
-                        if (type_ == 6)
+                        if (type_ == TYPE_CONSUL_MENU)
                         {
                             for (int j = 0; !newIcon && j < apdat_.planData_.Length; j++)
                             {
@@ -1082,7 +1082,7 @@ namespace form
                         }
                         break;
                     case 29:
-                        if (type_ == 6)
+                        if (type_ == TYPE_CONSUL_MENU)
                         {
                             for (int j = 0; !newIcon && j < apdat_.planData_.Length; j++)
                             {
@@ -1095,7 +1095,7 @@ namespace form
                         }
                         break;
                     case 30:
-                        if (type_ == 6)
+                        if (type_ == TYPE_CONSUL_MENU)
                         {
                             for (int j = 0; !newIcon && j < apdat_.planData_.Length; j++)
                             {
@@ -1183,7 +1183,7 @@ namespace form
             // R and L also confirm and cancel when this is a type 2 form, or when the form
             // directly below it is one.
             bool prevForm = false;
-            if (type_ == 2)
+            if (type_ == TYPE_MAIN_MENU)
             {
                 prevForm = true;
             }
@@ -1251,7 +1251,7 @@ namespace form
                     }
                 }
                 // For type 7 forms, the event id also chooses the jingle.
-                if (type_ == 7)
+                if (type_ == TYPE_EVENT)
                 {
                     if (id == 0)
                     {
@@ -1356,9 +1356,9 @@ namespace form
             }
             switch (type_)
             {
-                case 28:
+                case TYPE_TRIAL_ROOM:
                     break;
-                case 18:
+                case TYPE_BUILD:
                     // wl[select_][1] is the chip model index, and a negative wl[select_][0] skips
                     // the check.
                     int[][] wl = buildList_[buildCategory_];

@@ -160,7 +160,7 @@ namespace form
 				apdat_.ExecEvent(184);
 				return null;
 			}
-			SubForm subForm = new SubForm(59);
+			SubForm subForm = new SubForm(TYPE_COOKTYPE_SELECT);
 			Push(subForm);
 			return subForm;
 		}
@@ -524,7 +524,7 @@ namespace form
 				view_.notesEffect_ = JSystem.CurrentTimeMillis();
 				canvas_.KeyDown(2048, true);
 			}
-			if (type_ == 18)
+			if (type_ == TYPE_BUILD)
 			{
 				bool result = true;
 				int step = 0;
@@ -647,7 +647,7 @@ namespace form
 			{
 				return result;
 			}
-			if (type_ == 27)
+			if (type_ == TYPE_INGREDIENT)
 			{
 				IngredientData ingredientData = apdat_.ingredientData_[list1_[page_]];
 				if (ingredientData.notes_ != null)
@@ -658,7 +658,7 @@ namespace form
 					result[2] = ingredientData;
 				}
 			}
-			else if (type_ == 24)
+			else if (type_ == TYPE_RECIPE_STOCK)
 			{
 				Recipe recipe = (Recipe)ary1_.elementData[page_];
 				if (!recipe.CheckOriginal())
@@ -675,7 +675,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 42)
+			else if (type_ == TYPE_SHOP)
 			{
 				if (select_ < ary1_.Size())
 				{
@@ -690,7 +690,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 45 || type_ == 47)
+			else if (type_ == TYPE_POWERUP_INGRITEM || type_ == TYPE_POWERUP_FACIITEM)
 			{
 				if (select_ < list1_.Length)
 				{
@@ -704,7 +704,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 59 && page_ < qlist1_.Length)
+			else if (type_ == TYPE_COOKTYPE_SELECT && page_ < qlist1_.Length)
 			{
 				CookTypeData cookTypeData = apdat_.cookTypeData_[qlist1_[page_][0]];
 				if (cookTypeData.notes_ != null)

@@ -18,7 +18,7 @@ namespace form
 			frame_ = 0;
 			menuFrameDecimal_ = 0f;
 			FastVector fastVector = new FastVector();
-			if (type_ == 2)
+			if (type_ == TYPE_MAIN_MENU)
 			{
 				int saveFlags = apdat_.save_.ints [7];
 				menus_ = null;
@@ -116,7 +116,7 @@ namespace form
 					}
 					clist1_ [sortType] = sorted;
 				}
-			} else if (type_ == 3) {
+			} else if (type_ == TYPE_SHOP_MENU) {
 				AddMenu (16, 1);
 				int activeContests = 0;
 				// Only contests whose state_ is nonzero enable menu 15.
@@ -127,17 +127,17 @@ namespace form
 				}
 				AddMenu (15, (activeContests > 0) ? 1 : 0);
 				AddMenu (21, (apdat_.staves_.elementCount > 0) ? 1 : 0);
-			} else if (type_ == 4) {
+			} else if (type_ == TYPE_INFO_MENU) {
 				AddMenu (23, 1);
 				AddMenu (22, 1);
 				AddMenu (13, 1);
-			} else if (type_ == 5) {
+			} else if (type_ == TYPE_SYSTEM_MENU) {
 				AddMenu (1, 1);
 				AddMenu (2, 1);
 				AddMenu (3, 1);
 				AddMenu (4, 1);
 				AddMenu (5, 1);
-			} else if (type_ == 6) {
+			} else if (type_ == TYPE_CONSUL_MENU) {
 				int[] categories = new int[]{
 					0,
 					2,
@@ -176,7 +176,7 @@ namespace form
 				int menuHeight = menus_.Length * 25 + 3;
 				y_ = gameHeight - menuHeight - 15 + 1;
 				frame_ = 20;
-			} else if (type_ == 9) {
+			} else if (type_ == TYPE_MANUAL) {
 				textLay_ = new TextLayout ();
 				if (MyFormBase.Jp ()) {
 					textLay_.SetSize (146f, 124f);
@@ -190,15 +190,15 @@ namespace form
 				textLay_.SetColor (Graphics.GetColorOfRGB (30, 30, 30));
 				textLay_.SetText (apdat_.manualTexts_ [page_]);
 				textLay_.Flush ();
-			} else if (type_ == 8) {
+			} else if (type_ == TYPE_CONFIG) {
 				value1_ = apdat_.save_.ints [10];
 				value2_ = apdat_.save_.ints [16];
-			} else if (type_ == 10) {
+			} else if (type_ == TYPE_SAVE) {
 				InitDialog ("ゲームセーブ中", string.Empty);
 			} 
-			else if (type_ == 11) {
+			else if (type_ == TYPE_NEWS) {
 			}
-			else if (type_ == 13) {
+			else if (type_ == TYPE_CLEARPOINT) {
 				// values slots 5 and 10 are filled later as totals. Slot 0 is shown as money and
 				// the rest are comma-separated.
 				long[] values = new long[11];
@@ -267,14 +267,14 @@ namespace form
 						edItems_ [index] = MyFormBase.LT (POINT_STR [index], main.AppData.CommaSeparate (values [index]));
 					}
 				}
-			} else if (type_ == 7) {
+			} else if (type_ == TYPE_EVENT) {
 				resEvents_ = new ResourceManager[5];
 				SetEvent (0);
-			} else if (type_ == 16) {
+			} else if (type_ == TYPE_SAVE_MENU) {
 				AddMenu (6, 1);
 				AddMenu (7, 1);
 				AddMenu (8, 1);
-			} else if (type_ == 18) {
+			} else if (type_ == TYPE_BUILD) {
 				FastVector[] categoryLists = new FastVector[3];
 				for (int index = 0; index < categoryLists.Length; index++) {
 					categoryLists [index] = new FastVector();
@@ -340,7 +340,7 @@ namespace form
 				if (!apdat_.CheckAlreadyEvent (162)) {
 					apdat_.ExecEvent (162);
 				}
-			} else if (type_ == 19) {
+			} else if (type_ == TYPE_MEMBERLIST) {
 				fastVector = new FastVector ();
 				fastVector.AddElement (new java.lang.JInteger (0));
 				fastVector.AddElement (new java.lang.JInteger (1));
@@ -351,7 +351,7 @@ namespace form
 					fastVector.AddElement (new java.lang.JInteger (character.id_));
 				}
 				list1_ = apdat_.IntegerFastVectorToIntAry (fastVector);
-			} else if (type_ == 21) {
+			} else if (type_ == TYPE_LAYOFF) {
 				list1_ = new int[apdat_.staves_.elementCount];
 				for (int index = 0; index < list1_.Length; index++) {
 					data.Character character = (data.Character)apdat_.staves_.elementData [index];
@@ -363,7 +363,7 @@ namespace form
 					data.Character character = (data.Character)apdat_.staves_.elementData [index];
 					list1_ [index] = character.id_;
 				}
-			} else if (type_ == 20) {
+			} else if (type_ == TYPE_EMPLOY) {
 				// This uses list1_ as left by the caller. Adding 100000000 puts new characters
 				// ahead of others while money stays below that amount.
 				for (int pass = 0; pass < list1_.Length - 1; pass++) {
@@ -391,7 +391,7 @@ namespace form
 					data.Character character = (data.Character)apdat_.staves_.elementData [index];
 					list1_ [index] = character.id_;
 				}
-			} else if (type_ == 22) {
+			} else if (type_ == TYPE_BUILD_INFO) {
 				if (mapchip_ != null) {
 					chipModel_ = mapchip_.GetModel ();
 				}
@@ -445,7 +445,7 @@ namespace form
 					link_ = true;
 				}
 			}
-			else if (type_ == 28) {
+			else if (type_ == TYPE_TRIAL_ROOM) {
 				tabs_ = new int[]{
 					2
 				};
@@ -472,7 +472,7 @@ namespace form
 					base.Push (MakeTalkForm (0, "職人が増えましたので、\n開発者が変更出来ます。", null));
 					base.Push (MakeTalkForm (0, "参加状態の職人を選択すると、解除されて他の職人が選べるようになります。", null));
 				}
-			} else if (type_ == 30) {
+			} else if (type_ == TYPE_DESTROY_RECIPE) {
 				tabs_ = new int[]{
 					0,
 					1,
@@ -483,7 +483,7 @@ namespace form
 				for (int index = 0; index < apdat_.recipes_ [0].elementCount; index++) {
 					ary1_.AddElement (apdat_.recipes_ [0].elementData [index]);
 				}
-			} else if (type_ == 29) {
+			} else if (type_ == TYPE_TRIAL_RESULT) {
 				recipe_.new_ = true;
 				// The new-recipe notice lasts 60 * 20 = 1200 frames.
 				recipe_.newNoticeWait_ = 60 * 20;
@@ -495,7 +495,7 @@ namespace form
 					1,
 					2
 				};
-			} else if (type_ == 25) {
+			} else if (type_ == TYPE_RECIPE_INFO) {
 				tabs_ = new int[]{
 					0,
 					1,
@@ -509,13 +509,13 @@ namespace form
 				};
 				ary1_ = new FastVector ();
 				ary1_.AddElement (apdat_.bestRecipe_);
-			} else if (type_ == 24) {
+			} else if (type_ == TYPE_RECIPE_STOCK) {
 				tabs_ = new int[]{
 					0,
 					1,
 					2
 				};
-			} else if (type_ == 26) {
+			} else if (type_ == TYPE_RECIPE_CONTEST) {
 				tabs_ = new int[]{
 					1,
 					2
@@ -842,7 +842,7 @@ namespace form
 					if (!apdat_.CheckAlreadyEvent (136)) {
 						apdat_.ExecEvent (136, null, null);
 					}
-				} else if (type_ == TYPE_POWERUP_INGRSELECT || type_ == 27) {
+				} else if (type_ == TYPE_POWERUP_INGRSELECT || type_ == TYPE_INGREDIENT) {
 					tabs_ = new int[]{
 						0,
 						1

@@ -480,7 +480,7 @@ namespace form
         }
         //================================================
         // 試食会料理完成
-        else if (type_ == 23){
+        else if (type_ == TYPE_TASTING){
             errLine_ = 0;
             Recipe recipe = apdat_.trialRecipe_;
             //--------------------

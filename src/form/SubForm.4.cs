@@ -2,7 +2,7 @@ namespace form {
 public partial class SubForm : MyFormBase {
 	public override void Draw(kairo.unity.ui.Graphics g) {
 		base.Draw(g);
-		if (type_ == 2 || submenuParent_ != null) {
+		if (type_ == TYPE_MAIN_MENU || submenuParent_ != null) {
 			UpdateMenuLayout();
 		}
 		int drawX = x_;
@@ -16,7 +16,7 @@ public partial class SubForm : MyFormBase {
 			int baseId = baseForm.GetId();
 			bool keepPosition = baseId == 2 && IsMenu() && type_ != TYPE_COMMAND_MENU;
 			if (!keepPosition) {
-				if (baseId == 1 && type_ == 16) {
+				if (baseId == 1 && type_ == TYPE_SAVE_MENU) {
 					drawX += (view_.GetGameWidth() - 240) / 2;
 					if (view_.GetGameHeight() > 240) {
 						// Adds up to 40 as height nears 310, e.g. height 300 gives 40 - 10 = 30.
@@ -24,7 +24,7 @@ public partial class SubForm : MyFormBase {
 					}
 				} else if (baseId == 1 && view_.GetGameHeight() > 240) {
 					drawY += 40;
-				} else if (type_ == 8) {
+				} else if (type_ == TYPE_CONFIG) {
 					drawX += (view_.GetGameWidth() - 240) / 2;
 					drawY += (view_.GetGameHeight() - 240) / 2;
 					if (drawY + 213 >= view_.GetGameHeight()) {

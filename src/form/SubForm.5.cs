@@ -62,12 +62,12 @@ namespace form{
 				}
 			}
 			// Menu types other than the main menu (type_ 2) draw nothing while inactive.
-			if(IsMenu()&&type_!=2&&!Active())return;
+			if(IsMenu()&&type_!=TYPE_MAIN_MENU&&!Active())return;
 			Font font=g.GetFont(null);
-			if(type_==1||type_==10||type_==15){
+			if(type_==TYPE_DIALOG||type_==TYPE_SAVE||type_==TYPE_NO_MYMENU){
 				DrawWindow(g,210,110,"メッセージ",6+5+1,9,28,WNDFLAG_BOX);
 				TextLayout.Draw(g,text_,30,105,180,32, Graphics.GetColorOfRGB(6,6,6),6,34);
-				if(type_!=10||saveState_==2){
+				if(type_!=TYPE_SAVE||saveState_==2){
 					float textWidth=0;//選択肢の最大width
 					for (int i = 0; i < selectButtons_.Length; i++) {
 						float w=font.StringWidthF(selectButtons_[i]);
@@ -96,7 +96,7 @@ namespace form{
 						}
 					}
 				}
-			}else if(type_==2){
+			}else if(type_==TYPE_MAIN_MENU){
 				int[] sea=apdat_.resGame_.seb[20].GetSprite(0,0);
 				int maxHeight=view_.GetGameHeight() -24;
 				if(pad_.GetMode()==2){
@@ -299,25 +299,25 @@ namespace form{
 				}
 				DrawMenu(g,0,mode_==0);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			}else if(type_==3){
+			}else if(type_==TYPE_SHOP_MENU){
 				DrawMenu(g,1);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			}else if(type_==4){
+			}else if(type_==TYPE_INFO_MENU){
 				DrawMenu(g,1);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			}else if(type_==5){
+			}else if(type_==TYPE_SYSTEM_MENU){
 				DrawMenu(g,1);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			}else if(type_==6){
+			}else if(type_==TYPE_CONSUL_MENU){
 				DrawMenu(g,1);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
 			}else if(type_==TYPE_COMMAND_MENU){
 				DrawMenu(g,2);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			}else if(type_==16){
+			}else if(type_==TYPE_SAVE_MENU){
 				DrawMenu(g,1);
 				surface.GameView.AddTouch(4,22, TouchOption.Create(2));
-			} else if(type_==0){
+			} else if(type_==TYPE_TALK){
 				Character p=apdat_.characters_[humanCharaIndex_];
 				apdat_.DrawWindow(g, 204, 132, 0, "会話ウィンドウ");
 				apdat_.DrawBox(g, 26,81,213,158);
@@ -338,7 +338,7 @@ namespace form{
 					apdat_.DrawResident(g, 186, 179, 0, loopCounter_ % apdat_.resResident_.seb[0].GetMaxFrame(), p.talk_);
 				}
 				surface.GameView.AddTouch(2);
-			}else if(type_==7){
+			}else if(type_==TYPE_EVENT){
 				if(!apdat_.IsTopForm(this)){return;}
 				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
 				apdat_.DrawBox(g, 26,54, 212, 199);
@@ -386,7 +386,7 @@ namespace form{
 					apdat_.resCom_.seb[27].Draw(g,203, py+145, apdat_.resCom_.img, -1);
 				}
 				surface.GameView.AddTouch(2);
-			}else if(type_==8){
+			}else if(type_==TYPE_CONFIG){
 				int addy=0;
 				// Languages other than ja-JP and en-US get a window 24px shorter, because the
 				// currency row is skipped for them.
@@ -524,7 +524,7 @@ namespace form{
 						g.DrawString("画面を回転するか設定します", nums[WNDRET_BOX_LEFT]+15, y+18, 17);
 					}
 				}
-			}else if(type_==9){
+			}else if(type_==TYPE_MANUAL){
 				int addx=0;
 				if(!Jp())addx=40;
 				apdat_.DrawWindow(g, 180+addx, 180, 0, "遊び方 "+(page_+1)+"/"+apdat_.manualTexts_.Length);
@@ -548,7 +548,7 @@ namespace form{
 				}
 
 				surface.GameView.AddTouch(2,TouchOption.Create(2));
-			}else if(type_==11){
+			}else if(type_==TYPE_NEWS){
 				int[] nums=DrawWindow(g,180,180,"魚河岸ﾍｯﾄﾞﾗｲﾝ",8,37,8,WNDFLAG_BOX,page_,pagesNum_);
 				int miny=GetBoxHeaderY(nums[WNDRET_BOX_TOP]);
 				g.SetColor(30,30,30);
@@ -560,8 +560,8 @@ namespace form{
 				// The text offset advances by 18*6 per page.
 				textLay_.Draw(g, 47, nums[WNDRET_BOX_TOP]+9,page_*18*6);
 				surface.GameView.AddTouch(2,TouchOption.Create(2));
-			}else if(type_==12||type_==14){
-			}else if(type_==13){
+			}else if(type_==TYPE_WAIT||type_==TYPE_ENDING){
+			}else if(type_==TYPE_CLEARPOINT){
 				int[] nums=DrawWindow(g,228,170,"クリアポイント"
 				                      ,8,24,21,WNDFLAG_BOX);
 				int sy=0;
@@ -614,7 +614,7 @@ namespace form{
 					DrawCommand(g,"次へ",nums[WNDRET_BOX_RIGHT]-1,miny, 4,true,1,false);
 				}
 				surface.GameView.AddTouch(2);
-			}else if(type_==18){
+			}else if(type_==TYPE_BUILD){
 				int baseX=-26;
 				int baseY=4;
 				frame_++;
@@ -792,7 +792,7 @@ namespace form{
 				int selCol=(select_-scrollValue_*2)%2;
 				int selRow=(select_-scrollValue_*2)/2;
 				apdat_.resCom_.seb[6].Draw(g,baseX+135+78*selCol,80+54*selRow-2,apdat_.resCom_.img,-1);
-			} else if(type_==19){
+			} else if(type_==TYPE_MEMBERLIST){
 				int lx=218;
 				
 				int ty=21;
@@ -864,9 +864,9 @@ namespace form{
 				line=GetBoxFooterY(nums[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 				g.DrawString("決定キーで詳細を見ます", 120,line, 2);
-			}  else if(type_==20 ||type_==21||type_==TYPE_COOK_INFO || type_==TYPE_COOK_SETTING || type_==TYPE_LEVELUP_COOKSELECT){
+			}  else if(type_==TYPE_EMPLOY ||type_==TYPE_LAYOFF||type_==TYPE_COOK_INFO || type_==TYPE_COOK_SETTING || type_==TYPE_LEVELUP_COOKSELECT){
 				String title="職人の雇用";
-				if(type_==21){
+				if(type_==TYPE_LAYOFF){
 					title="職人の解雇";
 				}
 				if(type_==TYPE_COOK_SETTING){
@@ -895,7 +895,7 @@ namespace form{
 				g.SetColor(Graphics.GetColorOfRGB(30,30,30));
 				g.DrawString(p.name_,nums[WNDRET_BOX_LEFT]+(110+20-nums[WNDRET_BOX_LEFT])/2,py, 2);
 				py=nums[WNDRET_BOX_TOP]+12;
-				if(p.new_ && type_==20){
+				if(p.new_ && type_==TYPE_EMPLOY){
 					apdat_.resCom_.DrawSeb(g,sx-10,nums[WNDRET_BOX_TOP]-1,20);
 					// This runs once per drawn frame while the new mark is shown on the hire
 					// screen.
@@ -918,10 +918,10 @@ namespace form{
 				py=nums[WNDRET_BOX_BOTTOM]-18;
 
 
-				if(type_==21){
+				if(type_==TYPE_LAYOFF){
 					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					TextLayout.Draw(LF("10"),g,p.layoffComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, 34);
-				}else if(type_==20){
+				}else if(type_==TYPE_EMPLOY){
 					g.SetColor(Graphics.GetColorOfRGB(60,100,200));
 					TextLayout.Draw(LF("10"),g,p.employComment_, nums[WNDRET_LEFT]+5,py, nums[WNDRET_WIDTH]-10,12, g.GetColor(), 0, 34);
 				}else if(type_ == TYPE_COOK_SETTING){
@@ -995,9 +995,9 @@ namespace form{
 				py=GetBoxFooterY(nums[WNDRET_BOX_BOTTOM]);
 				int[] val=null;
 				g.SetColor(Graphics.GetColorOfRGB(30,30,30));
-				if(type_==20){
+				if(type_==TYPE_EMPLOY){
 					val=DrawCommand(g,"雇用する",120,py, 2,true,10,true);
-				}else if(type_==21){
+				}else if(type_==TYPE_LAYOFF){
 					val=DrawCommand(g,"解雇する",120,py, 2,true,10,true,Graphics.GetColorOfRGB(255,0,0));
 				}else if(type_==TYPE_COOK_SETTING){
 					val=DrawCommand(g,"設定する",120,py, 2,true,10,true);

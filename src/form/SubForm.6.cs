@@ -17,7 +17,7 @@ namespace form
 		/// </summary>
 		private void _draw2(kairo.unity.ui.Graphics g)
 		{
-			if (this.type_ == 22)
+			if (this.type_ == TYPE_BUILD_INFO)
 			{
 				string title = "施設情報";
 				// A chip model of type 3 is a seat, so the window title switches from facility
@@ -650,7 +650,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 23)
+			else if (this.type_ == TYPE_TASTING)
 			{
 				string title = "試食会";
 				int[] wnd = this.DrawWindow(g, 226, 186, title, 8, 8, 18, 0);
@@ -1029,7 +1029,7 @@ namespace form
 				GameView.AddTouch(2);
 				return;
 			}
-			else if (this.type_ == 28)
+			else if (this.type_ == TYPE_TRIAL_ROOM)
 			{
 				int[] wnd = this.DrawWindow(g, 218, 186, "開発者の選択", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.tabs_.Length);
 				int x = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;

@@ -21,22 +21,22 @@ namespace form
 		{
 			// Dish detail and selection screens all share one window layout. r is read from ary1_
 			// at page_, so page_ must be a valid index into ary1_ for every type in this group.
-			if (type_ == 29 || type_ == 25 || type_ == TYPE_BEST_RECIPE || type_ == 24 || type_ == TYPE_ORG_BASESEL || type_ == 26 || type_ == 30)
+			if (type_ == TYPE_TRIAL_RESULT || type_ == TYPE_RECIPE_INFO || type_ == TYPE_BEST_RECIPE || type_ == TYPE_RECIPE_STOCK || type_ == TYPE_ORG_BASESEL || type_ == TYPE_RECIPE_CONTEST || type_ == TYPE_DESTROY_RECIPE)
 			{	// 料理の完成
 				string title = "創作寿司の完成";
 				int y = 166;
 				int yy = 9;
-				if (type_ == 25)
+				if (type_ == TYPE_RECIPE_INFO)
 				{
 					title = "料理情報";
 				}
-				if (type_ == 24)
+				if (type_ == TYPE_RECIPE_STOCK)
 				{
 					title = "料理の選択";
 					yy = 0;
 					y += 4;
 				}
-				if (type_ == 26)
+				if (type_ == TYPE_RECIPE_CONTEST)
 				{
 					title = "出品する料理の選択";
 				}
@@ -53,18 +53,18 @@ namespace form
 				// num is the page count passed to DrawWindow. Type 29 passes 0, so the window gets
 				// no page count even when ary1_ holds several dishes.
 				int num = ary1_.elementCount;
-				if (type_ == 29)
+				if (type_ == TYPE_TRIAL_RESULT)
 				{
 					num = 0;
 				}
-				if (type_ == 30)
+				if (type_ == TYPE_DESTROY_RECIPE)
 				{
 					title = "料理の消去";
 				}
 				int[] wnd = null;
 				// Types 25 and TYPE_BEST_RECIPE show a single dish and call DrawWindow without the
 				// page and count arguments.
-				if (type_ == 25 || type_ == TYPE_BEST_RECIPE)
+				if (type_ == TYPE_RECIPE_INFO || type_ == TYPE_BEST_RECIPE)
 				{
 					wnd = DrawWindow(g, 218, y, title, 8, 24, 21, MyFormBase.WNDFLAG_BOX);
 				}
@@ -118,7 +118,7 @@ namespace form
 					// moves this footer.
 					yf -= 38;
 				}
-				if (type_ == 24)
+				if (type_ == TYPE_RECIPE_STOCK)
 				{
 					yf -= 20;
 				}
@@ -314,7 +314,7 @@ namespace form
 					}
 					g.DrawString(YEN(dcost), 171, yh, 4);
 				}
-				if (type_ == 24)
+				if (type_ == TYPE_RECIPE_STOCK)
 				{
 					g.SetColor(AppData.COLOR_RULED_LINE);
 					g.DrawLine(wnd[MyFormBase.WNDRET_BOX_LEFT], yf, wnd[MyFormBase.WNDRET_BOX_RIGHT]-1, yf);
@@ -330,7 +330,7 @@ namespace form
 				if (scrollValue_ == 0)
 				{
 					int[] a = null;
-					if (type_ == 29)
+					if (type_ == TYPE_TRIAL_RESULT)
 					{
 						g.SetColor(30, 30, 30);
 						a = DrawCommand(g, "保管する", 120-(120-wnd[MyFormBase.WNDRET_BOX_LEFT])/2, y, 2, select_ == 0, 10, select_ == 0);
@@ -341,7 +341,7 @@ namespace form
 						a = DrawCommand(g, "消去する", 120+(wnd[MyFormBase.WNDRET_BOX_RIGHT]-120)/2, y, 2, select_ == 1, 10, select_ == 1, Graphics.GetColorOfRGB(255, 0, 0));
 						surface.GameView.AddTouch(g, 2, a[0], a[1], a[2], a[3], 131073);
 					}
-					else if (type_ == 25)
+					else if (type_ == TYPE_RECIPE_INFO)
 					{
 						g.SetColor(60, 100, 200);
 						if (sushi_.order_ != null)
@@ -359,13 +359,13 @@ namespace form
 						showSeason = true;
 						surface.GameView.AddTouch(2, TouchOption.Create(2));
 					}
-					else if (type_ == 26)
+					else if (type_ == TYPE_RECIPE_CONTEST)
 					{
 						g.SetColor(30, 30, 30);
 						a = DrawCommand(g, "応募する", 120, y, 2, true, 10, true);
 						surface.GameView.AddTouch(g, 2, a[0], a[1], a[2], a[3]);
 					}
-					else if (type_ == 24)
+					else if (type_ == TYPE_RECIPE_STOCK)
 					{
 						int stock = apdat_.GetUseItemStock();
 						g.SetColor(30, 30, 30);
@@ -382,7 +382,7 @@ namespace form
 						a = DrawCommand(g, "次へ進む", 120, y, 2, true, 10, true);
 						surface.GameView.AddTouch(g, 2, a[0], a[1], a[2], a[3]);
 					}
-					else if (type_ == 30)
+					else if (type_ == TYPE_DESTROY_RECIPE)
 					{
 						g.SetColor(30, 30, 30);
 						a = DrawCommand(g, "消去する", 120, y, 2, true, 10, true);

@@ -1029,14 +1029,14 @@ using java.lang;
 					g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(30, 100, 200));
 					g.DrawString("決定キーで購入します", 120, y, 2);
 			}
-			else if (type_ == TYPE_POWERUP_INGRSELECT || type_ == 27)
+			else if (type_ == TYPE_POWERUP_INGRSELECT || type_ == TYPE_INGREDIENT)
 			{
 				string title = string.Empty;
 				if (type_ == TYPE_POWERUP_INGRSELECT)
 				{
 					title = "食材の選択";
 				}
-				if (type_ == 27)
+				if (type_ == TYPE_INGREDIENT)
 				{
 					title = "食材";
 				}
