@@ -368,18 +368,18 @@ namespace game
 			_init();
 
 			//--------------------------------------------------
-			id_ = apdat_.save_.ints[ SCR_RETURN ] ; // retutn回数カウンターを利用
+			id_ = apdat_.save_.ints[ 13 ] ; // retutn回数カウンターを利用
 			while ( true ) {
 				// The modulo keeps the counter in 0..0x7ffffffe, so incrementing past int.MaxValue
 				// never turns it negative. After 0x7ffffffe it wraps to 0.
-				apdat_.save_.ints[ SCR_RETURN ] = (apdat_.save_.ints[ SCR_RETURN ] + 1) % 0x7fffffff;
+				apdat_.save_.ints[ 13 ] = (apdat_.save_.ints[ 13 ] + 1) % 0x7fffffff;
 				
 				bool check = true;
 				// The scan stops at the first Human whose id_ equals the candidate. The outer loop
 				// then tries the next value.
 				for ( int i=0; i<apdat_.allHumans_.elementCount && check; i++ ) {
 					Human h = (Human)apdat_.allHumans_.elementData[ i ];
-					if ( h.id_ == apdat_.save_.ints[ SCR_RETURN ] ) {
+					if ( h.id_ == apdat_.save_.ints[ 13 ] ) {
 						check = false;
 					}
 				}
