@@ -140,15 +140,15 @@ namespace game {
 							ReturnQueue(false);
 							return	true;
 						}
-						// Model 65 or chip flag 512 is only open between SCR_PUT and hour 70. From
+						// Model 65 or chip flag 512 is only open between hours 11 and 70. From
 						// hour 70 a random roll can also make the figure give up.
 						if (mt.GetModelId() == 65 || mt.Check(512)) {
 							int	hour = apdat_.GetSeasonHour();
-							if (hour < SCR_PUT || 71 <= hour) {
+							if (hour < 11 || 71 <= hour) {
 								ReturnQueue(false);
 								return	true;
 							}
-							if (70 <= hour && AppData.Random(SCR_SET_VISIT) == 0) {
+							if (70 <= hour && AppData.Random(50) == 0) {
 								ReturnQueue(false);
 								return	true;
 							}
@@ -161,7 +161,7 @@ namespace game {
 							// For a model-65 counter, if another figure at the same building or
 							// chip is already being served at a base node, it looks for a model-65
 							// counter with an empty queue. The cost is the route cost divided by
-							// SCR_PICK, and the lowest wins; ties keep the first one found. It
+							// 10, and the lowest wins; ties keep the first one found. It
 							// then re-queues there.
 							if (mt.GetModelId() == 65) {
 								note_chip = mt.GetModel();
@@ -210,7 +210,7 @@ namespace game {
 										if (nn == null) {
 											continue;
 										}
-										np = nn.cost_ / SCR_PICK;
+										np = nn.cost_ / 10;
 										if (np < note_point) {
 											note_point = np;
 											new_note = note_mc;
@@ -258,14 +258,14 @@ namespace game {
 							}
 							frame_ = 0;
 							// scr[2] is an idle countdown between checks. It reloads to 5 plus a
-							// random value below SCR_IDLE.
+							// random value below 20.
 							if (2 < scr.Length) {
 								scr[2]--;
 								if (scr[2] > 0) {
 									return	true;
 								}
 								else {
-									scr [2] = 5 + AppData.Random (SCR_IDLE);
+									scr [2] = 5 + AppData.Random (20);
 								}
 							}else {
 								// A command with no countdown slot is widened by one element, and
@@ -278,10 +278,10 @@ namespace game {
 							}
 							if (queueIndex_ <= 0) {
 								Building	visit_building2 = mapchips[queueYi_][queueXi_].GetBuilding();
-								// At a SCR_RETURN model, the head only advances when no other
+								// At a register (model 13), the head only advances when no other
 								// figure of the same queue type is being served at this building
 								// or chip.
-								if (mt.GetModelId() == SCR_RETURN) {
+								if (mt.GetModelId() == 13) {
 									bool	baseok = true;
 									for (int i = 0;i < apdat_.humans_[1].elementCount;i++) {
 										Human	another = (Human)apdat_.humans_[1].elementData[i];
@@ -357,9 +357,9 @@ namespace game {
 									if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1 || mapchips[another.queueYi_][another.queueXi_] == null) {
 										continue;
 									}
-									// At a SCR_RETURN building, figures of another queue type form
+									// At a register (model 13), figures of another queue type form
 									// a separate line and are ignored.
-									if (visit_building2 != null && visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
+									if (visit_building2 != null && visit_building2.model_.id_ == 13 && queueType_ != another.queueType_) {
 										continue;
 									}
 									int	ms = 1;
@@ -376,7 +376,7 @@ namespace game {
 										if ((object)another == (object)this || another.queueType_ == -1 || another.queueBaseNode_ != -1 || mapchips[another.queueYi_][another.queueXi_] == null) {
 											continue;
 										}
-										if (visit_building2 != null && visit_building2.model_.id_ == SCR_RETURN && queueType_ != another.queueType_) {
+										if (visit_building2 != null && visit_building2.model_.id_ == 13 && queueType_ != another.queueType_) {
 											continue;
 										}
 										Building	another_mt = mapchips[another.queueYi_][another.queueXi_].GetBuilding();
@@ -453,19 +453,19 @@ namespace game {
 						break;
 					case	23:
 						if (Visit(scr)) {
-							// Test-only branch: visiting a SCR_SET_QUEUE or SCR_HEAD_DIR building
+							// Test-only branch: visiting a model-30 or model-29 building
 							// pays out, plays an effect and changes the look.
 							if (TEST) {
-								if (visit_.model_.id_ == SCR_SET_QUEUE || visit_.model_.id_ == SCR_HEAD_DIR) {
+								if (visit_.model_.id_ == 30 || visit_.model_.id_ == 29) {
 									AddMoney(money_, 1);
 									apdat_.AddEffectExplosion((int)x_, (int)y_);
-									characterIndex_ = SCR_STANDUP_SEAT;
+									characterIndex_ = 51;
 									dir_ = 2;
 									y_ += 8;
 								}
 							}
 							if (visit_ != null && visit_.model_.specialEffect_ == 0 && AppData.Random(5) == 0) {
-								SetFukidashi(SCR_COOK_SUSHI, SCR_IDLE, SCR_IDLE);
+								SetFukidashi(36, 20, 20);
 							}
 							script_.RemoveElementAt(0);
 							break;
@@ -506,7 +506,7 @@ namespace game {
 							}
 							Sushi	sushi = (orderSet != null) ? (Sushi)orderSet[2] : null;
 							int	hh = apdat_.GetSeasonHour();
-							if ((orderSet != null) && ((hh < SCR_PUT) || (71 <= hh))) {
+							if ((orderSet != null) && ((hh < 11) || (71 <= hh))) {
 								apdat_.orderQueue_.RemoveElement(orderSet);
 								orderSet = null;
 							}
@@ -526,8 +526,8 @@ namespace game {
 								if (sushi != null) {
 									sushi.order_ = null;
 								}
-								SetFukidashi(SCR_SCRIPT_BIND, SCR_IDLE);
-								AddCommandWait(SCR_SET_QUEUE);
+								SetFukidashi(21, 20);
+								AddCommandWait(30);
 								script_.RemoveElementAt(0);
 								break;
 							}
@@ -747,9 +747,9 @@ namespace game {
 								}
 							}
 						}
-						// Without a dish, the figure waits SCR_IDLE frames and the command ends.
+						// Without a dish, the figure waits 20 frames and the command ends.
 						if (sushi_ == null) {
-							AddCommandWait(SCR_IDLE);
+							AddCommandWait(20);
 							script_.RemoveElementAt(0);
 							break;
 						}else {
@@ -760,23 +760,23 @@ namespace game {
 							eat_ = apdat_.tea_;
 						}
 						int	tmo = 0;
-						// The tea session lasts 75 frames for the first cup, and SCR_SET_VISIT
+						// The tea session lasts 75 frames for the first cup, and 50
 						// frames after that. Satisfaction, visit effect and visit charge happen
 						// only during the first cup, at fixed offsets before the end.
 						if (teaCount_ == 0) {
 							tmo = 75;
 						}else {
-							tmo = SCR_SET_VISIT;
+							tmo = 50;
 						}
 						scr[1]++;
 						if (teaCount_ == 0) {
 							if ((tmo - 65) == scr[1]) {
 								SpecialSatisfaction(visit_);
 							}
-							if ((tmo - SCR_REGI) == scr[1]) {
+							if ((tmo - 40) == scr[1]) {
 								PayVisitEffect(visit_);
 							}
-							if ((tmo - SCR_EVENT) == scr[1]) {
+							if ((tmo - 15) == scr[1]) {
 								PayVisitCharge(visit_);
 							}
 						}
@@ -797,20 +797,20 @@ namespace game {
 						// The meal length depends on mealMode_. Outside modes 0 to 2 it is 0, so
 						// the command ends on the first frame.
 						if (mealMode_ == 0) {
-							tmo33 = SCR_REGI;
+							tmo33 = 40;
 						}else if (mealMode_ == 1) {
-							tmo33 = SCR_SET_VISIT;
+							tmo33 = 50;
 						}else if (mealMode_ == 2) {
 							tmo33 = 60;
 						}
 						scr[1]++;
-						if ((tmo33 - SCR_PICK) == scr[1]) {
-							eraseWait_ = SCR_IDLE;
+						if ((tmo33 - 10) == scr[1]) {
+							eraseWait_ = 20;
 						}
 						if ((tmo33 - 25) == scr[1]) {
 							SpecialSatisfaction(eat_);
 						}
-						if ((tmo33 - SCR_PICK) == scr[1]) {
+						if ((tmo33 - 10) == scr[1]) {
 							AddSatisfaction(eat_, special_);
 						}
 						if ((tmo33) <= scr[1]) {
@@ -835,13 +835,13 @@ namespace game {
 							tmo34 = 170;
 						}
 						scr[1]++;
-						if ((tmo34 - SCR_PICK) == scr[1]) {
-							eraseWait_ = SCR_IDLE;
+						if ((tmo34 - 10) == scr[1]) {
+							eraseWait_ = 20;
 						}
 						if ((tmo34 - 55) == scr[1]) {
 							SpecialSatisfaction(eat_);
 						}
-						if ((tmo34 - SCR_SET_QUEUE) == scr[1]) {
+						if ((tmo34 - 30) == scr[1]) {
 							AddSatisfaction(eat_, special_);
 						}
 						if ((tmo34) <= scr[1]) {
@@ -862,13 +862,13 @@ namespace game {
 						}
 						// Unlike 33 and 34, this uses >=, so eraseWait_ is set again on every
 						// frame from then on.
-						if (scr[1] >= (tmo35 - SCR_PICK)) {
-							eraseWait_ = SCR_IDLE;
+						if (scr[1] >= (tmo35 - 10)) {
+							eraseWait_ = 20;
 						}
 						if ((tmo35 - 55) == scr[1] && sushi_ != null) {
 							SpecialSatisfaction(sushi_.recipe_);
 						}
-						if ((tmo35 - SCR_SET_QUEUE) == scr[1] && sushi_ != null) {
+						if ((tmo35 - 30) == scr[1] && sushi_ != null) {
 							AddSatisfaction(sushi_.recipe_, special_);
 						}
 						if ((tmo35) <= scr[1]) {
@@ -882,7 +882,7 @@ namespace game {
 						return	true;
 					case	36:
 						if (scr[1] == 0) {
-							// Cooking loop. One round is wt * SCR_QUEUE frames, and wt is this
+							// Cooking loop. One round is wt * 12 frames, and wt is this
 							// figure's cook time.
 							SetCookSpeed(makeRecipe_);
 						}
@@ -892,7 +892,7 @@ namespace game {
 							// For an order-linked cook (scr[2] = 1), at the start and end of each
 							// round it checks that the client is still waiting on opcode 25 with
 							// an open order. If not, it switches to unlinked cooking.
-							if (scr[1] == 1 || scr[1] == wt * SCR_QUEUE) {
+							if (scr[1] == 1 || scr[1] == wt * 12) {
 								object[]	orderSet = GetRecvOrder();
 								if (orderSet == null || orderSet[0] == null) {
 									scr[2] = 0;
@@ -923,7 +923,7 @@ namespace game {
 							sushi_.On(2);
 						}
 						// Places the finished dish in the first empty workshop slot.
-						if (scr[1] == wt * SCR_PICK) {
+						if (scr[1] == wt * 10) {
 							sushi_.On(2);
 							int	selected = -1;
 							for (int i = 0;i < visit_.sushi_.Length;i++) {
@@ -937,7 +937,7 @@ namespace game {
 							visit_.sushi_[selected] = sushi_;
 							sushi_ = null;
 						}
-						if (scr[1] >= wt * SCR_QUEUE){
+						if (scr[1] >= wt * 12){
 							// Unlinked rounds clear the order links on every dish in the workshop.
 							if (scr[2] == 0) {
 								for (int i = 0;i < visit_.sushi_.Length;i++) {
@@ -974,7 +974,7 @@ namespace game {
 							visit_.sushi_[selected] = sushi_;
 							sushi_ = null;
 						}
-						if (scr [1] >= SCR_CHARA_STATE) {
+						if (scr [1] >= 14) {
 							int	msn = visit_.GetMakedSushi();
 							if (msn < visit_.sushi_.Length) {
 								AddCommandMakeSushi();
@@ -988,8 +988,8 @@ namespace game {
 						Lane	prln = GetProvideLane();
 						if (prln == null) {
 							// With no lane to supply, a notice shows every 80 frames.
-							if (scr [2] % 80 == SCR_IDLE) {
-								SetFukidashi(4, SCR_IDLE);
+							if (scr [2] % 80 == 20) {
+								SetFukidashi(4, 20);
 							}
 						}else {
 							int	prChain = prln.chain_;
@@ -1045,14 +1045,14 @@ namespace game {
 							}
 							int	tmo3536 = 2;
 							int	all36 = 4;
-							if (workshop_ != null && workshop_.model_.id_ == SCR_FLAG_ON) {
+							if (workshop_ != null && workshop_.model_.id_ == 17) {
 								tmo3536 *= 3;
 								all36 *= 3;
 							}
 							// Step 1 takes the first workshop dish. Step tmo3536 puts it on the
 							// belt, or returns it to a free slot if the spot is taken. At all36
 							// the command loops while dishes remain, and after that it ends.
-							// Workshop SCR_FLAG_ON triples both steps.
+							// Workshop model 17 triples both steps.
 							if (scr[1] == 1) {
 								int	selected = 0;
 								for (;selected < visit_.sushi_.Length;++selected) {
@@ -1063,12 +1063,12 @@ namespace game {
 								sushi_ = visit_.sushi_[selected];
 								visit_.sushi_[selected] = null;
 								if (sushi_.order_ != null) {
-									SetFukidashi(SCR_VISIT, SCR_IDLE);
+									SetFukidashi(23, 20);
 								}else {
 									// A new-recipe notice is shown only with seated customers, and
 									// the recipe's wait drops by 600, floored at 0.
 									if (sushi_.recipe_.newNoticeWait_ > 0 && apdat_.GetSeatCustoemrs(prln) > 0) {
-										SetFukidashi(SCR_NODE_QUEUE, SCR_IDLE);
+										SetFukidashi(28, 20);
 										sushi_.recipe_.newNoticeWait_ = AppData.ClampMin(sushi_.recipe_.newNoticeWait_ - 600, 0);
 									}
 								}
@@ -1106,25 +1106,25 @@ namespace game {
 						return	true;
 					case	39:
 						Building	mt39 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-						if ((mt39 == null) || ((mt39.model_ == null) || (mt39.model_.id_ != SCR_RETURN))) {
+						if ((mt39 == null) || ((mt39.model_ == null) || (mt39.model_.id_ != 13))) {
 							ReturnExit();
 							return	true;
 						}
 						if (scr[1] == 0) {
-							// Only starts during hours SCR_PUT to 68.
-							if ((apdat_.GetSeasonHour() < SCR_PUT) || (69 <= apdat_.GetSeasonHour())) {
+							// Only starts during hours 11 to 68.
+							if ((apdat_.GetSeasonHour() < 11) || (69 <= apdat_.GetSeasonHour())) {
 								ReturnExit();
 								return	true;
 							}
 						}
-						if (scr[1] < SCR_SET_VISIT) {
+						if (scr[1] < 50) {
 							scr[1] += 1;
 						}else {
-							if (scr[1] == SCR_SET_VISIT && seat_ == null) {
-								// Seat search runs every SCR_IDLE frames. SelectSeat is tried only
+							if (scr[1] == 50 && seat_ == null) {
+								// Seat search runs every 20 frames. SelectSeat is tried only
 								// when nobody is already waiting. Otherwise, or when it fails, the
-								// nearest SCR_CHARA_STATE building below capacity is used.
-								if (scr [2] % SCR_IDLE == 0) {
+								// nearest model-14 building below capacity is used.
+								if (scr [2] % 20 == 0) {
 									RouteNode[][]	route = null;
 									if (apdat_.waitHumans_.elementCount == 0) {
 										pos2 = apdat_.map_.GetCellLocation((int)x_, (int)y_);
@@ -1136,7 +1136,7 @@ namespace game {
 											pos2 = apdat_.map_.GetCellLocation((int)x_, (int)y_);
 											route = apdat_.map_.GetRouteMap(pos2 [0], pos2 [1]);
 										}
-										FastVector	emptySeats = apdat_.map_.modelTable_[SCR_CHARA_STATE];
+										FastVector	emptySeats = apdat_.map_.modelTable_[14];
 										FastVector	emptySeats2 = new FastVector();
 										for (int i = 0;i < emptySeats.elementCount;i++) {
 											Building	seat = (Building)emptySeats.elementData[i];
@@ -1153,20 +1153,20 @@ namespace game {
 								}
 								if (seat_ == null) {
 									// After 200 tries the figure gives up and leaves. A one-time
-									// popup is stored under save slot SCR_SHOPIN.
+									// popup is stored under save slot 44.
 									if (scr [2] == 200) {
-										SetFukidashi(8, SCR_IDLE);
+										SetFukidashi(8, 20);
 										ClearScript();
-										AddCommandWait(SCR_PICK);
+										AddCommandWait(10);
 										AddCommandReturn();
 										return	true;
 									}
 									if (scr [2] == POWER_WAIT_MAX) {
-										SetFukidashi(7, SCR_IDLE);
+										SetFukidashi(7, 20);
 									}
-									if ((scr [2] == POWER_WAIT_MAX) && (apdat_.save_.ints[SCR_SHOPIN] == 0) && apdat_.GetPopupMessage(1) == null) {
-										apdat_.AddPopupMessage(0, "<co=c80000>座席が不足しています</co>", 1, 0, SCR_SHOPIN, 0, false);
-										apdat_.save_.ints[SCR_SHOPIN] = 1;
+									if ((scr [2] == POWER_WAIT_MAX) && (apdat_.save_.ints[44] == 0) && apdat_.GetPopupMessage(1) == null) {
+										apdat_.AddPopupMessage(0, "<co=c80000>座席が不足しています</co>", 1, 0, 44, 0, false);
+										apdat_.save_.ints[44] = 1;
 									}
 								}
 								scr [2]++;
@@ -1195,7 +1195,7 @@ namespace game {
 								}
 								// A waiting-area seat enlists the figure in waitHumans_. A real
 								// seat claims it for this figure and resets price_.
-								if (seat_.model_.id_ == SCR_CHARA_STATE) {
+								if (seat_.model_.id_ == 14) {
 									AddCommandSetQueue(0, seat_.mapchip_.xi_, seat_.mapchip_.yi_, 0);
 									visit_ = seat_;
 									seat_ = null;
@@ -1213,14 +1213,14 @@ namespace game {
 						return	true;
 					case	40:
 						// A type 0 figure only waits at the register. The length depends on
-						// scr[2]: 84, 84 - SCR_EVENT, or SCR_SHOPOUT.
+						// scr[2]: 84, 84 - 15, or 45.
 						if (type_ == 0) {
 							int	wt40 = 84;
 							if (scr[2] == 1) {
-								wt40 -= SCR_EVENT;
+								wt40 -= 15;
 							}else {
 								if (scr[2] == 2) {
-									wt40 = SCR_SHOPOUT;
+									wt40 = 45;
 								}
 							}
 							if ((scr[1] += 1) >= wt40) {
@@ -1229,7 +1229,7 @@ namespace game {
 							}
 						}else {
 							Building	mt40 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-							if ((mt40 == null) || ((mt40.model_ == null) || (mt40.model_.id_ != SCR_RETURN))) {
+							if ((mt40 == null) || ((mt40.model_ == null) || (mt40.model_.id_ != 13))) {
 								ReturnQueue(false);
 								return	true;
 							}
@@ -1237,22 +1237,22 @@ namespace game {
 								scr[1] += 1;
 							}
 							int	disp = 8;
-							int	dispTime = SCR_EVENT;
-							int	nextStep = SCR_SET_QUEUE;
+							int	dispTime = 15;
+							int	nextStep = 30;
 							int	visitStep = 61;
 							int	payStep = 74;
 							if (scr[2] == 1) {
 								disp = 8;
-								dispTime = SCR_PICK;
-								nextStep = SCR_VISIT;
-								visitStep = SCR_CLEANING;
+								dispTime = 10;
+								nextStep = 23;
+								visitStep = 46;
 								payStep = 59;
 							}else {
 								if (scr[2] == 2) {
 									disp = -1;
 									nextStep = 5;
-									visitStep = SCR_ACTION;
-									payStep = SCR_EAT_DESSERT;
+									visitStep = 22;
+									payStep = 35;
 								}
 							}
 							// The cashier waits for a client with an empty script, then hands it
@@ -1273,7 +1273,7 @@ namespace game {
 									Human	client = mt40.human_;
 									if (client != null && plates_.elementCount > 0) {
 										client.plates_ = plates_;
-										client.SetFukidashi(SCR_PLACE_SUSHI, dispTime);
+										client.SetFukidashi(38, dispTime);
 									}
 								}else {
 									if (scr[1] == nextStep) {
@@ -1283,21 +1283,21 @@ namespace game {
 											// the character's maximum.
 											int	satis = satisfaction_ * POWER_WAIT_MAX / chara.GetSatisfactionMax();
 											if (!apdat_.Check(2)) {
-												SetFukidashi(SCR_FLAG_ON, SCR_IDLE);
-												AddSushiCoin(SCR_PICK);
+												SetFukidashi(17, 20);
+												AddSushiCoin(10);
 											}else {
 												int	faceType = -1;
-												if (satis < SCR_SET_QUEUE) {
+												if (satis < 30) {
 													faceType = 5;
 												}
 												if (satis < 70) {
 													faceType = 16;
 												}else {
-													faceType = SCR_FLAG_ON;
+													faceType = 17;
 												}
 												int	dcp = AppData.Random(5);
 												if (dcp == 0) {
-													SetFukidashi(faceType, SCR_IDLE);
+													SetFukidashi(faceType, 20);
 													int	gra = AppData.ClampMax(satisfaction_, chara.satisfactionMax_) / 2;
 													if (gra > 0) {
 														AddEstimation(gra);
@@ -1305,7 +1305,7 @@ namespace game {
 												}else {
 													bool	sus = CheckGetSushiCoin(mt40);
 													if (sus) {
-														SetFukidashi(faceType, SCR_IDLE);
+														SetFukidashi(faceType, 20);
 														satis = AppData.ClampMax(satis + 5, POWER_WAIT_MAX);
 														// Coins scale with expect_. For example, with
 														// expect_ 2 and satis at the maximum, 7 coins.
@@ -1352,13 +1352,13 @@ namespace game {
 						script_.RemoveElementAt(0);
 						break;
 					case	44:
-						if ((scr[1] += 1) >= SCR_IDLE) {
+						if ((scr[1] += 1) >= 20) {
 							script_.RemoveElementAt(0);
 							break;
 						}
 						return	true;
 					case	45:
-						if ((scr[1] += 1) >= SCR_IDLE) {
+						if ((scr[1] += 1) >= 20) {
 							power_ = GetCharacter().status_[0];
 							script_.RemoveElementAt(0);
 							break;
@@ -1444,9 +1444,9 @@ namespace game {
 							if (scr[1] == 8 && apdat_.trialRecipe_ != null) {
 								pos2 = apdat_.map_.GetCellLocation((int)x_, (int)y_);
 								mt = apdat_.map_.mapchips_[pos2 [1]] [pos2 [0]];
-								apdat_.AddEffectTrialPoint(pos2 [0], pos2 [1], mt.drawX_ + SCR_REGI - 2, mt.drawY_ + SCR_IDLE + 1 - SCR_SET_QUEUE, scr [2], scr [3]);
+								apdat_.AddEffectTrialPoint(pos2 [0], pos2 [1], mt.drawX_ + 40 - 2, mt.drawY_ + 20 + 1 - 30, scr [2], scr [3]);
 							}
-							if (scr[1] >= SCR_RETURN && apdat_.trialRecipe_ != null) {
+							if (scr[1] >= 13 && apdat_.trialRecipe_ != null) {
 								apdat_.trialStatusAdd_ [scr [2]] += scr [3];
 								apdat_.trialStatusEffect_ [scr [2]] = 1;
 								script_.RemoveElementAt(0);
@@ -1455,7 +1455,7 @@ namespace game {
 						}
 						return	true;
 					case	49:
-						if ((scr[1] += 1) >= SCR_IDLE) {
+						if ((scr[1] += 1) >= 20) {
 							script_.RemoveElementAt(0);
 							break;
 						}
