@@ -20,15 +20,15 @@ namespace game {
             if (customerType_ == 2 && script[1] == seatOn) {
                 int customers = apdat_.GetEatFacilityCustomers();
                 int seatMax = visit_.GetSpec(1);
-                int needSeat = SCR_PICK + customers * SCR_PICK;
+                int needSeat = 10 + customers * 10;
                 // A facility customer may become special only when all three hold: save int 59 is
                 // at least 6 (it counts facility turn-ins), there is seat room for this customer
                 // plus everyone already eating, and the season hour is below 66. needSeat is
-                // SCR_PICK per person, for example 3 eaters give 4 * SCR_PICK.
+                // 10 per person, for example 3 eaters give 4 * 10.
                 if (apdat_.save_.ints[59] >= 6 && needSeat <= seatMax && apdat_.GetSeasonHour() < 66) {
                     int rate = 25;
-                    if (needSeat + SCR_PICK <= seatMax) {
-                        rate = SCR_SET_VISIT;
+                    if (needSeat + 10 <= seatMax) {
+                        rate = 50;
                     }
                     // With save int 60 still at zero, the rate equals the roll range, so the first
                     // special customer passes the roll whenever Random stays below its argument.
@@ -37,8 +37,8 @@ namespace game {
                     }
                     if (AppData.Random(POWER_WAIT_MAX) < rate) {
                         special_ = true;
-                        SetFukidashi(GetFacilityFukidashi(visit_.model_), SCR_IDLE);
-                        script[2] += SCR_SET_QUEUE;
+                        SetFukidashi(GetFacilityFukidashi(visit_.model_), 20);
+                        script[2] += 30;
                     }
                 }
                 // Cleared even when the roll fails, so a facility customer (type 2) never gets
@@ -76,7 +76,7 @@ namespace game {
                     // Raises the floating number when a balloon is shown or being drawn, so the
                     // two do not overlap.
                     if (fukidashiNo_ != -1 && fukidashiDelay_ <= 0 || drawFukidashiNo_ != -1) {
-                        y -= SCR_PICK;
+                        y -= 10;
                     }
                     int[] xy = apdat_.map_.GetCellLocation((int)x_, (int)y_);
                     apdat_.AddEffectSurplus(xy[0], xy[1], headCenterX_, y, del);
@@ -85,24 +85,24 @@ namespace game {
             }
 
             if (customerType_ == 2 && special_) {
-                if (((FastVector<object>)apdat_.map_.modelTable_[SCR_RETURN]).elementCount > 0) {
+                if (((FastVector<object>)apdat_.map_.modelTable_[13]).elementCount > 0) {
                     if (script[1] == script[2] - 25) {
-                        SetFukidashi(SCR_DRINK, SCR_IDLE);
+                        SetFukidashi(33, 20);
                     }
                     if (ended) {
                         int[] xyRe = apdat_.map_.GetCellLocation(x_, y_);
                         RouteNode[][] nodesRe = apdat_.map_.GetRouteMapDFS(xyRe[0], xyRe[1]);
 
                         MapChip[] mcsRe = apdat_.AdjustLinkedBuildings(
-                            apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[SCR_RETURN]), nodesRe, false);
+                            apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[13]), nodesRe, false);
                         int[] weightsRe = new int[mcsRe.Length];
                         for (int i = 0; i < mcsRe.Length; ++i) {
                             MapChip mc = mcsRe[i];
                             RouteNode n = apdat_.GetNearNeighborNode(nodesRe, mc.xi_, mc.yi_, 0);
                             int nRec = apdat_.GetQueueNum(mc.xi_, mc.yi_, 1, 2);
-                            int costRec = n.cost_ / SCR_PICK;
+                            int costRec = n.cost_ / 10;
                             // A queued customer costs twice as much as one path step (cost_ /
-                            // SCR_PICK). For example, 2 queued and cost 4 * SCR_PICK give weight
+                            // 10). For example, 2 queued and cost 4 * 10 give weight
                             // 8.
                             weightsRe[i] = nRec * 2 + costRec;
                         }
@@ -132,9 +132,9 @@ namespace game {
                 }
             }
 
-            if (visit_.model_.id_ == FLAG_SEAT_OFF) {
+            if (visit_.model_.id_ == 64) {
                 int cm = script[1];
-                if (cm == SCR_SHOPOUT || cm == SCR_CLEANING) {
+                if (cm == 45 || cm == 46) {
                     // Applied once at each of the two ticks, so the position shifts twice when
                     // both ticks are reached.
                     x_ -= 2;
@@ -147,12 +147,12 @@ namespace game {
                 switch (visit_.model_.id_) {
                 case 64:
                     {
-                        if (script[1] == script[2] - SCR_SET_QUEUE) {
+                        if (script[1] == script[2] - 30) {
                             if (script[5] == 0 && AppData.Random(3) == 0) {
-                                SetFukidashi(32, SCR_IDLE);
+                                SetFukidashi(32, 20);
                             }
                             else if (script[5] == 1) {
-                                SetFukidashi(SCR_CLEAR_QUEUE, SCR_IDLE);
+                                SetFukidashi(19, 20);
                             }
                         }
                     }
@@ -163,10 +163,10 @@ namespace game {
                             // Outcomes 0 and 1 show a balloon, so 2 rolls in 6 do.
                             int fuki = AppData.Random(6);
                             if (fuki == 0) {
-                                SetFukidashi(SCR_RETURN, SCR_IDLE, SCR_EVENT);
+                                SetFukidashi(13, 20, 15);
                             }
                             if (fuki == 1) {
-                                SetFukidashi(SCR_COOK_SUSHI, SCR_IDLE, SCR_EVENT);
+                                SetFukidashi(36, 20, 15);
                             }
                         }
                     }
@@ -174,19 +174,19 @@ namespace game {
                 case 59:
                     {
                         if (script[1] == script[2] - 5 && AppData.Random(8) == 0) {
-                            SetFukidashi(SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK);
+                            SetFukidashi(51, 20, 10);
                         }
                     }
                     break;
                 case 61:
                     {
                         if (script[1] == script[2] - 5 && AppData.Random(8) == 0) {
-                            int fuki = AppData.Random(SCR_PICK);
+                            int fuki = AppData.Random(10);
                             if (fuki == 0) {
-                                SetFukidashi(SCR_RETURN, SCR_IDLE, SCR_EVENT);
+                                SetFukidashi(13, 20, 15);
                             }
                             if (fuki == 1) {
-                                SetFukidashi(SCR_COOK_SUSHI, SCR_IDLE, SCR_EVENT);
+                                SetFukidashi(36, 20, 15);
                             }
                         }
                     }
@@ -194,21 +194,21 @@ namespace game {
                 case 66:
                     {
                         if (script[1] == script[2] - 5 && AppData.Random(8) == 0) {
-                            SetFukidashi(SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK);
+                            SetFukidashi(51, 20, 10);
                         }
                     }
                     break;
                 case 69:
                     {
                         if (script[1] == script[2] - 5 && AppData.Random(5) == 0) {
-                            SetFukidashi(SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK);
+                            SetFukidashi(51, 20, 10);
                         }
                     }
                     break;
                 case 70:
                     {
                         if (script[1] == script[2] - 5 && AppData.Random(8) == 0) {
-                            SetFukidashi(SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK);
+                            SetFukidashi(51, 20, 10);
                         }
                     }
                     break;
@@ -223,11 +223,11 @@ namespace game {
 
             ChipModel model = visit_.model_;
 
-            if (model.id_ == SCR_CHARA_STATE) {
+            if (model.id_ == 14) {
                 // From hour 68 this model sends the customer home after a random wait. Before
                 // that, nothing is queued and neither Action nor ReturnExit runs.
                 if (68 <= apdat_.GetSeasonHour()) {
-                    AddCommandWait(SCR_PICK + AppData.Random(SCR_IDLE));
+                    AddCommandWait(10 + AppData.Random(20));
                     AddCommandReturn();
                 }
             }
@@ -248,113 +248,113 @@ namespace game {
 
                     special_ = false;
 
-                    if (model.id_ == SCR_SET_QUEUE || model.id_ == SCR_HEAD_DIR) {
+                    if (model.id_ == 30 || model.id_ == 29) {
                         if (TEST) {
                             AddCommandVisit(-1, -1, 60);
                         }
                         else {
                             int back = 25;
-                            int seatOff = back + SCR_IDLE;
-                            int seatOn = seatOff + SCR_IDLE;
+                            int seatOff = back + 20;
+                            int seatOn = seatOff + 20;
                             AddCommandVisit(seatOff, back, seatOn);
                         }
                     }
-                    else if (model.id_ == SCR_NODE_QUEUE) {
-                        int back = SCR_SET_QUEUE;
-                        int seatOff = back + SCR_IDLE;
-                        int seatOn = seatOff + SCR_REGI;
+                    else if (model.id_ == 28) {
+                        int back = 30;
+                        int seatOff = back + 20;
+                        int seatOn = seatOff + 40;
                         AddCommandVisit(seatOff, back, seatOn);
                     }
                     else if (model.id_ == 60) {
-                        int seatOn = SCR_SET_QUEUE;
-                        // For example, model 60 uses ticks SCR_SET_QUEUE, then + SCR_IDLE, then +
-                        // 2 * SCR_IDLE. In every branch the last argument is the largest tick.
-                        int seatOff = seatOn + SCR_IDLE;
-                        int back = seatOff + SCR_IDLE;
+                        int seatOn = 30;
+                        // For example, model 60 uses ticks 30, then + 20, then +
+                        // 2 * 20. In every branch the last argument is the largest tick.
+                        int seatOff = seatOn + 20;
+                        int back = seatOff + 20;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 61) {
-                        int seatOn = SCR_SET_QUEUE;
-                        int seatOff = seatOn + SCR_IDLE;
-                        int back = seatOff + SCR_REGI;
+                        int seatOn = 30;
+                        int seatOff = seatOn + 20;
+                        int back = seatOff + 40;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 59) {
-                        int seatOn = SCR_SET_QUEUE;
-                        int seatOff = seatOn + SCR_IDLE;
-                        int back = seatOff + SCR_IDLE;
+                        int seatOn = 30;
+                        int seatOff = seatOn + 20;
+                        int back = seatOff + 20;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 63) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 65) {
                         //ATM
                         int seatOn = POWER_WAIT_MAX;
-                        int seatOff = seatOn + SCR_IDLE;
+                        int seatOff = seatOn + 20;
                         AddCommandVisit(seatOn, -1, seatOff);
                     }
                     else if (model.id_ == 66) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_VISIT;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 50;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 67) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_REGI;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 40;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 68) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 69) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 70) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SHOPOUT;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 45;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 71) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 72) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
                     else if (model.id_ == 73) {
-                        int seatOn = SCR_REGI;
-                        int seatOff = seatOn + SCR_SET_QUEUE;
-                        int back = seatOff + SCR_SET_QUEUE;
+                        int seatOn = 40;
+                        int seatOff = seatOn + 30;
+                        int back = seatOff + 30;
                         AddCommandVisit(seatOff, seatOn, back);
                     }
-                    else if (model.id_ == FLAG_SEAT_OFF) {
-                        int seatOn = SCR_SET_VISIT;
+                    else if (model.id_ == 64) {
+                        int seatOn = 50;
                         int seatOff = seatOn + 60;
                         int back = seatOff + 60;
                         Character mc = GetCharacter();
-                        int rec = SCR_IDLE;
-                        if (mc.id_ == SCR_PROVIDE_SUSHI) {
-                            rec = SCR_SET_VISIT;
+                        int rec = 20;
+                        if (mc.id_ == 37) {
+                            rec = 50;
                         }
-                        else if (mc.id_ == SCR_CHANGE_MEALMODE) {
+                        else if (mc.id_ == 42) {
                             rec = 80;
                         }
                         int recLog = 0;
@@ -437,8 +437,8 @@ namespace game {
                 appetiteTime_ += p;
             }
 
-            // When save int SCR_SET_NODE_ARG is 3, power is pinned to the character's maximum.
-            if (apdat_.save_.ints[SCR_SET_NODE_ARG] == 3) {
+            // When save int 26 is 3, power is pinned to the character's maximum.
+            if (apdat_.save_.ints[26] == 3) {
                 power_ = mc.status_[0];
                 powerWait_ = 0;
             }
@@ -545,12 +545,12 @@ namespace game {
             // frame.
             vx_ = vy_ = 0;
 
-            if (type_ == 1 && Check(8) && !Check(2) && apdat_.save_.ints[SCR_SET_NODE_ARG] == 1) {
+            if (type_ == 1 && Check(8) && !Check(2) && apdat_.save_.ints[26] == 1) {
                 if (prev.xi_ != mapc.xi_ || prev.yi_ != mapc.yi_) {
-                    // Only stepping onto a SCR_FLAG_OFF cell from another cell counts.
+                    // Only stepping onto an entrance (model 18) cell from another cell counts.
                     // FLAG_VISITOR_COUNT limits the visitor total to once per human.
-                    if (prev.GetModelId() != SCR_FLAG_OFF && mapc.GetModelId() == SCR_FLAG_OFF) {
-                        apdat_.PlaySe(SCR_PICK);
+                    if (prev.GetModelId() != 18 && mapc.GetModelId() == 18) {
+                        apdat_.PlaySe(10);
                         if (!Check(FLAG_VISITOR_COUNT)) {
                             ++apdat_.save_.lngs[3];
                             flag_ |= FLAG_VISITOR_COUNT;
@@ -560,7 +560,7 @@ namespace game {
             }
 
             int hour = apdat_.GetSeasonHour();
-            if (type_ == 1 && !Check(8) && apdat_.save_.ints[SCR_SET_NODE_ARG] == 1 && SCR_PUT <= hour && hour < 69) {
+            if (type_ == 1 && !Check(8) && apdat_.save_.ints[26] == 1 && 11 <= hour && hour < 69) {
                 if (prev.xi_ != mapc.xi_ || prev.yi_ != mapc.yi_) {
                     Building prevEntBd = null;
                     Building entBd = null;
@@ -575,7 +575,7 @@ namespace game {
                     // differs from the previous cell's. A null previous door counts as different.
                     // The previous door is looked up only when the current one exists.
                     if (entBd != null && prevEntBd != entBd) {
-                        if (((FastVector<object>)apdat_.map_.modelTable_[SCR_RETURN]).elementCount > 0) {
+                        if (((FastVector<object>)apdat_.map_.modelTable_[13]).elementCount > 0) {
                             int eatPurposeCustomers = apdat_.GetEatPurposeCustomers();
                             int eatType = AppData.Random(2);
 
@@ -595,10 +595,10 @@ namespace game {
                                             rate = POWER_WAIT_MAX;
                                         }
                                         else if (eatPurposeCustomers <= customers - 3) {
-                                            rate = SCR_SET_VISIT;
+                                            rate = 50;
                                         }
                                         else if (eatPurposeCustomers <= customers - 2) {
-                                            rate = SCR_IDLE;
+                                            rate = 20;
                                         }
                                         else if (eatPurposeCustomers <= customers - 1) {
                                             rate = 5;
@@ -614,7 +614,7 @@ namespace game {
                                         }
 
                                         if (apdat_.save_.ints[1] == 0 && apdat_.save_.ints[2] == 3
-                                            && apdat_.GetHour() < SCR_FLAG_OFF && eatPurposeCustomers >= 2) {
+                                            && apdat_.GetHour() < 18 && eatPurposeCustomers >= 2) {
                                             rate = 0;
                                         }
                                     }
@@ -627,13 +627,13 @@ namespace game {
                                             RouteNode[][] nodes = apdat_.map_.GetRouteMapDFS(mapc.xi_, mapc.yi_);
 
                                             MapChip[] mcs = apdat_.AdjustLinkedBuildings(
-                                                apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[SCR_RETURN]), nodes, false);
+                                                apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[13]), nodes, false);
                                             int[] weights = new int[mcs.Length];
                                             for (int i = 0; i < mcs.Length; ++i) {
                                                 MapChip mc2 = mcs[i];
                                                 int q = apdat_.GetQueueNum(mc2.xi_, mc2.yi_, 1, 2);
                                                 RouteNode n = apdat_.GetNearNeighborNode(nodes, mc2.xi_, mc2.yi_, 0);
-                                                int cost = n.cost_ / SCR_PICK;
+                                                int cost = n.cost_ / 10;
                                                 // A queue longer than 5 rules the building out. If
                                                 // every building is ruled out, the MaxValue check
                                                 // below leaves the customer walking by.
@@ -660,9 +660,9 @@ namespace game {
                                                 SetQueue(2, mc2.xi_, mc2.yi_, 0, 200);
                                                 // Save int 70 is shared by eating and facility
                                                 // turn-ins. Event 211 fires once, when it reaches
-                                                // SCR_SET_VISIT.
+                                                // 50.
                                                 ++apdat_.save_.ints[70];
-                                                if (apdat_.save_.ints[70] >= SCR_SET_VISIT
+                                                if (apdat_.save_.ints[70] >= 50
                                                         && !apdat_.CheckAlreadyEvent(211)) {
                                                     apdat_.ExecEvent(211, null);
                                                 }
@@ -678,13 +678,13 @@ namespace game {
 
                                     int rate = 0;
                                     if (customers <= maximum - 4) {
-                                        rate = SCR_IDLE;
+                                        rate = 20;
                                     }
                                     else if (customers <= maximum - 3) {
-                                        rate = SCR_EVENT;
+                                        rate = 15;
                                     }
                                     else if (customers <= maximum - 2) {
-                                        rate = SCR_PICK;
+                                        rate = 10;
                                     }
                                     else if (customers <= maximum - 1) {
                                         rate = 5;
@@ -693,7 +693,7 @@ namespace game {
                                         rate = 1;
                                     }
                                     if (apdat_.save_.ints[1] == 0 && apdat_.save_.ints[2] == 3
-                                        && apdat_.GetHour() < SCR_IDLE) {
+                                        && apdat_.GetHour() < 20) {
                                         rate = 0;
                                     }
                                     int rand = AppData.Random(POWER_WAIT_MAX);
@@ -720,7 +720,7 @@ namespace game {
                                             // Feeds the save int 59 ≥ 6 gate in Visit.
                                             ++apdat_.save_.ints[59];
                                             ++apdat_.save_.ints[70];
-                                            if (apdat_.save_.ints[70] >= SCR_SET_VISIT
+                                            if (apdat_.save_.ints[70] >= 50
                                                     && !apdat_.CheckAlreadyEvent(211)) {
                                                 apdat_.ExecEvent(211, null);
                                             }
@@ -736,7 +736,7 @@ namespace game {
 
             if (slipFrame_ > 0) {
                 ++slipFrame_;
-                if (slipFrame_ > SCR_REGI) {
+                if (slipFrame_ > 40) {
                     slipFrame_ = 0;
                 }
             }
@@ -744,7 +744,7 @@ namespace game {
             if (addSatisfactionFrame_ > 0) {
                 ++addSatisfactionFrame_;
                 int satisfactionMax = mc.GetSatisfactionMax();
-                if (addSatisfactionFrame_ >= SCR_SCRIPT_BIND && addSatisfactionValue_ != 0) {
+                if (addSatisfactionFrame_ >= 21 && addSatisfactionValue_ != 0) {
                     // Pending satisfaction is applied in fifths, at least ±1 and never past the
                     // remainder. For example, 12 drains as 2, 2, then 1 per step. C# division
                     // truncates, so -12 gives -2.
@@ -758,8 +758,8 @@ namespace game {
                         }
                     }
                     addSatisfactionValue_ -= add;
-                    // Resetting to SCR_IDLE instead of 0 sets the gap until the next step.
-                    addSatisfactionFrame_ = SCR_IDLE;
+                    // Resetting to 20 instead of 0 sets the gap until the next step.
+                    addSatisfactionFrame_ = 20;
                     satisfaction_ = AppData.ClampMin(satisfaction_ + add, 0);
                     estimation_ = AppData.ClampMin(estimation_ + add, 0);
                     // A full fan_ only caps estimation. Otherwise, reaching the maximum triggers
@@ -773,14 +773,14 @@ namespace game {
                         addSatisfactionValue_ = 0;
                     }
                 }
-                if (addSatisfactionFrame_ >= SCR_REGI) {
+                if (addSatisfactionFrame_ >= 40) {
                     addSatisfactionFrame_ = 0;
                 }
             }
             if (addAppetiteFrame_ > 0) {
                 ++addAppetiteFrame_;
                 int appetitePointMax = mc.GetAppetitePointMax();
-                if (addAppetiteFrame_ >= SCR_SCRIPT_BIND && addAppetiteValue_ != 0) {
+                if (addAppetiteFrame_ >= 21 && addAppetiteValue_ != 0) {
                     // Same stepped draining as satisfaction above, applied to appetite points.
                     int add = addAppetiteValue_ / 5;
                     if (add == 0) {
@@ -792,7 +792,7 @@ namespace game {
                         }
                     }
                     addAppetiteValue_ -= add;
-                    addAppetiteFrame_ = SCR_IDLE;
+                    addAppetiteFrame_ = 20;
                     appetitePoints_ = AppData.ClampMin(appetitePoints_ + add, 0);
                     if (mc.appetite_ >= POWER_WAIT_MAX) {
                         appetitePoints_ = AppData.ClampMax(appetitePoints_, appetiteMax_);
@@ -803,7 +803,7 @@ namespace game {
                         addAppetiteValue_ = 0;
                     }
                 }
-                if (addAppetiteFrame_ >= SCR_REGI) {
+                if (addAppetiteFrame_ >= 40) {
                     addAppetiteFrame_ = 0;
                 }
             }
@@ -815,7 +815,7 @@ namespace game {
         /// Walks straight toward the lot from a cell outside it: sideways when the row is within
         /// the lot's vertical span, otherwise vertically. The start cell is not tested. The walk
         /// stops at the map edge, past the far side of the lot, or at a model-type-2 chip, and
-        /// returns the first SCR_FLAG_OFF chip's building.
+        /// returns the first entrance (model 18) chip's building.
         /// </summary>
         Building GetEntranceDoor(int xi, int yi) {
             Map map = apdat_.map_;
@@ -857,7 +857,7 @@ namespace game {
                 if (mc.GetModelType() == 2) {
                     break;
                 }
-                else if (mc.GetModelId() == SCR_FLAG_OFF) {
+                else if (mc.GetModelId() == 18) {
                     return mc.GetBuilding();
                 }
             }
