@@ -96,8 +96,8 @@ namespace game
                             if(chara.id_ != 6 && apdat_.staves_.IndexOf(chara) == -1)
                             {
                                 AddCommandWait(2);
-                                AddCommandFukidashi(SCR_GET_PLATE, SCR_PICK);
-                                AddCommandWait(SCR_EVENT);
+                                AddCommandFukidashi(31, 10);
+                                AddCommandWait(15);
                             }
                             ChangeState(0);
                             AddCommandShopOut();
@@ -121,8 +121,8 @@ namespace game
                             if(chara.state_ == 2)
                             {
                                 AddCommandWait(2);
-                                AddCommandFukidashi(SCR_SET_QUEUE, SCR_PICK);
-                                AddCommandWait(SCR_EVENT);
+                                AddCommandFukidashi(30, 10);
+                                AddCommandWait(15);
                             }
                             AddCommandShopOut();
                             AddCommandState(1);
@@ -136,7 +136,7 @@ namespace game
                 // either way, so it does nothing else this frame.
                 if(state_ == 1 && chara.state_ == 1)
                 {
-                    if(apdat_.save_.ints[SCR_SET_NODE_ARG] == 0 || apdat_.save_.ints[SCR_SET_NODE_ARG] == 1)
+                    if(apdat_.save_.ints[26] == 0 || apdat_.save_.ints[26] == 1)
                     {
                         if(trialRoom_ != null)
                         {
@@ -155,7 +155,7 @@ namespace game
                     {
                         if(chara.state_ == 1)
                         {
-                            if(apdat_.save_.ints[SCR_SET_NODE_ARG] == 0 || apdat_.save_.ints[SCR_SET_NODE_ARG] == 1)
+                            if(apdat_.save_.ints[26] == 0 || apdat_.save_.ints[26] == 1)
                             {
                                 // This branch assumes CheckTrialMode implies trialRoom_ is set,
                                 // since ShopIn is called without a null check.
@@ -168,7 +168,7 @@ namespace game
 
                 if(workType_ == 0)
                 {
-                    int mode = apdat_.save_.ints[SCR_SET_NODE_ARG];
+                    int mode = apdat_.save_.ints[26];
 
                     if(state_ == 3)
                     {
@@ -206,9 +206,9 @@ namespace game
 
                                 int makeSushi = visit_.GetMakedSushi();
                                 int mode2 = 0;
-                                // Workshops of the SCR_FLAG_ON model pass -1 as the move mode for
+                                // Workshops of model 17 pass -1 as the move mode for
                                 // cooking and serving; the idle and rest moves always pass 0.
-                                if(visit_.model_.id_ == SCR_FLAG_ON)
+                                if(visit_.model_.id_ == 17)
                                 {
                                     mode2 = -1;
                                 }
@@ -267,7 +267,7 @@ namespace game
                                     AddCommandSetVisitNode(temp[0]);
                                     if(main.AppData.Random(3) == 0)
                                     {
-                                        AddCommandFukidashi(SCR_RETURN, SCR_IDLE, SCR_SET_QUEUE);
+                                        AddCommandFukidashi(13, 20, 30);
                                     }
                                     AddCommandState(6);
                                     return;
@@ -341,23 +341,23 @@ namespace game
                         // Power is scaled to a 0..POWER_WAIT_MAX range against status_[0]. This
                         // assumes status_[0] is non-zero.
                         int power = power_ * POWER_WAIT_MAX / chara.status_[0];
-                        if(frame_ >= SCR_IDLE)
+                        if(frame_ >= 20)
                         {
-                            // After the first SCR_IDLE frames of rest, wake-up is only checked
-                            // inside a repeating window of the SCR_NODE_QUEUE cycle, and only when
+                            // After the first 20 frames of rest, wake-up is only checked
+                            // inside a repeating window of the 28-frame cycle, and only when
                             // power is at least 95. Otherwise the worker keeps resting.
-                            int frame = (frame_ - SCR_IDLE) % SCR_NODE_QUEUE;
-                            if(SCR_IDLE <= frame && frame < SCR_SET_VISIT_NODE && power >= 95)
+                            int frame = (frame_ - 20) % 28;
+                            if(20 <= frame && frame < 24 && power >= 95)
                             {
                                 AddCommandWakeUp(0);
                                 int n = main.AppData.Random(4);
                                 if(n == 0)
                                 {
-                                    AddCommandFukidashi(SCR_CHARA_STATE, SCR_IDLE);
+                                    AddCommandFukidashi(14, 20);
                                 }
                                 else if(n == 1)
                                 {
-                                    AddCommandFukidashi(SCR_CLEAR_VISIT, SCR_IDLE);
+                                    AddCommandFukidashi(41, 20);
                                 }
                                 AddCommandState(2);
                             }
@@ -366,11 +366,11 @@ namespace game
                     else if(state_ == 7)
                     {
                         // The idle wait is an sbyte countdown. Once it passes below zero it is
-                        // re-rolled in the range 0..SCR_IDLE-1 and the belt is checked again.
+                        // re-rolled in the range 0..19 and the belt is checked again.
                         workerIdleWait_--;
                         if(workerIdleWait_ < 0)
                         {
-                            workerIdleWait_ = (sbyte)main.AppData.Random(SCR_IDLE);
+                            workerIdleWait_ = (sbyte)main.AppData.Random(20);
                             int laneRatio = 0;
                             Lane pl = GetProvideLane();
                             if(pl != null)
@@ -423,7 +423,7 @@ namespace game
             int hour = apdat_.GetSeasonHour();
             // A guest with flag 16, or any guest outside the season-hour window, heads to the
             // register.
-            if(Check(16) || hour < SCR_PUT || 71 <= hour)
+            if(Check(16) || hour < 11 || 71 <= hour)
             {
                 GoRegi();
                 return true;
@@ -450,7 +450,7 @@ namespace game
                 // POWER_WAIT_MAX at 100 about six plates pass the 600 threshold below.
                 if(sushi_ != null && sushi_.state_ == 2 && sushi_.Check(2))
                 {
-                    int wait = SCR_PICK;
+                    int wait = 10;
                     data.CookTypeData ct = apdat_.cookTypeData_[sushi_.recipe_.cookType_];
                     if(ct.Check(2))
                     {
@@ -526,11 +526,11 @@ namespace game
                             int orderNum = apdat_.orderQueue_.elementCount;
                             // Order chance grows with seated guests and shrinks with queued
                             // orders. For example, 10 guests and 1 order give (10-4-1)*2 = 10,
-                            // clamped to 1..SCR_IDLE, and longer waits then add a bonus.
-                            int r = main.AppData.Clamp((seatCustomerNum - orderNum * 4 - 1) * 2, 1, SCR_IDLE);
+                            // clamped to 1..20, and longer waits then add a bonus.
+                            int r = main.AppData.Clamp((seatCustomerNum - orderNum * 4 - 1) * 2, 1, 20);
                             if(lastEatenTime_ >= 300)
                             {
-                                r += SCR_PICK;
+                                r += 10;
                             }
                             else if(lastEatenTime_ >= 200)
                             {
@@ -589,8 +589,8 @@ namespace game
                                 if(candidates.elementCount > 0)
                                 {
                                     int select = main.AppData.Random(main.AppData.ClampMax(3, candidates.elementCount));
-                                    AddCommandFukidashi(SCR_IDLE, SCR_IDLE);
-                                    AddCommandWait(SCR_SET_QUEUE);
+                                    AddCommandFukidashi(20, 20);
+                                    AddCommandWait(30);
                                     AddCommandOrder((Recipe)candidates.elementData[select]);
                                     return true;
                                 }
@@ -618,15 +618,15 @@ namespace game
                         }
                         if(stop)
                         {
-                            AddCommandWait(SCR_PICK + main.AppData.Random(SCR_REGI));
+                            AddCommandWait(10 + main.AppData.Random(40));
                         }
                     }
                     // A poor guest periodically looks for a model-65 building, but only while not
                     // fuller than 80. The candidates are scored by route cost (capped at 30) plus
-                    // queue length times ATM_MIN.
+                    // queue length times 1000.
                     if(sticky && money_ < apdat_.lowestRecipePriceAvg_)
                     {
-                        if(lastEatenTime_ <= 1 || lastEatenTime_ % SCR_PICK == 0)
+                        if(lastEatenTime_ <= 1 || lastEatenTime_ % 10 == 0)
                         {
                             if(apdat_.map_.modelTable_[65].elementCount > 0 && appetite < 80)
                             {
@@ -648,11 +648,11 @@ namespace game
                                     RouteNode rnode = apdat_.GetNearNeighborNode(routeNode, m2.xi_, m2.yi_, 0);
                                     if(rnode != null)
                                     {
-                                        angle = rnode.cost_ / SCR_PICK;
+                                        angle = rnode.cost_ / 10;
                                     }
                                     queue = main.AppData.ClampMin(queue, 0);
                                     int angle2 = main.AppData.ClampMax(angle, 30) * 30 / 30;
-                                    int queue2 = queue * ATM_MIN;
+                                    int queue2 = queue * 1000;
                                     pt = angle2 + queue2;
                                     object[] pointData = new object[] { new java.lang.JInteger(pt), m2 };
                                     vec.AddElement(pointData);
@@ -715,16 +715,16 @@ namespace game
                     }
                     if(stop)
                     {
-                        AddCommandWait(SCR_IDLE);
+                        AddCommandWait(20);
                         if(sticky)
                         {
                             if(main.AppData.Random(2) == 0)
                             {
-                                AddCommandFukidashi(24, SCR_IDLE);
+                                AddCommandFukidashi(24, 20);
                             }
                             else
                             {
-                                AddCommandFukidashi(55, SCR_IDLE);
+                                AddCommandFukidashi(55, 20);
                             }
                         }
                         else
@@ -737,15 +737,15 @@ namespace game
                             fuki = main.AppData.Random(fuki);
                             if(fuki == 0)
                             {
-                                AddCommandFukidashi(2, SCR_IDLE);
+                                AddCommandFukidashi(2, 20);
                             }
                             else if(fuki == 1)
                             {
-                                AddCommandFukidashi(53, SCR_IDLE);
+                                AddCommandFukidashi(53, 20);
                             }
                             else
                             {
-                                AddCommandFukidashi(11 + 19 + 24, SCR_IDLE);
+                                AddCommandFukidashi(11 + 19 + 24, 20);
                             }
                         }
                         // The leaving sequence clears the visit, frees the seat and stands up, in
@@ -753,16 +753,16 @@ namespace game
                         AddCommandWait(25);
                         AddCommandClearVisit();
                         AddCommandState(0);
-                        AddCommandWait(SCR_PICK);
-                        AddCommandFlagOn(SCR_FLAG_OFF);
+                        AddCommandWait(10);
+                        AddCommandFlagOn(18);
                         AddCommandClearSeat();
                         AddCommandStandupSeat();
                         // Unhappy exits count up in save slot 56 until event 193 has run. The
-                        // event fires from the eighth such exit on, while FLAG_SEAT_OFF is set.
+                        // event fires from the eighth such exit on, while app flag 64 is set.
                         if(sticky && !apdat_.CheckAlreadyEvent(193))
                         {
                             apdat_.save_.ints[56]++;
-                            if(apdat_.save_.ints[56] >= 8 && apdat_.Check(FLAG_SEAT_OFF))
+                            if(apdat_.save_.ints[56] >= 8 && apdat_.Check(64))
                             {
                                 apdat_.ExecEvent(193);
                             }
@@ -824,11 +824,11 @@ namespace game
                                 int affinityBonus = r.recipe_.GetAffinityBonus(chara);
                                 int elapsed = 0;
                                 // Better affinity ranks need a shorter wait before the plate is
-                                // taken: rank 1 waits SCR_PICK*SCR_IDLE frames and rank 6 none.
+                                // taken: rank 1 waits 10*20 frames and rank 6 none.
                                 // Meal mode 2 stretches the wait by 1.5.
                                 if(rank == 1)
                                 {
-                                    elapsed = SCR_PICK;
+                                    elapsed = 10;
                                 }
                                 else if(rank == 2)
                                 {
@@ -850,10 +850,10 @@ namespace game
                                 {
                                     elapsed = 0;
                                 }
-                                elapsed *= SCR_IDLE;
+                                elapsed *= 20;
                                 if(mealMode_ == 0)
                                 {
-                                    elapsed = elapsed * SCR_SET_VISIT / POWER_WAIT_MAX;
+                                    elapsed = elapsed * 50 / POWER_WAIT_MAX;
                                 }
                                 else if(mealMode_ == 1)
                                 {
