@@ -35,34 +35,34 @@ namespace game
             info[5] = drawX + offsetX;
             info[6] = topY + offsetY - this.h_;
             info[0] = 1;
-            // Depth follows the screen y of the head top, scaled by ATM_MIN. The later additive
-            // tweaks (±ATM_MIN, ±SCR_PICK, +2, +4000, +5000, +20000) shift an entry relative to
+            // Depth follows the screen y of the head top, scaled by 1000. The later additive
+            // tweaks (±1000, ±10, +2, +4000, +5000, +20000) shift an entry relative to
             // others at about the same y.
-            info[2] = (topY - this.h_) * ATM_MIN;
+            info[2] = (topY - this.h_) * 1000;
             info[3] = apdat_.GetRotateBody(2, (int)this.dir_);
             info[4] = apdat_.GetBodyFrame(info[3], this.frame_);
-            // This depth pull applies only when the cell holds a chip of model SCR_CHARA_STATE
+            // This depth pull applies only when the cell holds a chip of model 14
             // showing frame 1 or 2, and only when the character is already under the chip.
-            if (mapChip != null && mapChip.GetModelId() == SCR_CHARA_STATE && (mapChip.GetFrame() == 1 || mapChip.GetFrame() == 2))
+            if (mapChip != null && mapChip.GetModelId() == 14 && (mapChip.GetFrame() == 1 || mapChip.GetFrame() == 2))
             {
-                int depth = mapChip.GetDepth(SCR_CHARA_STATE);
+                int depth = mapChip.GetDepth(14);
                 if (info[2] < depth)
                 {
                     // Here info[2] is below the chip depth, so the gap is negative. Dividing it by
-                    // SCR_PICK shrinks the gap toward the chip depth without crossing it, which
-                    // keeps the character under the chip. A gap of -N becomes -N / SCR_PICK,
+                    // 10 shrinks the gap toward the chip depth without crossing it, which
+                    // keeps the character under the chip. A gap of -N becomes -N / 10,
                     // truncated toward zero, so characters that are close together may end up at
                     // the same depth.
-                    info[2] = depth + (info[2] - depth) / SCR_PICK;
+                    info[2] = depth + (info[2] - depth) / 10;
                 }
             }
             if (mapChip != null && mapChip.GetModelId() == 71)
             {
-                // The two edges come from the chip's drawn position moved by ±SCR_CHARA_STATE in x
+                // The two edges come from the chip's drawn position moved by ±14 in x
                 // and ±7 in y, then taken through the top-view transform. They are compared in the
                 // same space as the character's own position.
-                int leftX = apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE - SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT - 7);
-                int rightX = apdat_.TransormTopViewX(mapChip.drawX_ + SCR_SET_QUEUE + SCR_CHARA_STATE, mapChip.drawY_ + SCR_EVENT + 7);
+                int leftX = apdat_.TransormTopViewX(mapChip.drawX_ + 30 - 14, mapChip.drawY_ + 15 - 7);
+                int rightX = apdat_.TransormTopViewX(mapChip.drawX_ + 30 + 14, mapChip.drawY_ + 15 + 7);
                 int selfX = apdat_.TransormTopViewX((int)this.x_, (int)this.y_);
                 // The edges are exclusive: a character exactly on either edge is not raised.
                 if (leftX < selfX && selfX < rightX)
@@ -70,11 +70,11 @@ namespace game
                     info[6] -= 16;
                 }
             }
-            if (mapChip != null && mapChip.GetModelId() == FLAG_SEAT_OFF)
+            if (mapChip != null && mapChip.GetModelId() == 64)
             {
-                // Model FLAG_SEAT_OFF raises the sprite by SCR_QUEUE pixels. This stacks with any
+                // Model 64 raises the sprite by 12 pixels. This stacks with any
                 // shift applied above.
-                info[6] -= SCR_QUEUE;
+                info[6] -= 12;
             }
             // A set overwriteSeb_ replaces only the body id. It skips every state, visit and
             // script rule below, but the frame still comes from frame_ and is still wrapped at the
@@ -150,16 +150,16 @@ namespace game
                             {
                                 // The cycle starts 5 ticks in. time / 6 < 8 limits it to time 0
                                 // through 47. Within it, the body alternates between rotated
-                                // SCR_CHARA_STATE and rotated 2, depending on time % SCR_QUEUE.
+                                // 14 and rotated 2, depending on time % 12.
                                 if (scriptId == SCR_VISIT)
                                 {
                                     info[4] = 0;
                                     time = script[1] - 5;
                                     if (0 <= time && time / 6 < 8)
                                     {
-                                        if (time % SCR_QUEUE < 6)
+                                        if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -199,11 +199,11 @@ namespace game
                                     // frames 1 and 8. Near the end the frames go 0, 2 and then 9;
                                     // from 94 on the frame stays at 0.
                                     time -= 5;
-                                    if (time < SCR_PICK)
+                                    if (time < 10)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_RETURN)
+                                    else if (time < 13)
                                     {
                                         info[4] = 8;
                                     }
@@ -211,27 +211,27 @@ namespace game
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_CLEAR_QUEUE)
+                                    else if (time < 19)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_ACTION)
+                                    else if (time < 22)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_SET_VISIT_NODE)
+                                    else if (time < 24)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_SET_NODE_ARG)
+                                    else if (time < 26)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_NODE_QUEUE)
+                                    else if (time < 28)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_SET_QUEUE)
+                                    else if (time < 30)
                                     {
                                         info[4] = 1;
                                     }
@@ -239,35 +239,35 @@ namespace game
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_EAT_SUSHI)
+                                    else if (time < 34)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_COOK_SUSHI)
+                                    else if (time < 36)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_PLACE_SUSHI)
+                                    else if (time < 38)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_REGI)
+                                    else if (time < 40)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_CHANGE_MEALMODE)
+                                    else if (time < 42)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_SHOPIN)
+                                    else if (time < 44)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_CLEANING)
+                                    else if (time < 46)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_SET_VISIT)
+                                    else if (time < 50)
                                     {
                                         info[4] = 8;
                                     }
@@ -312,9 +312,9 @@ namespace game
                                     time = script[1] - 5;
                                     if (0 <= time && time / 6 < 8)
                                     {
-                                        if (time % SCR_QUEUE < 6)
+                                        if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -331,14 +331,14 @@ namespace game
                                 if (scriptId == SCR_VISIT)
                                 {
                                     // limit accumulates, so each band starts where the last one
-                                    // ended: 5, then +SCR_REGI, +60, +5, +25 and +25. The clock is
+                                    // ended: 5, then +40, +60, +5, +25 and +25. The clock is
                                     // the script time set above.
                                     int limit = 5;
                                     if (time < limit)
                                     {
                                         info[4] = 0;
                                     }
-                                    else if (time < (limit += SCR_REGI))
+                                    else if (time < (limit += 40))
                                     {
                                         info[4] = 1;
                                     }
@@ -372,12 +372,12 @@ namespace game
                                     info[4] = 0;
                                     time = script[1] - 5;
                                     // Same as model 63, except that the cycle count is capped by
-                                    // SCR_CHARA_STATE instead of 8.
-                                    if (0 <= time && time / 6 < SCR_CHARA_STATE)
+                                    // 14 instead of 8.
+                                    if (0 <= time && time / 6 < 14)
                                     {
-                                        if (time % SCR_QUEUE < 6)
+                                        if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -398,19 +398,19 @@ namespace game
                                     // After the opening bands, frames 3 and 4 alternate mostly in
                                     // 5-tick steps. Frame 5 holds from 101 to 120, and from 121
                                     // the frame stays at 0.
-                                    if (time < SCR_SCRIPT_BIND)
+                                    if (time < 21)
                                     {
                                         info[4] = 0;
                                     }
-                                    else if (time < SCR_CLEAR_VISIT)
+                                    else if (time < 41)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_CLEAR_SEAT)
+                                    else if (time < 43)
                                     {
                                         info[4] = 2;
                                     }
-                                    else if (time < SCR_TRIAL_COOK)
+                                    else if (time < 48)
                                     {
                                         info[4] = 3;
                                     }
@@ -472,12 +472,12 @@ namespace game
                                     info[4] = 0;
                                     time = script[1];
                                     // The pattern 0, 2, 1, 8, 9 plays twice, the second time from
-                                    // SCR_REGI to 90. After that the frame is 0.
-                                    if (time < SCR_PICK)
+                                    // 40 to 90. After that the frame is 0.
+                                    if (time < 10)
                                     {
                                         info[4] = 0;
                                     }
-                                    else if (time < SCR_IDLE)
+                                    else if (time < 20)
                                     {
                                         info[4] = 2;
                                     }
@@ -485,11 +485,11 @@ namespace game
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_SET_QUEUE)
+                                    else if (time < 30)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_REGI)
+                                    else if (time < 40)
                                     {
                                         info[4] = 9;
                                     }
@@ -521,27 +521,27 @@ namespace game
                                 if (scriptId == SCR_VISIT)
                                 {
                                     time = script[1];
-                                    // After frame 3, frames 4 and 5 alternate every SCR_PICK ticks
-                                    // from SCR_REGI onward, with no end.
-                                    if (time < SCR_PICK)
+                                    // After frame 3, frames 4 and 5 alternate every 10 ticks
+                                    // from 40 onward, with no end.
+                                    if (time < 10)
                                     {
                                         info[4] = 0;
                                     }
-                                    else if (time < SCR_IDLE)
+                                    else if (time < 20)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_SET_QUEUE)
+                                    else if (time < 30)
                                     {
                                         info[4] = 2;
                                     }
-                                    else if (time < SCR_REGI)
+                                    else if (time < 40)
                                     {
                                         info[4] = 3;
                                     }
                                     else
                                     {
-                                        info[4] = 4 + (time - SCR_REGI) / SCR_PICK % 2;
+                                        info[4] = 4 + (time - 40) / 10 % 2;
                                     }
                                 }
                                 break;
@@ -556,11 +556,11 @@ namespace game
                                     {
                                         info[3] = 8;
                                     }
-                                    else if (script[1] < SCR_PICK)
+                                    else if (script[1] < 10)
                                     {
                                         info[3] = 88;
                                     }
-                                    else if (script[1] < (script[2] - SCR_IDLE) / 3 * 3)
+                                    else if (script[1] < (script[2] - 20) / 3 * 3)
                                     {
                                         info[3] = 88;
                                         info[4] = script[1] / 3 % apdat_.resBody_.seb[88].GetMaxFrame();
@@ -579,7 +579,7 @@ namespace game
                                     time = script[1];
                                     // Three rounds of frames 0, 8 and 9 start at 0, 70 and 120.
                                     // From 140 the frame is 0.
-                                    if (time < SCR_IDLE)
+                                    if (time < 20)
                                     {
                                         info[4] = 0;
                                     }
@@ -587,7 +587,7 @@ namespace game
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_REGI)
+                                    else if (time < 40)
                                     {
                                         info[4] = 9;
                                     }
@@ -635,11 +635,11 @@ namespace game
                                 {
                                     info[4] = 0;
                                     time = script[1];
-                                    // For SCR_PICK ticks starting at SCR_REGI, the body switches
-                                    // to the unrotated SCR_CHARA_STATE.
-                                    if (SCR_REGI <= time && time < SCR_REGI + SCR_PICK)
+                                    // For 10 ticks starting at 40, the body switches
+                                    // to the unrotated body 14.
+                                    if (40 <= time && time < 40 + 10)
                                     {
-                                        info[3] = SCR_CHARA_STATE;
+                                        info[3] = 14;
                                     }
                                 }
                                 break;
@@ -648,37 +648,37 @@ namespace game
                             {
                                 if (scriptId == SCR_VISIT)
                                 {
-                                    // The default here is the unrotated body SCR_PICK. Before tick
+                                    // The default here is the unrotated body 10. Before tick
                                     // 5 and from 85 on it is body 6. The bands in between only
                                     // toggle frames 1 and 8. The clock is the script time set
                                     // above.
-                                    info[3] = SCR_PICK;
+                                    info[3] = 10;
                                     info[4] = 0;
                                     if (time < 5)
                                     {
                                         info[3] = 6;
                                     }
-                                    else if (time < SCR_PICK)
+                                    else if (time < 10)
                                     {
-                                        info[3] = SCR_PICK;
+                                        info[3] = 10;
                                     }
-                                    else if (time < SCR_FLAG_ON)
-                                    {
-                                        info[4] = 1;
-                                    }
-                                    else if (time < SCR_SET_VISIT_NODE)
-                                    {
-                                        info[4] = 8;
-                                    }
-                                    else if (time < SCR_GET_PLATE)
+                                    else if (time < 17)
                                     {
                                         info[4] = 1;
                                     }
-                                    else if (time < SCR_PLACE_SUSHI)
+                                    else if (time < 24)
                                     {
                                         info[4] = 8;
                                     }
-                                    else if (time < SCR_SHOPOUT)
+                                    else if (time < 31)
+                                    {
+                                        info[4] = 1;
+                                    }
+                                    else if (time < 38)
+                                    {
+                                        info[4] = 8;
+                                    }
+                                    else if (time < 45)
                                     {
                                         info[4] = 1;
                                     }
@@ -704,7 +704,7 @@ namespace game
                                     }
                                     else if (time < 85)
                                     {
-                                        info[3] = SCR_PICK;
+                                        info[3] = 10;
                                     }
                                     else
                                     {
@@ -717,7 +717,7 @@ namespace game
                             {
                                 // Needs at least five script entries. The window runs from 4 ticks
                                 // before to 6 ticks after script[4], both ends included.
-                                if (modelId == SCR_NODE_QUEUE)
+                                if (modelId == 28)
                                 {
                                     if (scriptId == SCR_VISIT)
                                     {
@@ -725,12 +725,12 @@ namespace game
                                         int startTime = script[4];
                                         if (startTime - 4 <= time && time <= startTime + 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                     }
                                 }
-                                else if (modelId == SCR_NODE_QUEUE + 1 || modelId == SCR_NODE_QUEUE + 2)
+                                else if (modelId == 28 + 1 || modelId == 28 + 2)
                                 {
                                     if (scriptId == SCR_VISIT)
                                     {
@@ -738,10 +738,10 @@ namespace game
                                         int startTime = script[4];
                                         if (TEST)
                                         {
-                                            if (time >= SCR_SET_VISIT)
+                                            if (time >= 50)
                                             {
                                                 info[3] = 0;
-                                                info[4] = SCR_FLAG_OFF;
+                                                info[4] = 18;
                                             }
                                             else
                                             {
@@ -749,14 +749,14 @@ namespace game
                                                 info[4] = time % apdat_.resBody_.seb[0].GetMaxFrame();
                                             }
                                         }
-                                        else if (startTime <= time && time <= startTime + SCR_PICK)
+                                        else if (startTime <= time && time <= startTime + 10)
                                         {
-                                            info[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
                                             info[4] = 0;
                                         }
                                     }
                                 }
-                                else if (modelId == SCR_CHARA_STATE)
+                                else if (modelId == 14)
                                 {
                                     info[4] = 3;
                                     time %= 220;
@@ -775,7 +775,7 @@ namespace game
                                         {
                                             info[4] = 6;
                                         }
-                                        else if (time < SCR_IDLE)
+                                        else if (time < 20)
                                         {
                                             info[4] = 5;
                                         }
@@ -783,15 +783,15 @@ namespace game
                                         {
                                             info[4] = 4;
                                         }
-                                        else if (time < SCR_COOK_SUSHI)
+                                        else if (time < 36)
                                         {
                                             info[4] = 5;
                                         }
-                                        else if (time < SCR_SHOPIN)
+                                        else if (time < 44)
                                         {
                                             info[4] = 6;
                                         }
-                                        else if (time < SCR_TRIAL_COOK)
+                                        else if (time < 48)
                                         {
                                             info[4] = 5;
                                         }
@@ -799,7 +799,7 @@ namespace game
                                         {
                                             info[4] = 4;
                                         }
-                                        else if (time < FLAG_SEAT_OFF)
+                                        else if (time < 64)
                                         {
                                             info[4] = 5;
                                         }
@@ -836,7 +836,7 @@ namespace game
                 }
                 else if (this.state_ == 5)
                 {
-                    int rotateBody = apdat_.GetRotateBody(SCR_PICK, (int)this.dir_);
+                    int rotateBody = apdat_.GetRotateBody(10, (int)this.dir_);
                     info[3] = rotateBody;
                     info[6] += -6;
                     info[4] = 0;
@@ -861,12 +861,12 @@ namespace game
                 {
                     info[3] = apdat_.GetRotateBody(78, (int)this.dir_);
                     info[4] = 0;
-                    // After SCR_IDLE frames, the frame loops every SCR_NODE_QUEUE frames as 1, 2,
+                    // After 20 frames, the frame loops every 28 frames as 1, 2,
                     // 3 and then back to 2.
-                    if (this.frame_ >= SCR_IDLE)
+                    if (this.frame_ >= 20)
                     {
-                        int loop = (this.frame_ - SCR_IDLE) % SCR_NODE_QUEUE;
-                        if (loop < SCR_QUEUE)
+                        int loop = (this.frame_ - 20) % 28;
+                        if (loop < 12)
                         {
                             info[4] = 1;
                         }
@@ -874,7 +874,7 @@ namespace game
                         {
                             info[4] = 2;
                         }
-                        else if (loop < SCR_SET_VISIT_NODE)
+                        else if (loop < 24)
                         {
                             info[4] = 3;
                         }
@@ -901,7 +901,7 @@ namespace game
                     }
                     else
                     {
-                        info[3] = apdat_.GetRotateBody(SCR_STANDUP_SEAT, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(51, (int)this.dir_);
                         info[4] = 2 + this.frame_ / 8 % 2;
                     }
                     // The bubble needs both a trial room and a trial recipe. It is placed at the
@@ -911,9 +911,9 @@ namespace game
                         int[] bubble = this.AddPaintInfo();
                         MapChip roomChip = this.trialRoom_.mapchip_;
                         bubble[0] = 9;
-                        bubble[2] = this.trialRoom_.mapchip_.GetDepth(SCR_ACTION);
-                        bubble[5] = offsetX + roomChip.drawX_ + SCR_REGI - 2;
-                        bubble[6] = offsetY + roomChip.drawY_ + SCR_IDLE + 1 - SCR_PUT - 7;
+                        bubble[2] = this.trialRoom_.mapchip_.GetDepth(22);
+                        bubble[5] = offsetX + roomChip.drawX_ + 40 - 2;
+                        bubble[6] = offsetY + roomChip.drawY_ + 20 + 1 - 11 - 7;
                         // Once the opening window is over, or when no trial-cook script runs, the
                         // bubble becomes kind 3 with id 9 at frame 0. A time of -1 counts as over.
                         if (scriptId != SCR_TRIAL_COOK || scriptTime == -1 || scriptTime > 8)
@@ -933,9 +933,9 @@ namespace game
                     case 25:
                     {
                         // When script[3] is 0 or more, it drives the frame: 0 gives 1, 1 or 2
-                        // gives 2, and 3 or more gives 1. Otherwise the frame blinks to SCR_PICK
-                        // for part of each cycle. The cycle is SCR_IDLE ticks once script[1]
-                        // reaches ATM_MIN, and SCR_SET_VISIT ticks before that.
+                        // gives 2, and 3 or more gives 1. Otherwise the frame blinks to 10
+                        // for part of each cycle. The cycle is 20 ticks once script[1]
+                        // reaches 1000, and 50 ticks before that.
                         if (script[3] >= 0)
                         {
                             if (script[3] == 0)
@@ -951,20 +951,20 @@ namespace game
                                 info[4] = 1;
                             }
                         }
-                        else if (script[1] >= ATM_MIN)
+                        else if (script[1] >= 1000)
                         {
-                            if (script[1] % SCR_IDLE < SCR_PICK)
+                            if (script[1] % 20 < 10)
                             {
-                                info[4] = SCR_PICK;
+                                info[4] = 10;
                             }
                             else
                             {
                                 info[4] = 0;
                             }
                         }
-                        else if (script[1] % SCR_SET_VISIT < 25)
+                        else if (script[1] % 50 < 25)
                         {
-                            info[4] = SCR_PICK;
+                            info[4] = 10;
                         }
                         else
                         {
@@ -992,13 +992,13 @@ namespace game
                     }
                     case 32:
                     {
-                        info[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(18, (int)this.dir_);
                         info[4] = 3;
                         // A character with no tea served yet uses the longer timings. In both
                         // timings the frame settles on 3 after the last band.
                         if (this.teaCount_ == 0)
                         {
-                            if (scriptTime < SCR_EVENT)
+                            if (scriptTime < 15)
                             {
                                 info[4] = 1;
                             }
@@ -1011,15 +1011,15 @@ namespace game
                                 info[4] = 2;
                             }
                         }
-                        else if (scriptTime < SCR_PICK)
+                        else if (scriptTime < 10)
                         {
                             info[4] = 1;
                         }
-                        else if (scriptTime < SCR_REGI)
+                        else if (scriptTime < 40)
                         {
                             info[4] = 0;
                         }
-                        else if (scriptTime < SCR_SET_VISIT)
+                        else if (scriptTime < 50)
                         {
                             info[4] = 2;
                         }
@@ -1027,7 +1027,7 @@ namespace game
                     }
                     case 33:
                     {
-                        info[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(18, (int)this.dir_);
                         info[4] = 3;
                         // mealMode_ selects one of three timings. For any other mode, and after
                         // the last band, the frame stays 3.
@@ -1041,33 +1041,33 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_REGI)
+                            else if (scriptTime < 40)
                             {
                                 info[4] = 2;
                             }
                         }
                         else if (this.mealMode_ == 1)
                         {
-                            if (scriptTime < SCR_PICK)
+                            if (scriptTime < 10)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_REGI)
+                            else if (scriptTime < 40)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_SET_VISIT)
+                            else if (scriptTime < 50)
                             {
                                 info[4] = 2;
                             }
                         }
                         else if (this.mealMode_ == 2)
                         {
-                            if (scriptTime < SCR_QUEUE)
+                            if (scriptTime < 12)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_TRIAL_COOK)
+                            else if (scriptTime < 48)
                             {
                                 info[4] = 0;
                             }
@@ -1080,7 +1080,7 @@ namespace game
                     }
                     case 34:
                     {
-                        info[3] = apdat_.GetRotateBody(SCR_ACTION, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(22, (int)this.dir_);
                         // info[4] is not reset here. If mealMode_ is outside 0 to 2, or time is
                         // past the last band, the frame chosen earlier is kept and wrapped to this
                         // body.
@@ -1090,23 +1090,23 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_QUEUE)
+                            else if (scriptTime < 12)
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < SCR_SCRIPT_BIND)
+                            else if (scriptTime < 21)
                             {
                                 info[4] = 4;
                             }
-                            else if (scriptTime < SCR_SET_QUEUE)
+                            else if (scriptTime < 30)
                             {
                                 info[4] = 5;
                             }
-                            else if (scriptTime < SCR_RECEIPT)
+                            else if (scriptTime < 39)
                             {
                                 info[4] = 4;
                             }
-                            else if (scriptTime < SCR_TRIAL_COOK)
+                            else if (scriptTime < 48)
                             {
                                 info[4] = 5;
                             }
@@ -1137,11 +1137,11 @@ namespace game
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < SCR_NODE_QUEUE)
+                            else if (scriptTime < 28)
                             {
                                 info[4] = 4;
                             }
-                            else if (scriptTime < SCR_REGI)
+                            else if (scriptTime < 40)
                             {
                                 info[4] = 5;
                             }
@@ -1149,7 +1149,7 @@ namespace game
                             {
                                 info[4] = 4;
                             }
-                            else if (scriptTime < FLAG_SEAT_OFF)
+                            else if (scriptTime < 64)
                             {
                                 info[4] = 5;
                             }
@@ -1180,19 +1180,19 @@ namespace game
                         }
                         else if (this.mealMode_ == 2)
                         {
-                            if (scriptTime < SCR_PICK)
+                            if (scriptTime < 10)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_IDLE)
+                            else if (scriptTime < 20)
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < SCR_EAT_DESSERT)
+                            else if (scriptTime < 35)
                             {
                                 info[4] = 4;
                             }
-                            else if (scriptTime < SCR_SET_VISIT)
+                            else if (scriptTime < 50)
                             {
                                 info[4] = 5;
                             }
@@ -1233,7 +1233,7 @@ namespace game
                     }
                     case 35:
                     {
-                        info[3] = apdat_.GetRotateBody(SCR_SET_NODE_ARG, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(26, (int)this.dir_);
                         info[4] = 0;
                         // Each meal mode repeats frames 0, 1 and 2. Mode 0 uses mostly 17-tick
                         // rounds, mode 1 24-tick rounds, and mode 2 32-tick rounds. Past the last
@@ -1244,15 +1244,15 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_EVENT)
+                            else if (scriptTime < 15)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_CLEAR_QUEUE)
+                            else if (scriptTime < 19)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_VISIT)
+                            else if (scriptTime < 23)
                             {
                                 info[4] = 2;
                             }
@@ -1260,15 +1260,15 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_COOK_SUSHI)
+                            else if (scriptTime < 36)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_REGI)
+                            else if (scriptTime < 40)
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < SCR_WAKEUP)
+                            else if (scriptTime < 49)
                             {
                                 info[4] = 0;
                             }
@@ -1323,23 +1323,23 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_FLAG_OFF)
+                            else if (scriptTime < 18)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_SET_VISIT_NODE)
+                            else if (scriptTime < 24)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_SET_QUEUE)
+                            else if (scriptTime < 30)
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < SCR_CHANGE_MEALMODE)
+                            else if (scriptTime < 42)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_TRIAL_COOK)
+                            else if (scriptTime < 48)
                             {
                                 info[4] = 1;
                             }
@@ -1402,15 +1402,15 @@ namespace game
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_ACTION)
+                            else if (scriptTime < 22)
                             {
                                 info[4] = 0;
                             }
-                            else if (scriptTime < SCR_SET_QUEUE)
+                            else if (scriptTime < 30)
                             {
                                 info[4] = 1;
                             }
-                            else if (scriptTime < SCR_PLACE_SUSHI)
+                            else if (scriptTime < 38)
                             {
                                 info[4] = 2;
                             }
@@ -1480,9 +1480,9 @@ namespace game
                     case 36:
                     {
                         int cookTime = this.cookTime_;
-                        int cookBody = SCR_SET_VISIT;
+                        int cookBody = 50;
                         // Needs makeRecipe_ set. Its cook type picks the body: 54 when check 4
-                        // passes, SCR_SET_VISIT otherwise.
+                        // passes, 50 otherwise.
                         if (apdat_.cookTypeData_[this.makeRecipe_.cookType_].Check(4))
                         {
                             cookBody = 54;
@@ -1513,7 +1513,7 @@ namespace game
                                 }
                                 // Drawing the dish needs visit_ and workshop_ to be set. The dish
                                 // sits 10 px across and 5 px down per DIRECT4 step of the visit's
-                                // rotation, then SCR_PICK higher.
+                                // rotation, then 10 higher.
                                 if (this.sushi_ != null)
                                 {
                                     int[] dish = this.AddPaintInfo();
@@ -1523,11 +1523,11 @@ namespace game
                                     dish[5] = info[5];
                                     dish[6] = info[6];
                                     dish[5] += 5 * AppData.DIRECT4[rotateDirect][0] * 2;
-                                    dish[6] += 5 * AppData.DIRECT4[rotateDirect][1] * 1 - SCR_PICK;
-                                    // Workshop model SCR_FLAG_ON sets its own dish spot from the
+                                    dish[6] += 5 * AppData.DIRECT4[rotateDirect][1] * 1 - 10;
+                                    // Workshop model 17 sets its own dish spot from the
                                     // anchor of its current sprite, which replaces the
                                     // direction-based position.
-                                    if (this.workshop_.model_.id_ == SCR_FLAG_ON)
+                                    if (this.workshop_.model_.id_ == 17)
                                     {
                                         kairo.unity.ui.Seb workSeb = this.workshop_.model_.GetSeb();
                                         int[] workSprite = workSeb.GetSprite(this.workshop_.frame_, 0);
@@ -1535,7 +1535,7 @@ namespace game
                                         dish[6] = this.workshop_.mapchip_.drawY_ + workSprite[7] + offsetY;
                                     }
                                     // Rotations 1 and 2 move the dish 4000 up the depth order; all
-                                    // other rotations move it ATM_MIN down.
+                                    // other rotations move it 1000 down.
                                     if (rotateDirect == 1)
                                     {
                                         dish[2] += 4000;
@@ -1546,7 +1546,7 @@ namespace game
                                     }
                                     else
                                     {
-                                        dish[2] -= ATM_MIN;
+                                        dish[2] -= 1000;
                                     }
                                 }
                             }
@@ -1556,7 +1556,7 @@ namespace game
                     case 37:
                     {
                         // A time of -1 shows rotated body 6. Otherwise the character uses body
-                        // SCR_SET_QUEUE with 20000 extra depth, at frame 0 for the first step
+                        // 30 with 20000 extra depth, at frame 0 for the first step
                         // ticks and frame 1 after.
                         if (scriptTime == -1)
                         {
@@ -1566,13 +1566,13 @@ namespace game
                         else
                         {
                             int step = 2;
-                            // The SCR_FLAG_ON workshop triples the opening step, from 2 ticks to
+                            // The model-17 workshop triples the opening step, from 2 ticks to
                             // 6.
-                            if (this.workshop_ != null && this.workshop_.model_.id_ == SCR_FLAG_ON)
+                            if (this.workshop_ != null && this.workshop_.model_.id_ == 17)
                             {
                                 step *= 3;
                             }
-                            info[3] = apdat_.GetRotateBody(SCR_SET_QUEUE, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(30, (int)this.dir_);
                             info[4] = 1;
                             info[2] += 20000;
                             if (scriptTime < 0)
@@ -1617,27 +1617,27 @@ namespace game
                             plate[6] = info[6];
                             if (rotate == 0)
                             {
-                                plate[5] += SCR_PUT;
+                                plate[5] += 11;
                                 plate[6] += -16;
-                                plate[2] -= SCR_PICK;
+                                plate[2] -= 10;
                             }
                             else if (rotate == 1)
                             {
                                 plate[5] += -9;
                                 plate[6] += -13;
-                                plate[2] += SCR_PICK;
+                                plate[2] += 10;
                             }
                             else if (rotate == 2)
                             {
                                 plate[5] += -11;
                                 plate[6] += -13;
-                                plate[2] += SCR_PICK;
+                                plate[2] += 10;
                             }
                             else if (rotate == 3)
                             {
-                                plate[5] += SCR_PICK;
+                                plate[5] += 10;
                                 plate[6] += -16;
-                                plate[2] -= SCR_PICK;
+                                plate[2] -= 10;
                             }
                         }
                         break;
@@ -1646,50 +1646,50 @@ namespace game
                     {
                         info[4] = 0;
                         // Empty bands keep the body chosen earlier. For type 0 the body switches
-                        // between SCR_EAT_DESSERT and SCR_EVENT. For other types, limit
-                        // accumulates and rotated body SCR_FLAG_ON is shown in two bands.
+                        // between 35 and 15. For other types, limit
+                        // accumulates and rotated body 17 is shown in two bands.
                         if (this.type_ == 0)
                         {
                             if (scriptTime < 5)
                             {
                             }
-                            else if (scriptTime < SCR_EVENT)
+                            else if (scriptTime < 15)
                             {
-                                info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
                             }
-                            else if (scriptTime < SCR_IDLE)
-                            {
-                            }
-                            else if (scriptTime < SCR_SET_QUEUE)
-                            {
-                                info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
-                            }
-                            else if (scriptTime < SCR_EAT_DESSERT)
+                            else if (scriptTime < 20)
                             {
                             }
-                            else if (scriptTime < SCR_SHOPOUT_START)
+                            else if (scriptTime < 30)
                             {
-                                info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                            }
+                            else if (scriptTime < 35)
+                            {
+                            }
+                            else if (scriptTime < 47)
+                            {
+                                info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
                             }
                         }
                         else
                         {
-                            int limit = SCR_PICK;
+                            int limit = 10;
                             if (scriptTime < limit)
                             {
                             }
-                            else if (scriptTime < (limit += SCR_IDLE))
+                            else if (scriptTime < (limit += 20))
                             {
-                                info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 // Frames 0 and 1 alternate every 4 ticks.
                                 info[4] = scriptTime / 4 % 2;
                             }
-                            else if (scriptTime < (limit += SCR_SCRIPT_BIND))
+                            else if (scriptTime < (limit += 21))
                             {
                             }
-                            else if (scriptTime < (limit += SCR_PICK))
+                            else if (scriptTime < (limit += 10))
                             {
-                                info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 info[4] = 1;
                             }
                         }
@@ -1702,53 +1702,53 @@ namespace game
                             // The earlier body is saved first so that some bands can return to it
                             // after this case overrides it.
                             int prevBody = info[3];
-                            info[3] = apdat_.GetRotateBody(SCR_PLACE_SUSHI, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(38, (int)this.dir_);
                             info[4] = 0;
                             // Needs at least three script entries. script[2] picks one of three
-                            // timings; any other value leaves body SCR_PLACE_SUSHI at frame 0.
+                            // timings; any other value leaves body 38 at frame 0.
                             if (script[2] == 0)
                             {
                                 if (scriptTime < 8)
                                 {
                                     info[3] = prevBody;
                                 }
-                                else if (scriptTime < SCR_FLAG_OFF)
+                                else if (scriptTime < 18)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
                                 }
-                                else if (scriptTime < SCR_START_NODE_QUEUE)
+                                else if (scriptTime < 27)
                                 {
                                     info[3] = prevBody;
                                 }
-                                else if (scriptTime < SCR_SET_QUEUE)
+                                else if (scriptTime < 30)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_DRINK)
+                                else if (scriptTime < 33)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_COOK_SUSHI)
+                                else if (scriptTime < 36)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_RECEIPT)
+                                else if (scriptTime < 39)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_CHANGE_MEALMODE)
+                                else if (scriptTime < 42)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_SHOPOUT)
+                                else if (scriptTime < 45)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_TRIAL_COOK)
+                                else if (scriptTime < 48)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_STANDUP_SEAT)
+                                else if (scriptTime < 51)
                                 {
                                     info[4] = 1;
                                 }
@@ -1758,7 +1758,7 @@ namespace game
                                 }
                                 else if (scriptTime < 70)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
                                 }
                                 else if (scriptTime < 75)
                                 {
@@ -1766,7 +1766,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1775,45 +1775,45 @@ namespace game
                                 {
                                     info[3] = prevBody;
                                 }
-                                else if (scriptTime < SCR_FLAG_OFF)
+                                else if (scriptTime < 18)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
                                 }
-                                else if (scriptTime < SCR_START_NODE_QUEUE)
+                                else if (scriptTime < 27)
                                 {
                                     info[3] = prevBody;
                                 }
-                                else if (scriptTime < SCR_HEAD_DIR)
+                                else if (scriptTime < 29)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_GET_PLATE)
+                                else if (scriptTime < 31)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_DRINK)
+                                else if (scriptTime < 33)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_EAT_DESSERT)
+                                else if (scriptTime < 35)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_PROVIDE_SUSHI)
+                                else if (scriptTime < 37)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_RECEIPT)
+                                else if (scriptTime < 39)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_SHOPOUT)
+                                else if (scriptTime < 45)
                                 {
                                     info[3] = prevBody;
                                 }
                                 else if (scriptTime < 55)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
                                 }
                                 else if (scriptTime < 60)
                                 {
@@ -1821,7 +1821,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
@@ -1838,52 +1838,52 @@ namespace game
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_PUT)
+                                else if (scriptTime < 11)
                                 {
                                     info[4] = 0;
                                 }
-                                else if (scriptTime < SCR_RETURN)
+                                else if (scriptTime < 13)
                                 {
                                     info[4] = 1;
                                 }
-                                else if (scriptTime < SCR_IDLE)
+                                else if (scriptTime < 20)
                                 {
                                     info[3] = prevBody;
                                 }
-                                else if (scriptTime < SCR_SET_QUEUE)
+                                else if (scriptTime < 30)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EVENT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
                                 }
-                                else if (scriptTime < SCR_EAT_DESSERT)
+                                else if (scriptTime < 35)
                                 {
                                     info[3] = prevBody;
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
                                 }
                             }
                         }
                         else
                         {
                             // For other types the frame is fixed at 0. Empty bands keep the
-                            // earlier body, and set bands show rotated body SCR_FLAG_ON.
+                            // earlier body, and set bands show rotated body 17.
                             info[4] = 0;
                             if (script[2] == 0)
                             {
                                 if (scriptTime < 5)
                                 {
                                 }
-                                else if (scriptTime < SCR_EVENT)
+                                else if (scriptTime < 15)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 }
                                 else if (scriptTime < 58)
                                 {
                                 }
                                 else if (scriptTime < 68)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1891,26 +1891,26 @@ namespace game
                                 if (scriptTime < 5)
                                 {
                                 }
-                                else if (scriptTime < SCR_EVENT)
+                                else if (scriptTime < 15)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 }
-                                else if (scriptTime < SCR_CLEAR_SEAT)
+                                else if (scriptTime < 43)
                                 {
                                 }
                                 else if (scriptTime < 53)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
                             {
-                                if (scriptTime < SCR_CLEAR_QUEUE)
+                                if (scriptTime < 19)
                                 {
                                 }
-                                else if (scriptTime < SCR_HEAD_DIR)
+                                else if (scriptTime < 29)
                                 {
-                                    info[3] = apdat_.GetRotateBody(SCR_FLAG_ON, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
                                 }
                             }
                         }
@@ -1976,13 +1976,13 @@ namespace game
                     break;
                 }
             }
-            // No item is drawn for sushi states 0, 4 and 5. By default the item sits ATM_MIN below
+            // No item is drawn for sushi states 0, 4 and 5. By default the item sits 1000 below
             // the body in depth.
             if (this.sushi_ != null && this.sushi_.state_ != 0 && this.sushi_.state_ != 5 && this.sushi_.state_ != 4)
             {
                 int[] item = this.AddPaintInfo();
                 item[0] = 9;
-                item[2] = info[2] - ATM_MIN;
+                item[2] = info[2] - 1000;
                 int itemOffsetX = 0;
                 int itemOffsetY = 0;
                 if (this.sushi_.state_ == 1)
@@ -1993,12 +1993,12 @@ namespace game
                     {
                         if (info[4] == 1)
                         {
-                            itemOffsetX = SCR_CHARA_STATE;
+                            itemOffsetX = 14;
                             itemOffsetY = -13;
                         }
                         else if (info[4] == 2)
                         {
-                            itemOffsetX = SCR_CHARA_STATE;
+                            itemOffsetX = 14;
                             itemOffsetY = -17;
                         }
                     }
@@ -2032,12 +2032,12 @@ namespace game
                     {
                         if (info[4] == 1)
                         {
-                            itemOffsetX = SCR_QUEUE;
+                            itemOffsetX = 12;
                             itemOffsetY = -8;
                         }
                         else if (info[4] == 2)
                         {
-                            itemOffsetX = SCR_EVENT;
+                            itemOffsetX = 15;
                             itemOffsetY = -4;
                         }
                     }
@@ -2049,13 +2049,13 @@ namespace game
                     if (info[4] == 2)
                     {
                         int[] laneSprite = apdat_.resLane_.seb[0].GetSprite(this.visit_.frame_, 0);
-                        item[2] = this.visit_.mapchip_.GetDepth(laneSprite[7]) + ATM_MIN + (topY + itemOffsetY) - this.visit_.mapchip_.drawY_;
+                        item[2] = this.visit_.mapchip_.GetDepth(laneSprite[7]) + 1000 + (topY + itemOffsetY) - this.visit_.mapchip_.drawY_;
                     }
                 }
                 else if (this.sushi_.state_ == 3)
                 {
                     // Like the cooking dish, the item position and depth side follow the visit's
-                    // rotation. Rotations 1 and 2 add SCR_PICK to the depth, and rotations 0 and 3
+                    // rotation. Rotations 1 and 2 add 10 to the depth, and rotations 0 and 3
                     // subtract it.
                     int rotateDirect = this.visit_.GetRotateDirect();
                     item[2] = info[2];
@@ -2065,25 +2065,25 @@ namespace game
                     {
                         item[5] += 3;
                         item[6] += -10;
-                        item[2] += SCR_PICK;
+                        item[2] += 10;
                     }
                     else if (rotateDirect == 2)
                     {
                         item[5] += -15;
                         item[6] += -11;
-                        item[2] += SCR_PICK;
+                        item[2] += 10;
                     }
                     else if (rotateDirect == 0)
                     {
-                        item[5] += SCR_QUEUE;
+                        item[5] += 12;
                         item[6] += -17;
-                        item[2] -= SCR_PICK;
+                        item[2] -= 10;
                     }
                     else if (rotateDirect == 3)
                     {
                         item[5] += -10;
                         item[6] += -22;
-                        item[2] -= SCR_PICK;
+                        item[2] -= 10;
                     }
                 }
                 else
@@ -2101,7 +2101,7 @@ namespace game
                     item[5] = info[5] + itemOffsetX;
                     // y starts from drawY, not info[6], so node and seat shifts do not move this
                     // item.
-                    item[6] = drawY + offsetY + itemOffsetY - SCR_PICK;
+                    item[6] = drawY + offsetY + itemOffsetY - 10;
                 }
             }
         }
