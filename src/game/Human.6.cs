@@ -848,12 +848,12 @@ namespace game
 			int exitXi = nowPos[0];
 			int exitYi = nowPos[1];
 			MapChip returnChip = null;
-			// On a lot that has SCR_FLAG_OFF models, the walk starts at the first linked building
+			// On a lot that has entrance (model 18) chips, the walk starts at the first linked building
 			// reachable by DFS.
-			if (apdat_.map_.CheckLot(nowPos[0], nowPos[1]) && apdat_.map_.modelTable_[SCR_FLAG_OFF].elementCount > 0)
+			if (apdat_.map_.CheckLot(nowPos[0], nowPos[1]) && apdat_.map_.modelTable_[18].elementCount > 0)
 			{
 				RouteNode[][] nodeMap = apdat_.map_.GetRouteMapDFS(nowPos[0], nowPos[1]);
-				MapChip[] returns = apdat_.AdjustLinkedBuildings(apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[SCR_FLAG_OFF]), nodeMap, false);
+				MapChip[] returns = apdat_.AdjustLinkedBuildings(apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[18]), nodeMap, false);
 				if (returns.Length > 0)
 				{
 					returnChip = returns[0];

@@ -142,16 +142,16 @@ namespace game {
 			int my = y - chips[0].drawY_;
 			// Converts the offset inside the chip into a 3x3 node, clamped to 0..2. The +1 shifts
 			// it into the current chip's block of the 5x5 grid.
-			int startX = AppData.Clamp((mx + my * SCR_SET_QUEUE / SCR_EVENT - SCR_SET_QUEUE) * 3 / 60, 0, 2) + 1;
-			int startY = AppData.Clamp((my - mx * SCR_EVENT / SCR_SET_QUEUE + SCR_EVENT) * 3 / SCR_SET_QUEUE, 0, 2) + 1;
+			int startX = AppData.Clamp((mx + my * 30 / 15 - 30) * 3 / 60, 0, 2) + 1;
+			int startY = AppData.Clamp((my - mx * 15 / 30 + 15) * 3 / 30, 0, 2) + 1;
 			evadeRouteMap_[startY][startX].cost_ = 0;
 			evadeRouteMap_[startY][startX].hcost_ = 0;
 			evadeQueueIndex_ = 0;
 			evadeQueue_[evadeQueueIndex_] = evadeRouteMap_[startY][startX];
 			evadeQueueSize_ = 1;
 			//避けれるなら１マス移動、そうでなければ回避不可時の移動コスト分移動
-			int moveCost = SCR_PICK;
-			int eMoveCost = ATM_MIN;
+			int moveCost = 10;
+			int eMoveCost = 1000;
 			RouteNode goalNode = null;
 			// evadeQueue_ is a circular buffer kept sorted by ascending cost, so the head is
 			// always the cheapest node. Bit 2 stops a node from being queued twice, so the queue
@@ -236,9 +236,9 @@ namespace game {
 				int[] point = GetMovePoint();
 				// Turns the node (x, y) back into isometric screen coordinates relative to the
 				// current chip's draw origin.
-				point[0] = SCR_SET_QUEUE + goalNode.x_ * SCR_PICK - goalNode.y_ * SCR_PICK;
+				point[0] = 30 + goalNode.x_ * 10 - goalNode.y_ * 10;
 				point[1] = goalNode.y_ * 5 + goalNode.x_ * 5 + 5;
-				point[0] += chips[0].drawX_ - SCR_PICK + SCR_PICK;
+				point[0] += chips[0].drawX_ - 10 + 10;
 				point[1] += chips[0].drawY_ - 5 - 5;
 				move.InsertElementAt(point, 0);
 				
@@ -575,7 +575,7 @@ namespace game {
 		}
 		/// <summary>
 		/// Plans a walk toward chip (xi, yi). The target can move to the lowest reachable chip, or
-		/// for an SCR_RETURN model, to the reachable neighbour it faces. queueDirection_ records
+		/// for the register (model 13), to the reachable neighbour it faces. queueDirection_ records
 		/// which side of the target the approach comes from.
 		/// </summary>
 		public void SetQueue(int type, int xi, int yi, int offset, int waitTime, int startXi, int startYi) {
@@ -605,7 +605,7 @@ namespace game {
 			goalNode = apdat_.GetNearNeighborNode(rnodes, xi, yi, -1);
 			// Prefers the neighbour in the chip's rotate direction, but only if that neighbour has
 			// a route cost and the search reached it (fromX_ != -1).
-			if (m.id_ == SCR_RETURN && mc != null) {
+			if (m.id_ == 13 && mc != null) {
 				int dir = mc.GetRotateDirect();
 				short costp = mc.neighborRouteCost_[0][dir];
 				if (costp >= 0) {
@@ -668,16 +668,16 @@ namespace game {
 					if (mc.GetModelType() == 3) {
 						int frame = chips[yi][xi].GetFrame();
 						if (frame == 1) {	//右向き
-							center[0] += SCR_PICK;
+							center[0] += 10;
 							center[1] += 5;
 						} else if (frame == 0) {	//左向き
-							center[0] -= SCR_PICK;
+							center[0] -= 10;
 							center[1] += 5;
 						} else if (frame == 2) {	//後ろ向き
-							center[0] -= SCR_PICK;
+							center[0] -= 10;
 							center[1] -= 5;
 						} else if (frame == 3) {	//前向き
-							center[0] += SCR_PICK;
+							center[0] += 10;
 							center[1] -= 5;
 						}
 					}
@@ -689,13 +689,13 @@ namespace game {
 						int ofy = relOffset[1] * 3;
 						int mx = center[0] - mc.drawX_;
 						int my = center[1] - mc.drawY_;
-						int adjustedX = AppData.Clamp((mx + my * SCR_SET_QUEUE / SCR_EVENT - SCR_SET_QUEUE) * 3 / 60, 0, 2);
-						int adjustedY = AppData.Clamp((my - mx * SCR_EVENT / SCR_SET_QUEUE + SCR_EVENT) * 3 / SCR_SET_QUEUE, 0, 2);
+						int adjustedX = AppData.Clamp((mx + my * 30 / 15 - 30) * 3 / 60, 0, 2);
+						int adjustedY = AppData.Clamp((my - mx * 15 / 30 + 15) * 3 / 30, 0, 2);
 						// If the goal point lands on a node to avoid, it is moved toward the
 						// target chip by the chip offset, clamped to 0..2, and recomputed as the
 						// centre of that node.
 						if (evmap[ofy + adjustedY][ofx + adjustedX] == 0) {
-							int ATM = SCR_PICK;
+							int ATM = 10;
 							int gg = 5;
 							int ofChipX = xi - mc.xi_;
 							int ofChipY = yi - mc.yi_;
@@ -703,7 +703,7 @@ namespace game {
 							adjustedX = AppData.Clamp(adjustedX + ofChipX, 0, 2);
 							adjustedY = AppData.Clamp(adjustedY + ofChipY, 0, 2);
 							
-							center[0] = mc.drawX_ + SCR_SET_QUEUE + adjustedX * ATM - adjustedY * ATM;
+							center[0] = mc.drawX_ + 30 + adjustedX * ATM - adjustedY * ATM;
 							center[1] = mc.drawY_ + gg + adjustedX * gg + adjustedY * gg;
 						}
 					}
