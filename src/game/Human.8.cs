@@ -192,8 +192,8 @@ namespace game
 
         /// <summary>
         /// Scales the charge by affinity, and by 150% for special guests. The charge as a share of
-        /// the guest's money is then softened twice, halving the excess above SCR_REGI and then
-        /// above 80. The result is rounded down to a multiple of SCR_PICK and clamped between the
+        /// the guest's money is then softened twice, halving the excess above 40 and then
+        /// above 80. The result is rounded down to a multiple of 10 and clamped between the
         /// model's initial charge and the guest's money.
         /// </summary>
         public int GetVisitCharge(ChipModel model, int totalCharge, int affinityBonus)
@@ -209,16 +209,16 @@ namespace game
             }
             // The character's money_ must be non-zero or this division fails.
             int r = (s * POWER_WAIT_MAX / c.money_);
-            if (r > SCR_REGI)
+            if (r > 40)
             {
-                r = SCR_REGI + (r - SCR_REGI) / 2;
+                r = 40 + (r - 40) / 2;
             }
             if (r > 80)
             {
                 r = 80 + (r - 80) / 2;
             }
             s = c.money_ * r / POWER_WAIT_MAX;
-            s = s / SCR_PICK * SCR_PICK;
+            s = s / 10 * 10;
             s = AppData.ClampMin(s, model.GetInitialSpec(2));
             // A negative money_ clamps the cap to 0, so nothing is charged.
             s = AppData.ClampMax(s, AppData.ClampMin(money_, 0));
@@ -270,7 +270,7 @@ namespace game
             int chara_aff_rank = facility.GetAffinityRank(c);
             // A rank beyond the table uses its last entry.
             int appRand = AFFINITY_RANGE_MIN[AppData.ClampMax(chara_aff_rank, AFFINITY_RANGE_MIN.Length - 1)];
-            s = s * (appRand + AppData.Random(SCR_IDLE)) / POWER_WAIT_MAX;
+            s = s * (appRand + AppData.Random(20)) / POWER_WAIT_MAX;
 
             if (model.specialEffect_ == 2)
             {
@@ -280,11 +280,11 @@ namespace game
             {
                 if (special_ || CheckGetSushiCoin(facility))
                 {
-                    // Converts s to coins by dividing by SCR_PICK. The remainder gives a
+                    // Converts s to coins by dividing by 10. The remainder gives a
                     // proportional chance of one extra coin, and the result is at least 1.
-                    int surplus = s % SCR_PICK;
-                    s = AppData.ClampMin(s / SCR_PICK, 1);
-                    if (AppData.Random(SCR_PICK) < surplus)
+                    int surplus = s % 10;
+                    s = AppData.ClampMin(s / 10, 1);
+                    if (AppData.Random(10) < surplus)
                     {
                         s++;
                     }
@@ -354,12 +354,12 @@ namespace game
                 AddCommandWait(5);
             }
             AddCommandSetVisit(dst.xi_, dst.yi_);
-            AddCommandWait(SCR_PICK);
+            AddCommandWait(10);
             AddCommandSetQueue(0, dst.xi_, dst.yi_, 0, -1);
 
             ChipModel model = dst.GetModel();
             // fukidashi_ is never used.
-            int fukidashi_ = SCR_IDLE;
+            int fukidashi_ = 20;
             for (int i = 0; i < apdat_.freeUseModels_.Length; i++)
             {
                 if (model == apdat_.freeUseModels_[i])
@@ -438,11 +438,11 @@ namespace game
                     {
                         continue;
                     }
-                    // Grows the scratch table by SCR_PICK rows of 5 ints: x, y, cost, queue beyond
+                    // Grows the scratch table by 10 rows of 5 ints: x, y, cost, queue beyond
                     // capacity, and weight.
                     if (choiseFreeUseFacility_tmp.Length <= destCnt)
                     {
-                        int[][] tmp = java.util.JTool.MakeArray<int[][]>(new int[] { choiseFreeUseFacility_tmp.Length + Human.SCR_PICK, 5 });
+                        int[][] tmp = java.util.JTool.MakeArray<int[][]>(new int[] { choiseFreeUseFacility_tmp.Length + 10, 5 });
                         java.lang.JSystem.Arraycopy(choiseFreeUseFacility_tmp, 0, tmp, 0, choiseFreeUseFacility_tmp.Length);
                         choiseFreeUseFacility_tmp = tmp;
                     }
@@ -556,7 +556,7 @@ namespace game
 
         /// <summary>
         /// Rolls whether this visit is special. The chance comes from the affinity-rank table and
-        /// drops by SCR_PICK percent per seated customer. On success it shows a speech bubble for
+        /// drops by 10 percent per seated customer. On success it shows a speech bubble for
         /// the facility.
         /// </summary>
         public bool SpecialSatisfaction(Building building)
@@ -565,17 +565,17 @@ namespace game
             ChipModel model = building.model_;
             special_ = false;
             int chara_aff_rank = building.GetAffinityRank(chara);
-            int[] sp = new int[] { 0, 5, SCR_CHARA_STATE, SCR_IDLE, SCR_SET_VISIT_NODE, SCR_NODE_QUEUE, 32 };
+            int[] sp = new int[] { 0, 5, 14, 20, 24, 28, 32 };
             int s1 = sp[AppData.ClampMax(chara_aff_rank, sp.Length - 1)];
             if (s1 > 0)
             {
                 int sc = apdat_.GetSeatCustoemrs();
-                s1 = AppData.ClampMin(s1 - s1 * (sc * SCR_PICK) / POWER_WAIT_MAX, 0);
+                s1 = AppData.ClampMin(s1 - s1 * (sc * 10) / POWER_WAIT_MAX, 0);
             }
             bool isSpecial = AppData.Random(POWER_WAIT_MAX) < s1;
             if (isSpecial)
             {
-                SetFukidashi(GetFacilityFukidashi(model), SCR_IDLE);
+                SetFukidashi(GetFacilityFukidashi(model), 20);
                 special_ = true;
             }
             return special_;
@@ -785,13 +785,13 @@ namespace game
             {
                 return;
             }
-            // The coin total is stored in save slot SCR_SHOPOUT and kept within 0 to 999.
-            apdat_.save_.ints[SCR_SHOPOUT] = AppData.Clamp(apdat_.save_.ints[SCR_SHOPOUT] + point, 0, 999);
+            // The coin total is stored in save slot 45 and kept within 0 to 999.
+            apdat_.save_.ints[45] = AppData.Clamp(apdat_.save_.ints[45] + point, 0, 999);
             int effectSpriteY = headTopY_ - 6;
             // Raises the effect above the head when a speech bubble is showing.
             if (fukidashiNo_ != -1 && fukidashiDelay_ <= 0 || drawFukidashiNo_ != -1)
             {
-                effectSpriteY -= SCR_IDLE;
+                effectSpriteY -= 20;
             }
             int[] cell = apdat_.map_.GetCellLocation((int)x_, (int)y_);
             apdat_.AddEffectData(cell[0], cell[1], headCenterX_, effectSpriteY, point);
@@ -802,13 +802,13 @@ namespace game
         }
 
         /// <summary>
-        /// Softens large payouts. Each time the amount exceeds expect × SCR_PICK, then 2×, then 4×
+        /// Softens large payouts. Each time the amount exceeds expect × 10, then 2×, then 4×
         /// that, half of the excess is dropped. The expect value is treated as at least 1.
         /// </summary>
         public int ClaimSushiCoin(int point)
         {
             data.Character chara = GetCharacter();
-            int s1 = AppData.ClampMin(chara.expect_, 1) * SCR_PICK;
+            int s1 = AppData.ClampMin(chara.expect_, 1) * 10;
             if (s1 < point)
             {
                 point = s1 + (point - s1) / 2;
@@ -849,21 +849,21 @@ namespace game
             }
             int eatAllCustomers = apdat_.GetEatAllCustomers();
             int s3 = 80;
-            if (apdat_.save_.ints[SCR_SHOPOUT] < SCR_PICK)
+            if (apdat_.save_.ints[45] < 10)
             {
                 s3 = 90;
             }
-            else if (apdat_.save_.ints[SCR_SHOPOUT] < SCR_SET_QUEUE)
+            else if (apdat_.save_.ints[45] < 30)
             {
                 s3 = 70;
             }
-            else if (apdat_.save_.ints[SCR_SHOPOUT] < 60)
+            else if (apdat_.save_.ints[45] < 60)
             {
                 s3 = 60;
             }
             else
             {
-                s3 = SCR_SET_VISIT;
+                s3 = 50;
             }
             if (AppData.Random(POWER_WAIT_MAX) < s3)
             {
@@ -905,20 +905,20 @@ namespace game
 
         /// <summary>
         /// When the lane exists and the save setting is on, the ratio drops outside the hours from
-        /// SCR_PUT to 69. It is 0 if nobody is seated or waiting, SCR_EVENT for up to 4 seated, and
-        /// SCR_SET_QUEUE above that. Otherwise it is 60%.
+        /// 11 to 69. It is 0 if nobody is seated or waiting, 15 for up to 4 seated, and
+        /// 30 above that. Otherwise it is 60%.
         /// </summary>
         public int GetIndicateLaneRatio()
         {
             Lane lane = GetProvideLane();
             int v = POWER_WAIT_MAX - 40;
-            if (lane == null || apdat_.save_.ints[SCR_SET_NODE_ARG] == 0)
+            if (lane == null || apdat_.save_.ints[26] == 0)
             {
                 return v;
             }
             int h = apdat_.GetSeasonHour();
             int cs = apdat_.GetSeatCustoemrs(lane, false);
-            if (h >= 69 || h < SCR_PUT)
+            if (h >= 69 || h < 11)
             {
                 if (cs == 0 && apdat_.waitHumans_.elementCount == 0)
                 {
@@ -926,11 +926,11 @@ namespace game
                 }
                 else if (cs <= 4)
                 {
-                    v = SCR_EVENT;
+                    v = 15;
                 }
                 else
                 {
-                    v = SCR_SET_QUEUE;
+                    v = 30;
                 }
             }
             return v;
@@ -938,7 +938,7 @@ namespace game
 
         public int GetEatSpeef()
         {
-            return Graph.Easing(2, SCR_IDLE, POWER_WAIT_MAX, GetCharacter().appetite_, 0);
+            return Graph.Easing(2, 20, POWER_WAIT_MAX, GetCharacter().appetite_, 0);
         }
 
         public int GetMealMode()
@@ -967,35 +967,35 @@ namespace game
         }
 
         /// <summary>
-        /// Appetite above SCR_SET_VISIT counts half. The chair level adds SCR_PICK per level up to
-        /// 1, then 5 per level after that. The total is scaled by SCR_IDLE.
+        /// Appetite above 50 counts half. The chair level adds 10 per level up to
+        /// 1, then 5 per level after that. The total is scaled by 20.
         /// </summary>
         public int GetAppetiteMaxTime()
         {
             data.Character chara = GetCharacter();
-            int maxTime = SCR_EVENT;
+            int maxTime = 15;
             int addTime = 0;
-            if (chara.appetite_ < SCR_SET_VISIT)
+            if (chara.appetite_ < 50)
             {
                 addTime += chara.appetite_;
             }
             else
             {
-                addTime += SCR_SET_VISIT + ((chara.appetite_ - SCR_SET_VISIT) / 2);
+                addTime += 50 + ((chara.appetite_ - 50) / 2);
             }
             int seatTime = 0;
             if (seat_ != null)
             {
                 if (seat_.chairLevel_ <= 1)
                 {
-                    seatTime += (seat_.chairLevel_ * SCR_PICK);
+                    seatTime += (seat_.chairLevel_ * 10);
                 }
                 else
                 {
-                    seatTime += SCR_PICK + (seat_.chairLevel_ - 1) * 5;
+                    seatTime += 10 + (seat_.chairLevel_ - 1) * 5;
                 }
             }
-            int result = (maxTime + addTime + seatTime + appetiteBonusTime_) * SCR_IDLE;
+            int result = (maxTime + addTime + seatTime + appetiteBonusTime_) * 20;
             return result;
         }
     }

@@ -139,7 +139,7 @@ namespace game {
 			int[] pos = building.GetNodePosition(node[0]);
 			AddCommandMove(pos[0], pos[1]);
 			AddCommandRotate(node[4]);
-			if (building.model_.id_ == SCR_RETURN) {
+			if (building.model_.id_ == 13) {
 				if (queueType_ == QUEUETYPE_RECEPTION) {
 					AddCommandReceipt();
 				} else {
@@ -232,7 +232,7 @@ namespace game {
 				return;
 			}
 			if (force) {
-				SetFukidashi(8, SCR_IDLE);
+				SetFukidashi(8, 20);
 			}
 			ReturnExit();
 		}
