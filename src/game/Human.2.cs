@@ -230,8 +230,8 @@ namespace game {
 							int		dy = pos [1] - (int)y_;
 							int		dis = dx * dx + dy * dy;
 							// Everyone except the queue head walks to the slot. The head walks
-							// only if it is farther than POWER_WAIT_MAX in squared pixel distance.
-							if (queueIndex_ != 0 || (queueIndex_ == 0 && POWER_WAIT_MAX < dis)) {
+							// only if it is farther than 100 in squared pixel distance.
+							if (queueIndex_ != 0 || (queueIndex_ == 0 && 100 < dis)) {
 								int[]	opos = MoveStart(pos [0], pos [1], 0, false, 0);
 								// When MoveStart stopped short of the slot, an extra move step is
 								// inserted. The same queue command is then re-added after it so it
@@ -364,8 +364,8 @@ namespace game {
 									}
 									int	ms = 1;
 									Building	another_mt = mapchips[another.queueYi_][another.queueXi_].GetBuilding();
-									bool	flag2 = (visit_building2 != null) && ((object)visit_building2 == (object)another_mt) || another.queueXi_ == queueXi_ && another.queueYi_ == queueYi_;
-									if (flag2 && another.queueIndex_ <= queueIndex_ - 1 && queueIndex_ - 1 < (another.queueIndex_ + ms)) {
+									bool	sameQueue = (visit_building2 != null) && (visit_building2 == another_mt) || another.queueXi_ == queueXi_ && another.queueYi_ == queueYi_;
+									if (sameQueue && another.queueIndex_ <= queueIndex_ - 1 && queueIndex_ - 1 < (another.queueIndex_ + ms)) {
 										renzoku = -1;
 										break;
 									}
@@ -759,28 +759,28 @@ namespace game {
 						if (scr[1] == 0) {
 							eat_ = apdat_.tea_;
 						}
-						int	tmo = 0;
+						int	teaLength = 0;
 						// The tea session lasts 75 frames for the first cup, and 50
 						// frames after that. Satisfaction, visit effect and visit charge happen
 						// only during the first cup, at fixed offsets before the end.
 						if (teaCount_ == 0) {
-							tmo = 75;
+							teaLength = 75;
 						}else {
-							tmo = 50;
+							teaLength = 50;
 						}
 						scr[1]++;
 						if (teaCount_ == 0) {
-							if ((tmo - 65) == scr[1]) {
+							if ((teaLength - 65) == scr[1]) {
 								SpecialSatisfaction(visit_);
 							}
-							if ((tmo - 40) == scr[1]) {
+							if ((teaLength - 40) == scr[1]) {
 								PayVisitEffect(visit_);
 							}
-							if ((tmo - 15) == scr[1]) {
+							if ((teaLength - 15) == scr[1]) {
 								PayVisitCharge(visit_);
 							}
 						}
-						if ((tmo) <= scr[1]) {
+						if ((teaLength) <= scr[1]) {
 							lastEatenTime_ = 0;
 							teaCount_++;
 							script_.RemoveElementAt(0);
@@ -793,27 +793,27 @@ namespace game {
 							eatn_ = sushi_.recipe_;
 							sushi_.Off(2);
 						}
-						int	tmo33 = 0;
+						int	drinkLength = 0;
 						// The meal length depends on mealMode_. Outside modes 0 to 2 it is 0, so
 						// the command ends on the first frame.
 						if (mealMode_ == 0) {
-							tmo33 = 40;
+							drinkLength = 40;
 						}else if (mealMode_ == 1) {
-							tmo33 = 50;
+							drinkLength = 50;
 						}else if (mealMode_ == 2) {
-							tmo33 = 60;
+							drinkLength = 60;
 						}
 						scr[1]++;
-						if ((tmo33 - 10) == scr[1]) {
+						if ((drinkLength - 10) == scr[1]) {
 							eraseWait_ = 20;
 						}
-						if ((tmo33 - 25) == scr[1]) {
+						if ((drinkLength - 25) == scr[1]) {
 							SpecialSatisfaction(eat_);
 						}
-						if ((tmo33 - 10) == scr[1]) {
+						if ((drinkLength - 10) == scr[1]) {
 							AddSatisfaction(eat_, special_);
 						}
-						if ((tmo33) <= scr[1]) {
+						if ((drinkLength) <= scr[1]) {
 							lastEatenTime_ = 0;
 							script_.RemoveElementAt(0);
 							break;
@@ -825,26 +825,26 @@ namespace game {
 							eatn_ = sushi_.recipe_;
 							sushi_.Off(2);
 						}
-						int	tmo34 = 0;
+						int	sushiLength = 0;
 						if (mealMode_ == 0) {
 							// 84 frames in mode 0.
-							tmo34 = 30 + 50 + 4;
+							sushiLength = 30 + 50 + 4;
 						}else if (mealMode_ == 1) {
-							tmo34 = 136;
+							sushiLength = 136;
 						}else if (mealMode_ == 2) {
-							tmo34 = 170;
+							sushiLength = 170;
 						}
 						scr[1]++;
-						if ((tmo34 - 10) == scr[1]) {
+						if ((sushiLength - 10) == scr[1]) {
 							eraseWait_ = 20;
 						}
-						if ((tmo34 - 55) == scr[1]) {
+						if ((sushiLength - 55) == scr[1]) {
 							SpecialSatisfaction(eat_);
 						}
-						if ((tmo34 - 30) == scr[1]) {
+						if ((sushiLength - 30) == scr[1]) {
 							AddSatisfaction(eat_, special_);
 						}
-						if ((tmo34) <= scr[1]) {
+						if ((sushiLength) <= scr[1]) {
 							lastEatenTime_ = 0;
 							script_.RemoveElementAt(0);
 							break;
@@ -852,26 +852,26 @@ namespace game {
 						return	true;
 					case	35:
 						scr[1]++;
-						int	tmo35 = 0;
+						int	dessertLength = 0;
 						if (mealMode_ == 0) {
-							tmo35 = 108;
+							dessertLength = 108;
 						}else if (mealMode_ == 1) {
-							tmo35 = 150;
+							dessertLength = 150;
 						}else if (mealMode_ == 2) {
-							tmo35 = 198;
+							dessertLength = 198;
 						}
 						// Unlike 33 and 34, this uses >=, so eraseWait_ is set again on every
 						// frame from then on.
-						if (scr[1] >= (tmo35 - 10)) {
+						if (scr[1] >= (dessertLength - 10)) {
 							eraseWait_ = 20;
 						}
-						if ((tmo35 - 55) == scr[1] && sushi_ != null) {
+						if ((dessertLength - 55) == scr[1] && sushi_ != null) {
 							SpecialSatisfaction(sushi_.recipe_);
 						}
-						if ((tmo35 - 30) == scr[1] && sushi_ != null) {
+						if ((dessertLength - 30) == scr[1] && sushi_ != null) {
 							AddSatisfaction(sushi_.recipe_, special_);
 						}
-						if ((tmo35) <= scr[1]) {
+						if ((dessertLength) <= scr[1]) {
 							lastEatenTime_ = 0;
 							if(sushi_ != null){
 								sushi_.Off(2);
@@ -1005,10 +1005,10 @@ namespace game {
 								}else {
 									//スロットに一定時間待っても入らない場合強制排除
 									bool	lost = false;
-									// After POWER_WAIT_MAX frames, when an order is waiting, an
+									// After 100 frames, when an order is waiting, an
 									// unordered dish sitting at the drop point is removed so the
 									// slot frees up.
-									if (scr[2] >= POWER_WAIT_MAX && GetRecvOrder() != null) {
+									if (scr[2] >= 100 && GetRecvOrder() != null) {
 										for (int i = 0;i < prln.sushi_.elementCount;i++) {
 											Sushi	s = (Sushi)prln.sushi_.elementData[i];
 											if (s.order_ == null && s.pos_ == prCenter) {
@@ -1043,14 +1043,14 @@ namespace game {
 							if (scr[1] == 0 && apdat_.map_.CheckNewSushi(prChain, prIndex, prCenter)) {
 								scr [1]++;
 							}
-							int	tmo3536 = 2;
-							int	all36 = 4;
+							int	putStep = 2;
+							int	loopStep = 4;
 							if (workshop_ != null && workshop_.model_.id_ == 17) {
-								tmo3536 *= 3;
-								all36 *= 3;
+								putStep *= 3;
+								loopStep *= 3;
 							}
-							// Step 1 takes the first workshop dish. Step tmo3536 puts it on the
-							// belt, or returns it to a free slot if the spot is taken. At all36
+							// Step 1 takes the first workshop dish. Step putStep puts it on the
+							// belt, or returns it to a free slot if the spot is taken. At loopStep
 							// the command loops while dishes remain, and after that it ends.
 							// Workshop model 17 triples both steps.
 							if (scr[1] == 1) {
@@ -1073,7 +1073,7 @@ namespace game {
 									}
 								}
 							}else {
-								if (scr [1] == tmo3536) {
+								if (scr [1] == putStep) {
 									if (apdat_.map_.CheckNewSushi(prChain, prIndex, prCenter)) {
 										sushi_.state_ = 0;
 										prln.PutSushi(prCenter, sushi_);
@@ -1090,12 +1090,12 @@ namespace game {
 									}
 									sushi_ = null;
 								}else {
-									if (scr [1] == all36) {
+									if (scr [1] == loopStep) {
 										if (visit_.GetMakedSushi() > 0) {
 											scr [1] = 0;
 										}
 									}else {
-										if (scr [1] > all36) {
+										if (scr [1] > loopStep) {
 											script_.RemoveElementAt(0);
 											break;
 										}
@@ -1105,8 +1105,8 @@ namespace game {
 						}
 						return	true;
 					case	39:
-						Building	mt39 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-						if ((mt39 == null) || ((mt39.model_ == null) || (mt39.model_.id_ != 13))) {
+						Building	receiptRegister = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
+						if ((receiptRegister == null) || ((receiptRegister.model_ == null) || (receiptRegister.model_.id_ != 13))) {
 							ReturnExit();
 							return	true;
 						}
@@ -1161,10 +1161,10 @@ namespace game {
 										AddCommandReturn();
 										return	true;
 									}
-									if (scr [2] == POWER_WAIT_MAX) {
+									if (scr [2] == 100) {
 										SetFukidashi(7, 20);
 									}
-									if ((scr [2] == POWER_WAIT_MAX) && (apdat_.save_.ints[44] == 0) && apdat_.GetPopupMessage(1) == null) {
+									if ((scr [2] == 100) && (apdat_.save_.ints[44] == 0) && apdat_.GetPopupMessage(1) == null) {
 										apdat_.AddPopupMessage(0, "<co=c80000>座席が不足しています</co>", 1, 0, 44, 0, false);
 										apdat_.save_.ints[44] = 1;
 									}
@@ -1215,21 +1215,21 @@ namespace game {
 						// A type 0 figure only waits at the register. The length depends on
 						// scr[2]: 84, 84 - 15, or 45.
 						if (type_ == 0) {
-							int	wt40 = 84;
+							int	waitLength = 84;
 							if (scr[2] == 1) {
-								wt40 -= 15;
+								waitLength -= 15;
 							}else {
 								if (scr[2] == 2) {
-									wt40 = 45;
+									waitLength = 45;
 								}
 							}
-							if ((scr[1] += 1) >= wt40) {
+							if ((scr[1] += 1) >= waitLength) {
 								script_.RemoveElementAt(0);
 								break;
 							}
 						}else {
-							Building	mt40 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-							if ((mt40 == null) || ((mt40.model_ == null) || (mt40.model_.id_ != 13))) {
+							Building	register = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
+							if ((register == null) || ((register.model_ == null) || (register.model_.id_ != 13))) {
 								ReturnQueue(false);
 								return	true;
 							}
@@ -1259,10 +1259,10 @@ namespace game {
 							// the register command. The steps after that are timed on scr[1]: show
 							// plates, react with coins, take money, leave.
 							if (scr[1] == 0) {
-								if (mt40.human_ == null) {
+								if (register.human_ == null) {
 									return	false;
 								}
-								Human	client = mt40.human_;
+								Human	client = register.human_;
 								if (client.GetFirstScript() != null) {
 									return	true;
 								}
@@ -1270,7 +1270,7 @@ namespace game {
 								client.AddCommandRegi(scr[2]);
 							}else {
 								if (scr[1] == disp) {
-									Human	client = mt40.human_;
+									Human	client = register.human_;
 									if (client != null && plates_.elementCount > 0) {
 										client.plates_ = plates_;
 										client.SetFukidashi(38, dispTime);
@@ -1303,7 +1303,7 @@ namespace game {
 														AddEstimation(gra);
 													}
 												}else {
-													bool	sus = CheckGetSushiCoin(mt40);
+													bool	sus = CheckGetSushiCoin(register);
 													if (sus) {
 														SetFukidashi(faceType, 20);
 														satis = AppData.ClampMax(satis + 5, POWER_WAIT_MAX);
@@ -1320,7 +1320,7 @@ namespace game {
 									}else {
 										if (scr[1] == visitStep) {
 											if (price_ > 0) {
-												if (mt40.human_ == null) {
+												if (register.human_ == null) {
 													return	false;
 												}
 												AddMoney(price_, 0);
