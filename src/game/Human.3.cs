@@ -293,7 +293,7 @@ namespace game {
                     }
                     else if (model.id_ == 65) {
                         //ATM
-                        int seatOn = POWER_WAIT_MAX;
+                        int seatOn = 100;
                         int seatOff = seatOn + 20;
                         AddCommandVisit(seatOn, -1, seatOff);
                     }
@@ -430,7 +430,7 @@ namespace game {
                     else if (lastEatenTime_ > 200) {
                         p = 3;
                     }
-                    else if (lastEatenTime_ > POWER_WAIT_MAX) {
+                    else if (lastEatenTime_ > 100) {
                         p = 2;
                     }
                 }

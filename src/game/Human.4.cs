@@ -446,8 +446,8 @@ namespace game
             if(state_ == 5)
             {
                 // A plate in state 2 that has passed its Check(2) is consumed according to its
-                // cook type. Each plate adds POWER_WAIT_MAX to facility desire, so with
-                // POWER_WAIT_MAX at 100 about six plates pass the 600 threshold below.
+                // cook type. Each plate adds 100 to facility desire, so with
+                // 100 per plate about six plates pass the 600 threshold below.
                 if(sushi_ != null && sushi_.state_ == 2 && sushi_.Check(2))
                 {
                     int wait = 10;
@@ -467,7 +467,7 @@ namespace game
                         AddCommandWait(wait);
                         AddCommandDrink();
                     }
-                    facilityDesire_ += POWER_WAIT_MAX;
+                    facilityDesire_ += 100;
                     return true;
                 }
 
@@ -685,7 +685,7 @@ namespace game
                             }
                         }
                         // Counts affordable plates on this lane and the two before it. If there
-                        // are none and the guest has waited more than POWER_WAIT_MAX-40 frames, it
+                        // are none and the guest has waited more than 60 frames, it
                         // leaves unhappy.
                         int count = 0;
                         Lane nowLane = seat_.lane_;
@@ -701,7 +701,7 @@ namespace game
                             }
                             nowLane = nowLane.GetPrevLane();
                         }
-                        if(count == 0 && lastEatenTime_ > POWER_WAIT_MAX - 40)
+                        if(count == 0 && lastEatenTime_ > 60)
                         {
                             stop = true;
                             sticky = true;
