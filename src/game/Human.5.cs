@@ -159,7 +159,7 @@ namespace game
                                     {
                                         if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -314,7 +314,7 @@ namespace game
                                     {
                                         if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -377,7 +377,7 @@ namespace game
                                     {
                                         if (time % 12 < 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, this.dir_);
                                             info[4] = 0;
                                         }
                                         else
@@ -725,7 +725,7 @@ namespace game
                                         int startTime = script[4];
                                         if (startTime - 4 <= time && time <= startTime + 6)
                                         {
-                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, this.dir_);
                                             info[4] = 0;
                                         }
                                     }
@@ -751,7 +751,7 @@ namespace game
                                         }
                                         else if (startTime <= time && time <= startTime + 10)
                                         {
-                                            info[3] = apdat_.GetRotateBody(14, (int)this.dir_);
+                                            info[3] = apdat_.GetRotateBody(14, this.dir_);
                                             info[4] = 0;
                                         }
                                     }
@@ -760,7 +760,7 @@ namespace game
                                 {
                                     info[4] = 3;
                                     time %= 220;
-                                    time -= POWER_WAIT_MAX;
+                                    time -= 100;
                                     if (time >= 0)
                                     {
                                         if (time < 4)
@@ -819,7 +819,7 @@ namespace game
                                         {
                                             info[4] = 5;
                                         }
-                                        else if (time < POWER_WAIT_MAX)
+                                        else if (time < 100)
                                         {
                                             info[4] = 6;
                                         }
@@ -836,7 +836,7 @@ namespace game
                 }
                 else if (this.state_ == 5)
                 {
-                    int rotateBody = apdat_.GetRotateBody(10, (int)this.dir_);
+                    int rotateBody = apdat_.GetRotateBody(10, this.dir_);
                     info[3] = rotateBody;
                     info[6] += -6;
                     info[4] = 0;
@@ -901,7 +901,7 @@ namespace game
                     }
                     else
                     {
-                        info[3] = apdat_.GetRotateBody(51, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(51, this.dir_);
                         info[4] = 2 + this.frame_ / 8 % 2;
                     }
                     // The bubble needs both a trial room and a trial recipe. It is placed at the
@@ -992,7 +992,7 @@ namespace game
                     }
                     case 32:
                     {
-                        info[3] = apdat_.GetRotateBody(18, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(18, this.dir_);
                         info[4] = 3;
                         // A character with no tea served yet uses the longer timings. In both
                         // timings the frame settles on 3 after the last band.
@@ -1027,7 +1027,7 @@ namespace game
                     }
                     case 33:
                     {
-                        info[3] = apdat_.GetRotateBody(18, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(18, this.dir_);
                         info[4] = 3;
                         // mealMode_ selects one of three timings. For any other mode, and after
                         // the last band, the frame stays 3.
@@ -1080,7 +1080,7 @@ namespace game
                     }
                     case 34:
                     {
-                        info[3] = apdat_.GetRotateBody(22, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(22, this.dir_);
                         // info[4] is not reset here. If mealMode_ is outside 0 to 2, or time is
                         // past the last band, the frame chosen earlier is kept and wrapped to this
                         // body.
@@ -1161,7 +1161,7 @@ namespace game
                             {
                                 info[4] = 5;
                             }
-                            else if (scriptTime < POWER_WAIT_MAX)
+                            else if (scriptTime < 100)
                             {
                                 info[4] = 4;
                             }
@@ -1233,7 +1233,7 @@ namespace game
                     }
                     case 35:
                     {
-                        info[3] = apdat_.GetRotateBody(26, (int)this.dir_);
+                        info[3] = apdat_.GetRotateBody(26, this.dir_);
                         info[4] = 0;
                         // Each meal mode repeats frames 0, 1 and 2. Mode 0 uses mostly 17-tick
                         // rounds, mode 1 24-tick rounds, and mode 2 32-tick rounds. Past the last
@@ -1304,7 +1304,7 @@ namespace game
                             {
                                 info[4] = 2;
                             }
-                            else if (scriptTime < POWER_WAIT_MAX)
+                            else if (scriptTime < 100)
                             {
                                 info[4] = 0;
                             }
@@ -1572,7 +1572,7 @@ namespace game
                             {
                                 step *= 3;
                             }
-                            info[3] = apdat_.GetRotateBody(30, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(30, this.dir_);
                             info[4] = 1;
                             info[2] += 20000;
                             if (scriptTime < 0)
@@ -1655,21 +1655,21 @@ namespace game
                             }
                             else if (scriptTime < 15)
                             {
-                                info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(35, this.dir_);
                             }
                             else if (scriptTime < 20)
                             {
                             }
                             else if (scriptTime < 30)
                             {
-                                info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(15, this.dir_);
                             }
                             else if (scriptTime < 35)
                             {
                             }
                             else if (scriptTime < 47)
                             {
-                                info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(35, this.dir_);
                             }
                         }
                         else
@@ -1680,7 +1680,7 @@ namespace game
                             }
                             else if (scriptTime < (limit += 20))
                             {
-                                info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 // Frames 0 and 1 alternate every 4 ticks.
                                 info[4] = scriptTime / 4 % 2;
                             }
@@ -1689,7 +1689,7 @@ namespace game
                             }
                             else if (scriptTime < (limit += 10))
                             {
-                                info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 info[4] = 1;
                             }
                         }
@@ -1702,7 +1702,7 @@ namespace game
                             // The earlier body is saved first so that some bands can return to it
                             // after this case overrides it.
                             int prevBody = info[3];
-                            info[3] = apdat_.GetRotateBody(38, (int)this.dir_);
+                            info[3] = apdat_.GetRotateBody(38, this.dir_);
                             info[4] = 0;
                             // Needs at least three script entries. script[2] picks one of three
                             // timings; any other value leaves body 38 at frame 0.
@@ -1714,7 +1714,7 @@ namespace game
                                 }
                                 else if (scriptTime < 18)
                                 {
-                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, this.dir_);
                                 }
                                 else if (scriptTime < 27)
                                 {
@@ -1758,7 +1758,7 @@ namespace game
                                 }
                                 else if (scriptTime < 70)
                                 {
-                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, this.dir_);
                                 }
                                 else if (scriptTime < 75)
                                 {
@@ -1766,7 +1766,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1777,7 +1777,7 @@ namespace game
                                 }
                                 else if (scriptTime < 18)
                                 {
-                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, this.dir_);
                                 }
                                 else if (scriptTime < 27)
                                 {
@@ -1813,7 +1813,7 @@ namespace game
                                 }
                                 else if (scriptTime < 55)
                                 {
-                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, this.dir_);
                                 }
                                 else if (scriptTime < 60)
                                 {
@@ -1821,7 +1821,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
@@ -1852,7 +1852,7 @@ namespace game
                                 }
                                 else if (scriptTime < 30)
                                 {
-                                    info[3] = apdat_.GetRotateBody(15, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(15, this.dir_);
                                 }
                                 else if (scriptTime < 35)
                                 {
@@ -1860,7 +1860,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    info[3] = apdat_.GetRotateBody(35, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(35, this.dir_);
                                 }
                             }
                         }
@@ -1876,14 +1876,14 @@ namespace game
                                 }
                                 else if (scriptTime < 15)
                                 {
-                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 }
                                 else if (scriptTime < 58)
                                 {
                                 }
                                 else if (scriptTime < 68)
                                 {
-                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 }
                             }
                             else if (script[2] == 1)
@@ -1893,14 +1893,14 @@ namespace game
                                 }
                                 else if (scriptTime < 15)
                                 {
-                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 }
                                 else if (scriptTime < 43)
                                 {
                                 }
                                 else if (scriptTime < 53)
                                 {
-                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 }
                             }
                             else if (script[2] == 2)
@@ -1910,7 +1910,7 @@ namespace game
                                 }
                                 else if (scriptTime < 29)
                                 {
-                                    info[3] = apdat_.GetRotateBody(17, (int)this.dir_);
+                                    info[3] = apdat_.GetRotateBody(17, this.dir_);
                                 }
                             }
                         }
