@@ -695,16 +695,16 @@ namespace game {
 						// target chip by the chip offset, clamped to 0..2, and recomputed as the
 						// centre of that node.
 						if (evmap[ofy + adjustedY][ofx + adjustedX] == 0) {
-							int ATM = 10;
-							int gg = 5;
+							int nodeStepX = 10;
+							int nodeStepY = 5;
 							int ofChipX = xi - mc.xi_;
 							int ofChipY = yi - mc.yi_;
 							
 							adjustedX = AppData.Clamp(adjustedX + ofChipX, 0, 2);
 							adjustedY = AppData.Clamp(adjustedY + ofChipY, 0, 2);
 							
-							center[0] = mc.drawX_ + 30 + adjustedX * ATM - adjustedY * ATM;
-							center[1] = mc.drawY_ + gg + adjustedX * gg + adjustedY * gg;
+							center[0] = mc.drawX_ + 30 + adjustedX * nodeStepX - adjustedY * nodeStepX;
+							center[1] = mc.drawY_ + nodeStepY + adjustedX * nodeStepY + adjustedY * nodeStepY;
 						}
 					}
 					// For other model types, it takes the crossing with the line to the target's
