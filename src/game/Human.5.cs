@@ -623,7 +623,7 @@ namespace game
                                 // The frame advances every 3 ticks, like model 69, but it is
                                 // counted against body 89's frame total. The body stays the node's
                                 // turned body.
-                                if (scriptId == SCR_VISIT && script[1] < (script[2] - SCR_IDLE) / 3 * 3)
+                                if (scriptId == SCR_VISIT && script[1] < (script[2] - 20) / 3 * 3)
                                 {
                                     info[4] = script[1] / 3 % apdat_.resBody_.seb[89].GetMaxFrame();
                                 }
