@@ -13,7 +13,7 @@ namespace data
 
 		public string name_;
 		public int cookType_;
-		public int[] contesnts_;
+		public int[] contents_;
 		public string notes_;
 		public int state_;
 		public bool new_;
@@ -36,7 +36,7 @@ namespace data
 
 			name_		= b[n++];
 			cookType_	= JInteger.ParseInt(b[n++]);
-			contesnts_	= AppData.GetIntArray(b[n++]);
+			contents_	= AppData.GetIntArray(b[n++]);
 			notes_		= AppData.GetNotes(b[n++]);
 			if (!MyFormBase.Jp()) {
 				if (name_.Equals("Fruit Gelatin")) {
@@ -86,8 +86,8 @@ namespace data
 			CookTypeData cookData = apdat_.cookTypeData_[cookType_];
 			int[][] contents = new int[][]{new int[cookData.mainContents_], new int[cookData.subContents_]};
 			AppData.ArrayInit(contents, -1);
-			for (int i = 0; i < contesnts_.Length; i++) {
-				IngredientData ingData = apdat_.ingredientData_[contesnts_[i]];
+			for (int i = 0; i < contents_.Length; i++) {
+				IngredientData ingData = apdat_.ingredientData_[contents_[i]];
 				int n = AppData.Search(contents[ingData.type_], -1);
 				contents[ingData.type_][n] = ingData.id_;
 			}
@@ -117,7 +117,7 @@ namespace data
 
 		public IngredientData GetIngredientData()
 		{
-			return apdat_.ingredientData_[contesnts_[0]];
+			return apdat_.ingredientData_[contents_[0]];
 		}
 
 		public CookTypeData GetCookTypeData()

@@ -964,11 +964,11 @@ namespace form
         }
 
         //紙吹雪の生成
-        public void Createconfettis()
+        public void CreateConfettis()
         {
-            Createconfettis(1);
+            CreateConfettis(1);
         }
-        public void Createconfettis(int scale)
+        public void CreateConfettis(int scale)
         {
             confettis_ = new FastVector();
             int randPhase = 0;

@@ -383,7 +383,7 @@ namespace form
 									}
 								}
 								if( contestWinner_ == contestCharaTask_.Length - 1 ) {
-									Createconfettis();
+									CreateConfettis();
 									apdat_.PlayJingle( 11 );
 								}
 							}

@@ -796,7 +796,7 @@ errLine_ = 30;
         }
         //======= レシピ更新
         else if (type_ == TYPE_RECIPE_UPDATE){
-            FastVector updatable = apdat_.GetUpdateRecipies();
+            FastVector updatable = apdat_.GetUpdateRecipes();
             if (updatable.elementCount == 0){return Pop();}
             Recipe[] rcps = new Recipe[updatable.elementCount];
             for (int i = 0; i < updatable.elementCount; i++){

@@ -1067,7 +1067,7 @@ namespace game {
 								}else {
 									// A new-recipe notice is shown only with seated customers, and
 									// the recipe's wait drops by 600, floored at 0.
-									if (sushi_.recipe_.newNoticeWait_ > 0 && apdat_.GetSeatCustoemrs(prln) > 0) {
+									if (sushi_.recipe_.newNoticeWait_ > 0 && apdat_.GetSeatCustomers(prln) > 0) {
 										SetFukidashi(28, 20);
 										sushi_.recipe_.newNoticeWait_ = AppData.ClampMin(sushi_.recipe_.newNoticeWait_ - 600, 0);
 									}

@@ -698,7 +698,7 @@ namespace game {
                                     }
                                     int rand = AppData.Random(POWER_WAIT_MAX);
                                     if (rand < rate) {
-                                        MapChip mc2 = ChoiseFreeUseFacility(true);
+                                        MapChip mc2 = ChooseFreeUseFacility(true);
                                         if (mc2 != null) {
                                             customerType_ = 2;
                                             flag_ |= 8;

@@ -522,7 +522,7 @@ namespace game
                         // starting at 80 (80, 140, 200, ...), not every frame.
                         if(lastEatenTime_ == 1 || (lastEatenTime_ >= 80 && (lastEatenTime_ - 80) % 60 == 0))
                         {
-                            int seatCustomerNum = apdat_.GetSeatCustoemrs();
+                            int seatCustomerNum = apdat_.GetSeatCustomers();
                             int orderNum = apdat_.orderQueue_.elementCount;
                             // Order chance grows with seated guests and shrinks with queued
                             // orders. For example, 10 guests and 1 order give (10-4-1)*2 = 10,
@@ -775,7 +775,7 @@ namespace game
                         // below half its length), and from anywhere on the two lanes before it.
                         // Ordered plates and plates not in state 0 are skipped.
                         int val = visit_.lane_.GetLength() / 2;
-                        util.FastVector nsush = choiseSushi_vec;
+                        util.FastVector nsush = chooseSushi_vec;
                         nsush.RemoveAllElementsKeep();
                         Lane nowLane = visit_.lane_;
                         for(int i = 0; i < nowLane.sushi_.elementCount; i++)
@@ -802,11 +802,11 @@ namespace game
                         {
                             // The score buffer is shared, so it is grown when needed and zeroed
                             // here. A zero score means a plate cannot be chosen.
-                            if(choiseSushi_pts.Length < nsush.elementCount)
+                            if(chooseSushi_pts.Length < nsush.elementCount)
                             {
-                                choiseSushi_pts = new int[nsush.elementCount];
+                                chooseSushi_pts = new int[nsush.elementCount];
                             }
-                            int[] pt = choiseSushi_pts;
+                            int[] pt = chooseSushi_pts;
                             main.AppData.ArrayInit(pt, 0);
                             for(int i = 0; i < nsush.elementCount; i++)
                             {

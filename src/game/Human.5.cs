@@ -61,9 +61,9 @@ namespace game
                 // The two edges come from the chip's drawn position moved by ±14 in x
                 // and ±7 in y, then taken through the top-view transform. They are compared in the
                 // same space as the character's own position.
-                int leftX = apdat_.TransormTopViewX(mapChip.drawX_ + 30 - 14, mapChip.drawY_ + 15 - 7);
-                int rightX = apdat_.TransormTopViewX(mapChip.drawX_ + 30 + 14, mapChip.drawY_ + 15 + 7);
-                int selfX = apdat_.TransormTopViewX((int)this.x_, (int)this.y_);
+                int leftX = apdat_.TransformTopViewX(mapChip.drawX_ + 30 - 14, mapChip.drawY_ + 15 - 7);
+                int rightX = apdat_.TransformTopViewX(mapChip.drawX_ + 30 + 14, mapChip.drawY_ + 15 + 7);
+                int selfX = apdat_.TransformTopViewX((int)this.x_, (int)this.y_);
                 // The edges are exclusive: a character exactly on either edge is not raised.
                 if (leftX < selfX && selfX < rightX)
                 {

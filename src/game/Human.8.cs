@@ -343,7 +343,7 @@ namespace game
         internal bool FreeUseFacility(bool exit)
         {
             facilityDesire_ = 0;
-            MapChip dst = ChoiseFreeUseFacility();
+            MapChip dst = ChooseFreeUseFacility();
             if (dst == null)
             {
                 return false;
@@ -372,9 +372,9 @@ namespace game
             return true;
         }
 
-        internal MapChip ChoiseFreeUseFacility()
+        internal MapChip ChooseFreeUseFacility()
         {
-            return ChoiseFreeUseFacility(false);
+            return ChooseFreeUseFacility(false);
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace game
         /// whose cost is near the cheapest. It then draws one at random, weighted by capacity,
         /// affinity and crowding. Returns null when nothing qualifies.
         /// </summary>
-        internal MapChip ChoiseFreeUseFacility(bool facilityCustomer)
+        internal MapChip ChooseFreeUseFacility(bool facilityCustomer)
         {
             int[] cell = apdat_.map_.GetCellLocation(x_, y_);
             RouteNode[][] rnp = apdat_.map_.GetRouteMapDFS(cell[0], cell[1]);
@@ -440,18 +440,18 @@ namespace game
                     }
                     // Grows the scratch table by 10 rows of 5 ints: x, y, cost, queue beyond
                     // capacity, and weight.
-                    if (choiseFreeUseFacility_tmp.Length <= destCnt)
+                    if (chooseFreeUseFacility_tmp.Length <= destCnt)
                     {
-                        int[][] tmp = java.util.JTool.MakeArray<int[][]>(new int[] { choiseFreeUseFacility_tmp.Length + 10, 5 });
-                        java.lang.JSystem.Arraycopy(choiseFreeUseFacility_tmp, 0, tmp, 0, choiseFreeUseFacility_tmp.Length);
-                        choiseFreeUseFacility_tmp = tmp;
+                        int[][] tmp = java.util.JTool.MakeArray<int[][]>(new int[] { chooseFreeUseFacility_tmp.Length + 10, 5 });
+                        java.lang.JSystem.Arraycopy(chooseFreeUseFacility_tmp, 0, tmp, 0, chooseFreeUseFacility_tmp.Length);
+                        chooseFreeUseFacility_tmp = tmp;
                     }
                     int cost = nn.cost_ / 10;
                     int queueNum = AppData.ClampMin(apdat_.GetQueueNum(tmpdest.xi_, tmpdest.yi_, 1) - model.capacity_, 0);
-                    choiseFreeUseFacility_tmp[destCnt][0] = tmpdest.xi_;
-                    choiseFreeUseFacility_tmp[destCnt][1] = tmpdest.yi_;
-                    choiseFreeUseFacility_tmp[destCnt][2] = cost;
-                    choiseFreeUseFacility_tmp[destCnt][3] = queueNum;
+                    chooseFreeUseFacility_tmp[destCnt][0] = tmpdest.xi_;
+                    chooseFreeUseFacility_tmp[destCnt][1] = tmpdest.yi_;
+                    chooseFreeUseFacility_tmp[destCnt][2] = cost;
+                    chooseFreeUseFacility_tmp[destCnt][3] = queueNum;
                     destCnt++;
                 }
             }
@@ -460,7 +460,7 @@ namespace game
                 return null;
             }
 
-            int[][] costes = choiseFreeUseFacility_tmp;
+            int[][] costes = chooseFreeUseFacility_tmp;
             // Bubble sort by cost, ascending.
             for (int i = 0; i < destCnt - 1; i++)
             {
@@ -569,7 +569,7 @@ namespace game
             int s1 = sp[AppData.ClampMax(chara_aff_rank, sp.Length - 1)];
             if (s1 > 0)
             {
-                int sc = apdat_.GetSeatCustoemrs();
+                int sc = apdat_.GetSeatCustomers();
                 s1 = AppData.ClampMin(s1 - s1 * (sc * 10) / POWER_WAIT_MAX, 0);
             }
             bool isSpecial = AppData.Random(POWER_WAIT_MAX) < s1;
@@ -917,7 +917,7 @@ namespace game
                 return v;
             }
             int h = apdat_.GetSeasonHour();
-            int cs = apdat_.GetSeatCustoemrs(lane, false);
+            int cs = apdat_.GetSeatCustomers(lane, false);
             if (h >= 69 || h < 11)
             {
                 if (cs == 0 && apdat_.waitHumans_.elementCount == 0)
@@ -936,7 +936,7 @@ namespace game
             return v;
         }
 
-        public int GetEatSpeef()
+        public int GetEatSpeed()
         {
             return Graph.Easing(2, 20, POWER_WAIT_MAX, GetCharacter().appetite_, 0);
         }

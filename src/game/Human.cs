@@ -275,8 +275,8 @@ namespace game
 		internal static bool[]    SCR_QUEUE_tmp = new bool[ 0 ];
 		internal int[]            SCR_PROVIDE_SUSHI_lock;
 		private sbyte             workerIdleWait_;
-		internal static FastVector choiseSushi_vec = new FastVector();
-		internal static int[]     choiseSushi_pts = new int[ 0 ];
+		internal static FastVector chooseSushi_vec = new FastVector();
+		internal static int[]     chooseSushi_pts = new int[ 0 ];
 		private static int[]      PAINT_INITIALIZE = new int[]{ -1, -1, 0, -1, 0, 0, 0, 0, -1 };
 		private float             odx_;
 		private float             ody_;
@@ -309,7 +309,7 @@ namespace game
 		internal static readonly int[] specialSatisfaction_ORDER_RATIO = new int[]{ 30, 40, 50, 60, 70, 80, 90 };
 		private static readonly int[] SATISFACTION_CLAIM = new int[]{ 10, 22, 34, 38, 42, 47, 52, 57, 62, 69, 74, 79, 84, 89, 94, 99, 104, 109, 114, 119, 124, 129, 134, 139, 144, 149 };
 		internal static int[][]   checkLockPushLane_tmp = new int[ 0 ][];
-		internal int[][]          choiseFreeUseFacility_tmp = new int[ 0 ][];
+		internal int[][]          chooseFreeUseFacility_tmp = new int[ 0 ][];
 
 		//--------------------------------------------------
 		// コンストラクタ

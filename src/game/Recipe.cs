@@ -812,14 +812,14 @@ namespace game
 		/// points, raises ranks, then derives plate, difficulty and cook speed. contents[0][0] must
 		/// be a valid ingredient.
 		/// </summary>
-		public static Recipe Create(int cookType, int[][] contesnts)
+		public static Recipe Create(int cookType, int[][] contents)
 		{
 			Recipe recipe = new Recipe();
 			CookTypeData cookTypeData = apdat_.cookTypeData_[cookType];
 			recipe.cookType_ = cookTypeData.id_;
 			for (int i = 0; i < recipe.contents_.Length; i++)
 			{
-				recipe.contents_[i] = AppData.ArrayCopy(contesnts[i]);
+				recipe.contents_[i] = AppData.ArrayCopy(contents[i]);
 				recipe.contentsRank_[i] = new int[recipe.contents_[i].Length];
 				recipe.contentsRatio_[i] = new int[recipe.contents_[i].Length];
 				recipe.contentsElems_[i] = JTool.MakeArray<int[][]>(new int[]

@@ -197,18 +197,18 @@ namespace main
 		// ---- customers
 
 		/// <summary>Customers sitting; with a lane, only those at a seat of its lane chain.</summary>
-		public int GetSeatCustoemrs()
+		public int GetSeatCustomers()
 		{
-			return GetSeatCustoemrs(null, false);
+			return GetSeatCustomers(null, false);
 		}
 
-		public int GetSeatCustoemrs(Lane lane)
+		public int GetSeatCustomers(Lane lane)
 		{
-			return GetSeatCustoemrs(lane, false);
+			return GetSeatCustomers(lane, false);
 		}
 
 		/// <summary>waiting also counts the customers queued for a seat at the lane.</summary>
-		public int GetSeatCustoemrs(Lane lane, bool waiting)
+		public int GetSeatCustomers(Lane lane, bool waiting)
 		{
 			int count = 0;
 			FastVector customers = humans_[1];
@@ -256,13 +256,13 @@ namespace main
 		/// <summary>Customers inside the shop: seated or waiting for a seat.</summary>
 		public int GetInsideCustomers()
 		{
-			return GetSeatCustoemrs() + waitHumans_.elementCount;
+			return GetSeatCustomers() + waitHumans_.elementCount;
 		}
 
 		/// <summary>Customers seated at the counter.</summary>
 		public int GetEatInsideCustomers()
 		{
-			return GetSeatCustoemrs();
+			return GetSeatCustomers();
 		}
 
 		/// <summary>How many eating customers the shop takes at once: the seats and half as many waiting.</summary>

@@ -162,7 +162,7 @@ namespace main
 		}
 
 		/// <summary>Every recipe of the shop, to be checked by UpdateRecipe after ingredients change.</summary>
-		public FastVector GetUpdateRecipies()
+		public FastVector GetUpdateRecipes()
 		{
 			FastVector list = new FastVector();
 			for (int i = 0; i < recipes_.Length; i++)

@@ -113,9 +113,9 @@ namespace main
 			{
 				RegularRecipeData recipe = regularRecipeData_[i];
 				bool known = recipe.GetCookTypeData().state_ == CookTypeData.STATE_FINDED;
-				for (int j = 0; j < recipe.contesnts_.Length; j++)
+				for (int j = 0; j < recipe.contents_.Length; j++)
 				{
-					if (ingredientData_[recipe.contesnts_[j]].state_ != IngredientData.STATE_FINDED)
+					if (ingredientData_[recipe.contents_[j]].state_ != IngredientData.STATE_FINDED)
 					{
 						known = false;
 					}

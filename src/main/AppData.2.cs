@@ -932,12 +932,12 @@ namespace main
 			this.sysSave_.lngs[2] = score;
 		}
 
-		public virtual long GettMoneyNetHighScore()
+		public virtual long GetMoneyNetHighScore()
 		{
 			return this.sysSave_.lngs[3];
 		}
 
-		public virtual void SettMoneyNetHighScore(long score)
+		public virtual void SetMoneyNetHighScore(long score)
 		{
 			this.sysSave_.lngs[3] = score;
 		}
@@ -949,21 +949,21 @@ namespace main
 		/// </summary>
 		public virtual int[] GetCrossPoint(int x1, int y1, int x2, int y2, bool side)
 		{
-			int num = this.TransormTopViewX(x1, y1);
-			int num2 = this.TransormTopViewY(x1, y1);
-			int num3 = this.TransormTopViewX(x2, y2);
-			int num4 = this.TransormTopViewY(x2, y2);
+			int num = this.TransformTopViewX(x1, y1);
+			int num2 = this.TransformTopViewY(x1, y1);
+			int num3 = this.TransformTopViewX(x2, y2);
+			int num4 = this.TransformTopViewY(x2, y2);
 			int[] result;
 			if (side)
 			{
-				this.crossPointTmp_[0] = this.TransormIsometricViewX(num3, num2);
-				this.crossPointTmp_[1] = this.TransormIsometricViewY(num3, num2);
+				this.crossPointTmp_[0] = this.TransformIsometricViewX(num3, num2);
+				this.crossPointTmp_[1] = this.TransformIsometricViewY(num3, num2);
 				result = this.crossPointTmp_;
 			}
 			else
 			{
-				this.crossPointTmp_[0] = this.TransormIsometricViewX(num, num4);
-				this.crossPointTmp_[1] = this.TransormIsometricViewY(num, num4);
+				this.crossPointTmp_[0] = this.TransformIsometricViewX(num, num4);
+				this.crossPointTmp_[1] = this.TransformIsometricViewY(num, num4);
 				result = this.crossPointTmp_;
 			}
 			return result;
@@ -974,14 +974,14 @@ namespace main
 		/// </summary>
 		public virtual int[][] GetCrossPoint(int x1, int y1, int x2, int y2)
 		{
-			int num = this.TransormTopViewX(x1, y1);
-			int num2 = this.TransormTopViewY(x1, y1);
-			int num3 = this.TransormTopViewX(x2, y2);
-			int num4 = this.TransormTopViewY(x2, y2);
-			this.crossPoint2Tmp_[0][0] = this.TransormIsometricViewX(num3, num2);
-			this.crossPoint2Tmp_[0][1] = this.TransormIsometricViewY(num3, num2);
-			this.crossPoint2Tmp_[1][0] = this.TransormIsometricViewX(num, num4);
-			this.crossPoint2Tmp_[1][1] = this.TransormIsometricViewY(num, num4);
+			int num = this.TransformTopViewX(x1, y1);
+			int num2 = this.TransformTopViewY(x1, y1);
+			int num3 = this.TransformTopViewX(x2, y2);
+			int num4 = this.TransformTopViewY(x2, y2);
+			this.crossPoint2Tmp_[0][0] = this.TransformIsometricViewX(num3, num2);
+			this.crossPoint2Tmp_[0][1] = this.TransformIsometricViewY(num3, num2);
+			this.crossPoint2Tmp_[1][0] = this.TransformIsometricViewX(num, num4);
+			this.crossPoint2Tmp_[1][1] = this.TransformIsometricViewY(num, num4);
 			return this.crossPoint2Tmp_;
 		}
 

@@ -1013,40 +1013,40 @@ namespace main
 
         /// <summary>
         /// Converts between isometric and top-view space. Iso (10, 20) gives top (50, 15), and
-        /// TransormIsometricView maps (50, 15) back to (10, 20). Odd values lose precision to
+        /// TransformIsometricView maps (50, 15) back to (10, 20). Odd values lose precision to
         /// integer division.
         /// </summary>
-        public int TransormTopViewX(int isoX, int isoY)
+        public int TransformTopViewX(int isoX, int isoY)
         {
             return isoX + isoY * 2;
         }
 
-        public int TransormTopViewY(int isoX, int isoY)
+        public int TransformTopViewY(int isoX, int isoY)
         {
             return isoY - isoX / 2;
         }
 
-        public int[] TransormTopView(int isoX, int isoY)
+        public int[] TransformTopView(int isoX, int isoY)
         {
-            transormTopView_tmp[0] = TransormTopViewX(isoX, isoY);
-            transormTopView_tmp[1] = TransormTopViewY(isoX, isoY);
+            transormTopView_tmp[0] = TransformTopViewX(isoX, isoY);
+            transormTopView_tmp[1] = TransformTopViewY(isoX, isoY);
             return transormTopView_tmp;
         }
 
-        public int TransormIsometricViewX(int topX, int topY)
+        public int TransformIsometricViewX(int topX, int topY)
         {
             return topX / 2 - topY;
         }
 
-        public int TransormIsometricViewY(int topX, int topY)
+        public int TransformIsometricViewY(int topX, int topY)
         {
             return (topY + topX / 2) / 2;
         }
 
-        public int[] TransormIsometricView(int topX, int topY)
+        public int[] TransformIsometricView(int topX, int topY)
         {
-            transormIsometricView_tmp[0] = TransormIsometricViewX(topX, topY);
-            transormIsometricView_tmp[1] = TransormIsometricViewY(topX, topY);
+            transormIsometricView_tmp[0] = TransformIsometricViewX(topX, topY);
+            transormIsometricView_tmp[1] = TransformIsometricViewY(topX, topY);
             return transormIsometricView_tmp;
         }
 
