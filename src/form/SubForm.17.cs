@@ -275,7 +275,7 @@ namespace form
 			int[] node = building.GetNode(1, 0);
 			worker.workshop_ = building;
 			worker.visit_ = building;
-			worker.SetVisitNode(node[Building.BAR_ARG_FOOD]);
+			worker.SetVisitNode(node[0]);
 			worker.h_ = building.model_.height_;
 			worker.workType_ = Human.WORKTYPE_COOK;
 			worker.ChangeState(Human.STATE_WORKSHOP);
