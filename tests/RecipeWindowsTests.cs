@@ -7,7 +7,7 @@ using kairo.unity.ui;
 using main;
 using Xunit;
 
-/// <summary>The recipe, development, ingredient and contest windows (SubForm.18.cs), driven by keys over a new game's shop.</summary>
+/// <summary>The recipe, development, ingredient and contest windows (SubForm.UpdateRecipeWindows.cs), driven by keys over a new game's shop.</summary>
 public class RecipeWindowsTests
 {
 	private const int SELECT = Canvas.NKEY_B;

@@ -6,7 +6,7 @@ using kairo.unity.form;
 using main;
 using Xunit;
 
-/// <summary>The shop's windows (SubForm.17.cs), played through the host from a new game.</summary>
+/// <summary>The shop's windows (SubForm.UpdateShopWindows.cs), played through the host from a new game.</summary>
 public class ShopWindowsTests
 {
 	private static AppData Data()

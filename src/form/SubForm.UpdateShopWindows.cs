@@ -38,7 +38,7 @@ namespace form
 			case TYPE_SHOP:
 				return UpdateShop();
 			case TYPE_POWERUP_FACIITEM:
-				// As the items for an ingredient (SubForm.18.cs).
+				// As the items for an ingredient (SubForm.UpdateRecipeWindows.cs).
 				return UpdatePowerupItem();
 			default:
 				return null;

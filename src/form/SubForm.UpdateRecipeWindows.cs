@@ -36,7 +36,7 @@ namespace form
 					return UpdateRecipeEditorIngredient();
 				case TYPE_NEW_INGREDIENT:
 				case TYPE_NEW_COOKTYPE:
-					// As the new facility and customer type (SubForm.17.cs).
+					// As the new facility and customer type (SubForm.UpdateShopWindows.cs).
 					return UpdateNewNotice();
 				case TYPE_INGREDIENT:
 					return UpdateIngredient();
