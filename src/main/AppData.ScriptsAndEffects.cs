@@ -26,16 +26,14 @@ namespace main
 		public virtual bool CheckTermScript(int[] terms)
 		{
 			long num = 0L;
-			num = 0L;
-			int[] array = terms;
-			int num2 = array[1];
-			int num3 = 2;
+			int kind = terms[1];
+			int argIndex = 2;
 			bool flag = true;
 			// Kinds that only set flag skip the range test when no bounds follow. Kinds that
 			// compute num need at least the lower bound, because with no bound the result is true
 			// whatever num is. Example: {0, 6, 3, 5} means "GetTime()/3600 + 1 is between 3 and
 			// 5".
-			switch (num2)
+			switch (kind)
 			{
 			case 0:
 				// Kind 0 is always false, so {1, 0} is a condition that always holds.
@@ -45,7 +43,7 @@ namespace main
 				num = save_.lngs[0];
 				break;
 			case 2:
-				flag = this.CheckAlreadyEvent(array[num3++]);
+				flag = this.CheckAlreadyEvent(terms[argIndex++]);
 				break;
 			case 3:
 				num = (long)save_.ints[1] + 1L;
@@ -63,20 +61,20 @@ namespace main
 				num = this.GetTime() % 3600L / 60L;
 				break;
 			case 8:
-				flag = (this.characters_[array[num3++]].state_ == 1);
+				flag = (this.characters_[terms[argIndex++]].state_ == 1);
 				break;
 			case 9:
-				num = (long)this.characters_[array[num3++]].fan_;
+				num = this.characters_[terms[argIndex++]].fan_;
 				break;
 			case 10:
 				num = (long)save_.ints[34];
 				break;
 			case 11:
 			{
-				ChipModel chipModel = this.chipModels_[array[num3++]];
+				ChipModel chipModel = this.chipModels_[terms[argIndex++]];
 				// If more entries follow the model index, this kind compares a count against the
 				// bounds. Otherwise it is a plain state check.
-				if (num3 < array.Length)
+				if (argIndex < terms.Length)
 				{
 					if (chipModel.Check(32))
 					{
@@ -100,7 +98,7 @@ namespace main
 				num = (long)AppData.RANKING_RANK_PARAM[AppData.apdat_.greatestRank_][0];
 				break;
 			case 14:
-				flag = (this.planData_[array[num3++]].state_ == 3);
+				flag = (this.planData_[terms[argIndex++]].state_ == 3);
 				break;
 			case 15:
 				num = this.GetShopPopularity();
@@ -108,20 +106,20 @@ namespace main
 			case 16:
 			{
 				num = 0L;
-				int num4 = 0;
-				while (num4 < this.characters_.Length)
+				int index = 0;
+				while (index < this.characters_.Length)
 				{
-					Character character = this.characters_[num4];
+					Character character = this.characters_[index];
 					if (character != null && character.state_ == 1 && character.Check(8))
 					{
 						num += (long)character.fan_;
 					}
-					num4++;
+					index++;
 				}
 				break;
 			}
 			case 17:
-				num = (long)this.planData_[array[num3++]].executeCount_;
+				num = this.planData_[terms[argIndex++]].executeCount_;
 				break;
 			case 18:
 			{
@@ -129,16 +127,16 @@ namespace main
 				num = 1L;
 				for (int i = 0; i < this.staves_.elementCount; i++)
 				{
-					Character character2 = (Character)this.staves_.elementData[i];
-					if ((long)character2.level_ > num)
+					Character staff = (Character)this.staves_.elementData[i];
+					if (staff.level_ > num)
 					{
-						num = (long)character2.level_;
+						num = staff.level_;
 					}
 				}
 				break;
 			}
 			case 19:
-				flag = (this.contestData_[array[num3++]].state_ == 2);
+				flag = (this.contestData_[terms[argIndex++]].state_ == 2);
 				break;
 			case 20:
 				num = this.GetMostLaneLength() / 100L;
@@ -160,12 +158,12 @@ namespace main
 			}
 			}
 			// flag is tested first, so a failed state check is not overwritten by the range test.
-			if (flag && num3 < array.Length)
+			if (flag && argIndex < terms.Length)
 			{
-				flag = (array[num3] <= num && (array.Length <= num3 + 1 || num <= (long)array[num3 + 1]));
+				flag = (terms[argIndex] <= num && (terms.Length <= argIndex + 1 || num <= terms[argIndex + 1]));
 			}
 			// Negation is applied after the range test, so it inverts the whole condition.
-			if (array[0] == 1)
+			if (terms[0] == 1)
 			{
 				flag = !flag;
 			}
@@ -264,56 +262,56 @@ namespace main
 		/// </summary>
 		public virtual int[][] GetDelayScript(int delayId)
 		{
-			int num = delayId % 1000;
-			int num2 = delayId / 1000 * 1000;
+			int index = delayId % 1000;
+			int idBase = delayId / 1000 * 1000;
 			int[][] result;
-			if (num2 == 0)
+			if (idBase == 0)
 			{
-				result = this.eventData_[num].execsScript_;
+				result = this.eventData_[index].execsScript_;
 			}
-			else if (num2 == 1000)
+			else if (idBase == 1000)
 			{
-				result = this.characters_[num].execsScript_;
+				result = this.characters_[index].execsScript_;
 			}
-			else if (num2 == 2000)
+			else if (idBase == 2000)
 			{
-				result = this.characters_[num].employScript_;
+				result = this.characters_[index].employScript_;
 			}
-			else if (num2 == 3000)
+			else if (idBase == 3000)
 			{
-				result = this.characters_[num].layoffScript_;
+				result = this.characters_[index].layoffScript_;
 			}
-			else if (num2 == 4000)
+			else if (idBase == 4000)
 			{
-				result = this.itemData_[num].execsScript_;
+				result = this.itemData_[index].execsScript_;
 			}
-			else if (num2 == 5000)
+			else if (idBase == 5000)
 			{
-				result = this.itemData_[num].findsScript_;
+				result = this.itemData_[index].findsScript_;
 			}
-			else if (num2 == 6000)
+			else if (idBase == 6000)
 			{
-				result = this.itemData_[num].purchaseScript_;
+				result = this.itemData_[index].purchaseScript_;
 			}
-			else if (num2 == 7000)
+			else if (idBase == 7000)
 			{
-				result = this.contestData_[num].findsScript_;
+				result = this.contestData_[index].findsScript_;
 			}
-			else if (num2 == 8000)
+			else if (idBase == 8000)
 			{
-				result = this.contestData_[num].champScript_;
+				result = this.contestData_[index].champScript_;
 			}
-			else if (num2 == 9000)
+			else if (idBase == 9000)
 			{
-				result = this.planData_[num].findScript_;
+				result = this.planData_[index].findScript_;
 			}
-			else if (num2 == 10000)
+			else if (idBase == 10000)
 			{
-				result = this.planData_[num].execScript_;
+				result = this.planData_[index].execScript_;
 			}
-			else if (num2 == 11000)
+			else if (idBase == 11000)
 			{
-				result = this.planData_[num].finishScript_;
+				result = this.planData_[index].finishScript_;
 			}
 			else
 			{
@@ -427,10 +425,10 @@ namespace main
 			// 1230000 has 4 trailing zeros, so i = 2. This only applies to sprite set 39.
 			if (value > 0 && seb == 39)
 			{
-				int num = 100;
+				int divisor = 100;
 				for (int j = 0; j < 7; j++)
 				{
-					if (value % num == 0)
+					if (value % divisor == 0)
 					{
 						i = j;
 					}
@@ -438,36 +436,36 @@ namespace main
 					{
 						break;
 					}
-					num *= 10;
+					divisor *= 10;
 				}
 			}
-			int num2 = 0;
+			int cutLength = 0;
 			if (i != -1)
 			{
 				// Number of characters to cut from the end, digits plus commas. For i = 2 that is
 				// 4 digits + 1 comma = 5, so "1,230,000" draws as "1,23" followed by suffix frame
 				// 2.
-				num2 = i + 2 + (i + 2) / 3;
+				cutLength = i + 2 + (i + 2) / 3;
 			}
-			int num3 = 0;
+			int width = 0;
 			if (yenMark)
 			{
-				num3 = 9;
+				width = 9;
 			}
-			int num4 = 0;
+			int digitCount = 0;
 			int k = 0;
-			int num5 = value;
+			int rest = value;
 			// Builds the digits in reverse with a comma code every 3 digits. A value of 0 produces
 			// no digits at all.
-			while (num5 != 0)
+			while (rest != 0)
 			{
-				if (num4 > 0 && num4 % 3 == 0)
+				if (digitCount > 0 && digitCount % 3 == 0)
 				{
 					this.drawMoney_tmp1[k++] = 44;
 				}
-				this.drawMoney_tmp1[k] = 48 + num5 % 10;
-				num5 /= 10;
-				num4++;
+				this.drawMoney_tmp1[k] = 48 + rest % 10;
+				rest /= 10;
+				digitCount++;
 				k++;
 			}
 			for (int l = 0; l < k; l++)
@@ -476,14 +474,14 @@ namespace main
 			}
 			// Width is taken from every digit before the cut, so anchoring uses the full-length
 			// number. Commas add no width.
-			num3 += num4 * 8;
+			width += digitCount * 8;
 			if ((anchor & 2) != 0)
 			{
-				x -= num3 / 2;
+				x -= width / 2;
 			}
 			else if ((anchor & 4) != 0)
 			{
-				x -= num3;
+				x -= width;
 			}
 			else if ((anchor & 32) != 0)
 			{
@@ -498,12 +496,12 @@ namespace main
 				x -= 9;
 			}
 			// Drops the zero suffix characters from the draw list.
-			k -= num2;
+			k -= cutLength;
 			if (yenMark)
 			{
 				if (Language.GetLanguageCode() != "ja-JP" && Language.GetLanguageCode() != "en-US")
 				{
-					this.resCom_.seb[39].DrawFrame(g, (float)(x + num3 + 1), (float)y, this.resCom_.img, 13, -1);
+					this.resCom_.seb[39].DrawFrame(g, x + width + 1, y, this.resCom_.img, 13, -1);
 				}
 				else if (this.sysSave_.ints[17] == 0)
 				{
@@ -515,7 +513,7 @@ namespace main
 				}
 				x += 9;
 			}
-			bool flag = false;
+			bool commaBefore = false;
 			for (int m = 0; m < k; m++)
 			{
 				char c = (char)this.drawMoney_tmp2[m];
@@ -523,15 +521,15 @@ namespace main
 				// 10 drawn 2 pixels to its left.
 				if (c == ',')
 				{
-					flag = true;
+					commaBefore = true;
 				}
 				else
 				{
 					this.resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, this.resCom_.img, (int)(c - '0'), -1);
-					if (flag)
+					if (commaBefore)
 					{
 						this.resCom_.seb[seb].DrawFrame(g, (float)(x - 2), (float)y, this.resCom_.img, 10, -1);
-						flag = false;
+						commaBefore = false;
 					}
 					x += 8;
 				}
@@ -551,78 +549,78 @@ namespace main
 		{
 			for (int i = 0; i < this.effect_.elementCount; i++)
 			{
-				int[] array = (int[])this.effect_.elementData[i];
-				int num = array[0];
-				if (num == 0)
+				int[] effect = (int[])this.effect_.elementData[i];
+				int type = effect[0];
+				if (type == 0)
 				{
-					int num2 = array[6];
-					this.DrawMoney(g, array[3] - camX, array[4] - Graph.Easing(2, 10, 4, array[5], 100) - 2 - camY, num2, 2);
+					int amount = effect[6];
+					this.DrawMoney(g, effect[3] - camX, effect[4] - Graph.Easing(2, 10, 4, effect[5], 100) - 2 - camY, amount, 2);
 				}
-				else if (num == 1)
+				else if (type == 1)
 				{
 					// A zero change draws nothing. Negative changes are drawn as their absolute
 					// value using sprite set 48.
-					if (array[7] != 0)
+					if (effect[7] != 0)
 					{
-						int num3 = array[3] - camX + 6;
-						int num4 = array[4] - Graph.Easing(-2, 22, 8, array[5], 90) - camY;
-						this.resCom_.DrawSeb(g, (float)(num3 - 15), (float)(num4 - 2), 54, array[6]);
-						if (array[7] > 0)
+						int x = effect[3] - camX + 6;
+						int y = effect[4] - Graph.Easing(-2, 22, 8, effect[5], 90) - camY;
+						this.resCom_.DrawSeb(g, x - 15, y - 2, 54, effect[6]);
+						if (effect[7] > 0)
 						{
-							this.DrawNumImage(g, 47, (long)array[7], num3 + 2, num4 + 2);
+							this.DrawNumImage(g, 47, effect[7], x + 2, y + 2);
 						}
 						else
 						{
-							this.DrawNumImage(g, 48, ";", (long)(-array[7]), string.Empty, num3 + 2, num4 + 2);
+							this.DrawNumImage(g, 48, ";", -effect[7], string.Empty, x + 2, y + 2);
 						}
 					}
 				}
-				else if (num == 2)
+				else if (type == 2)
 				{
 					// Effects that follow a person look them up by id each frame. If the person is
 					// gone or hidden, nothing is drawn, but the effect still ages out.
-					Human human = this.SearchHumanId(array[6]);
+					Human human = this.SearchHumanId(effect[6]);
 					if (human != null)
 					{
 						if (human.Visible())
 						{
-							int num5 = human.drawX_ - camX + 2;
+							int x = human.drawX_ - camX + 2;
 							// Parabolic hop: at age 0 and age 20 the offset is 0, and at age 10 it
 							// is -10.
-							int num6 = human.drawY_ - 30 + ((array[5] - 10) * (array[5] - 10) - 100) / 10 - 10 - camY;
-							this.resCom_.DrawSeb(g, (float)num5, (float)num6, 70, 0);
+							int y = human.drawY_ - 30 + ((effect[5] - 10) * (effect[5] - 10) - 100) / 10 - 10 - camY;
+							this.resCom_.DrawSeb(g, x, y, 70, 0);
 						}
 					}
 				}
-				else if (num == 4)
+				else if (type == 4)
 				{
-					Human human2 = this.SearchHumanId(array[6]);
-					if (human2 != null)
+					Human human = this.SearchHumanId(effect[6]);
+					if (human != null)
 					{
-						if (human2.Visible())
+						if (human.Visible())
 						{
-							int num7 = human2.drawX_ - camX + 2;
-							int num8 = human2.drawY_ - 50 - camY;
+							int x = human.drawX_ - camX + 2;
+							int y = human.drawY_ - 50 - camY;
 							// Rises 5 pixels over the first 3 frames, then bobs by 1 pixel every 4
 							// frames.
-							if (array[5] < 3)
+							if (effect[5] < 3)
 							{
-								num8 = Graph.Easing(num8, num8 - 5, 3, array[5], 0);
+								y = Graph.Easing(y, y - 5, 3, effect[5], 0);
 							}
 							else
 							{
-								num8 = num8 - 5 - array[5] / 4 % 2;
+								y = y - 5 - effect[5] / 4 % 2;
 							}
-							this.resCom_.DrawSeb(g, (float)num7, (float)num8, 81, 0);
+							this.resCom_.DrawSeb(g, x, y, 81, 0);
 						}
 					}
 				}
-				else if (num == 3)
+				else if (type == 3)
 				{
-					int num9 = array[3] - camX + 5;
-					int num10 = array[4] - Graph.Easing(2, 10, 4, array[5], 100) - 2 - camY;
-					this.resCom_.DrawSeb(g, (float)(num9 - 18 - 1), (float)(num10 - 1), 79, 0);
-					AppData.apdat_.DrawNumImage(g, 25, (long)array[6], num9 + 1, num10);
+					int x = effect[3] - camX + 5;
+					int y = effect[4] - Graph.Easing(2, 10, 4, effect[5], 100) - 2 - camY;
+					this.resCom_.DrawSeb(g, x - 18 - 1, y - 1, 79, 0);
+					AppData.apdat_.DrawNumImage(g, 25, effect[6], x + 1, y);
 				}
 			}
 		}
@@ -697,9 +695,9 @@ namespace main
 
 		public virtual FastVector DeserializeHumans(InputStream stream)
 		{
-			int num = StreamUtil.ReadInt(stream);
+			int count = StreamUtil.ReadInt(stream);
 			FastVector result;
-			if (num == -1)
+			if (count == -1)
 			{
 				result = null;
 			}
@@ -708,15 +706,15 @@ namespace main
 				FastVector fastVector = new FastVector();
 				// Every Human is created before any of them is deserialized. Keep this two-pass
 				// order.
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < count; i++)
 				{
 					Human human = new Human();
 					fastVector.AddElement(human);
 				}
 				for (int j = 0; j < fastVector.elementCount; j++)
 				{
-					Human human2 = (Human)fastVector.elementData[j];
-					human2.Deserialize(stream);
+					Human human = (Human)fastVector.elementData[j];
+					human.Deserialize(stream);
 				}
 				result = fastVector;
 			}
@@ -744,16 +742,16 @@ namespace main
 		public virtual FastVector DeserializeScripts(InputStream stream)
 		{
 			FastVector fastVector = new FastVector();
-			int num = StreamUtil.ReadInt(stream);
-			for (int i = 0; i < num; i++)
+			int count = StreamUtil.ReadInt(stream);
+			for (int i = 0; i < count; i++)
 			{
-				int num2 = StreamUtil.ReadInt(stream);
-				int[] array = new int[num2];
-				for (int j = 0; j < num2; j++)
+				int length = StreamUtil.ReadInt(stream);
+				int[] script = new int[length];
+				for (int j = 0; j < length; j++)
 				{
-					array[j] = StreamUtil.ReadInt(stream);
+					script[j] = StreamUtil.ReadInt(stream);
 				}
-				fastVector.AddElement(array);
+				fastVector.AddElement(script);
 			}
 			return fastVector;
 		}
@@ -832,47 +830,47 @@ namespace main
 				{
 					this.playSeFinal_table = new int[this.playSeTable_.Length];
 				}
-				int[] array = this.playSeFinal_table;
-				long num = JSystem.CurrentTimeMillis();
-				int num2 = 0;
+				int[] pending = this.playSeFinal_table;
+				long now = JSystem.CurrentTimeMillis();
+				int pendingCount = 0;
 				for (int i = 0; i < this.playSeTable_.Length; i++)
 				{
 					if (this.playSeTable_[i] != 0)
 					{
-						if (num - this.playSeTime_[i] <= 150L)
+						if (now - this.playSeTime_[i] <= 150L)
 						{
 							this.playSeTable_[i] = 0;
 						}
 						else
 						{
-							array[num2] = i;
-							num2++;
+							pending[pendingCount] = i;
+							pendingCount++;
 						}
 					}
 				}
-				if (num2 != 0)
+				if (pendingCount != 0)
 				{
 					SoundPlayer instance = SoundPlayer.GetInstance();
 					// Bubble sort by request stamp, ascending, so the last entry is the newest
 					// request.
-					for (int j = 0; j < num2 - 1; j++)
+					for (int j = 0; j < pendingCount - 1; j++)
 					{
-						for (int k = num2 - 1; k > j; k--)
+						for (int k = pendingCount - 1; k > j; k--)
 						{
-							if (this.playSeTable_[array[k - 1]] > this.playSeTable_[array[k]])
+							if (this.playSeTable_[pending[k - 1]] > this.playSeTable_[pending[k]])
 							{
-								int num3 = array[k - 1];
-								array[k - 1] = array[k];
-								array[k] = num3;
+								int swap = pending[k - 1];
+								pending[k - 1] = pending[k];
+								pending[k] = swap;
 							}
 						}
 					}
 					// Starts at the final entry, so only the newest request is played.
-					int num4 = AppData.ClampMin(num2 - 1, 0);
-					for (int l = num4; l < num2; l++)
+					int first = AppData.ClampMin(pendingCount - 1, 0);
+					for (int l = first; l < pendingCount; l++)
 					{
-						this.playSeTime_[array[l]] = num;
-						instance.Play(this.resSound_.sound[array[l]]);
+						this.playSeTime_[pending[l]] = now;
+						instance.Play(this.resSound_.sound[pending[l]]);
 					}
 					this.playSeCount_ = 0;
 					for (int m = 0; m < this.playSeTable_.Length; m++)
@@ -949,21 +947,21 @@ namespace main
 		/// </summary>
 		public virtual int[] GetCrossPoint(int x1, int y1, int x2, int y2, bool side)
 		{
-			int num = this.TransformTopViewX(x1, y1);
-			int num2 = this.TransformTopViewY(x1, y1);
-			int num3 = this.TransformTopViewX(x2, y2);
-			int num4 = this.TransformTopViewY(x2, y2);
+			int topX1 = this.TransformTopViewX(x1, y1);
+			int topY1 = this.TransformTopViewY(x1, y1);
+			int topX2 = this.TransformTopViewX(x2, y2);
+			int topY2 = this.TransformTopViewY(x2, y2);
 			int[] result;
 			if (side)
 			{
-				this.crossPointTmp_[0] = this.TransformIsometricViewX(num3, num2);
-				this.crossPointTmp_[1] = this.TransformIsometricViewY(num3, num2);
+				this.crossPointTmp_[0] = this.TransformIsometricViewX(topX2, topY1);
+				this.crossPointTmp_[1] = this.TransformIsometricViewY(topX2, topY1);
 				result = this.crossPointTmp_;
 			}
 			else
 			{
-				this.crossPointTmp_[0] = this.TransformIsometricViewX(num, num4);
-				this.crossPointTmp_[1] = this.TransformIsometricViewY(num, num4);
+				this.crossPointTmp_[0] = this.TransformIsometricViewX(topX1, topY2);
+				this.crossPointTmp_[1] = this.TransformIsometricViewY(topX1, topY2);
 				result = this.crossPointTmp_;
 			}
 			return result;
@@ -974,14 +972,14 @@ namespace main
 		/// </summary>
 		public virtual int[][] GetCrossPoint(int x1, int y1, int x2, int y2)
 		{
-			int num = this.TransformTopViewX(x1, y1);
-			int num2 = this.TransformTopViewY(x1, y1);
-			int num3 = this.TransformTopViewX(x2, y2);
-			int num4 = this.TransformTopViewY(x2, y2);
-			this.crossPoint2Tmp_[0][0] = this.TransformIsometricViewX(num3, num2);
-			this.crossPoint2Tmp_[0][1] = this.TransformIsometricViewY(num3, num2);
-			this.crossPoint2Tmp_[1][0] = this.TransformIsometricViewX(num, num4);
-			this.crossPoint2Tmp_[1][1] = this.TransformIsometricViewY(num, num4);
+			int topX1 = this.TransformTopViewX(x1, y1);
+			int topY1 = this.TransformTopViewY(x1, y1);
+			int topX2 = this.TransformTopViewX(x2, y2);
+			int topY2 = this.TransformTopViewY(x2, y2);
+			this.crossPoint2Tmp_[0][0] = this.TransformIsometricViewX(topX2, topY1);
+			this.crossPoint2Tmp_[0][1] = this.TransformIsometricViewY(topX2, topY1);
+			this.crossPoint2Tmp_[1][0] = this.TransformIsometricViewX(topX1, topY2);
+			this.crossPoint2Tmp_[1][1] = this.TransformIsometricViewY(topX1, topY2);
 			return this.crossPoint2Tmp_;
 		}
 
@@ -1136,45 +1134,45 @@ namespace main
 
 		public virtual void DrawOutline(Graphics g, int x, int y, Seb[] seb, KairoUnity.Image[][] images, int[] frame, int[][] offset, int lineWidth, int color)
 		{
-			int[] array = new int[4];
+			int[] bounds = new int[4];
 			// Copied so that widening the rectangle to the union of all parts does not change
 			// seb[0]'s own rectangle.
-			JSystem.Arraycopy(seb[0].GetBoundingRect(), 0, array, 0, array.Length);
-			array[0] += offset[0][0];
-			array[1] += offset[0][1];
-			array[2] += offset[0][0];
-			array[3] += offset[0][1];
+			JSystem.Arraycopy(seb[0].GetBoundingRect(), 0, bounds, 0, bounds.Length);
+			bounds[0] += offset[0][0];
+			bounds[1] += offset[0][1];
+			bounds[2] += offset[0][0];
+			bounds[3] += offset[0][1];
 			for (int i = 1; i < seb.Length; i++)
 			{
 				int[] boundingRect = seb[i].GetBoundingRect();
-				int num = boundingRect[0] + offset[i][0];
-				int num2 = boundingRect[1] + offset[i][1];
-				int num3 = boundingRect[2] + offset[i][0];
-				int num4 = boundingRect[3] + offset[i][1];
-				if (num < array[0])
+				int left = boundingRect[0] + offset[i][0];
+				int top = boundingRect[1] + offset[i][1];
+				int right = boundingRect[2] + offset[i][0];
+				int bottom = boundingRect[3] + offset[i][1];
+				if (left < bounds[0])
 				{
-					array[0] = num;
+					bounds[0] = left;
 				}
-				if (num2 < array[1])
+				if (top < bounds[1])
 				{
-					array[1] = num2;
+					bounds[1] = top;
 				}
-				if (num3 > array[2])
+				if (right > bounds[2])
 				{
-					array[2] = num3;
+					bounds[2] = right;
 				}
-				if (num4 > array[3])
+				if (bottom > bounds[3])
 				{
-					array[3] = num4;
+					bounds[3] = bottom;
 				}
 			}
-			int num5 = array[2] - array[0] + lineWidth * 2;
-			int num6 = array[3] - array[1] + lineWidth * 2;
+			int width = bounds[2] - bounds[0] + lineWidth * 2;
+			int height = bounds[3] - bounds[1] + lineWidth * 2;
 			// The scratch images only grow and are reused across calls, so both buffers must
 			// always be recreated together.
 			if (this.imgOutline1_ != null)
 			{
-				if (this.imgOutline1_.GetWidth() < num5 || this.imgOutline1_.GetHeight() < num6)
+				if (this.imgOutline1_.GetWidth() < width || this.imgOutline1_.GetHeight() < height)
 				{
 					this.graOutline1_.Dispose(false);
 					this.graOutline1_ = null;
@@ -1188,9 +1186,9 @@ namespace main
 			}
 			if (this.imgOutline1_ == null)
 			{
-				this.imgOutline1_ = KairoUnity.Image.CreateImage(num5, num6, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
+				this.imgOutline1_ = KairoUnity.Image.CreateImage(width, height, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
 				this.graOutline1_ = this.imgOutline1_.GetGraphics();
-				this.imgOutline2_ = KairoUnity.Image.CreateImage(num5, num6, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
+				this.imgOutline2_ = KairoUnity.Image.CreateImage(width, height, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
 				this.graOutline2_ = this.imgOutline2_.GetGraphics();
 			}
 			this.graOutline1_.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -1206,7 +1204,7 @@ namespace main
 					{
 						if (k != 1 || l != 1)
 						{
-							seb[j].DrawFrame(this.graOutline1_, (float)(l * lineWidth - array[0] + offset[j][0]), (float)(k * lineWidth - array[1] + offset[j][1]), images[j], frame[j], -1);
+							seb[j].DrawFrame(this.graOutline1_, l * lineWidth - bounds[0] + offset[j][0], k * lineWidth - bounds[1] + offset[j][1], images[j], frame[j], -1);
 						}
 					}
 				}
@@ -1218,27 +1216,27 @@ namespace main
 			this.graOutline2_.SetColor(color);
 			this.graOutline2_.FillRect(0f, 0f, (float)this.imgOutline2_.GetWidth(), (float)this.imgOutline2_.GetHeight());
 			this.graOutline2_.SetRenderMode(2, 255, 255);
-			this.graOutline2_.DrawImage(this.imgOutline1_, 0f, 0f, 0, 0, num5, num6);
+			this.graOutline2_.DrawImage(this.imgOutline1_, 0f, 0f, 0, 0, width, height);
 			this.graOutline2_.SetRenderMode(0, 0, 0);
 			for (int m = 0; m < seb.Length; m++)
 			{
-				seb[m].DrawFrame(this.graOutline2_, (float)(lineWidth - array[0] + offset[m][0]), (float)(lineWidth - array[1] + offset[m][1]), images[m], frame[m], -1);
+				seb[m].DrawFrame(this.graOutline2_, lineWidth - bounds[0] + offset[m][0], lineWidth - bounds[1] + offset[m][1], images[m], frame[m], -1);
 			}
 			this.graOutline2_.SetRenderMode(0, 255, 0);
 			this.imgOutline2_.SetTransparentColor(Graphics.GetColorOfRGB(0, 0, 0));
 			this.imgOutline2_.SetTransparentEnabled(true);
 			// Shifted back by lineWidth, the same margin added to the buffer size.
-			g.DrawImage(this.imgOutline2_, (float)(x + array[0] - lineWidth), (float)(y + array[1] - lineWidth), 0, 0, num5, num6);
+			g.DrawImage(this.imgOutline2_, x + bounds[0] - lineWidth, y + bounds[1] - lineWidth, 0, 0, width, height);
 		}
 
 		public virtual void DrawOutline(Graphics g, int x, int y, Seb seb, KairoUnity.Image[] images, int frame, int lineWidth, int color)
 		{
 			int[] boundingRect = seb.GetBoundingRect();
-			int num = boundingRect[2] - boundingRect[0] + lineWidth * 2;
-			int num2 = boundingRect[3] - boundingRect[1] + lineWidth * 2;
+			int width = boundingRect[2] - boundingRect[0] + lineWidth * 2;
+			int height = boundingRect[3] - boundingRect[1] + lineWidth * 2;
 			if (this.imgOutline1_ != null)
 			{
-				if (this.imgOutline1_.GetWidth() < num || this.imgOutline1_.GetHeight() < num2)
+				if (this.imgOutline1_.GetWidth() < width || this.imgOutline1_.GetHeight() < height)
 				{
 					this.graOutline1_.Dispose(false);
 					this.graOutline1_ = null;
@@ -1252,9 +1250,9 @@ namespace main
 			}
 			if (this.imgOutline1_ == null)
 			{
-				this.imgOutline1_ = KairoUnity.Image.CreateImage(num, num2, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
+				this.imgOutline1_ = KairoUnity.Image.CreateImage(width, height, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
 				this.graOutline1_ = this.imgOutline1_.GetGraphics();
-				this.imgOutline2_ = KairoUnity.Image.CreateImage(num, num2, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
+				this.imgOutline2_ = KairoUnity.Image.CreateImage(width, height, (KairoUnity.Image.Format)3, (KairoUnity.Image.Filter)(-1));
 				this.graOutline2_ = this.imgOutline2_.GetGraphics();
 			}
 			this.graOutline1_.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -1274,13 +1272,13 @@ namespace main
 			this.graOutline2_.SetColor(color);
 			this.graOutline2_.FillRect(0f, 0f, (float)this.imgOutline2_.GetWidth(), (float)this.imgOutline2_.GetHeight());
 			this.graOutline2_.SetRenderMode(2, 255, 255);
-			this.graOutline2_.DrawImage(this.imgOutline1_, 0f, 0f, 0, 0, num, num2);
+			this.graOutline2_.DrawImage(this.imgOutline1_, 0f, 0f, 0, 0, width, height);
 			this.graOutline2_.SetRenderMode(0, 0, 0);
 			seb.DrawFrame(this.graOutline2_, (float)(lineWidth - boundingRect[0]), (float)(lineWidth - boundingRect[1]), images, frame, -1);
 			this.graOutline2_.SetRenderMode(0, 255, 0);
 			this.imgOutline2_.SetTransparentColor(Graphics.GetColorOfRGB(0, 0, 0));
 			this.imgOutline2_.SetTransparentEnabled(true);
-			g.DrawImage(this.imgOutline2_, (float)(x + boundingRect[0] - lineWidth), (float)(y + boundingRect[1] - lineWidth), 0, 0, num, num2);
+			g.DrawImage(this.imgOutline2_, x + boundingRect[0] - lineWidth, y + boundingRect[1] - lineWidth, 0, 0, width, height);
 		}
 	}
 }
