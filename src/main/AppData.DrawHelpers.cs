@@ -194,35 +194,35 @@ namespace main
         /// </summary>
         public static int[] GetIntArray(string src)
         {
-            string[] array = StringUtil.Split(src, ",");
-            int[] array2 = new int[array.Length];
-            for (int i = 0; i < array2.Length; i++)
+            string[] parts = StringUtil.Split(src, ",");
+            int[] result = new int[parts.Length];
+            for (int i = 0; i < result.Length; i++)
             {
-                array2[i] = JInteger.ParseInt(array[i]);
+                result[i] = JInteger.ParseInt(parts[i]);
             }
-            return array2;
+            return result;
         }
 
         public static int[][] GetInt2Array(string src)
         {
-            string[] array = StringUtil.Split(src, "&");
-            int[][] array2 = new int[array.Length][];
-            for (int i = 0; i < array2.Length; i++)
+            string[] parts = StringUtil.Split(src, "&");
+            int[][] result = new int[parts.Length][];
+            for (int i = 0; i < result.Length; i++)
             {
-                array2[i] = GetIntArray(array[i]);
+                result[i] = GetIntArray(parts[i]);
             }
-            return array2;
+            return result;
         }
 
         public static int[][][] GetInt3Array(string src)
         {
-            string[] array = StringUtil.Split(src, "@");
-            int[][][] array2 = new int[array.Length][][];
-            for (int i = 0; i < array2.Length; i++)
+            string[] parts = StringUtil.Split(src, "@");
+            int[][][] result = new int[parts.Length][][];
+            for (int i = 0; i < result.Length; i++)
             {
-                array2[i] = GetInt2Array(array[i]);
+                result[i] = GetInt2Array(parts[i]);
             }
-            return array2;
+            return result;
         }
 
         /// <summary>
