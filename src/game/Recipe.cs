@@ -334,8 +334,8 @@ namespace game
 			{
 				season_[n] = kairo.unity.util.StreamUtil.ReadBoolean(stream);
 			}
-			int num2 = kairo.unity.util.StreamUtil.ReadInt(stream);
-			info_ = (int[])apdat_.recipeInfoSerializeBuffer_.elementData[num2];
+			int infoIndex = kairo.unity.util.StreamUtil.ReadInt(stream);
+			info_ = (int[])apdat_.recipeInfoSerializeBuffer_.elementData[infoIndex];
 			newNoticeWait_ = kairo.unity.util.StreamUtil.ReadInt(stream);
 			new_ = kairo.unity.util.StreamUtil.ReadBoolean(stream);
 			// Loaded names are cut to 30 characters.
@@ -347,8 +347,8 @@ namespace game
 			// and so on, and their name and cook type come from that data, not the save.
 			if (!CheckOriginal())
 			{
-				int num3 = -id_ - 1;
-				RegularRecipeData regularRecipeData = apdat_.regularRecipeData_[num3];
+				int regularIndex = -id_ - 1;
+				RegularRecipeData regularRecipeData = apdat_.regularRecipeData_[regularIndex];
 				if (regularRecipeData != null)
 				{
 					name_ = regularRecipeData.name_;
@@ -1060,25 +1060,25 @@ namespace game
 				{
 					if (contents_[i][j] != -1)
 					{
-						int[] array = contentsElems_[i][j];
-						int num = contentsRatio_[i][j];
+						int[] elements = contentsElems_[i][j];
+						int ratio = contentsRatio_[i][j];
 						IngredientData ingredientData = apdat_.ingredientData_[contents_[i][j]];
-						bool flag = true;
-						for (int k = 0; k < array.Length; k++)
+						bool matches = true;
+						for (int k = 0; k < elements.Length; k++)
 						{
 							// A slot whose elements no longer match the stored ratio gets a ratio
 							// from its element total, e.g. total 30 against a base of 60 gives 50.
 							// A base total of 0 would divide by zero.
-							if (array[k] != ingredientData.elements_[k] * num / 100)
+							if (elements[k] != ingredientData.elements_[k] * ratio / 100)
 							{
-								flag = false;
+								matches = false;
 							}
 						}
-						if (!flag)
+						if (!matches)
 						{
-							int num2 = AppData.Sum(array);
-							int num3 = AppData.Sum(ingredientData.elements_);
-							contentsRatio_[i][j] = num2 * 100 / num3;
+							int total = AppData.Sum(elements);
+							int baseTotal = AppData.Sum(ingredientData.elements_);
+							contentsRatio_[i][j] = total * 100 / baseTotal;
 						}
 					}
 				}
