@@ -58,10 +58,11 @@ namespace kairo.unity.util
 
 		/// <summary>The text in this language, with each &lt;n&gt; replaced by the n-th of the
 		/// arguments. args is one value, or several joined by tabs into one string ("a\tb" gives
-		/// &lt;0&gt; = a and &lt;1&gt; = b).</summary>
+		/// &lt;0&gt; = a and &lt;1&gt; = b). An empty text stands for the argument itself, in this
+		/// language (LT("", name) is the name).</summary>
 		public static string LT(string text, object args)
 		{
-			string s = Translate(texts_, text);
+			string s = Translate(texts_, text.Length == 0 ? Convert.ToString(args, CultureInfo.InvariantCulture) : text);
 			string[] values = Convert.ToString(args, CultureInfo.InvariantCulture).Split('\t');
 			for (int i = 0; i < values.Length; i++)
 			{

@@ -247,7 +247,9 @@ public class RecipeWindowsTests
 		IngredientData ingredient = recipe.GetMainIngredientData();
 		int[] elements = (int[])ingredient.elements_.Clone();
 		Assert.Contains(ingredient.name_ + " を強化します", RunReadingTalks(app, "select"));
-		Assert.Contains("アイテムの一覧", RunReadingTalks(app, "select"));
+		string items = RunReadingTalks(app, "select");
+		Assert.Contains("アイテムの一覧", items);
+		Assert.Equal("0", LineAfter(items, "使用回数"));
 		Assert.Contains(ingredient.name_ + " + " + item.name_, RunReadingTalks(app, "select"));
 		Until(app, "アップしました", "wait 10");
 
