@@ -340,7 +340,7 @@ namespace form
                 else
                 {
                     g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-                    if (mouseCursoedChip_4.xi_ == replaceFromX_ && mouseCursoedChip_4.yi_ == replaceFromY_)
+                    if (mouseCursoedChip_4 != null && mouseCursoedChip_4.xi_ == replaceFromX_ && mouseCursoedChip_4.yi_ == replaceFromY_)
                     {
                         if (buildFrame_ == mouseCursoedChip_4.GetFrame())
                         {
