@@ -306,7 +306,7 @@ public partial class SubForm : MyFormBase {
 		} else if (type_ == TYPE_ENDORSE) { //推薦レシピ変更
 			if (dialog_ != null) {
 				int select = list1_[select_];
-				if (dialog_.result_ != -1 &&
+				if (dialog_.result_ != -1 && select != -1 &&
 				   apdat_.endorse_[select] != dialog_.recipe_) {
 					if (dialog_.recipe_ != null) {
 						for (int i = 0; i < apdat_.endorse_.Length; ++i) {
